@@ -3,7 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 
 
-using calravia.WSConfig.Common;
+using calravia.WSConfig.Configurator.StaticManagers;
 using calravia.WSConfig.Common.StaticManagers;
 
 
@@ -91,7 +91,7 @@ namespace calravia.WSConfig.Configurator.Managers
 				{
 					if (projectXMLManager == null)
 					{
-						throw new BTException((int)ErrorCodes.FileManagerInvalidParams);
+						throw new BTException((int)ErrorCodes.internalError);
 					}
 
 					_instance = new ProjectFileManager(projectXMLManager, emailNotificationManager);
@@ -281,8 +281,8 @@ namespace calravia.WSConfig.Configurator.Managers
 				}
 				// Both folders are emptied first so the archive, built from AppRecordFolder, holds
 				// only the files written by this save.
-				AppFolderManager.ClearFolder(FolderTypes.AppSoftwareFolder, BTUtil.DeleteOptions.FilesOnly);
-				AppFolderManager.ClearFolder(FolderTypes.AppRecordFolder, BTUtil.DeleteOptions.FilesOnly);
+				AppFolderManager.ClearFolder(FolderTypes.AppSoftwareFolder, BTUtil.DeleteOptions.DeleteFiles);
+				AppFolderManager.ClearFolder(FolderTypes.AppRecordFolder, BTUtil.DeleteOptions.DeleteFiles);
 
 
 				// conf.xml, the mail files and the message must all be in AppRecordFolder before
@@ -295,13 +295,13 @@ namespace calravia.WSConfig.Configurator.Managers
 				try
 				{
 					// Only files matching these semicolon-separated patterns are packed. Any zip
-					// failure becomes CannotSaveProject, and the file name and Saved status are
+					// failure becomes unableToSaveProject, and the file name and Saved status are
 					// updated only on success.
 					BTUtil.Zip(zipFileName, AppAttributes.ProjectPassword, AppFolderManager.GetFolder(FolderTypes.AppRecordFolder), "conf.xml;mail.conf;mail.xml;*.pem;*.wav");
 				}
 				catch
 				{
-					throw new BTException((int)ErrorCodes.CannotSaveProject);
+					throw new BTException((int)ErrorCodes.unableToSaveProject);
 				}
 				SetFileName(zipFileName);
 				SetSavedProjectStatus();
@@ -378,29 +378,29 @@ namespace calravia.WSConfig.Configurator.Managers
 				{
 					
 					// Every exception from TryOpen, including the BTExceptions from the
-					// compatibility check, is reported here as UnableToOpenNonCompatibleProject.
+					// compatibility check, is reported here as unableToOpenProjectNotAlterated.
 					TryOpen(Operations.OpenProject, fileName);
 				}
 				catch(Exception ex)
 				{
-					throw new BTException((int)ErrorCodes.UnableToOpenNonCompatibleProject);
+					throw new BTException((int)ErrorCodes.unableToOpenProjectNotAlterated);
 				}
 
                 MessageLoad(); 
 				
 				// The temp folder is emptied only when opening succeeds.
-				AppFolderManager.ClearFolder(FolderTypes.AppTempFolder, BTUtil.DeleteOptions.FilesOnly);
+				AppFolderManager.ClearFolder(FolderTypes.AppTempFolder, BTUtil.DeleteOptions.DeleteFiles);
 				
 			}
 			catch (Exception ex)
 			{
 				// Specific BTExceptions pass through unchanged. Anything else becomes
-				// UnableToOpenProject.
+				// unableToOpenProject.
 				if (ex is BTException)
 				{
 					throw;
 				}
-				throw new BTException((int)ErrorCodes.UnableToOpenProject);
+				throw new BTException((int)ErrorCodes.unableToOpenProject);
 			}
 			finally
 			{
@@ -467,7 +467,7 @@ namespace calravia.WSConfig.Configurator.Managers
                         throw;
                     }
 
-					throw new BTException((int)ErrorCodes.UnableToOpenNonCompatibleProjectFormat, ex.Message);
+					throw new BTException((int)ErrorCodes.corruptedProject, ex.Message);
 				}
 			}
 		}

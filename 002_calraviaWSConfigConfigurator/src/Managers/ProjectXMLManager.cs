@@ -15,7 +15,7 @@ using CalraVia.Core.Exceptions;
 using CalraVia.Core.Resources;
 using CalraVia.Core.Utils;
 using CalraVia.Converters.XmlToXml;
-using calravia.WSConfig.Common;
+using calravia.WSConfig.Configurator.StaticManagers;
 
 namespace calravia.WSConfig.Configurator.Managers
 {
@@ -90,7 +90,7 @@ namespace calravia.WSConfig.Configurator.Managers
 		{
 			if (_project == null)
 			{
-				throw new BTException((int)ErrorCodes.UninitializedProject);
+				throw new BTException((int)ErrorCodes.noProjectInstance);
 			}
 
 			return _project;
@@ -109,7 +109,7 @@ namespace calravia.WSConfig.Configurator.Managers
 		{
 			if (XMLModified == null)
 			{
-				throw new BTException((int)ErrorCodes.InvalidParamsPassed);
+				throw new BTException((int)ErrorCodes.internalError);
 			}
 
 			XMLModified();
@@ -131,7 +131,7 @@ namespace calravia.WSConfig.Configurator.Managers
 
 		/// <summary>
 		/// Loaded from the resources assembly on every call. Any failure, including a missing
-		/// assembly, is logged and reported as CannotInitDefaultXmlConfFile.
+		/// assembly, is logged and reported as unableToFindDefaultConf.
 		/// </summary>
 		private XmlDocument GetXmlDefaultResources()
 		{
@@ -141,7 +141,7 @@ namespace calravia.WSConfig.Configurator.Managers
 				string confXmlName = AppAttributes.ConfXml;
 				if (!File.Exists(resourcesPath))
 				{
-					throw new BTException((int)ErrorCodes.MissingAppResources);
+					throw new BTException((int)ErrorCodes.xmlResourcesNotValid);
 				}
 
 				Assembly asm = Assembly.LoadFile(resourcesPath);
@@ -156,7 +156,7 @@ namespace calravia.WSConfig.Configurator.Managers
 			catch (Exception ex)
 			{
 				LogManager.LogException(ex, "[ProjectXMLManager][GetXmlDefaultResources]");
-				throw new BTException((int)ErrorCodes.CannotInitDefaultXmlConfFile);
+				throw new BTException((int)ErrorCodes.unableToFindDefaultConf);
 			}
 		}
 
@@ -173,7 +173,7 @@ namespace calravia.WSConfig.Configurator.Managers
 
 				if (!File.Exists(resourcesPath))
 				{
-					throw new BTException((int)ErrorCodes.MissingAppResources);
+					throw new BTException((int)ErrorCodes.xmlResourcesNotValid);
 				}
 
 				Assembly asm = Assembly.LoadFile(resourcesPath);
@@ -194,7 +194,7 @@ namespace calravia.WSConfig.Configurator.Managers
 			catch (Exception ex)
 			{
 				LogManager.LogException(ex, "[ProjectXMLManager][GetXmlConversionFile]");
-				throw new BTException((int)ErrorCodes.CannotInitDefaultXmlConfFile);
+				throw new BTException((int)ErrorCodes.unableToFindDefaultConf);
 			}
 		}
 

@@ -87,7 +87,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new BTException(BTExceptionCodes.Tree_ErrorCreatingNode),
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToBuildNode),
                                          "[addressNode][BuildNode]");
             }
         }
@@ -105,7 +105,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new BTException(BTExceptionCodes.Tree_ErrorDrawingNode),
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToDrawNode),
                                          "[addressNode][DrawNode]");
             }
 
@@ -127,7 +127,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[AddressNode][DoCrossChecks]");
-                throw new BTException(BTExceptionCodes.Tree_ErrorCheckingProperty);
+                throw new BTException((int)ErrorCodes.unableToCheckNode);
             }
         }
 
@@ -181,7 +181,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception e)
             {
                 LogManager.LogException(e, "[AddressPropertyGrid][SetData]");
-                throw new BTException(BTExceptionCodes.GenericErrorSettingTheData);
+                throw new BTException((int)ErrorCodes.unableToSetValueNode);
             }
         }
 
@@ -213,7 +213,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception e)
             {
                 LogManager.LogException(e, "[AddressPropertyGrid][Draw]");
-                throw new BTException(BTExceptionCodes.GenericErrorDrawingNode);
+                throw new BTException((int)ErrorCodes.unableToDrawView);
             }
         }
         
@@ -265,7 +265,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch (Exception)
             {
-                ExceptionManager.Manage(new BTException(BTExceptionCodes.Tree_ErrorManagingNodePropertyChanging),
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToChangeValueNode),
                                          "[AddressPropertyGrid][OnPropertyChanged]");
             }
         }

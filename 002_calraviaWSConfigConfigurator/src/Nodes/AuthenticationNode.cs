@@ -98,7 +98,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             {
                 // Failures are handed to ExceptionManager and not rethrown, so the node can be
                 // left without a view.
-                ExceptionManager.Manage(new BTException(BTExceptionCodes.Tree_ErrorCreatingNode),
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToBuildNode),
                                          "[UsersNodeNode][BuildNode]");
             }
         }
@@ -116,7 +116,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new BTException(BTExceptionCodes.Tree_ErrorDrawingNode),
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToDrawNode),
                                          "[UsersNodeNode][DrawNode]");
             }
 
@@ -137,7 +137,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[AuthenticationNode][DoCrossChecks]");
-                throw new BTException(BTExceptionCodes.Tree_ErrorCheckingProperty);
+                throw new BTException((int)ErrorCodes.unableToCheckNode);
             }
         }
 
@@ -211,7 +211,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception e)
             {
                 LogManager.LogException(e, "[AuthenticationPropertyGrid][SetData]");
-                throw new BTException(BTExceptionCodes.GenericErrorSettingTheData);
+                throw new BTException((int)ErrorCodes.unableToSetValueNode);
             }
         }
 
@@ -328,7 +328,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception e)
             {
                 LogManager.LogException(e, "[AuthenticationPropertyGrid][Draw]");
-                throw new BTException(BTExceptionCodes.GenericErrorDrawingNode);
+                throw new BTException((int)ErrorCodes.unableToDrawView);
             }
         }
 
@@ -356,7 +356,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (BTException ex)
             {
                 LogManager.LogException(ex, "[AuthenticationPropertyGrid][OnDisplayedValuesNeeded]");
-                throw new BTException(BTExceptionCodes.GenericErrorDrawingNode);
+                throw new BTException((int)ErrorCodes.unableToDrawView);
             }
         }
 
@@ -451,7 +451,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch (Exception)
             {
-                ExceptionManager.Manage(new BTException(BTExceptionCodes.Tree_ErrorManagingNodePropertyChanging),
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToChangeValueNode),
                                          "[AuthenticationPropertyGrid][OnPropertyChanged]");
             }
         }

@@ -10,7 +10,6 @@ using CalraVia.Core.Exceptions;
 using CalraVia.Core.Utils;
 using CalraVia.Core.Validation;
 using CalraVia.Core.Validation.NodeListValidation;
-using CalraVia.Core.Utils.Conversion;
 using CalraVia.Configurators.Common.Entities.Misc;
 using calravia.WSConfig.Configurator.Project;
 using CalraVia.GUI.CommonComponents.Grids.PropertyGrids;

@@ -52,7 +52,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[LanguagePropertyGrid][SetData]");
-                throw new BTException((int)CalraViaException.SET_GRID_DATA_ERR);
+                throw new BTException((int)ErrorCodes.unableToSetValueNode);
             }
         }
 
@@ -88,7 +88,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[LanguagePropertyGrid][Draw]");
-                throw new BTException((int)CalraViaException.SET_GRID_DESIGN_ERR);
+                throw new BTException((int)ErrorCodes.unableToDrawView);
             }
         }
 
@@ -154,7 +154,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception)
             {
                 ExceptionManager.Manage(new BTException(
-                    (int)CalraViaException.PROPERTY_CHANGED_ERR), "[LanguagePropertyGrid][OnPropertyChanged]");
+                    (int)ErrorCodes.unableToChangeValueNode), "[LanguagePropertyGrid][OnPropertyChanged]");
             }
         }
 
@@ -194,7 +194,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (BTException ex)
             {
                 LogManager.LogException(ex, "[LanguagePropertyGrid][OnDisplayedValuesNeeded]");
-                throw new BTException((int)CalraViaException.SET_GRID_DESIGN_ERR);
+                throw new BTException((int)ErrorCodes.unableToDrawView);
             }
         }
         #endregion

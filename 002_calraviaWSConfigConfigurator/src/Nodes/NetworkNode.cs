@@ -53,7 +53,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch
             {
                 ExceptionManager.Manage(new BTException(
-                    (int)CalraViaException.NODE_BUILD_ERR), "[NetworkNode][BuildNode]");
+                    (int)ErrorCodes.unableToBuildNode), "[NetworkNode][BuildNode]");
             }
         }
 
@@ -70,7 +70,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch
             {
                 ExceptionManager.Manage(new BTException(
-                    (int)CalraViaException.NODE_DRAW_ERR), "[NetworkNode][DrawNode]");
+                    (int)ErrorCodes.unableToDrawNode), "[NetworkNode][DrawNode]");
             }
         }
 
@@ -88,7 +88,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             {
 
                 LogManager.LogException(ex, "[NetworkNode][DoCrossChecks]");
-                throw new BTException((int)CalraViaException.NODE_CROSS_CHK_ERR);
+                throw new BTException((int)ErrorCodes.unableToCheckNode);
             }
         }
 

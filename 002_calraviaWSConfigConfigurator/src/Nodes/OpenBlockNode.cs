@@ -65,7 +65,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             {
                 ExceptionManager.Manage
                     (
-                        new BTException(BTExceptionCodes.NodeBuildFailed),
+                        new BTException((int)ErrorCodes.unableToBuildNode),
                         "[OpenBlockNode][BuildNode]"
                     );
             }
@@ -83,7 +83,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             {
                 ExceptionManager.Manage
                     (
-                        new BTException(BTExceptionCodes.NodeDrawFailed),
+                        new BTException((int)ErrorCodes.unableToDrawNode),
                         "[OpenBlockNode][DrawNode]"
                     );
             }
@@ -98,7 +98,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[OpenBlockNode][DoCrossChecks]");
-                throw new BTException(BTExceptionCodes.NodeValidityCheckFailed);
+                throw new BTException((int)ErrorCodes.unableToCheckNode);
             }
         }
         internal override void DefineNodeDependencies()

@@ -58,7 +58,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[OpenBlockPropertyGrid][SetData]");
-                throw new BTException((int)CalraViaException.SET_GRID_DATA_ERR);
+                throw new BTException((int)ErrorCodes.unableToSetValueNode);
             }
         }
 
@@ -84,7 +84,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[OpenBlockPropertyGrid][Draw]");
-                throw new BTException((int)CalraViaException.SET_GRID_DESIGN_ERR);
+                throw new BTException((int)ErrorCodes.unableToDrawView);
             }
         }
 
@@ -138,7 +138,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch
             {
                 ExceptionManager.Manage(new BTException(
-                    (int)CalraViaException.PROPERTY_CHANGED_ERR), "[OpenBlockPropertyGrid][OnPropertyButtonClicked]");
+                    (int)ErrorCodes.unableToChangeValueNode), "[OpenBlockPropertyGrid][OnPropertyButtonClicked]");
                 // After an error the node is redrawn so the grid shows the node's actual contents
                 // again.
                 AppHelper.TreeManager.SelectedNode.DrawNode();

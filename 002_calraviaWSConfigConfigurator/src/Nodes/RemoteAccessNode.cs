@@ -53,7 +53,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch
             {
                 ExceptionManager.Manage(new BTException(
-                    (int)CalraViaException.NODE_BUILD_ERR), "[RemoteAccessNode][BuildNode]");
+                    (int)ErrorCodes.unableToBuildNode), "[RemoteAccessNode][BuildNode]");
             }
         }
 
@@ -70,7 +70,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch
             {
                 ExceptionManager.Manage(new BTException(
-                    (int)CalraViaException.NODE_DRAW_ERR), "[RemoteAccessNode][DrawNode]");
+                    (int)ErrorCodes.unableToDrawNode), "[RemoteAccessNode][DrawNode]");
             }
         }
 
@@ -88,7 +88,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             {
 
                 LogManager.LogException(ex, "[RemoteAccessNode][DoCrossChecks]");
-                throw new BTException((int)CalraViaException.NODE_CROSS_CHK_ERR);
+                throw new BTException((int)ErrorCodes.unableToCheckNode);
             }
         }
 

@@ -71,7 +71,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[RemoteAccessPropertyGrid][SetData]");
-                throw new BTException((int)CalraViaException.SET_GRID_DATA_ERR);
+                throw new BTException((int)ErrorCodes.unableToSetValueNode);
             }
         }
 
@@ -168,7 +168,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[RemoteAccessPropertyGrid][Draw]");
-                throw new BTException((int)CalraViaException.SET_GRID_DESIGN_ERR);
+                throw new BTException((int)ErrorCodes.unableToDrawView);
             }
         }
 
@@ -226,7 +226,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (BTException ex)
             {
                 LogManager.LogException(ex, "[RemoteAccessPropertyGrid][OnDisplayedValuesNeeded]");
-                throw new BTException((int)CalraViaException.SET_GRID_DESIGN_ERR);
+                throw new BTException((int)ErrorCodes.unableToDrawView);
             }
         }
 
@@ -340,7 +340,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception)
             {
                 ExceptionManager.Manage(new BTException(
-                    (int)CalraViaException.PROPERTY_CHANGED_ERR), "[RemoteAccessPropertyGrid][OnPropertyChanged]");
+                    (int)ErrorCodes.unableToChangeValueNode), "[RemoteAccessPropertyGrid][OnPropertyChanged]");
             }
         }
 
@@ -395,7 +395,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch
             {
                 ExceptionManager.Manage(new BTException(
-                    (int)CalraViaException.PROPERTY_CHANGED_ERR), "[RemoteAccessPropertyGrid][OnPropertyButtonClicked]");
+                    (int)ErrorCodes.unableToChangeValueNode), "[RemoteAccessPropertyGrid][OnPropertyButtonClicked]");
                 // After an error the node is redrawn so the grid shows the stored values again.
                 AppHelper.TreeManager.SelectedNode.DrawNode();
             }

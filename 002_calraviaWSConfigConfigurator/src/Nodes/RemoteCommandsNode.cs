@@ -51,7 +51,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch
             {
                 ExceptionManager.Manage(new BTException(
-                    (int)CalraViaException.NODE_BUILD_ERR), "[RemoteCommandsNode][BuildNode]");
+                    (int)ErrorCodes.unableToBuildNode), "[RemoteCommandsNode][BuildNode]");
             }
         }
 
@@ -67,7 +67,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch
             {
                 ExceptionManager.Manage(new BTException(
-                    (int)CalraViaException.NODE_DRAW_ERR), "[RemoteCommandsNode][DrawNode]");
+                    (int)ErrorCodes.unableToDrawNode), "[RemoteCommandsNode][DrawNode]");
             }
         }
 
@@ -85,7 +85,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             {
 
                 LogManager.LogException(ex, "[RemoteCommandsNode][DoCrossChecks]");
-                throw new BTException((int)CalraViaException.NODE_CROSS_CHK_ERR);
+                throw new BTException((int)ErrorCodes.unableToCheckNode);
             }
         }
 

@@ -61,7 +61,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch
 			{
 				// manage the error
-				ExceptionManager.Manage(new BTException (BTException.ExType.CanNotBuildPropGrid), "[RootNode][BuildNode]");
+				ExceptionManager.Manage(new BTException ((int)ErrorCodes.unableToBuildNode), "[RootNode][BuildNode]");
 			}
 		}
 
@@ -83,7 +83,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch 
 			{
 				// manage the error
-				ExceptionManager.Manage(new BTException (BTException.ExType.CanNotShowPropGrid), "[RootNode][DrawNode]");
+				ExceptionManager.Manage(new BTException ((int)ErrorCodes.unableToDrawNode), "[RootNode][DrawNode]");
 			}
 		}
 
@@ -100,7 +100,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch(Exception ex)
 			{
 				calravia.WSConfig.Common.StaticManagers.LogManager.LogException(ex, "[RootNode][DoCrossChecks]");
-				throw new BTException (BTException.ExType.CheckValidityError);
+				throw new BTException ((int)ErrorCodes.unableToCheckNode);
 			}
 		}
 
@@ -163,7 +163,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch (Exception ex)
 			{
 				calravia.WSConfig.Common.StaticManagers.LogManager.LogException(ex, "[RootPropertyGrid][Draw]");
-				throw new BTException (BTException.ExType.CanNotDrawPropGrid);
+				throw new BTException ((int)ErrorCodes.unableToDrawView);
 			}
 		}
 
@@ -231,7 +231,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			{
 				// Any failure is reported through ExceptionManager and not rethrown, so the grid
 				// event never escapes to the UI loop.
-				ExceptionManager.Manage(new BTException(BTException.ExType.CanNotPropChange), "[RootPropertyGrid][OnPropertyChanged]");
+				ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToChangeValueNode), "[RootPropertyGrid][OnPropertyChanged]");
 			}
 		}
 

@@ -67,7 +67,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch
 			{
 				// manage the error
-				ExceptionManager.Manage(new BTException (BTException.ExType.CanNotBuildPropGrid), "[SecurityNode][BuildNode]");
+				ExceptionManager.Manage(new BTException ((int)ErrorCodes.unableToBuildNode), "[SecurityNode][BuildNode]");
 			}
 		}
 
@@ -88,7 +88,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch 
 			{
 				// manage the error
-				ExceptionManager.Manage(new BTException (BTException.ExType.CanNotShowPropGrid), "[SecurityNode][DrawNode]");
+				ExceptionManager.Manage(new BTException ((int)ErrorCodes.unableToDrawNode), "[SecurityNode][DrawNode]");
 			}
 		}
 
@@ -105,7 +105,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch(Exception ex)
 			{
 				calravia.WSConfig.Common.StaticManagers.LogManager.LogException(ex, "[SecurityNode][DoCrossChecks]");
-				throw new BTException(BTException.ExType.CheckValidityError);
+				throw new BTException((int)ErrorCodes.unableToCheckNode);
 			}
 		}
 

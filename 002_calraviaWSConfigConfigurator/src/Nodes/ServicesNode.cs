@@ -66,7 +66,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch
 			{
 				// manage the error
-				ExceptionManager.Manage(new BTException (BTException.ExType.CanNotBuildPropGrid), "[ServicesNode][BuildNode]");
+				ExceptionManager.Manage(new BTException ((int)ErrorCodes.unableToBuildNode), "[ServicesNode][BuildNode]");
 			}
 		}
 
@@ -87,7 +87,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch 
 			{
 				// manage the error
-				ExceptionManager.Manage(new BTException (BTException.ExType.CanNotShowPropGrid), "[ServicesNode][DrawNode]");
+				ExceptionManager.Manage(new BTException ((int)ErrorCodes.unableToDrawNode), "[ServicesNode][DrawNode]");
 			}
 		}
 
@@ -104,7 +104,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch(Exception ex)
 			{
 				calravia.WSConfig.Common.StaticManagers.LogManager.LogException(ex, "[ServicesNode][DoCrossChecks]");
-				throw new BTException(BTException.ExType.CheckValidityError);
+				throw new BTException((int)ErrorCodes.unableToCheckNode);
 			}
 		}
 

@@ -69,7 +69,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch
 			{
 				// manage the error
-				ExceptionManager.Manage(new BTException (BTException.ExType.CanNotBuildPropGrid), "[UnivocalIdentifierNode][BuildNode]");
+				ExceptionManager.Manage(new BTException ((int)ErrorCodes.unableToBuildNode), "[UnivocalIdentifierNode][BuildNode]");
 			}
 		}
 
@@ -90,7 +90,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch 
 			{
 				// manage the error
-				ExceptionManager.Manage(new BTException (BTException.ExType.CanNotShowPropGrid), "[UnivocalIdentifierNode][DrawNode]");
+				ExceptionManager.Manage(new BTException ((int)ErrorCodes.unableToDrawNode), "[UnivocalIdentifierNode][DrawNode]");
 			}
 		}
 
@@ -107,7 +107,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch(Exception ex)
 			{
 				calravia.WSConfig.Common.StaticManagers.LogManager.LogException(ex, "[univocalIdentifierNode][DoCrossChecks]");
-				throw new BTException(BTException.ExType.CheckValidityError);
+				throw new BTException((int)ErrorCodes.unableToCheckNode);
 			}
 		}
 
@@ -152,7 +152,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch(Exception ex)
 			{
 				calravia.WSConfig.Common.StaticManagers.LogManager.LogException(ex, "[UnivocalIdentifierPropertyGrid][SetData]");
-				throw new BTException (BTException.ExType.SetDataError);
+				throw new BTException ((int)ErrorCodes.unableToSetValueNode);
 			}
 		}
 
@@ -190,7 +190,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch (Exception ex)
 			{
 				calravia.WSConfig.Common.StaticManagers.LogManager.LogException(ex, "[UnivocalIdentifierPropertyGrid][Draw]");
-				throw new BTException (BTException.ExType.CanNotDrawPropGrid);
+				throw new BTException ((int)ErrorCodes.unableToDrawView);
 			}
 		}
 
@@ -249,7 +249,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			{
 				// Failures are reported and not rethrown, so the grid event never escapes to the
 				// UI.
-				ExceptionManager.Manage(new BTException(BTException.ExType.CanNotPropChange), "[UnivocalIdentifierPropertyGrid][OnPropertyChanged]");
+				ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToChangeValueNode), "[UnivocalIdentifierPropertyGrid][OnPropertyChanged]");
 			}
 		}
 

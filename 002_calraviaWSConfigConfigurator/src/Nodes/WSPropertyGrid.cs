@@ -171,8 +171,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				LogManager.LogException(ex, "[WebPagesAppliancesPropertyGrid][Draw]");
 
 				// Throw BTException.
-				throw new BTException(BTException.CONFIGURATOR_APPLIANCES + BTException.CONFIG_GENERIC + BTException.CONFIG_DRAWING +
-				                      BTException.SMALL_EXCEPTION);
+				throw new BTException((int)ErrorCodes.unableToDrawView);
 			}
 		}
 

@@ -65,7 +65,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 LogManager.LogException( catchEx, "[WebPagesAnswerMachineNode][InitNode]" );
                 // The original exception is logged and replaced with a generic node-init error for
                 // the caller.
-                throw new BTException( BTException.CANNOT_INIT_NODE );
+                throw new BTException( (int)ErrorCodes.unableToInitNode );
             }
         }
 
@@ -101,7 +101,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             {
                 // Any build failure is reported through the exception manager instead of
                 // propagating.
-                ExceptionManager.Manage(new BTException(BTException.CANNOT_BUILD_NODE), "[WebPagesAnswerMachineNode][BuildNode]");
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToBuildNode), "[WebPagesAnswerMachineNode][BuildNode]");
             }
         }
 
@@ -207,7 +207,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             
             catch
             {
-                ExceptionManager.Manage(new BTException(BTException.CANNOT_DRAW_NODE), "[WebPagesAnswerMachineNode][DrawNode]");
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToDrawNode), "[WebPagesAnswerMachineNode][DrawNode]");
             }
         }
 
@@ -248,7 +248,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             {
                 LogManager.LogException(catchEx, "[WebPagesAnswerMachineNode][DoCrossChecks]");
                 // Validation failures are logged and rethrown as a cross-check error.
-                throw new BTException(BTException.CANNOT_DO_CROSS_CHECKS);
+                throw new BTException((int)ErrorCodes.unableToCheckNode);
             }
         }
 

@@ -63,7 +63,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception exc)
             {
                 LogManager.LogException(exc,"[WebPagesAutomationNode][InitNode]");
-                throw new BTException((int)ExceptionEnum.NodeInitializationError);
+                throw new BTException((int)ErrorCodes.unableToInitNode);
             }
         }
 
@@ -116,7 +116,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new BTException((int)ExceptionEnum.NodeBuildError),
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToBuildNode),
                     "[WebPagesAutomationNode][BuildNode]");
             }
         }
@@ -296,7 +296,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new BTException((int)ExceptionEnum.NodeDrawError),
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToDrawNode),
                     "[WebPagesAutomationNode][DrawNode]");
             }
         }
@@ -385,7 +385,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception exc)
             {
                 LogManager.LogException(exc, "[WebPagesNode][DoCrossChecks]");
-                throw new BTException((int)ExceptionEnum.ValidityCheckError);
+                throw new BTException((int)ErrorCodes.unableToCheckNode);
             }
         }
 

@@ -96,7 +96,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 LogManager.LogException(e, "[WebPagesAutomationOmzGridEx][Draw]");
                 // The original exception is only logged; callers receive a BTException with
                 // ConfiguratorDrawError and no inner exception.
-                throw (new BTException(BTExceptionCode.ConfiguratorDrawError));
+                throw (new BTException((int)StaticManagers.ErrorCodes.unableToDrawView));
             }
             finally
             {

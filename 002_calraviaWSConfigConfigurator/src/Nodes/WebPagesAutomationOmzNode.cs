@@ -76,7 +76,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                StaticManagers.ExceptionManager.Manage(new BTException((int)ExceptionEnum.NodeBuildError),
+                StaticManagers.ExceptionManager.Manage(new BTException((int)StaticManagers.ErrorCodes.unableToBuildNode),
                     "[WebPagesAutomationOmzNode][BuildNode]");
             }
         }

@@ -98,7 +98,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesCamerasPropertyGrid][SetData]");
-                throw new BTException((int)BTErrors.GridSetData);
+                throw new BTException((int)ErrorCodes.unableToSetValueNode);
             }
         }
 
@@ -258,7 +258,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesCamerasPropertyGrid][Draw]");
-                throw new BTException((int)BTErrors.GridDraw);
+                throw new BTException((int)ErrorCodes.unableToDrawView);
             }
         }
 
@@ -317,7 +317,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (BTException ex)
             {
                 LogManager.LogException(ex, "[WebPagesCamerasPropertyGrid][OnDisplayedValuesNeeded]");
-                throw new BTException((int)BTErrors.GridDraw);
+                throw new BTException((int)ErrorCodes.unableToDrawView);
             }
         }
 
@@ -472,7 +472,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch (Exception)
             {
-                ExceptionManager.Manage(new BTException((int)BTErrors.GridPropertyChanged),
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToChangeValueNode),
                                         "[WebPagesCamerasPropertyGrid][OnPropertyChanged]");
             }
         }

@@ -256,7 +256,7 @@ namespace calravia.WSConfig.Configurator.Nodes
         /// <param name="validityCheckMode"></param>
         /// <param name="nodeStatus">status of the node upon check</param>
         /// <returns>TRUE if the node is valid, FALSE if invalid</returns>
-        public override bool CheckValidity(ValidityCheckModes validityCheckMode, out NodeListValidation.NodeStatus nodeStatus)
+        public override bool CheckValidity(ValidityCheckModes validityCheckMode, out CalraVia.Core.Validation.NodeListValidation.NodeStatus nodeStatus)
         {
             // No rules are checked here: the status is only reset and the node is always reported
             // as valid.
@@ -523,7 +523,7 @@ namespace calravia.WSConfig.Configurator.Nodes
         /// </summary>
         /// <param name="nodeStatus">The current status of the node</param>
         /// <returns>TRUE if the hierarchy is valid, FALSE if invalid</returns>
-        internal override bool CheckValidity(ValidityCheckModes validityCheckMode, out NodeListValidation.NodeStatus nodeStatus)
+        internal override bool CheckValidity(ValidityCheckModes validityCheckMode, out CalraVia.Core.Validation.NodeListValidation.NodeStatus nodeStatus)
         {
             try
             {

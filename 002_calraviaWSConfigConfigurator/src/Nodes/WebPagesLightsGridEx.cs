@@ -57,7 +57,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception e)
             {
                 LogManager.LogException(e, "[WebPagesLightsGridEx][SetData]");
-                throw (new BTException(BTExceptionCode.SetNodeDataError));
+                throw (new BTException((int)StaticManagers.ErrorCodes.unableToSetValueNode));
             }
         }
 
@@ -89,7 +89,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception e)
             {
                 LogManager.LogException(e, "[WebPagesLightsGridEx][Draw]");
-                throw (new BTException(BTExceptionCode.ConfiguratorDrawError));
+                throw (new BTException((int)StaticManagers.ErrorCodes.unableToDrawView));
             }
             finally
             {
@@ -364,7 +364,7 @@ namespace calravia.WSConfig.Configurator.Nodes
         /// This always returns true; it only resets the node status, fully for a project-wide check
         /// and only the dependent part otherwise.
         /// </summary>
-        public override bool CheckValidity(ValidityCheckModes validityCheckMode, out NodeListValidation.NodeStatus nodeStatus)
+        public override bool CheckValidity(ValidityCheckModes validityCheckMode, out CalraVia.Core.Validation.NodeListValidation.NodeStatus nodeStatus)
         {
             nodeStatus = CurrentNodeStatus;
             if (validityCheckMode == ValidityCheckModes.ProjectValidityCheck)

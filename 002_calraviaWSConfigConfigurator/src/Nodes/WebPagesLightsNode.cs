@@ -86,7 +86,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch(Exception ex) 
 			{
 				LogManager.LogException(ex, "[WebPagesLightsNode][InitNode]");
-				throw new BTException(BTExceptionCodes.WebPagesLightsNode_ErrorWhileInitializingObject);
+				throw new BTException((int)ErrorCodes.unableToInitNode);
 			}
 		}
 
@@ -130,7 +130,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			}
 			catch
 			{
-				ExceptionManager.Manage(new BTException(BTExceptionCodes.WebPagesLightsNode_ErrorWhileBuildingNode), "[WebPagesLightsNode][BuildNode]");
+				ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToBuildNode), "[WebPagesLightsNode][BuildNode]");
 			}
 		}
 
@@ -296,7 +296,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			}
 			catch
 			{
-				ExceptionManager.Manage(new BTException(BTExceptionCodes.WebPagesLightsNode_ErrorWhileDrawingNode), "[WebPagesLightsNode][DrawNode]");
+				ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToDrawNode), "[WebPagesLightsNode][DrawNode]");
 			}
 		}
 
@@ -369,7 +369,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 		}
 
 
-		internal override bool CheckValidity(ValidityCheckModes validityCheckMode, out NodeStatus nodeStatus)
+		internal override bool CheckValidity(ValidityCheckModes validityCheckMode, out CalraVia.Core.Validation.NodeListValidation.NodeStatus nodeStatus)
 		{
 			try
 			{
@@ -379,7 +379,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch (Exception ex)
 			{
 				LogManager.LogException(ex, "[WebPagesNode][DoCrossChecks]");
-				throw new BTException(BTExceptionCodes.WebPagesLightsNode_ErrorWhileCheckingForValidity);
+				throw new BTException((int)ErrorCodes.unableToCheckNode);
 			}
 		}
 

@@ -58,7 +58,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch
 			{
 				// manage the error
-				ExceptionManager.Manage(new BTException (BTException.ExType.CanNotBuildPropGrid), "[WebPagesNode][BuildNode]");
+				ExceptionManager.Manage(new BTException ((int)ErrorCodes.unableToBuildNode), "[WebPagesNode][BuildNode]");
 			}
 		}
 
@@ -79,7 +79,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch 
 			{
 				// manage the error
-				ExceptionManager.Manage(new BTException (BTException.ExType.CanNotShowPropGrid), "[WebPagesNode][DrawNode]");
+				ExceptionManager.Manage(new BTException ((int)ErrorCodes.unableToDrawNode), "[WebPagesNode][DrawNode]");
 			}
 		}
 
@@ -95,7 +95,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch(Exception ex)
 			{
 				calravia.WSConfig.Common.StaticManagers.LogManager.LogException(ex, "[WebPagesNode][DoCrossChecks]");
-				throw new BTException(BTException.ExType.CheckValidityError);
+				throw new BTException((int)ErrorCodes.unableToCheckNode);
 			}
 		}
 

@@ -99,7 +99,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 LogManager.LogException(ex, "[WebPagesScenariosNode][InitNode]");
                 // The original exception is logged here and only a generic init-failure code goes
                 // to the caller.
-                throw new BTException(BTExceptionCodes.NodeInitFailed);
+                throw new BTException((int)ErrorCodes.unableToInitNode);
             }
         }
 
@@ -156,7 +156,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             {
                 ExceptionManager.Manage
                     (
-                        new BTException(BTExceptionCodes.NodeBuildFailed),
+                        new BTException((int)ErrorCodes.unableToBuildNode),
                         "[WebPagesScenariosNode][BuildNode]"
                     );
             }
@@ -367,7 +367,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             {
                 ExceptionManager.Manage
                     (
-                        new BTException(BTExceptionCodes.NodeDrawFailed),
+                        new BTException((int)ErrorCodes.unableToDrawNode),
                         "[WebPagesScenariosNode][DrawNode]"
                     );
             }
@@ -459,7 +459,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesScenariosNode][DoCrossChecks]");
-                throw new BTException(BTExceptionCodes.NodeValidityCheckFailed);
+                throw new BTException((int)ErrorCodes.unableToCheckNode);
             }
         }
 

@@ -87,7 +87,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             {
                 ExceptionManager.Manage
                     (
-                        new BTException(BTExceptionCodes.NodeBuildFailed),
+                        new BTException((int)ErrorCodes.unableToBuildNode),
                         "[WebPagesScenariosOmzNode][BuildNode]"
                     );
             }

@@ -5,7 +5,7 @@ using CalraVia.Core.Validation;
 using CalraVia.Core.Validation.NodeListValidation;
 using CalraVia.Core.Exceptions;
 using CalraVia.GUI.CommonComponents.Grids;
-using CalraVia.WSConfig.Common.StaticManagers;
+using calravia.WSConfig.Common.StaticManagers;
 using calravia.WSConfig.Configurator.Project;
 using calravia.WSConfig.Configurator.Resources.Languages;
 using calravia.WSConfig.Configurator.StaticManagers;
@@ -76,7 +76,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (System.Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesTempControlUnitNode][InitNode]");
-                throw new BTException((int)Errors.InitNodeLoad);
+                throw new BTException((int)ErrorCodes.unableToInitNode);
             }
         }
         private void BuildSubNodes()
@@ -110,7 +110,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new BTException((int)Errors.BuildNodeLoad), "[WebPagesTempControlUnitNode][BuildNode]");
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToBuildNode), "[WebPagesTempControlUnitNode][BuildNode]");
             }
         }
         internal override void DrawNode()
@@ -122,7 +122,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new BTException((int)Errors.DrawNodeLoad), "[WebPagesTempControlUnitNode][DrawNode]");
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToDrawNode), "[WebPagesTempControlUnitNode][DrawNode]");
             }
         }
         internal override bool CheckValidity(ValidityCheckModes validityCheckMode, out NodeStatus nodeStatus)
@@ -136,7 +136,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (System.Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesTempControlUnitNode][DoCrossChecks]");
-                throw new BTException((int)Errors.CheckValidity);
+                throw new BTException((int)ErrorCodes.unableToCheckNode);
             }
         }
 

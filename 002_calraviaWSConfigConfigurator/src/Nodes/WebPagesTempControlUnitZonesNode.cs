@@ -3,14 +3,13 @@ using System.Collections.Generic;
 using CalraVia.Configurators.Common.Entities.WebPages;
 using CalraVia.Configurators.Common.Entities.WebPages.GenericScenarios;
 using CalraVia.Core;
-using CalraVia.Core.Common;
 using CalraVia.Core.Validation;
 using CalraVia.Core.Validation.NodeListValidation;
 using CalraVia.Core.Exceptions;
 using CalraVia.GUI.CommonComponents.Grids;
 using CalraVia.GUI.CommonComponents.Grids.GridEXes;
 using CalraVia.GUI.CommonComponents.Grids.Misc;
-using CalraVia.WSConfig.Common.StaticManagers;
+using calravia.WSConfig.Common.StaticManagers;
 using calravia.WSConfig.Configurator.Project;
 using calravia.WSConfig.Configurator.Resources;
 using calravia.WSConfig.Configurator.Resources.Languages;
@@ -93,7 +92,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 LogManager.LogException(ex, "[WebPagesTempControlUnitZonesNode][InitNode]");
                 // The original exception is logged first and then replaced by a generic error
                 // code, so the caller never sees the cause.
-                throw new BTException((int)Errors.InitNodeLoad);
+                throw new BTException((int)ErrorCodes.unableToInitNode);
             }
         }
         internal override void BuildNode()
@@ -125,7 +124,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new BTException((int)Errors.BuildNodeLoad), "[WebPagesTempControlUnitZonesNode][BuildNode]");
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToBuildNode), "[WebPagesTempControlUnitZonesNode][BuildNode]");
             }
         }
 
@@ -217,7 +216,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new BTException((int)Errors.DrawNodeLoad), "[WebPagesTempControlUnitZonesNode][DrawNode]");
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToDrawNode), "[WebPagesTempControlUnitZonesNode][DrawNode]");
             }
         }
         /// <summary>
@@ -255,7 +254,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesTempControlUnitZonesNode][DoCrossChecks]");
-                throw new BTException((int)Errors.CheckValidity);
+                throw new BTException((int)ErrorCodes.unableToCheckNode);
             }  
         }
 
@@ -315,7 +314,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesTempControlUnitZonesGridEx][SetData]");
-                throw new BTException((int)Errors.NodeDataLoad);
+                throw new BTException((int)ErrorCodes.unableToSetValueNode);
             }
         }
         public override void Draw(string nodeLabel)
@@ -339,7 +338,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesTempControlUnitZonesGridEx][Draw]");
-                throw new BTException((int)Errors.DrawNodeGrid);
+                throw new BTException((int)ErrorCodes.unableToDrawView);
             }
             finally
             {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using CalraVia.WSConfig.Common.StaticManagers;
+using calravia.WSConfig.Common.StaticManagers;
 using calravia.WSConfig.Configurator.Resources;
 using calravia.WSConfig.Configurator.Resources.Languages;
 using System.Drawing;
@@ -36,7 +36,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesTempControlUnitsGridEx][SetData]");
-                throw new BTException((int)Errors.NodeDataLoad);
+                throw new BTException((int)StaticManagers.ErrorCodes.unableToSetValueNode);
             }
         }
         public override void Draw(string nodeLabel)
@@ -60,7 +60,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesTempControlUnitsGridEx][Draw]");
-                throw new BTException((int)Errors.DrawNodeGrid);
+                throw new BTException((int)StaticManagers.ErrorCodes.unableToDrawView);
             }
             finally
             {

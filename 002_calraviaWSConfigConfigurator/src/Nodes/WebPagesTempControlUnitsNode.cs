@@ -80,7 +80,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesTempControlUnitsNode][InitNode]");
-                throw new BTException(BTExceptionCodes.InitNode);
+                throw new BTException((int)ErrorCodes.unableToInitNode);
             }
         }
 
@@ -110,7 +110,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new BTException(BTExceptionCodes.BuildNode), "[WebPagesTempControlUnitsNode][BuildNode]");
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToBuildNode), "[WebPagesTempControlUnitsNode][BuildNode]");
             }
         }
 
@@ -271,7 +271,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new BTException(BTExceptionCodes.PaintControl), "[WebPagesTempControlUnitsNode][DrawNode]");
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToDrawNode), "[WebPagesTempControlUnitsNode][DrawNode]");
             }
         }
 
@@ -326,7 +326,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesTempControlUnitsNode][DoCrossChecks]");
-                throw new BTException(BTExceptionCodes.Validation);
+                throw new BTException((int)ErrorCodes.unableToCheckNode);
             }
         }
         #endregion

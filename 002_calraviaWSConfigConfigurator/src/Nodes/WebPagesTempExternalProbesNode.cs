@@ -72,7 +72,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesTempExternalProbesNode][InitNode]");
-                throw new BTException((int)BTErrors.BtTNodeInitNode);
+                throw new BTException((int)ErrorCodes.unableToInitNode);
             }
 
 
@@ -122,7 +122,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new BTException((int)BTErrors.BtTNodeBuildNode),
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToBuildNode),
                                         "[WebPagesTempExternalProbesNode][BuildNode]");
             }
         }
@@ -226,7 +226,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new BTException((int)BTErrors.BtTNodeDrawNode),
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToDrawNode),
                                         "[WebPagesTempExternalProbesNode][DrawNode]");
             }
         }
@@ -265,7 +265,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesTempExternalProbesNode][DoCrossChecks]");
-                throw new BTException((int)BTErrors.BtTNodeDoCrossCheck);
+                throw new BTException((int)ErrorCodes.unableToCheckNode);
             }
         }
 

@@ -72,7 +72,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesTempNotControlledZonesNode][InitNode]");
-                throw new BTException(BTExceptionCodes.InitNode);
+                throw new BTException((int)ErrorCodes.unableToInitNode);
             }
         }
 
@@ -98,7 +98,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new BTException(BTExceptionCodes.BuildNode), "[WebPagesTempNotControlledZonesNode][BuildNode]");
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToBuildNode), "[WebPagesTempNotControlledZonesNode][BuildNode]");
             }
         }
 
@@ -197,7 +197,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new BTException(BTExceptionCodes.PaintControl), "[WebPagesTempNotControlledZonesNode][DrawNode]");
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToDrawNode), "[WebPagesTempNotControlledZonesNode][DrawNode]");
             }
         }
 
@@ -236,7 +236,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesTempNotControlledZonesNode][DoCrossChecks]");
-                throw new BTException(BTExceptionCodes.Validation);
+                throw new BTException((int)ErrorCodes.unableToCheckNode);
             }
         }
         #endregion

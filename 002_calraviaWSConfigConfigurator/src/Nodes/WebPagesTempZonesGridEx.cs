@@ -42,7 +42,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesTempZonesGridEx][SetData]");
-                throw new BTException(BTExceptionCodes.InvalidArgument);
+                throw new BTException((int)StaticManagers.ErrorCodes.unableToSetValueNode);
             }
         }
 
@@ -72,7 +72,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesTempZonesGridEx][Draw]");
-                throw new BTException(BTExceptionCodes.GridDraw);
+                throw new BTException((int)StaticManagers.ErrorCodes.unableToDrawView);
             }
             finally
             {

@@ -69,7 +69,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch
 			{
 				// manage the error
-				ExceptionManager.Manage(new BTException (BTException.ExType.CanNotBuildPropGrid), "[WebSessionNode][BuildNode]");
+				ExceptionManager.Manage(new BTException ((int)ErrorCodes.unableToBuildNode), "[WebSessionNode][BuildNode]");
 			}
 		}
 
@@ -90,7 +90,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch 
 			{
 				// manage the error
-				ExceptionManager.Manage(new BTException (BTException.ExType.CanNotShowPropGrid), "[WebSessionNode][DrawNode]");
+				ExceptionManager.Manage(new BTException ((int)ErrorCodes.unableToDrawNode), "[WebSessionNode][DrawNode]");
 			}
 		}
 
@@ -107,7 +107,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch(Exception ex)
 			{
 				calravia.WSConfig.Common.StaticManagers.LogManager.LogException(ex, "[WebSessionNode][DoCrossChecks]");
-				throw new BTException(BTException.ExType.CheckValidityError);
+				throw new BTException((int)ErrorCodes.unableToCheckNode);
 			}
 		}
 
@@ -154,7 +154,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch(Exception ex)
 			{
 				calravia.WSConfig.Common.StaticManagers.LogManager.LogException(ex, "[WebSessionPropertyGrid][SetData]");
-				throw new BTException (BTException.ExType.SetDataError);
+				throw new BTException ((int)ErrorCodes.unableToSetValueNode);
 			}
 		}
 
@@ -188,7 +188,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch (Exception ex)
 			{
 				calravia.WSConfig.Common.StaticManagers.LogManager.LogException(ex, "[WebSessionPropertyGrid][Draw]");
-				throw new BTException (BTException.ExType.CanNotDrawPropGrid);
+				throw new BTException ((int)ErrorCodes.unableToDrawView);
 			}
 		}
 
@@ -226,7 +226,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				// Only BTException is caught here; any other exception leaves the handler
 				// unchanged.
 				calravia.WSConfig.Common.StaticManagers.LogManager.LogException(ex, "[ClockPropertyGrid][OnDisplayedValuesNeeded]");
-				throw new BTException(BTException.ExType.CanNotDrawPropGrid);
+				throw new BTException((int)ErrorCodes.unableToDrawView);
 			}
 		}
 
@@ -282,7 +282,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			}
 			catch(Exception)
 			{
-				ExceptionManager.Manage(new BTException(BTException.ExType.CanNotPropChange), "[WebSessionPropertyGrid][OnPropertyChanged]");
+				ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToChangeValueNode), "[WebSessionPropertyGrid][OnPropertyChanged]");
 			}
 		}
 

@@ -52,7 +52,7 @@ namespace calravia.WSConfig.Configurator.StaticManagers
 		
 		/// <summary>
 		/// The resource key is "err_" plus the enum member name. A code defined as
-		/// CannotSaveProject gives "err_CannotSaveProject".
+		/// unableToSaveProject gives "err_unableToSaveProject".
 		/// </summary>
 		private static string GetErrorCodeText(BTException ex)
 		{

@@ -1,0 +1,32 @@
+using System;
+
+namespace CalraVia.Core.Exceptions
+{
+    /// <summary>
+    /// An application error carrying a numeric code; the code names a member of the caller's
+    /// error-code enum, whose "err_" text the error managers show. A text-only exception has
+    /// code -1 (undefined).
+    /// </summary>
+    public class BTException : Exception
+    {
+        public BTException(int errorCode)
+            : base("Error code " + errorCode)
+        {
+            ErrorCode = errorCode;
+        }
+
+        public BTException(int errorCode, string message)
+            : base(message)
+        {
+            ErrorCode = errorCode;
+        }
+
+        public BTException(string message)
+            : base(message)
+        {
+            ErrorCode = -1;
+        }
+
+        public int ErrorCode { get; private set; }
+    }
+}
