@@ -7,7 +7,6 @@ using VisualHint.SmartPropertyGrid;
 using CalraVia.Core.Exceptions;
 using CalraVia.Core.Validation;
 
-using CalraVia.Configurators.Common.Entities.Clocks;
 
 using CalraVia.GUI.CommonComponents.Grids;
 using CalraVia.GUI.CommonComponents.Grids.PropertyGrids;

@@ -266,7 +266,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				                                                    Id											,
 					                                                Lang.prpGrid_emailNotification_tls_title	,
 					                                                typeof(String)								,
-					                                                _nodeValue.Notification.Tls == EmailNotification.EnablingStates.DISABLED ? Lang.genericText_off : Lang.genericText_on,
+					                                                _nodeValue.Notification.Tls == EmailNotification.EnablingStates.Off ? Lang.genericText_off : Lang.genericText_on,
 					                                                Lang.prpGrid_emailNotification_tls_comment	);
 				enameaEnum.Property.Tag							= PropertyStatusTags.NONE;
 				enameaEnum.Property.Value.ImageSize				= new Size(						16,16						);
@@ -279,7 +279,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				                                                    Id											,
 					                                                Lang.prpGrid_emailNotification_startTls_title	,
 					                                                typeof(String)								,
-					                                                _nodeValue.Notification.StartTls == EmailNotification.EnablingStates.DISABLED ? Lang.genericText_off : Lang.genericText_on,
+					                                                _nodeValue.Notification.StartTls == EmailNotification.EnablingStates.Off ? Lang.genericText_off : Lang.genericText_on,
 					                                                Lang.prpGrid_emailNotification_startTls_comment	);
 				enameaEnum.Property.Tag							= PropertyStatusTags.NONE;
 				enameaEnum.Property.Value.ImageSize				= new Size(						16,16						);
@@ -330,14 +330,14 @@ namespace calravia.WSConfig.Configurator.Nodes
                 // loop, or the loop would override them.
                 if (_nodeValue.Enabling != "0")
 				{
-				    EnableProperty((FindProperty(7)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypeValues.WITHOUT_SMTP_AUTHENTICATION);   // user
-				    EnableProperty((FindProperty(8)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypeValues.WITHOUT_SMTP_AUTHENTICATION);   // password
-				    EnableProperty((FindProperty(10)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypeValues.WITHOUT_SMTP_AUTHENTICATION);  // Tls
+				    EnableProperty((FindProperty(7)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypes.__Null);   // user
+				    EnableProperty((FindProperty(8)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypes.__Null);   // password
+				    EnableProperty((FindProperty(10)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypes.__Null);  // Tls
 				    // Start TLS and the trust file follow the TLS state, not the authentication
 				    // type. Here, at draw time, they can stay enabled without authentication as
 				    // long as TLS is on.
-				    EnableProperty((FindProperty(11)), _nodeValue.Notification.Tls != EmailNotification.EnablingStates.DISABLED);  // startTls
-				    EnableProperty((FindProperty(12)), _nodeValue.Notification.Tls != EmailNotification.EnablingStates.DISABLED);  // tlsTrustFile
+				    EnableProperty((FindProperty(11)), _nodeValue.Notification.Tls != EmailNotification.EnablingStates.Off);  // startTls
+				    EnableProperty((FindProperty(12)), _nodeValue.Notification.Tls != EmailNotification.EnablingStates.Off);  // tlsTrustFile
 				}
 			}
             catch (Exception exc)
@@ -480,19 +480,19 @@ namespace calravia.WSConfig.Configurator.Nodes
                             // with the four entries listed for id 6 in OnDisplayedValuesNeeded,
                             // where the first entry is labelled index M1.
                             _nodeValue.ToXmlAuthenticationType  (	(((PropInPlaceList)InPlaceControl).SelectedIndex)	);
-                            EnableProperty((FindProperty(7)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypeValues.WITHOUT_SMTP_AUTHENTICATION);  // user
-                            EnableProperty((FindProperty(8)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypeValues.WITHOUT_SMTP_AUTHENTICATION);  // password
-                            EnableProperty((FindProperty(10)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypeValues.WITHOUT_SMTP_AUTHENTICATION);  // Tls
+                            EnableProperty((FindProperty(7)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypes.__Null);  // user
+                            EnableProperty((FindProperty(8)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypes.__Null);  // password
+                            EnableProperty((FindProperty(10)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypes.__Null);  // Tls
                             // On an authentication change, Start TLS and the trust file follow the
                             // authentication type, whereas Draw and case 10 tie them to TLS. The
                             // row states can therefore differ until the next redraw.
-                            EnableProperty((FindProperty(11)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypeValues.WITHOUT_SMTP_AUTHENTICATION);  // startTls
-                            EnableProperty((FindProperty(12)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypeValues.WITHOUT_SMTP_AUTHENTICATION);  // tlsTrustFile
+                            EnableProperty((FindProperty(11)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypes.__Null);  // startTls
+                            EnableProperty((FindProperty(12)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypes.__Null);  // tlsTrustFile
 
                             // Without SMTP authentication, user, password and every TLS setting
                             // are reset, and the buffered trust file folder is emptied, so no
                             // stale credentials or certificate stay in the project.
-                            if (_nodeValue.Notification.AuthenticationType == EmailNotification.AuthenticationTypeValues.WITHOUT_SMTP_AUTHENTICATION)
+                            if (_nodeValue.Notification.AuthenticationType == EmailNotification.AuthenticationTypes.__Null)
                             {
                                 // Only the grid cells of user and password are cleared here; the
                                 // node's User and Password fields keep their values.
@@ -502,8 +502,8 @@ namespace calravia.WSConfig.Configurator.Nodes
                                 // The node fields are written directly, because setting a grid
                                 // value here does not go through the case 10 and case 11 branches
                                 // of this handler.
-                                _nodeValue.Notification.Tls = EmailNotification.EnablingStates.DISABLED;
-                                _nodeValue.Notification.StartTls = EmailNotification.EnablingStates.DISABLED;
+                                _nodeValue.Notification.Tls = EmailNotification.EnablingStates.Off;
+                                _nodeValue.Notification.StartTls = EmailNotification.EnablingStates.Off;
                                 _nodeValue.Notification.TlsTrustFile = string.Empty;
                                 AppFolderManager.ClearFolder(FolderTypes.TlsTrustFileBuffer, BTUtil.DeleteOptions.RecursiveFiles);
                                 FindProperty(11).Property.Value.SetValue(Lang.genericText_off);  // startTls
@@ -515,7 +515,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                             // An empty user is refused only while authentication is required. The
                             // handler returns before trackPropertyChanged is set, so the node
                             // keeps its old value and no change is reported.
-                            if (pval == string.Empty && _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypeValues.WITHOUT_SMTP_AUTHENTICATION)
+                            if (pval == string.Empty && _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypes.__Null)
                             {
                                 // The grid is shown before the message box so the error dialog
                                 // appears over a visible page.
@@ -529,7 +529,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                         case 8: // password
                             // Same rule as the user field: an empty password with authentication
                             // active is rejected, and nothing is stored or reported.
-                            if (pval == string.Empty && _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypeValues.WITHOUT_SMTP_AUTHENTICATION)
+                            if (pval == string.Empty && _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypes.__Null)
                             {
                                 Show();
                                 MessageBox.Show(Lang.validator_message_errorEmptyValue, AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -546,15 +546,15 @@ namespace calravia.WSConfig.Configurator.Nodes
                             // Index 0 of the off/on list means DISABLED and any other index means
                             // ENABLED, so the list order for ids 10, 11 and 13 must stay off
                             // first, on second.
-                            _nodeValue.Notification.Tls = ((PropInPlaceList)InPlaceControl).SelectedIndex == 0 ? EmailNotification.EnablingStates.DISABLED : EmailNotification.EnablingStates.ENABLED;
-                            EnableProperty((FindProperty(11)), _nodeValue.Notification.Tls != EmailNotification.EnablingStates.DISABLED);  // startTls
-                            EnableProperty((FindProperty(12)), _nodeValue.Notification.Tls != EmailNotification.EnablingStates.DISABLED);  // tlsTrustFile
+                            _nodeValue.Notification.Tls = ((PropInPlaceList)InPlaceControl).SelectedIndex == 0 ? EmailNotification.EnablingStates.Off : EmailNotification.EnablingStates.On;
+                            EnableProperty((FindProperty(11)), _nodeValue.Notification.Tls != EmailNotification.EnablingStates.Off);  // startTls
+                            EnableProperty((FindProperty(12)), _nodeValue.Notification.Tls != EmailNotification.EnablingStates.Off);  // tlsTrustFile
                             // Turning TLS off also forces Start TLS off, clears the trust file
                             // path and empties its buffer folder, keeping the dependent settings
                             // consistent with TLS.
-                            if (_nodeValue.Notification.Tls == EmailNotification.EnablingStates.DISABLED)
+                            if (_nodeValue.Notification.Tls == EmailNotification.EnablingStates.Off)
                             {
-                                _nodeValue.Notification.StartTls = EmailNotification.EnablingStates.DISABLED;
+                                _nodeValue.Notification.StartTls = EmailNotification.EnablingStates.Off;
                                 _nodeValue.Notification.TlsTrustFile = string.Empty;
                                 AppFolderManager.ClearFolder(FolderTypes.TlsTrustFileBuffer, BTUtil.DeleteOptions.RecursiveFiles);
                                 FindProperty(11).Property.Value.SetValue(Lang.genericText_off);  // startTls
@@ -563,7 +563,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                             trackPropertyChanged = true;
                             break;
                         case 11: // startTls
-                            _nodeValue.Notification.StartTls = ((PropInPlaceList)InPlaceControl).SelectedIndex == 0 ? EmailNotification.EnablingStates.DISABLED : EmailNotification.EnablingStates.ENABLED;
+                            _nodeValue.Notification.StartTls = ((PropInPlaceList)InPlaceControl).SelectedIndex == 0 ? EmailNotification.EnablingStates.Off : EmailNotification.EnablingStates.On;
                             trackPropertyChanged = true;
                             break;
 
@@ -762,7 +762,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 
 		        // User and password are checked only when SMTP authentication is in use, matching
 		        // the rows disabled when it is not.
-		        if (_nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypeValues.WITHOUT_SMTP_AUTHENTICATION)
+		        if (_nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypes.__Null)
 		        {
 		            // user
 		            string userEmail                                = _nodeValue.Notification.User;

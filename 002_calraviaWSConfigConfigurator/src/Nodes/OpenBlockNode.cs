@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using CalraVia.Configurator.Plugin.Nodes;
 using calravia.WSConfig.Configurator.Utilities;
 using calravia.WSConfig.Configurator.Resources.Languages;
 using CalraVia.GUI.CommonComponents.Grids;

@@ -1,5 +1,3 @@
-using CalraVia.Configurator.Plugin.Nodes;
-using CalraVia.Configurator.Plugin.Utilities;
 using CalraVia.GUI.CommonComponents.Grids;
 using calravia.WSConfig.Configurator.Utilities;
 using calravia.WSConfig.Configurator.Resources.Languages;

@@ -5,7 +5,7 @@ using System.Linq;
 using VisualHint.SmartPropertyGrid;
 using CalraVia.GUI.CommonComponents.Grids.PropertyGrids;
 using CalraVia.Configurators.Common.Entities;
-using CalraVia.Configurators.Common.Entities.Webpages;
+using CalraVia.Configurators.Common.Entities.WebPages;
 using CalraVia.GUI.CommonComponents.Grids;
 using CalraVia.GUI.CommonComponents.Grids.Misc;
 using CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyGridItems;

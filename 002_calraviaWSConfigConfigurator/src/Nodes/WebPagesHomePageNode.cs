@@ -233,7 +233,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 
                     // The new address is compared against every address already used by the
                     // project's web pages, so two detectors can never share a LocalPlant address.
-                    if (AppHelper.GetProject().WebPages.CheckIfOmzAddressUsed(e.Value.ToString(), OmzAddressTypes.LocalPlant))
+                    if (AppHelper.GetProject().WebPages.CheckIfOmzAddressUsed(e.Value.ToString(), OmzAddressTypes.Point))
                     {
                         if (e.Value != e.InitialValue)
                         {

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using CalraVia.Configurators.Common.Entities;
-using CalraVia.Configurators.Common.Entities.Managers;
 using CalraVia.Configurators.Common.Entities.Misc;
 using CalraVia.Configurators.Common.Entities.WebPages;
 using CalraVia.Core;

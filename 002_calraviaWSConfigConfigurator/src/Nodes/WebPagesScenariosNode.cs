@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
 using CalraVia.Configurators.Common.Entities.WebPages;
-using CalraVia.Configurator.Plugin.Nodes;
-using CalraVia.Configurator.Plugin.Utilities;
 using calravia.WSConfig.Configurator.Resources.Languages;
 using calravia.WSConfig.Configurator.Utilities;
 using CalraVia.GUI.CommonComponents.Grids.Misc;

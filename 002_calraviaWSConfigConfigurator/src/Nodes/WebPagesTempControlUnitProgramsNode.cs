@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using CalraVia.GUI.CommonComponents.Grids;
 using CalraVia.GUI.CommonComponents.Grids.Misc;
 using CalraVia.Configurators.Common.Entities.WebPages;
-using CalraVia.Configurators.Common.Entities.SyntheticHomesManager.Enums;
 using calravia.WSConfig.Common.StaticManagers;
 using calravia.WSConfig.Configurator.StaticManagers;
 using calravia.WSConfig.Configurator.Resources;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CalraVia.Configurators.Common.Entities.WebPages;
-using CalraVia.Configurators.Common.Entities.WebPages.GenericScenarios;
 using CalraVia.Core;
 using CalraVia.Core.Common;
 using CalraVia.Core.Validation;

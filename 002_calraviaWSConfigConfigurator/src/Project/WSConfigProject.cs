@@ -14,7 +14,6 @@ namespace calravia.WSConfig.Configurator.Project {
 	using CalraVia.Configurators.Common.Entities;
 	using CalraVia.Configurators.Common.Entities.Misc;
 	using CalraVia.Configurators.Common.Entities.WebPages;
-	using CalraVia.Configurators.Common.Entities.Exceptions;
 
 	using calravia.WSConfig.Configurator.Utilities;
 	using calravia.WSConfig.Configurator.Resources.Languages;
@@ -1958,7 +1957,7 @@ namespace calravia.WSConfig.Configurator.Project {
 				if (type == OmzAddressTypes.Point) {
 					retValue = homePageNode.CheckIfOmzAddressUsed(address);
 				}
-				if (type == OmzAddressTypes.Area) {
+				if (type == OmzAddressTypes.Scenario) {
 					retValue2 = scenarioNode.CheckIfOmzAddressUsed(address);
 				}
 				bool retValue3 = lightsNode.CheckIfOmzAddressUsed(address, type);
