@@ -135,7 +135,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			// Descriptions are limited to 25 characters in the editor. OnUpdatingCell also rejects
 			// invalid or blank text.
 			this.RootTable.Columns["Description"].MaxLength = 25;
-			this.RootTable.Columns["Params"].ButtonStyle = ButtonStyle.AutoEdit;
+			this.RootTable.Columns["Params"].ButtonStyle = ButtonStyle.Ellipsis;
 			this.RootTable.Columns["Params"].ButtonDisplayMode = CellButtonDisplayMode.CurrentCell;
 			this.RootTable.Columns["Params"].TextAlignment = TextAlignment.Center;
 		}

@@ -426,13 +426,13 @@ namespace calravia.WSConfig.Configurator.Nodes
 
             // Command type is chosen from a fixed list of two values. Any change is checked for a
             // number/type clash in OnUpdatingCell.
-            RootTable.Columns["OmzType"].EditType = EditType.Combo;
+            RootTable.Columns["OmzType"].EditType = EditType.ComboBox;
             RootTable.Columns["OmzType"].HasValueList = true;
             RootTable.Columns["OmzType"].ValueList.Add(new GridEXValueListItem(OmzAddressTypes.Presence, Lang.gridEx_tempControl_type_list_index1));
             RootTable.Columns["OmzType"].ValueList.Add(new GridEXValueListItem(OmzAddressTypes.Action, Lang.gridEx_tempControl_type_list_index2));
 
             // The object type comes from a fixed list of six control kinds.
-            RootTable.Columns["ObjectType"].EditType = EditType.Combo;
+            RootTable.Columns["ObjectType"].EditType = EditType.ComboBox;
             RootTable.Columns["ObjectType"].HasValueList = true;
             RootTable.Columns["ObjectType"].ValueList.Add(new GridEXValueListItem(OmzTempControlTypes.Rgb, Lang.gridEx_tempControl_objType_list_index1));
             RootTable.Columns["ObjectType"].ValueList.Add(new GridEXValueListItem(OmzTempControlTypes.Lock, Lang.gridEx_tempControl_objType_list_index2));
@@ -731,7 +731,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 
             // Text editing with an ellipsis button that is shown only on the current row. The
             // button opens the address dialog in OnColumnButtonClick.
-            RootTable.Columns["Params"].EditType = EditType.Text;
+            RootTable.Columns["Params"].EditType = EditType.TextBox;
             RootTable.Columns["Params"].ButtonStyle = ButtonStyle.Ellipsis;
             RootTable.Columns["Params"].ButtonDisplayMode = CellButtonDisplayMode.CurrentRow;
             RootTable.Columns["Params"].TextAlignment = TextAlignment.Near;
@@ -801,7 +801,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             base.OnCellValueChanged(e);
             // Combo edits are committed right away so that the bound object updates without
             // waiting for the row to lose focus.
-            if (e.Column.EditType == EditType.Combo)
+            if (e.Column.EditType == EditType.ComboBox)
             {
                 UpdateData();
             }

@@ -146,12 +146,12 @@ namespace calravia.WSConfig.Configurator.Nodes
 			RootTable.Columns["Type"].EditType = EditType.NoEdit;
 			RootTable.Columns["Description"].EditType	= EditType.TextBox;
 			RootTable.Columns["Description"].MaxLength	= 15;
-			RootTable.Columns["Params"].EditType		= EditType.EditButton;
+			RootTable.Columns["Params"].EditType		= EditType.TextBoxButton;
 			RootTable.Columns["Params"].ButtonStyle		= ButtonStyle.Ellipsis;
 			// The ellipsis button appears only on the current row. A click on it opens the editor
 			// in OnColumnButtonClick.
-			RootTable.Columns["Params"].ButtonDisplayMode	= CellButtonDisplayMode.WhenCurrent;
-			RootTable.Columns["Params"].TextAlignment = TextAlignment.Left;
+			RootTable.Columns["Params"].ButtonDisplayMode	= CellButtonDisplayMode.CurrentRow;
+			RootTable.Columns["Params"].TextAlignment = TextAlignment.Near;
 		}
 
 		/// <summary>

@@ -117,7 +117,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             RootTable.Columns["Type"].EditType = EditType.NoEdit;
             RootTable.Columns["Description"].EditType = EditType.TextBox;
             RootTable.Columns["Description"].MaxLength = 15;
-            RootTable.Columns["Number"].EditType = EditType.Combo;
+            RootTable.Columns["Number"].EditType = EditType.ComboBox;
 
             // Number list
             RootTable.Columns["Number"].HasValueList = true;
@@ -203,7 +203,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             base.OnCellValueChanged(e);
             // Only combo columns (Number) push the value to the data at once; text edits wait for
             // the usual commit.
-            if (e.Column.EditType == EditType.Combo)
+            if (e.Column.EditType == EditType.ComboBox)
                 UpdateData();
         } 
         #endregion

@@ -375,10 +375,10 @@ namespace calravia.WSConfig.Configurator.Nodes
             // Descriptions are capped at 15 characters at input time.
             RootTable.Columns["Description"].MaxLength = 15;
             RootTable.Columns["Params"].EditType = EditType.ComboBox;
-            RootTable.Columns["Params"].ButtonStyle = ButtonStyle.BrowseButton;
+            RootTable.Columns["Params"].ButtonStyle = ButtonStyle.Ellipsis;
             RootTable.Columns["Params"].ButtonDisplayMode = CellButtonDisplayMode.OnMouseOver;
             RootTable.Columns["Params"].TextAlignment = TextAlignment.Far;
-            RootTable.Columns["Type"].EditType = EditType.Combo;
+            RootTable.Columns["Type"].EditType = EditType.ComboBox;
             RootTable.Columns["Type"].HasValueList = true;
             RootTable.Columns["Type"].ValueList.Add(new GridEXValueListItem(ControlUnitZone.TypeOfZones.Heating,
                                                     Lang.gridEx_zones_type_list_index1, "heating"));
@@ -386,7 +386,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                                                     Lang.gridEx_zones_type_list_index2, "conditioning"));
             RootTable.Columns["Type"].ValueList.Add(new GridEXValueListItem(ControlUnitZone.TypeOfZones.Both,
                                                     Lang.gridEx_zones_type_list_index3, "both"));
-            RootTable.Columns["Fancoil"].EditType = EditType.Combo;
+            RootTable.Columns["Fancoil"].EditType = EditType.ComboBox;
             RootTable.Columns["Fancoil"].HasValueList = true;
             // Fancoil values are the strings "0" and "1", not bools, so the bound property must
             // hold those strings.
@@ -436,7 +436,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             base.OnCellValueChanged(e);
             // Only the Type and Fancoil combos push their value to the data at once; text edits
             // commit in the usual way.
-            if (e.Column.EditType == EditType.Combo)
+            if (e.Column.EditType == EditType.ComboBox)
             {
                 UpdateData();
             }

@@ -172,7 +172,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			// NoEdit keeps the address from being typed in; it can only be changed through the
 			// button, where the duplicate check runs.
 			RootTable.Columns["Params"].EditType = EditType.NoEdit;
-			RootTable.Columns["Params"].ButtonStyle = Janus.Windows.GridEX.ButtonStyle.AlwaysVisible;
+			RootTable.Columns["Params"].ButtonStyle = Janus.Windows.GridEX.ButtonStyle.Ellipsis;
 			RootTable.Columns["Params"].ButtonDisplayMode = Janus.Windows.GridEX.CellButtonDisplayMode.Image;
 			RootTable.Columns["Params"].TextAlignment = Janus.Windows.GridEX.TextAlignment.Near;
 		}

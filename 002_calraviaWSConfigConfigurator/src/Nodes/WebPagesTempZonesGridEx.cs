@@ -97,9 +97,9 @@ namespace calravia.WSConfig.Configurator.Nodes
             RootTable.Columns["Description"].EditType = EditType.TextBox;
             // Descriptions are limited to 15 characters at input time.
             RootTable.Columns["Description"].MaxLength = 15;
-            RootTable.Columns["Params"].EditType = EditType.Button;
-            RootTable.Columns["Params"].ButtonStyle = ButtonStyle.AutoEdit;
-            RootTable.Columns["Params"].ButtonDisplayMode = CellButtonDisplayMode.OnMouseEnter;
+            RootTable.Columns["Params"].EditType = EditType.TextBoxButton;
+            RootTable.Columns["Params"].ButtonStyle = ButtonStyle.Ellipsis;
+            RootTable.Columns["Params"].ButtonDisplayMode = CellButtonDisplayMode.OnMouseOver;
             RootTable.Columns["Params"].TextAlignment = TextAlignment.Center;
         }
 

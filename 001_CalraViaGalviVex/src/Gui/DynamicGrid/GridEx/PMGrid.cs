@@ -81,7 +81,7 @@ namespace CalraVia.GalviVex.Gui.DynamicGrid.GridEx
             SelectedFormatStyle.BackColor = Color.Empty;
             FocusCellDisplayMode = FocusCellDisplayMode.UseSelectedFormattingStyle;
             CellSelectionMode = CellSelectionMode.SingleCell;
-            SelectionMode = SelectionMode.MultipleSelection;
+            SelectionMode = Janus.Windows.GridEX.SelectionMode.MultipleSelection;
             // Commits the pending cell edit when the grid loses focus, so validation in
             // OnUpdatingCell also runs then.
             UpdateOnLeave = true;
