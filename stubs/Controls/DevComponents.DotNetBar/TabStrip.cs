@@ -103,7 +103,7 @@ namespace DevComponents.DotNetBar
         public TabStrip()
         {
             Tabs = new TabsCollection(this);
-            Height = ItemSize.Height + 4;
+            Height = Font.Height + 12;
         }
 
         public TabsCollection Tabs { get; private set; }
