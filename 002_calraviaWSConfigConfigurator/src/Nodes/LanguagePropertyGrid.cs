@@ -16,7 +16,6 @@ using CalraVia.Core.Validation.NodeListValidation;
 using CalraVia.Core.Resources;
 using CalraVia.GUI.Plugins.Common;
 using CalraVia.GUI.CommonComponents.Plugins.AutomationAddress;
-using BtESUWizard.v3;
 using CalraVia.GUI.CommonComponents.Exceptions;
 
 namespace calravia.WSConfig.Configurator.Nodes

@@ -17,7 +17,6 @@ using CalraVia.GUI.CommonComponents.Plugins.AutomationAddress;
 using CalraVia.GUI.Plugins.Common;
 using CalraVia.GUI.CommonComponents.Exceptions;
 using CalraVia.Core.Validation.NodeListValidation;
-using BtESUWizard.v3;
 
 namespace calravia.WSConfig.Configurator.Nodes
 {

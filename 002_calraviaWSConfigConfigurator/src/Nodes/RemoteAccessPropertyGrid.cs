@@ -17,7 +17,6 @@ using CalraVia.Core.Resources;
 using CalraVia.GUI.Plugins.Common;
 using CalraVia.GUI.CommonComponents.Exceptions;
 using CalraVia.Core.Validation.NodeListValidation;
-using BtESUWizard.v3;
 using System.Drawing;
 
 namespace calravia.WSConfig.Configurator.Nodes
