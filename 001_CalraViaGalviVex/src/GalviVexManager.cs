@@ -687,7 +687,7 @@ namespace CalraVia.GalviVex
 						// called only when initializing
 						foreach (var item in _modelInstance.GetNodes())
 						{
-							if (item.Mode == PropertyModeEnum.Static)
+							if (item.Mode == NodeViewMode.PropertyGrid)
 							{
 								// This calls the delegate directly, so it relies on Init having
 								// attached ExecuteModeActionsHandler. Without a handler this line
@@ -764,9 +764,7 @@ namespace CalraVia.GalviVex
 			if (_modelInstance == null)
 				throw new BTException("Internal error on WriteScNodes method - _modelInstance == null");
 
-			// The nodes are written to the stored _projectXml field, not to the projectXml
-			// argument.
-			_modelInstance.GetAllScNodes().ForEach(node => XMLConfParser.WritePropTplInstance(_projectXml, node, _modelInstance));
+			_modelInstance.GetAllScNodes().ForEach(node => XMLConfParser.WritePropTplInstance(projectXml, node, _modelInstance));
 		}
 
 		internal void CreateAndWriteScTplInstances(Entities modelInstance, XmlDocument projectXml, SetProjectXmlAction action, bool raiseModificationEvent)
@@ -1660,7 +1658,7 @@ namespace CalraVia.GalviVex
 								ManageNodeEvents(originNode, newEvent2raise, false, col, col.GetDisplayedText());
 							}
 						}
-						else if (originNode.Mode == PropertyModeEnum.Static)
+						else if (originNode.Mode == NodeViewMode.PropertyGrid)
 						{
 							List<Parameter> paramters = new List<Parameter>();
 							// With no origin parameter, every parameter of the static node is
@@ -1897,7 +1895,7 @@ namespace CalraVia.GalviVex
 
 		private void UpdateExternalEntityValue(ExternalEntity extNtt, GridEntity grdNtt, GridCellEntity gridCellEntity)
 		{
-			DynamicNode targetNode = _modelInstance.GetNodeByEntityTypeId(extNtt.EntityId);
+			DynamicNode targetNode = _modelInstance.GetDynamicNodeByEntityModelId(extNtt.EntityId);
 			// The target node must hold a row with the same id. AddExternalEntity keeps that true
 			// by reusing the source row's id.
 			GridEntity gridEntity = targetNode.GetEntity(grdNtt.Id);
@@ -1915,7 +1913,7 @@ namespace CalraVia.GalviVex
 
 		private void AddExternalEntity(ExternalEntity extNtt, GridEntity gridEntity, bool raiseModificationEvents)
 		{
-			DynamicNode targetNode = _modelInstance.GetNodeByEntityTypeId(extNtt.EntityId);
+			DynamicNode targetNode = _modelInstance.GetDynamicNodeByEntityModelId(extNtt.EntityId);
 			GridEntity newGridEntity = AddGridEntityToGrdNode(targetNode, true, null, extNtt, gridEntity, true);
 			RaiseDynamicNodeCountChangedEvent(targetNode);
 			if (raiseModificationEvents)
@@ -1984,7 +1982,7 @@ namespace CalraVia.GalviVex
 
 		private void RemoveExternalEntities(ExternalEntity extNtt, List<int> ids)
 		{
-			DynamicNode targetNode = _modelInstance.GetNodeByEntityTypeId(extNtt.EntityId);
+			DynamicNode targetNode = _modelInstance.GetDynamicNodeByEntityModelId(extNtt.EntityId);
 			foreach (int id in ids)
 			{
 				// The XML is updated before the row is removed from the node, because the write
@@ -2162,7 +2160,7 @@ namespace CalraVia.GalviVex
 			{
 				foreach (Node item in templatedNodes)
 				{
-					if (item.Mode == PropertyModeEnum.Static)
+					if (item.Mode == NodeViewMode.PropertyGrid)
 					{
 						_executeModActions(item, null, null);
 					}

@@ -9,6 +9,17 @@ namespace CalraVia.Core.Exceptions
     /// </summary>
     public class BTException : Exception
     {
+        public BTException()
+        {
+            ErrorCode = -1;
+        }
+
+        public BTException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+            ErrorCode = -1;
+        }
+
         public BTException(int errorCode)
             : base("Error code " + errorCode)
         {

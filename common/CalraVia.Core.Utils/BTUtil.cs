@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Xml;
+using CalraVia.Core.Resources;
 using ICSharpCode.SharpZipLib.Core;
 using ICSharpCode.SharpZipLib.Zip;
 
@@ -247,6 +248,23 @@ namespace CalraVia.Core.Utils
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// The text of the key from the first dictionary that has one (null dictionaries are
+        /// skipped), or the key itself when none has it.
+        /// </summary>
+        public static string GetStringFromMultipleDictionary(string key, params TxtResourceManager[] dictionaries)
+        {
+            foreach (TxtResourceManager dictionary in dictionaries)
+            {
+                string text = dictionary == null ? null : dictionary.GetString(key);
+                if (!string.IsNullOrEmpty(text))
+                {
+                    return text;
+                }
+            }
+            return key;
         }
     }
 }

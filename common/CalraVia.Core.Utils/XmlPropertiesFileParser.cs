@@ -37,6 +37,16 @@ namespace CalraVia.Core.Utils
         }
 
         /// <summary>
+        /// The attribute of the element as a boolean, or defaultValue when it is missing or is not
+        /// "true"/"false" (in any case).
+        /// </summary>
+        public static bool GetAttributeValueFromXMLNode(XmlElement element, string attributeName, bool defaultValue)
+        {
+            bool value;
+            return bool.TryParse(element.GetAttribute(attributeName), out value) ? value : defaultValue;
+        }
+
+        /// <summary>
         /// The text of the node, or null when there is no such node.
         /// </summary>
         public string GetProperty(string xpath)

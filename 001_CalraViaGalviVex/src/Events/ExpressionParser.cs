@@ -15,7 +15,7 @@ namespace CalraVia.GalviVex.Events
         private const string _closedBracket = "]";
         private const string _openedBrace = "{";
         private const string _closedBrace = "}";
-        private static readonly string[] _allowedOperations = new[] { "+", "-", "/", "*" };
+        private static readonly string[] _allowedOperations = new[] { "+-", "*/" };
 
         internal static string EvaluateExpression( Entities model, string expression, string entityId, string entityModelId )
         {
@@ -45,8 +45,8 @@ namespace CalraVia.GalviVex.Events
             var operationWholeSubstring = expression.Substring( begOp + 1, endOp - begOp - 1 );
 
             // Replaces the braced text with "0" so that the remaining braces form a string.Format
-            // placeholder. Every other occurrence of the same text is replaced too.
-            var todel = expression.Replace( operationWholeSubstring, "0" );
+            // placeholder.
+            var todel = expression.Substring( 0, begOp + 1 ) + "0" + expression.Substring( endOp );
 
             var res = EvalExpressionRecursive( model, operationWholeSubstring, entityId, entityModelId );
 
@@ -77,25 +77,22 @@ namespace CalraVia.GalviVex.Events
         }
 
         /// <summary>
-        /// Evaluates right-associatively, with no operator precedence. "10-2-3" is computed as
-        /// 10-(2-3), which is 11. "2*3+1" is computed as 2*(3+1), which is 8. Operands are split on
-        /// + - / *, so a negative literal cannot be written.
+        /// Evaluates left to right, * and / before + and -: "10-2-3" is 5, "2*3+1" is 7. The
+        /// expression is split at its last + or - (else its last * or /), and the part before it
+        /// is worked out first. A negative literal cannot be written.
         /// </summary>
         private static float EvalExpressionRecursive( Entities model, string expression, string entityId, string entityType )
         {
-            var operationOccurrences = expression.Split( _allowedOperations, StringSplitOptions.RemoveEmptyEntries );
+            var opPos = expression.LastIndexOfAny( _allowedOperations[0].ToCharArray() );
+            if ( opPos <= 0 )
+                opPos = expression.LastIndexOfAny( _allowedOperations[1].ToCharArray() );
+            if ( opPos <= 0 )
+                return GetSingleValue( model, expression.Trim(), entityId, entityType );
 
-            var elementOccurrence = operationOccurrences[0];
+            var result = EvalExpressionRecursive( model, expression.Substring( 0, opPos ), entityId, entityType );
 
-            var result = GetSingleValue( model, elementOccurrence, entityId, entityType );
-
-            if ( operationOccurrences.Length == 1 )
-                return result;
-
-            // The operator is the character immediately after the first operand. Spaces around
-            // operators therefore reach float.Parse and the switch.
-            string operation = expression.Substring( elementOccurrence.Length, 1 );
-            string remaining = expression.Substring( elementOccurrence.Length + 1, expression.Length - elementOccurrence.Length - 1 );
+            string operation = expression.Substring( opPos, 1 );
+            string remaining = expression.Substring( opPos + 1 );
 
             switch ( operation )
             {

@@ -4,11 +4,9 @@ using System.Text;
 using System.Xml;
 using CalraVia.GalviVex.Localization;
 using CalraVia.GalviVex.Managers;
-using CalraVia.GalviVex.PropertyGridExGridView;
 using CalraVia.GalviVex.StaticGrid;
 using CalraVia.GalviVex.Utility;
 using CalraVia.Core.Misc;
-using CalraVia.GUI.PropertyGridExGridView;
 
 namespace CalraVia.GalviVex.Model
 {

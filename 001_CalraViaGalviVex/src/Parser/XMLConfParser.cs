@@ -6,7 +6,6 @@ using CalraVia.GalviVex.Localization;
 using CalraVia.GalviVex.Model;
 using CalraVia.Core.Exceptions;
 using System;
-using CalraVia.GalviVex.Backup;
 using System.Text;
 
 namespace CalraVia.GalviVex.Parser
@@ -149,9 +148,9 @@ namespace CalraVia.GalviVex.Parser
         }
 
         /// <summary>
-        /// Rewrites the items of a grid node in the XML. Init rebuilds every item or tab page;
-        /// AddXml and ModifyXml replace only affectedGridEntity, which must then be non-null.
-        /// Afterwards, dependent nodes are written again in cascade.
+        /// Rewrites the items of a grid node in the XML. Init, or any action without an
+        /// affectedGridEntity, rebuilds every item or tab page; AddXml and ModifyXml replace only
+        /// affectedGridEntity. Afterwards, dependent nodes are written again in cascade.
         /// </summary>
         internal static Boolean WriteDynamicNodeToXml(XmlDocument projectXml, DynamicNode dynamicNode, Entities model, WriteDynAction currWriteDynAction, GridEntity affectedGridEntity)
         {
@@ -181,6 +180,8 @@ namespace CalraVia.GalviVex.Parser
                     throw new BTException("DataSource node not found: Nid:" + dynamicNode.Nid);
 
                 XmlNode dsNode = parentNode;
+                if (affectedGridEntity == null)
+                    currWriteDynAction = WriteDynAction.Init;
                 // Items are cloned before anything is removed, because the clones are the only
                 // source of the child nodes and values the GUI does not know, which MergeNodes
                 // copies back.
@@ -217,6 +218,7 @@ namespace CalraVia.GalviVex.Parser
                     XmlNodeList tabPages = dsNode.SelectNodes("tabPage");
                     foreach (XmlNode pageNd in tabPages)
                     {
+                        oldItemPosition = -1;
                         XmlNodeList pageItems = pageNd.SelectNodes("item");
                         foreach (XmlNode item in pageItems)
                         {
@@ -356,9 +358,8 @@ namespace CalraVia.GalviVex.Parser
                                 else                       
                                 if (depDynamicNode.FatherGridEntityId != affectedGridEntity.Id.ToString())
                                     continue;                            
-                            // The recursive call uses NotSpecified, which removes nothing and
-                            // creates nothing, so for dependants it mainly drives their own
-                            // cascade.
+                            // The recursive call uses NotSpecified, which rewrites the whole
+                            // dependant node and then drives its own cascade.
                             WriteDynamicNodeToXml(projectXml, depDynamicNode, model);
                         }
                         else
@@ -823,9 +824,7 @@ namespace CalraVia.GalviVex.Parser
             if (xPathParts.Length == 1)            
                 return nextChildNode;
             
-            // Replace removes every "tag/" occurrence, not just the leading one, so a path that
-            // repeats a tag name, such as "a/b/a/c", loses later segments too.
-            xPath = xPath.Replace(String.Format("{0}/",nextChildTagName),String.Empty);
+            xPath = xPath.Substring(nextChildTagName.Length + 1);
             return SafeCreateChildNode(nextChildNode, xPath);
         }
 
@@ -852,7 +851,7 @@ namespace CalraVia.GalviVex.Parser
             }
             String nextChildTagName = xPathParts[0];
             XmlNode nextChildNode = SafeCreateChild(father, nextChildTagName);
-            xPath = xPath.Replace(String.Format("{0}/", nextChildTagName), String.Empty);
+            xPath = xPath.Substring(nextChildTagName.Length + 1);
             SafeAppendChild(nextChildNode, xPath, child);
         }
 

@@ -9,6 +9,7 @@ using CalraVia.GalviVex.Utility;
 using CalraVia.Core.Exceptions;
 using CalraVia.GUI.Plugins.Common.Reflection;
 using CalraVia.Core.Utils;
+using Action = CalraVia.GalviVex.Model.Action;
 
 namespace CalraVia.GalviVex.Parser
 {
@@ -1120,7 +1121,7 @@ namespace CalraVia.GalviVex.Parser
 			}
 			else
 			{
-				throw new BTException( "Invalid trackbar max, min value not specified" );
+				throw new BTException( "Invalid trackbar max, max value not specified" );
 			}
 
 

@@ -1,0 +1,12 @@
+namespace CalraVia.GUI.Plugins.Common
+{
+    /// <summary>
+    /// How the user closed a plugin's dialog.
+    /// </summary>
+    public enum Response
+    {
+        Ok,
+        Abort,
+        Cancel
+    }
+}
