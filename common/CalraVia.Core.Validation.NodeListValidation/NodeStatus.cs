@@ -39,6 +39,14 @@ namespace CalraVia.Core.Validation.NodeListValidation
             _internalErrors[id] = message;
         }
 
+        /// <summary>
+        /// The error recorded for the item id, if any.
+        /// </summary>
+        internal bool TryGetError(string id, out string message)
+        {
+            return _internalErrors.TryGetValue(id, out message) || _dependentErrors.TryGetValue(id, out message);
+        }
+
         public void ResetAll()
         {
             _internalErrors.Clear();

@@ -8,7 +8,6 @@ using CalraVia.GalviVex.PropertyGridExGridView;
 using CalraVia.GalviVex.StaticGrid;
 using CalraVia.GalviVex.Utility;
 using CalraVia.Core.Misc;
-using CalraVia.GUI.PropertyGridExGridView;
 
 namespace CalraVia.GalviVex.Model
 {

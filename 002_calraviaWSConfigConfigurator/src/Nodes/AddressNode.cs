@@ -204,7 +204,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                                                                              Lang.prpGrid_address_internalUnit_title, typeof(string),
                                                                              _nodeValue.Address,
                                                                              Lang.prpGrid_address_internalUnit_comment);
-                propertyEnum.Property.Tag = PropertyStatusTags.OK;
+                propertyEnum.Property.Tag = PropertyStatusTags.PropertyNormal;
                 propertyEnum.Property.Feel = base.GetRegisteredFeel("maskededit");
                 // Two '9' mask positions with a space prompt, so the address is entered as at most
                 // two characters.
@@ -232,9 +232,9 @@ namespace calravia.WSConfig.Configurator.Nodes
                 // project modified.
                 if (propValue != PreviousValue)
                 {
-                    // A row tagged KO before the edit asks for a redraw after the change, so its
+                    // A row tagged PropertyError before the edit asks for a redraw after the change, so its
                     // tag and display are rebuilt.
-                    if (e.PropertyEnum.Property.Tag.ToString() == "KO")
+                    if (e.PropertyEnum.Property.Tag.ToString() == "PropertyError")
                     {
                         bCheckFocus = true;
                     }
@@ -271,14 +271,14 @@ namespace calravia.WSConfig.Configurator.Nodes
         }
 
         /// <summary>
-        /// This grid records no errors. It only clears the status, fully in Full mode and dependent
+        /// This grid records no errors. It only clears the status, fully in All mode and dependent
         /// entries otherwise, and always returns true.
         /// </summary>
         public override bool CheckValidity(ValidityCheckModes validityCheckMode, out NodeStatus nodeStatus)
         {
             nodeStatus = CurrentNodeStatus;
 
-            if (validityCheckMode == ValidityCheckModes.Full) { nodeStatus.ResetAll(); }
+            if (validityCheckMode == ValidityCheckModes.All) { nodeStatus.ResetAll(); }
             else { nodeStatus.ResetDependent(); }
 
             return true;

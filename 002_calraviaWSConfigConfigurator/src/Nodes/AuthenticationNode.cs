@@ -228,14 +228,14 @@ namespace calravia.WSConfig.Configurator.Nodes
                 // Accesso via web o app
                 Id = (int)AuthenticationGrid.UsersGroup;
                 PropertyEnumerator propEnum  = base.AppendRootCategory(Id, Lang.prpGrid_authentication_webUsers_header);
-                propEnum.Property.Tag = PropertyStatusTags.OK;
+                propEnum.Property.Tag = PropertyStatusTags.PropertyNormal;
                 // Web Login
                 Id = (int)AuthenticationGrid.UserLogin;
                 PropertyEnumerator propEnumUsers = base.AppendManagedProperty(propEnum, Id,
                                                                              Lang.prpGrid_authentication_userLogin_title, typeof(string),
                                                                              _usersNodeNodeValue.UserLogin,
                                                                              Lang.prpGrid_authentication_userLogin_comment);
-                propEnumUsers.Property.Tag = PropertyStatusTags.OK;
+                propEnumUsers.Property.Tag = PropertyStatusTags.PropertyNormal;
                 propEnumUsers.Property.Feel = base.GetRegisteredFeel("maskededit");
                 // Ten 'a' mask positions with a space prompt. The same mask and validator settings
                 // repeat for the user and administrator rows.
@@ -247,7 +247,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                                                                              Lang.prpGrid_authentication_userPassword_title, typeof(string),
                                                                              _usersNodeNodeValue.UserPassword,
                                                                              Lang.prpGrid_authentication_userPassword_comment);
-                propEnumUsers.Property.Tag = PropertyStatusTags.OK;
+                propEnumUsers.Property.Tag = PropertyStatusTags.PropertyNormal;
                 propEnumUsers.Property.Feel = base.GetRegisteredFeel("maskededit");
                 propEnumUsers.Property.Value.Look = new PropertyMaskedEditLook(new string('a', 10), ' ');
                 propEnumUsers.Property.Value.Validator = new BTPropertyValidatorDescription(false, 5, 10);
@@ -261,7 +261,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                                                                                  Lang.prpGrid_authentication_adminLogin_title, typeof(string),
                                                                                  _usersNodeNodeValue.AdministratorLogin,
                                                                                  Lang.prpGrid_authentication_adminLogin_comment);
-                    propEnumUsers.Property.Tag = PropertyStatusTags.OK;
+                    propEnumUsers.Property.Tag = PropertyStatusTags.PropertyNormal;
                     propEnumUsers.Property.Feel = base.GetRegisteredFeel("maskededit");
                     propEnumUsers.Property.Value.Look = new PropertyMaskedEditLook(new string('a', 10), ' ');
                     propEnumUsers.Property.Value.Validator = new BTPropertyValidatorDescription(false, 5, 10);                    
@@ -271,7 +271,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                                                                                  Lang.prpGrid_authentication_adminPassword_title, typeof(string),
                                                                                  _usersNodeNodeValue.AdministratorPassword,
                                                                                  Lang.prpGrid_authentication_adminPassword_comment);
-                    propEnumUsers.Property.Tag = PropertyStatusTags.OK;
+                    propEnumUsers.Property.Tag = PropertyStatusTags.PropertyNormal;
                     propEnumUsers.Property.Feel = base.GetRegisteredFeel("maskededit");
                     propEnumUsers.Property.Value.Look = new PropertyMaskedEditLook(new string('a', 10), ' ');
                     propEnumUsers.Property.Value.Validator = new BTPropertyValidatorDescription(false, 5, 10);
@@ -279,14 +279,14 @@ namespace calravia.WSConfig.Configurator.Nodes
                 // Accesso automatico
                 Id = (int)AuthenticationGrid.AutoLogin;
                 propEnum = base.AppendRootCategory(Id, Lang.prpGrid_authentication_automatic_header);
-                propEnum.Property.Tag = PropertyStatusTags.OK;                
+                propEnum.Property.Tag = PropertyStatusTags.PropertyNormal;                
                 // Pwd
                 Id = (int)AuthenticationGrid.OpenPwd;
                 PropertyEnumerator propEnumPwdOpen = base.AppendManagedProperty(propEnum, Id,
                                                                         Lang.prpGrid_authentication_openPwd_title, typeof(string),
                                                                         _passwordOpenNodeValue.Open,
                                                                         Lang.prpGrid_authentication_openPwd_comment);
-                propEnumPwdOpen.Property.Tag = PropertyStatusTags.OK;
+                propEnumPwdOpen.Property.Tag = PropertyStatusTags.PropertyNormal;
                 propEnumPwdOpen.Property.Feel = base.GetRegisteredFeel("maskededit");
                 // Nine '9' mask positions. This row uses its own BTPropertyValidatorOpenPwd rather
                 // than the length validator given to the login rows.
@@ -297,7 +297,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 {
                     Id = (int)AuthenticationGrid.SafeCamerasGroup;
                     propEnum = base.AppendRootCategory(Id, Lang.prpGrid_authentication_safeCameras_header);
-                    propEnum.Property.Tag = PropertyStatusTags.OK;
+                    propEnum.Property.Tag = PropertyStatusTags.PropertyNormal;
 
                     Id = (int)AuthenticationGrid.SafeCameraEnabling;
                     PropertyEnumerator propEnumSafeCameras = base.AppendManagedProperty(propEnum, Id,
@@ -306,7 +306,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                                                                         Lang.prpGrid_authentication_safeCameras_enabling_comment);
                     propEnumSafeCameras.Property.Value.ImageList = ImageListValues[0];
                     propEnumSafeCameras.Property.Value.ImageSize = new System.Drawing.Size(16, 16);
-                    propEnumSafeCameras.Property.Tag = PropertyStatusTags.OK;
+                    propEnumSafeCameras.Property.Tag = PropertyStatusTags.PropertyNormal;
                     propEnumSafeCameras.Property.Feel = base.GetRegisteredFeel("list");
 
                     Id = (int)AuthenticationGrid.SafeCameraPwd;
@@ -318,7 +318,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                     // CheckValidity replaces the row's comment with the error message.
                     PrpTag = GridsUtil.GetTagFromStatus(CurrentNodeStatus, Id);
                     propEnumSafeCameras.Property.Tag = PrpTag;
-                    propEnumSafeCameras.Property.Comment = PrpTag.PrpStatus != PropertyStatusTags.OK ? PrpTag.Message : propEnumSafeCameras.Property.Comment;
+                    propEnumSafeCameras.Property.Comment = PrpTag.PrpStatus != PropertyStatusTags.PropertyNormal ? PrpTag.Message : propEnumSafeCameras.Property.Comment;
                     propEnumSafeCameras.Property.Feel = base.GetRegisteredFeel("maskededit");
                     // The password mask allows up to 31 positions.
                     propEnumSafeCameras.Property.Value.Look = new PropertyMaskedEditLook(new string('a', 31), ' ');
@@ -373,7 +373,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 
                 if (propValue != PreviousValue)
                 {
-                    if (e.PropertyEnum.Property.Tag.ToString() == "KO")
+                    if (e.PropertyEnum.Property.Tag.ToString() == "PropertyError")
                     {
                         bCheckFocus = true;
                     }
@@ -403,7 +403,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                         case AuthenticationGrid.SafeCameraEnabling: 
                             // Choosing disabled clears the password both in the grid and in the
                             // model, then locks the row. Re-enabling afterwards shows an empty
-                            // password. A Full check then flags that empty password until a new
+                            // password. An All check then flags that empty password until a new
                             // one is typed.
                             if (((PropInPlaceList)InPlaceControl).SelectedIndex == 0)
                             {
@@ -461,12 +461,12 @@ namespace calravia.WSConfig.Configurator.Nodes
             // Errors go into nodeStatus. The return value is always true.
             nodeStatus = CurrentNodeStatus;
 
-            if(validityCheckMode == ValidityCheckModes.Full){ nodeStatus.ResetAll();}
+            if(validityCheckMode == ValidityCheckModes.All){ nodeStatus.ResetAll();}
             else{ nodeStatus.ResetDependent();}
 
-            // The safe-camera password is checked only in Full mode, and only when that section
+            // The safe-camera password is checked only in All mode, and only when that section
             // exists and is enabled.
-            if (validityCheckMode == ValidityCheckModes.Full && _safeCamerasNode != null && _safeCamerasNode.Enabling == "1")
+            if (validityCheckMode == ValidityCheckModes.All && _safeCamerasNode != null && _safeCamerasNode.Enabling == "1")
             {
                 string message;
                 string value = _safeCamerasNode.Password;

@@ -95,7 +95,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                                                              typeof(string),
                                                              _nodeValue.FromXmlTimeZone(),
                                                              Lang.prpGrid_clock_timeZone_comment);
-                    pe.Property.Tag = PropertyStatusTags.Normal;
+                    pe.Property.Tag = PropertyStatusTags.PropertyNormal;
                     pe.Property.Feel= this.GetRegisteredFeel("list");
                 }
                 Id              = 2;
@@ -109,7 +109,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                                                                  typeof(string),
                                                                  _nodeValue.FromXmlClockMode(),
                                                                  Lang.prpGrid_clock_mode_comment);
-                    pe.Property.Tag = PropertyStatusTags.Normal;
+                    pe.Property.Tag = PropertyStatusTags.PropertyNormal;
 
                     pe.Property.Value.ImageSize = new System.Drawing.Size(16, 16);
                     pe.Property.Feel            = this.GetRegisteredFeel("list");
@@ -126,7 +126,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                                                                  typeof(string),
                                                                  _nodeValue.FromXmlFrequence(),
                                                                  Lang.prpGrid_clock_frequence_comment);
-                    pe.Property.Tag = PropertyStatusTags.Normal;
+                    pe.Property.Tag = PropertyStatusTags.PropertyNormal;
                     pe.Property.Feel= this.GetRegisteredFeel("list");
                 }
                 #endregion
@@ -209,7 +209,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 {
                     // Noted before the update so a property that was in error can make the node
                     // redraw afterwards.
-                    if (e.PropertyEnum.Property.Tag.ToString() == "KO") ko = true;
+                    if (e.PropertyEnum.Property.Tag.ToString() == "PropertyError") ko = true;
 
                     PropInPlaceList inPlaceList = this.InPlaceControl as PropInPlaceList;
 
@@ -284,7 +284,7 @@ namespace calravia.WSConfig.Configurator.Nodes
         {
             nodeStatus = this.CurrentNodeStatus;
 
-            if (validityCheckMode == ValidityCheckModes.Manual)
+            if (validityCheckMode == ValidityCheckModes.All)
                 nodeStatus.ResetAll();
             else
                 nodeStatus.ResetDependent();

@@ -2,7 +2,6 @@ using System;
 using CalraVia.Core.Exceptions;
 using CalraVia.GUI.CommonComponents.Grids.PropertyGrids;
 using CalraVia.GUI.Plugins.Common;
-using CalraVia.GUI.Plugins.Common.Monitors;
 using calravia.WSConfig.Common.StaticManagers;
 using calravia.WSConfig.Configurator.Project;
 using calravia.WSConfig.Configurator.Project.WSConfigProject;

@@ -123,7 +123,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				PropertyEnumerator prpNotEnum = AppendRootCategory(						
 				                                                    Id											,
 				                                                    Lang.prpGrid_emailNotification_ethernetEnabling_header);
-				prpNotEnum.Property.Tag							= PropertyStatusTags.NONE;
+				prpNotEnum.Property.Tag							= PropertyStatusTags.PropertyNormal;
 
 				// > enabling
 				Id												= 1;			
@@ -133,7 +133,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				                                                    typeof(String)								,
 				                                                    _nodeValue.Enabling == "0" ? Lang.genericText_disabled : Lang.genericText_enabled	,
 				                                                    Lang.prpGrid_emailNotification_enabling_comment);
-				enameaEnum.Property.Tag							= PropertyStatusTags.NONE;
+				enameaEnum.Property.Tag							= PropertyStatusTags.PropertyNormal;
 				// The enabling list shows icons from ImageListValues[0], which is filled in the
 				// constructor with the disabled image first and the enabled image second, matching
 				// list index 0 and 1.
@@ -152,7 +152,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				PrpTag											= GridsUtil.GetTagFromStatus(CurrentNodeStatus		,
 					                                                Id											);
 				enameaEnum.Property.Tag							= PrpTag;
-				enameaEnum.Property.Comment						= PrpTag.PrpStatus != PropertyStatusTags.NONE ? PrpTag.Message : enameaEnum.Property.Comment;
+				enameaEnum.Property.Comment						= PrpTag.PrpStatus != PropertyStatusTags.PropertyNormal ? PrpTag.Message : enameaEnum.Property.Comment;
 				enameaEnum.Property.Feel						= GetRegisteredFeel(			"edit" );
 				// Account description validator with limits 1 and 15. The edit-time limits of 1 to
 				// 40 for user and 1 to 20 for password come from the validators on those rows.
@@ -169,7 +169,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				PrpTag											= GridsUtil.GetTagFromStatus(CurrentNodeStatus		,
 					                                                Id											);
 				enameaEnum.Property.Tag							= PrpTag;
-				enameaEnum.Property.Comment						= PrpTag.PrpStatus != PropertyStatusTags.NONE ? PrpTag.Message : enameaEnum.Property.Comment;
+				enameaEnum.Property.Comment						= PrpTag.PrpStatus != PropertyStatusTags.PropertyNormal ? PrpTag.Message : enameaEnum.Property.Comment;
 				enameaEnum.Property.Feel						= GetRegisteredFeel(			"edit" );
 				enameaEnum.Property.Value.Validator				= new BTPropertyValidatorEmail(			false						);
 				
@@ -184,7 +184,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				PrpTag											= GridsUtil.GetTagFromStatus(CurrentNodeStatus		,
 					                                                Id											);
 				enameaEnum.Property.Tag							= PrpTag;
-				enameaEnum.Property.Comment						= PrpTag.PrpStatus != PropertyStatusTags.NONE ? PrpTag.Message : enameaEnum.Property.Comment;
+				enameaEnum.Property.Comment						= PrpTag.PrpStatus != PropertyStatusTags.PropertyNormal ? PrpTag.Message : enameaEnum.Property.Comment;
 				enameaEnum.Property.Feel						= GetRegisteredFeel(			"edit" );
 				enameaEnum.Property.Value.Validator				= new BTPropertyValidatorEmail(			false						);
 
@@ -199,7 +199,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				PrpTag											= GridsUtil.GetTagFromStatus(CurrentNodeStatus		,
 					                                                Id											);
 				enameaEnum.Property.Tag							= PrpTag;
-				enameaEnum.Property.Comment						= PrpTag.PrpStatus != PropertyStatusTags.NONE ? PrpTag.Message : enameaEnum.Property.Comment;
+				enameaEnum.Property.Comment						= PrpTag.PrpStatus != PropertyStatusTags.PropertyNormal ? PrpTag.Message : enameaEnum.Property.Comment;
 				enameaEnum.Property.Feel						= GetRegisteredFeel(			"button" );
 
 				// > authentication type
@@ -210,7 +210,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 					                                                typeof(String)								,
 					                                                _nodeValue.FromXmlAuthenticationType()		,
 					                                                Lang.prpGrid_emailNotification_authenticationType_comment);
-				enameaEnum.Property.Tag							= PropertyStatusTags.NONE;
+				enameaEnum.Property.Tag							= PropertyStatusTags.PropertyNormal;
 				enameaEnum.Property.Value.ImageSize				= new Size(						16,16						);
 				enameaEnum.Property.Feel						= GetRegisteredFeel(			"list" );
 
@@ -225,7 +225,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				PrpTag											= GridsUtil.GetTagFromStatus(CurrentNodeStatus		,
 					                                                Id											);
 				enameaEnum.Property.Tag							= PrpTag;
-				enameaEnum.Property.Comment						= PrpTag.PrpStatus != PropertyStatusTags.NONE ? PrpTag.Message : enameaEnum.Property.Comment;
+				enameaEnum.Property.Comment						= PrpTag.PrpStatus != PropertyStatusTags.PropertyNormal ? PrpTag.Message : enameaEnum.Property.Comment;
 				enameaEnum.Property.Feel						= GetRegisteredFeel(			"edit" );
 				enameaEnum.Property.Value.Validator				= new BTPropertyValidatorDescription(					false,1, 40						);
 
@@ -240,7 +240,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				PrpTag											= GridsUtil.GetTagFromStatus(CurrentNodeStatus		,
 					                                                Id											);
 				enameaEnum.Property.Tag							= PrpTag;
-				enameaEnum.Property.Comment						= PrpTag.PrpStatus != PropertyStatusTags.NONE ? PrpTag.Message : enameaEnum.Property.Comment;
+				enameaEnum.Property.Comment						= PrpTag.PrpStatus != PropertyStatusTags.PropertyNormal ? PrpTag.Message : enameaEnum.Property.Comment;
 				enameaEnum.Property.Feel						= GetRegisteredFeel(			"editpwd" );
 				enameaEnum.Property.Value.Validator				= new BTPropertyValidatorDescription(					false,1, 20						);
 				enameaEnum.Property.Value.Look					= new PropertyPasswordLook				(						);
@@ -253,7 +253,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 					                                                typeof(String)								,
 					                                                _nodeValue.Notification.Port				,
 					                                                Lang.prpGrid_emailNotification_port_comment	);
-				enameaEnum.Property.Tag							= PropertyStatusTags.NONE;
+				enameaEnum.Property.Tag							= PropertyStatusTags.PropertyNormal;
 				enameaEnum.Property.Feel						= GetRegisteredFeel(			"maskededit" );
 				// The mask "99999" accepts at most five digits, enough for any TCP port number up
 				// to 65535. The value is still stored as text.
@@ -267,7 +267,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 					                                                typeof(String)								,
 					                                                _nodeValue.Notification.Tls == EmailNotification.EnablingStates.Off ? Lang.genericText_off : Lang.genericText_on,
 					                                                Lang.prpGrid_emailNotification_tls_comment	);
-				enameaEnum.Property.Tag							= PropertyStatusTags.NONE;
+				enameaEnum.Property.Tag							= PropertyStatusTags.PropertyNormal;
 				enameaEnum.Property.Value.ImageSize				= new Size(						16,16						);
 				enameaEnum.Property.Value.ImageList				= ImageListValues[0];
 				enameaEnum.Property.Feel						= GetRegisteredFeel(			"list" );
@@ -280,7 +280,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 					                                                typeof(String)								,
 					                                                _nodeValue.Notification.StartTls == EmailNotification.EnablingStates.Off ? Lang.genericText_off : Lang.genericText_on,
 					                                                Lang.prpGrid_emailNotification_startTls_comment	);
-				enameaEnum.Property.Tag							= PropertyStatusTags.NONE;
+				enameaEnum.Property.Tag							= PropertyStatusTags.PropertyNormal;
 				enameaEnum.Property.Value.ImageSize				= new Size(						16,16						);
 				enameaEnum.Property.Value.ImageList				= ImageListValues[0];
 				enameaEnum.Property.Feel						= GetRegisteredFeel(			"list" );
@@ -293,7 +293,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 					                                                typeof(String)								,
 					                                                _nodeValue.Notification.TlsTrustFile		,
 					                                                Lang.prpGrid_emailNotification_tlsTrustFile_comment	);
-				enameaEnum.Property.Tag							= PropertyStatusTags.NONE;
+				enameaEnum.Property.Tag							= PropertyStatusTags.PropertyNormal;
 				enameaEnum.Property.Feel						= GetRegisteredFeel(			"button" );
 
 				// temperature control diagnostics header
@@ -301,7 +301,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				PropertyEnumerator tcdEnum = AppendRootCategory(						
 				                                                    Id											,
 				                                                    Lang.prpGrid_emailNotification_temperatureDiagnostics_header);
-				tcdEnum.Property.Tag							= PropertyStatusTags.NONE;
+				tcdEnum.Property.Tag							= PropertyStatusTags.PropertyNormal;
 
 				// > temperature control diagnostics enabling
 				Id												= 13;
@@ -311,7 +311,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				                                                    typeof(String)								,
 				                                                    _tempControlNode.TemperatureControlDiagnostics == "0" ? Lang.genericText_off : Lang.genericText_on,
 					                                                Lang.prpGrid_emailNotification_enabling_comment);
-				enameaEnum.Property.Tag							= PropertyStatusTags.NONE;
+				enameaEnum.Property.Tag							= PropertyStatusTags.PropertyNormal;
 				enameaEnum.Property.Value.ImageSize				= new Size(						16,16						);
 				enameaEnum.Property.Value.ImageList				= ImageListValues[0];
 				enameaEnum.Property.Feel						= GetRegisteredFeel(			"list" );
@@ -700,13 +700,13 @@ namespace calravia.WSConfig.Configurator.Nodes
 		{
 		    // generic object definition
             nodeStatus                                          = CurrentNodeStatus;
-            // A full NODE check clears all earlier errors, while any other mode clears only
+            // A full (All) check clears all earlier errors, while any other mode clears only
             // dependent ones, so errors from other checks survive.
-            if (validityCheckMode == ValidityCheckModes.NODE)   nodeStatus.ResetAll();
+            if (validityCheckMode == ValidityCheckModes.All)   nodeStatus.ResetAll();
             else nodeStatus.ResetDependent();
 
 		    // acquire data
-		    if (validityCheckMode == ValidityCheckModes.NODE && _nodeValue.Enabling == "1" )
+		    if (validityCheckMode == ValidityCheckModes.All && _nodeValue.Enabling == "1" )
 		    {
 		        // fetch & normalize data
 		        string value;

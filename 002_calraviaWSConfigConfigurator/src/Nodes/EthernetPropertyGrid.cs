@@ -91,13 +91,13 @@ namespace calravia.WSConfig.Configurator.Nodes
                 enumerator.Property.Tag = PrpTag;
                 // When the status carries an error or warning, its message replaces the help
                 // comment so the user sees why the row is flagged.
-                enumerator.Property.Comment = (PrpTag.PrpStatus != PropertyStatusTags.NoErrorNoWarning) ? PrpTag.Message : enumerator.Property.Comment;
+                enumerator.Property.Comment = (PrpTag.PrpStatus != PropertyStatusTags.PropertyNormal) ? PrpTag.Message : enumerator.Property.Comment;
                 // set the button feel
                 enumerator.Property.Feel = GetRegisteredFeel("button");
                 //field 2: subnetMask
                 Id = 2;
                 enumerator = AppendManagedProperty(RootEnum, Id, Lang.prpGrid_ethernet_subnetMask_title, typeof(string), ((IPAddress)_valueHT[Id]).GetFormattedValue(), Lang.prpGrid_ethernet_subnetMask_comment);
-                enumerator.Property.Tag = PropertyStatusTags.NoErrorNoWarning;
+                enumerator.Property.Tag = PropertyStatusTags.PropertyNormal;
                 // set the button feel
                 enumerator.Property.Feel = GetRegisteredFeel("button");
                 //field 3: ipRouter
@@ -106,19 +106,19 @@ namespace calravia.WSConfig.Configurator.Nodes
                 // add PrpTag
                 PrpTag = GridsUtil.GetTagFromStatus(CurrentNodeStatus, Id);
                 enumerator.Property.Tag = PrpTag;
-                enumerator.Property.Comment = (PrpTag.PrpStatus != PropertyStatusTags.NoErrorNoWarning) ? PrpTag.Message : enumerator.Property.Comment;
+                enumerator.Property.Comment = (PrpTag.PrpStatus != PropertyStatusTags.PropertyNormal) ? PrpTag.Message : enumerator.Property.Comment;
                 // set the button feel
                 enumerator.Property.Feel = GetRegisteredFeel("button");
                 //field 4: primaryDNS
                 Id = 4;
                 enumerator = AppendManagedProperty(RootEnum, Id, Lang.prpGrid_ethernet_primaryDNS_title, typeof(string), ((IPAddress)_valueHT[Id]).GetFormattedValue(), Lang.prpGrid_ethernet_primaryDNS_comment);
-                enumerator.Property.Tag = PropertyStatusTags.NoErrorNoWarning;
+                enumerator.Property.Tag = PropertyStatusTags.PropertyNormal;
                 // set the button feel
                 enumerator.Property.Feel = GetRegisteredFeel("button");
                 //field 5: secondaryDNS
                 Id = 5;
                 enumerator = AppendManagedProperty(RootEnum, Id, Lang.prpGrid_ethernet_secondaryDNS_title, typeof(string), ((IPAddress)_valueHT[Id]).GetFormattedValue(), Lang.prpGrid_ethernet_secondaryDNS_comment);
-                enumerator.Property.Tag = PropertyStatusTags.NoErrorNoWarning;
+                enumerator.Property.Tag = PropertyStatusTags.PropertyNormal;
                 // set the button feel
                 enumerator.Property.Feel = GetRegisteredFeel("button");
             }
@@ -201,7 +201,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             // CurrentNodeStatus is reused rather than copied, so resetting it clears the errors
             // shown on this node's rows.
             nodeStatus = CurrentNodeStatus;
-            if (validityCheckMode == ValidityCheckModes.Full)
+            if (validityCheckMode == ValidityCheckModes.All)
             {
                 nodeStatus.ResetAll();
             }
@@ -211,7 +211,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
 
             // do the validity check: ip address and subnet mask must be filled
-            if (validityCheckMode == ValidityCheckModes.Full)
+            if (validityCheckMode == ValidityCheckModes.All)
             {
                 string errorMessage;
                 Property property;

@@ -78,7 +78,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             // Nothing to check, but the shared status is still reset so stale errors from an
             // earlier check disappear.
             nodeStatus = CurrentNodeStatus;
-            if (validityCheckMode == ValidityCheckModes.Full)
+            if (validityCheckMode == ValidityCheckModes.All)
             {
                 nodeStatus.ResetAll();
             }

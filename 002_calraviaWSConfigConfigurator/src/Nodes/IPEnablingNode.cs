@@ -98,7 +98,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 // the same collection.
                 _view.SetData(AppHelper.GetProject().IpEnabling);
 
-                _itemManager = new BTItemManager(BTItemManager.VisibleButtons.Add | BTItemManager.VisibleButtons.Remove | BTItemManager.VisibleButtons.RemoveAll);
+                _itemManager = new BTItemManager(BTItemManager.VisibleButtons.AddButton | BTItemManager.VisibleButtons.RemoveButton | BTItemManager.VisibleButtons.RemoveAllButton);
                 _itemManager.SetToolTipTexts(Lang.itemManager_range_add_toolTip, String.Empty, Lang.itemManager_range_remove_toolTip, Lang.itemManager_range_removeAll_toolTip, String.Empty, String.Empty, String.Empty, String.Empty);
 
                 // The tree label shows the range count and must be refreshed after every add or

@@ -84,11 +84,11 @@ namespace calravia.WSConfig.Configurator.Nodes
                 {
                     Id += 1;
                     subCategoryEnumerator = AppendSubCategory(RootEnum, Id, String.Format(Lang.prpGrid_ipenabling_range_header, (i + 1)));
-                    subCategoryEnumerator.Property.Tag = PropertyStatusTags.NoErrorNoWarning;
+                    subCategoryEnumerator.Property.Tag = PropertyStatusTags.PropertyNormal;
                     subCategoryEnumerator.Property.ImageIndex = 1;
                     int rangeId = Id + BitRangeValue;
                     propertyEnumerator = AppendManagedProperty(subCategoryEnumerator, rangeId, Lang.prpGrid_ipenabling_rangeValue_title, typeof(string), _nodeValue[i], Lang.prpGrid_ipenabling_rangeValue_comment);
-                    propertyEnumerator.Property.Tag = PropertyStatusTags.NoErrorNoWarning;
+                    propertyEnumerator.Property.Tag = PropertyStatusTags.PropertyNormal;
                     // set the button feel
                     propertyEnumerator.Property.Feel = GetRegisteredFeel("button");
                 }
@@ -150,7 +150,7 @@ namespace calravia.WSConfig.Configurator.Nodes
         public override bool CheckValidity(ValidityCheckModes validityCheckMode, out CalraVia.Core.Validation.NodeListValidation.NodeStatus nodeStatus)
         {
             nodeStatus = CurrentNodeStatus;
-            if (validityCheckMode == ValidityCheckModes.Full)
+            if (validityCheckMode == ValidityCheckModes.All)
             {
                 nodeStatus.ResetAll();
             }

@@ -17,7 +17,6 @@ using CalraVia.Core.Resources;
 using CalraVia.GUI.Plugins.Common;
 using CalraVia.GUI.CommonComponents.Plugins.AutomationAddress;
 using BtESUWizard.v3;
-using CalraVia.GUI.CommonComponents.Exceptions;
 
 namespace calravia.WSConfig.Configurator.Nodes
 {
@@ -79,7 +78,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                         Lang.prpGrid_language_title, typeof(String),
                             _nodeValue.FromXmlLanguage(),
                         Lang.prpGrid_languageValue_comment);
-                propEnum.Property.Tag = PropertyStatusTags.OK;
+                propEnum.Property.Tag = PropertyStatusTags.PropertyNormal;
                 propEnum.Property.Value.ImageSize = new Size(16, 16);
                 // The "list" feel makes the grid ask OnDisplayedValuesNeeded for the language
                 // names.
@@ -111,9 +110,9 @@ namespace calravia.WSConfig.Configurator.Nodes
                 // reselecting the same entry does not mark the project as modified.
                 if (propvalue != PreviousValue)
                 {
-                    // A property tagged "KO" was in error; after a valid change the whole node is
+                    // A property tagged "PropertyError" was in error; after a valid change the whole node is
                     // redrawn to clear that state.
-                    if (e.PropertyEnum.Property.Tag.ToString() == "KO")
+                    if (e.PropertyEnum.Property.Tag.ToString() == "PropertyError")
                     {
                         repaintGridContainer = true;
                     }
@@ -208,7 +207,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             // Fixed or ReadOnly fields are always OK, but they are tested in case of project only: this reduces the CheckValidity time
             nodeStatus = CurrentNodeStatus;
 
-            if (validityCheckMode == ValidityCheckModes.OnProject)
+            if (validityCheckMode == ValidityCheckModes.All)
             {
                 nodeStatus.ResetAll();
             }

@@ -15,7 +15,6 @@ using CalraVia.Core.Exceptions;
 using CalraVia.Core.Resources;
 using CalraVia.GUI.CommonComponents.Plugins.AutomationAddress;
 using CalraVia.GUI.Plugins.Common;
-using CalraVia.GUI.CommonComponents.Exceptions;
 using CalraVia.Core.Validation.NodeListValidation;
 using BtESUWizard.v3;
 
@@ -76,7 +75,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                     Lang.prpGrid_openBlock_value_title, typeof(String),
                         _nodeValue.FromXmlOpenBlock(),
                     Lang.prpGrid_openBlock_value_comment);
-                propEnum.Property.Tag = PropertyStatusTags.OK;
+                propEnum.Property.Tag = PropertyStatusTags.PropertyNormal;
 
                 // button style set
                 propEnum.Property.Feel = GetRegisteredFeel("button");
@@ -150,7 +149,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             // Fixed or ReadOnly fields are always OK, but they are tested in case of project only: this reduces the CheckValidity time
             nodeStatus = CurrentNodeStatus;
 
-            if (validityCheckMode == ValidityCheckModes.OnProject)
+            if (validityCheckMode == ValidityCheckModes.All)
             {
                 nodeStatus.ResetAll();
             }

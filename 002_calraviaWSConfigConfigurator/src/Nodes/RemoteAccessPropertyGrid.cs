@@ -15,7 +15,6 @@ using CalraVia.Core.Exceptions;
 using CalraVia.GUI.CommonComponents.Plugins.AutomationAddress;
 using CalraVia.Core.Resources;
 using CalraVia.GUI.Plugins.Common;
-using CalraVia.GUI.CommonComponents.Exceptions;
 using CalraVia.Core.Validation.NodeListValidation;
 using BtESUWizard.v3;
 using System.Drawing;
@@ -91,7 +90,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 
                 Id = 1;
                 PropertyEnumerator remAcSensNodeEnum = AppendRootCategory(Id, Lang.prpGrid_remoteAccess_act_header);
-                remAcSensNodeEnum.Property.Tag = PropertyStatusTags.OK;
+                remAcSensNodeEnum.Property.Tag = PropertyStatusTags.PropertyNormal;
 
                 // An empty or null channel is what marks access as disabled; there is no separate
                 // flag.
@@ -104,7 +103,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                     Lang.prpGrid_remoteAccess_act_enable_title, typeof(String),
                     (DisabledRaChan) ? Lang.genericText_disabled : Lang.genericText_enabled,
                     Lang.prpGrid_remoteAccess_act_enable_comment);
-                SensePropEnum.Property.Tag = PropertyStatusTags.OK;
+                SensePropEnum.Property.Tag = PropertyStatusTags.PropertyNormal;
                 // The enable property uses the shared image list, so the icon follows the selected
                 // disabled or enabled entry.
                 SensePropEnum.Property.Value.ImageList = ImageListValues[0];
@@ -117,7 +116,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                     Lang.prpGrid_remoteAccess_act_value_title, typeof(String),
                     _nodeValue.FromXmlAccessChannel(),
                     Lang.prpGrid_remoteAccess_act_value_comment);
-                SensePropEnum.Property.Tag = PropertyStatusTags.OK;
+                SensePropEnum.Property.Tag = PropertyStatusTags.PropertyNormal;
                 SensePropEnum.Property.Feel = GetRegisteredFeel("list");
 
                 // While disabled, the channel value stays visible but cannot be edited.
@@ -132,7 +131,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 // Remote Access actuator SIGNALIZATION set 
                 Id = 4;
                 remAcSensNodeEnum = AppendRootCategory(Id, Lang.prpGrid_remoteAccess_sign_header);
-                remAcSensNodeEnum.Property.Tag = PropertyStatusTags.OK;
+                remAcSensNodeEnum.Property.Tag = PropertyStatusTags.PropertyNormal;
 
 
                 // Signalling is disabled exactly when the stored address is empty.
@@ -143,7 +142,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                     Lang.prpGrid_remoteAccess_sign_enable_title, typeof(String),
                     (DisabledActuator) ? Lang.genericText_disabled : Lang.genericText_enabled,
                     Lang.prpGrid_remoteAccess_sign_enable_comment);
-                SensePropEnum.Property.Tag = PropertyStatusTags.OK;
+                SensePropEnum.Property.Tag = PropertyStatusTags.PropertyNormal;
                 SensePropEnum.Property.Value.ImageList = ImageListValues[0];
                 SensePropEnum.Property.Value.ImageSize = new Size(16, 16);
                 SensePropEnum.Property.Feel = GetRegisteredFeel("list");
@@ -154,7 +153,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                     Lang.prpGrid_remoteAccess_sign_value_title, typeof(String),
                     _nodeValue.FromXmlAccessActuator(),
                     Lang.prpGrid_remoteAccess_sign_value_comment);
-                SensePropEnum.Property.Tag = PropertyStatusTags.OK;
+                SensePropEnum.Property.Tag = PropertyStatusTags.PropertyNormal;
                 // The address is edited through the address dialog in OnPropertyButtonClicked, not
                 // from a list.
                 SensePropEnum.Property.Feel = GetRegisteredFeel("button");
@@ -250,7 +249,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 // project as modified.
                 if (propvalue != PreviousValue)
                 {
-                    if (e.PropertyEnum.Property.Tag.ToString() == "KO")
+                    if (e.PropertyEnum.Property.Tag.ToString() == "PropertyError")
                     {
                         repaintGridContainer = true;
                     }
@@ -411,7 +410,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             // Fixed or ReadOnly fields are always OK, but they are tested in case of project only: this reduces the CheckValidity time
             nodeStatus = CurrentNodeStatus;
 
-            if (validityCheckMode == ValidityCheckModes.OnProject)
+            if (validityCheckMode == ValidityCheckModes.All)
             {
                 nodeStatus.ResetAll();
             }

@@ -5,6 +5,7 @@ using CalraVia.Core;
 using CalraVia.Core.Exceptions;
 using CalraVia.Core.Validation.NodeListValidation;
 using CalraVia.GUI.CommonComponents.Grids;
+using CalraVia.GUI.CommonComponents.Grids.PropertyGrids;
 using CalraVia.GUI.Plugins.Common;
 
 using VisualHint.SmartPropertyGrid;
@@ -153,7 +154,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 
 				// project name
 				pEnum = base.AppendManagedProperty(RootEnum, Id, Resources.Languages.Lang.prpGrid_rootProjectName_title, typeof(string), AppHelper.GetProject().ProjectName, Resources.Languages.Lang.prpGrid_rootProjectName_comment);
-				pEnum.Property.Tag = PropertyGrids.PropertyStatusTags.OK;
+				pEnum.Property.Tag = PropertyStatusTags.PropertyNormal;
 				pEnum.Property.Feel = base.GetRegisteredFeel("maskededit");
 				// The mask allows at most 20 characters, one C per position, with a space as the
 				// empty-slot prompt.
@@ -188,7 +189,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				if (propValue != this.PreviousValue)
 				{
 					// get the cell tag
-					if (e.PropertyEnum.Property.Tag.ToString() == "KO")
+					if (e.PropertyEnum.Property.Tag.ToString() == "PropertyError")
 						koTagged = true;
 
 					switch(idPropClicked)
@@ -245,7 +246,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			nodeStatus = this.CurrentNodeStatus;
 	
 			// do checks
-			if (validityCheckMode == ValidityCheckModes.FromSaveRequest)
+			if (validityCheckMode == ValidityCheckModes.All)
 				nodeStatus.ResetAll();
 			else
 				nodeStatus.ResetDependent();

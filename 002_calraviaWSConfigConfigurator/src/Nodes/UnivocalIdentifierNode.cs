@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using CalraVia.Core;
 using CalraVia.Core.Exceptions;
 using CalraVia.GUI.CommonComponents.Grids;
+using CalraVia.GUI.CommonComponents.Grids.PropertyGrids;
 using CalraVia.Core.Validation.NodeListValidation;
 using calravia.WSConfig.Configurator.StaticManagers;
 using calravia.WSConfig.Configurator.Utilities;
@@ -179,7 +180,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				
 				// gateway id
 				pEnum = base.AppendManagedProperty(RootEnum, Id, Resources.Languages.Lang.prpGrid_univocalIdentifier_gatewayId_title, typeof(string), value.GatewayIdentifier, Resources.Languages.Lang.prpGrid_univocalIdentifier_gatewayId_comment);
-				pEnum.Property.Tag = PropertyGrids.PropertyStatusTags.OK;
+				pEnum.Property.Tag = PropertyStatusTags.PropertyNormal;
 				pEnum.Property.Feel = base.GetRegisteredFeel("maskededit");
 				// The mask accepts up to five digits, with a space as the empty-slot prompt.
 				pEnum.Property.Value.Look = new PropertyMaskedEditLook("99999", ' ');
@@ -212,7 +213,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				if (propValue != this.PreviousValue)
 				{
 					// get the cell tag
-					if ((PropertyGrids.PropertyStatusTags) e.PropertyEnum.Property.Tag == PropertyGrids.PropertyStatusTags.KO)
+					if ((PropertyStatusTags) e.PropertyEnum.Property.Tag == PropertyStatusTags.PropertyError)
 						koTagged = true;
 
 					switch(idPropClicked)
@@ -263,7 +264,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			nodeStatus = this.CurrentNodeStatus;
 	
 			// do checks
-			if (validityCheckMode == ValidityCheckModes.FromSaveRequest)
+			if (validityCheckMode == ValidityCheckModes.All)
 				nodeStatus.ResetAll();
 			else
 				nodeStatus.ResetDependent();

@@ -147,7 +147,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 					Id++;
 					applianceGroup = AppendSubCategory(RootEnum, Id,
 					                                   string.Format(Lang.prpGrid_appliances_header, Id + 1));
-					applianceGroup.Property.Tag = PropertyStatusTags.NoInfo;
+					applianceGroup.Property.Tag = PropertyStatusTags.PropertyNormal;
 					applianceGroup.Property.ImageIndex = 1;
 
 					// Append the description.
@@ -157,7 +157,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 					// below 0x80.
 					appliance = AppendManagedProperty(applianceGroup, id, Lang.prpGrid_appliances_description_title,
 					                                  typeof(string), item.Description, Lang.prpGrid_appliances_description_comment);
-					appliance.Property.Tag = PropertyStatusTags.NoInfo;
+					appliance.Property.Tag = PropertyStatusTags.PropertyNormal;
 					appliance.Property.Feel = GetRegisteredFeel("maskededit");
 					// Fifteen mask characters limit a description to 15 characters, padded with
 					// spaces.
@@ -218,7 +218,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				if (propertyValue != PreviousValue)
 				{
 					// Set if the property was validated.
-					if ((PropertyStatusTags)e.PropertyEnum.Property.Tag == PropertyStatusTags.NotValid)
+					if ((PropertyStatusTags)e.PropertyEnum.Property.Tag == PropertyStatusTags.PropertyError)
 					{
 						// A value that was previously flagged as not valid needs the tree node
 						// redrawn so its status mark is updated.
@@ -295,7 +295,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			nodeStatus = CurrentNodeStatus;
 
 			// Reset if necessary.
-			if (validityCheckMode == ValidityCheckModes.ResetInvalidNode)
+			if (validityCheckMode == ValidityCheckModes.All)
 			{
 				nodeStatus.ResetAll();
 			}

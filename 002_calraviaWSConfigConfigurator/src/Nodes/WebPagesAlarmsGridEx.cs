@@ -234,7 +234,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			// No per-row checks are made. Only the status is reset, fully or the dependent part,
 			// and true is always returned.
 			nodeStatus = this.CurrentNodeStatus;
-			if (validityCheckMode == ValidityCheckModes.FullCheck)
+			if (validityCheckMode == ValidityCheckModes.All)
 			{ nodeStatus.ResetAll(); }
 			else
 			{ nodeStatus.ResetDependent(); }

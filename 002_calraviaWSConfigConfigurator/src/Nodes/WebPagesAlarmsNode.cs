@@ -2,7 +2,6 @@ using CalraVia.Configurators.Common.Entities.WebPages;
 using CalraVia.Core.Exceptions;
 using CalraVia.GUI.CommonComponents.Grids;
 using CalraVia.GUI.CommonComponents.Grids.Misc;
-using CalraVia.GUI.CommonComponents.Grids.Misc.Editors;
 using calravia.WSConfig.Common;
 using calravia.WSConfig.Common.StaticManagers;
 using calravia.WSConfig.Configurator.Project;
@@ -78,7 +77,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 _view.SetData(_data.Alarms);
                 
                 // Create the item manager
-                _itemManager = new BTItemManager((BTItemManager.VisibleButtons.AddItem | BTItemManager.VisibleButtons.AddItem2 | BTItemManager.VisibleButtons.RemoveItem | BTItemManager.VisibleButtons.RemoveAllItems));
+                _itemManager = new BTItemManager((BTItemManager.VisibleButtons.AddButton | BTItemManager.VisibleButtons.AddItem2 | BTItemManager.VisibleButtons.RemoveButton | BTItemManager.VisibleButtons.RemoveAllButton));
                 _itemManager.SetToolTipTexts(Lang.itemManager_alarm_add_toolTip, Lang.itemManager_alarm_add2_toolTip, Lang.itemManager_remove_toolTip, Lang.itemManager_removeAll_toolTip, string.Empty, string.Empty, string.Empty, string.Empty);
 
                 // The tree label shows the total of auxiliaries and zones together.

@@ -28,12 +28,12 @@ namespace calravia.WSConfig.Configurator.Nodes
         // Add2, RemoveAll and the move buttons are shown here; UpdateItemManager decides which of
         // them are enabled.
         _itemManager = new BTItemManager(
-          BTItemManager.VisibleButtons.Add |
-          BTItemManager.VisibleButtons.Add2 |
-          BTItemManager.VisibleButtons.Remove |
-          BTItemManager.VisibleButtons.RemoveAll |
-          BTItemManager.VisibleButtons.MoveUp |
-          BTItemManager.VisibleButtons.MoveDown);
+          BTItemManager.VisibleButtons.AddButton |
+          BTItemManager.VisibleButtons.AddItem2 |
+          BTItemManager.VisibleButtons.RemoveButton |
+          BTItemManager.VisibleButtons.RemoveAllButton |
+          BTItemManager.VisibleButtons.MoveUpButton |
+          BTItemManager.VisibleButtons.MoveDownButton);
         _itemManager.SetToolTipTexts(
           Lang.itemManager_alarm_add_toolTip,
           Lang.itemManager_alarm_add2_toolTip,

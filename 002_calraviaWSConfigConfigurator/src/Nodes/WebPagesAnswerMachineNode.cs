@@ -8,7 +8,6 @@ using CalraVia.Configurators.Common.Entities;
 using CalraVia.Configurators.Common.Entities.WebPages;
 using CalraVia.GUI.CommonComponents.Grids;
 using CalraVia.GUI.CommonComponents.Grids.Misc;
-using CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyGridItems;
 using calravia.WSConfig.Configurator.Utilities;
 using CalraVia.Core.Validation.NodeListValidation;
 using calravia.WSConfig.Configurator.Project.WSConfigProject;
@@ -76,9 +75,9 @@ namespace calravia.WSConfig.Configurator.Nodes
                 _view = new WebPagesAnswerMachinePropertyGrid(_name, _imageList);
                 _view.SetData(_data);
 
-                _itemManager = new BTItemManager( BTItemManager.VisibleButtons.Add
-                    | BTItemManager.VisibleButtons.RemoveAll
-                    | BTItemManager.VisibleButtons.Remove );
+                _itemManager = new BTItemManager( BTItemManager.VisibleButtons.AddButton
+                    | BTItemManager.VisibleButtons.RemoveAllButton
+                    | BTItemManager.VisibleButtons.RemoveButton );
                 _itemManager.SetToolTipTexts(
                     Lang.itemManager_answerMachine_add_toolTip, string.Empty,
                     Lang.itemManager_answerMachine_remove_toolTip, Lang.itemManager_answerMachine_removeAll_toolTip,

@@ -88,7 +88,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 // categories. OnDisplayedValuesNeeded and OnPropertyChanged switch on these same
                 // numbers.
                 PropertyEnumerator prpEnum = AppendManagedProperty(RootEnum, Id, Lang.prpGrid_webPagesAnswerMachine_amEnabling_title, typeof(string), _nodeValue.Service.AnsweringService == "0" ? Lang.genericText_disabled : Lang.genericText_enabled, Lang.prpGrid_webPagesAnswerMachine_amEnabling_comment);
-                prpEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.None;
+                prpEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.PropertyNormal;
                 prpEnum.Property.Value.ImageSize = new System.Drawing.Size(16, 16);
                 prpEnum.Property.Value.ImageList = ImageListValues[0];
                 prpEnum.Property.Feel = GetRegisteredFeel(LIST);
@@ -97,46 +97,46 @@ namespace calravia.WSConfig.Configurator.Nodes
                 // with -1.
                 Id = 0;
                 RootEnum = AppendRootCategory(Id, Lang.prpGrid_webPagesAnswerMachine_activationAuxiliary_header);
-                RootEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.None;
+                RootEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.PropertyNormal;
                 Id = 2;
                 prpEnum = AppendManagedProperty(RootEnum, Id, Lang.prpGrid_webPagesAnswerMachine_enabling_title, typeof(string), _nodeValue.AddressLight == string.Empty ? Lang.genericText_disabled : Lang.genericText_enabled, Lang.prpGrid_webPagesAnswerMachine_enabling_comment);
-                prpEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.None;
+                prpEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.PropertyNormal;
                 prpEnum.Property.Value.ImageSize = new System.Drawing.Size(16, 16);
                 prpEnum.Property.Value.ImageList = ImageListValues[0];
                 prpEnum.Property.Feel = GetRegisteredFeel(LIST);
                 Id = 3;
                 prpEnum = AppendManagedProperty(RootEnum, Id, Lang.prpGrid_webPagesAnswerMachine_auxiliaryActivation_title, typeof(string), Lang.prpGrid_webPagesAnswerMachine_auxiliaryActivation_listFormat(_nodeValue.Aux), Lang.prpGrid_webPagesAnswerMachine_auxiliaryActivation_comment);
-                prpEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.None;
+                prpEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.PropertyNormal;
                 prpEnum.Property.Value.ImageSize = new System.Drawing.Size(16, 16);
                 prpEnum.Property.Feel = GetRegisteredFeel(LIST);
                 Id = 4;
                 prpEnum = AppendManagedProperty(RootEnum, Id, Lang.prpGrid_webPagesAnswerMachine_address_title, typeof(string), _nodeValue.FromXmlAddress(), Lang.prpGrid_webPagesAnswerMachine_address_comment);
-                prpEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.None;
+                prpEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.PropertyNormal;
                 prpEnum.Property.Feel = GetRegisteredFeel(BUTTON);
 
                 Id = 10;
                 RootEnum = AppendRootCategory(Id, Lang.prpGrid_webPagesAnswerMachine_presentationMessage_header);
-                RootEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.None;
+                RootEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.PropertyNormal;
                 Id = 5;
                 prpEnum = AppendManagedProperty(RootEnum, Id, Lang.prpGrid_webPagesAnswerMachine_message_title, typeof(string), _nodeValue.Message, Lang.prpGrid_webPagesAnswerMachine_message_comment);
-                prpEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.None;
+                prpEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.PropertyNormal;
                 prpEnum.Property.Feel = GetRegisteredFeel(BUTTON);
 
                 Id = 20;
                 RootEnum = AppendRootCategory(Id, Lang.prpGrid_webPagesAnswerMachine_numberOfPhotos_header);
-                RootEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.None;
+                RootEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.PropertyNormal;
                 Id = 6;
                 prpEnum = AppendManagedProperty(RootEnum, Id, Lang.prpGrid_webPagesAnswerMachine_numberOfPhotos_title, typeof(string), _nodeValue.FromXmlNFoto(), Lang.prpGrid_webPagesAnswerMachine_numberOfPhotos_comment);
-                prpEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.None;
+                prpEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.PropertyNormal;
                 prpEnum.Property.Value.ImageSize = new System.Drawing.Size(16, 16);
                 prpEnum.Property.Feel = GetRegisteredFeel(LIST);
 
                 Id = 30;
                 RootEnum = AppendRootCategory(Id, Lang.prpGrid_webPagesAnswerMachine_emailService_header);
-                RootEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.None;
+                RootEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.PropertyNormal;
                 Id = 7;
                 prpEnum = AppendManagedProperty(RootEnum, Id, Lang.prpGrid_webPagesAnswerMachine_emailForw_title, typeof(string), _nodeValue.EmailSentEthernet == "0" ? Lang.genericText_disabled : Lang.genericText_enabled, Lang.prpGrid_webPagesAnswerMachine_emailForw_comment);
-                prpEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.None;
+                prpEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.PropertyNormal;
                 prpEnum.Property.Value.ImageSize = new System.Drawing.Size(16, 16);
                 prpEnum.Property.Value.ImageList = ImageListValues[0];
                 prpEnum.Property.Feel = GetRegisteredFeel(LIST);
@@ -151,7 +151,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 {
                     Id = ++i;
                     tmpEnum = AppendSubCategory(RootEnum, Id, string.Format(Lang.prpGrid_webPagesAnswerMachine_entrancePanel_header, Id + 1));
-                    tmpEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.None;
+                    tmpEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.PropertyNormal;
                     tmpEnum.Property.ImageIndex = 1;
 
                     // Panel property ids are the panel index plus a flag bit (128, 256 or 512), so
@@ -160,21 +160,21 @@ namespace calravia.WSConfig.Configurator.Nodes
                     // ids 0 to 40.
                     maskValue = Id + BitAddress;
                     prpEnum = AppendManagedProperty(tmpEnum, maskValue, Lang.prpGrid_webPagesAnswerMachine_entrancePanel_address_title, typeof(string), entrancePanel.Address, Lang.prpGrid_webPagesAnswerMachine_entrancePanel_address_comment);
-                    prpEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.None;
+                    prpEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.PropertyNormal;
                     prpEnum.Property.Feel = GetRegisteredFeel(MASKEDEDIT);
                     prpEnum.Property.Value.Look = new PropertyMaskedEditLook("99", ' ');
                     prpEnum.Property.Value.Validator = new BTPropertyValidatorAddress(prpEnum, 0, 95);
                     
                     maskValue = Id + BitSurvCamPresence;
                     prpEnum = AppendManagedProperty(tmpEnum, maskValue, Lang.prpGrid_webPagesAnswerMachine_entrancePanel_survCameraPresence_title, typeof(string), entrancePanel.SurvCameraPresence == "0" ? Lang.genericText_no : Lang.genericText_yes, Lang.prpGrid_webPagesAnswerMachine_entrancePanel_survCameraPresence_comment);
-                    prpEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.None;
+                    prpEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.PropertyNormal;
                     prpEnum.Property.Value.ImageSize = new System.Drawing.Size(16, 16);
                     prpEnum.Property.Value.ImageList = ImageListValues[0];
                     prpEnum.Property.Feel = GetRegisteredFeel(LIST);
 
                     maskValue = Id + BitLevel;
                     prpEnum = AppendManagedProperty(tmpEnum, maskValue, Lang.prpGrid_webPagesAnswerMachine_entrancePanel_level_title, typeof(string), entrancePanel.Level == "0" ? Lang.genericText_privateRiser : Lang.genericText_publicRiser, Lang.prpGrid_webPagesAnswerMachine_entrancePanel_level_comment);
-                    prpEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.None;
+                    prpEnum.Property.Tag = CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.PropertyNormal;
                     prpEnum.Property.Value.ImageSize = new System.Drawing.Size(16, 16);
                     prpEnum.Property.Feel = GetRegisteredFeel(LIST);
                 }
@@ -303,7 +303,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 // updated.
                 if(nValue != PreviousValue && nValue != null)
                 {
-                    if ((CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags)e.PropertyEnum.Property.Tag == CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.TreeRedraw)
+                    if ((CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags)e.PropertyEnum.Property.Tag == CalraVia.GUI.CommonComponents.Grids.PropertyGrids.PropertyStatusTags.PropertyError)
                         isTreeRedrawNeeded = true;
                     switch (propId)
                     {
@@ -503,7 +503,7 @@ namespace calravia.WSConfig.Configurator.Nodes
         {
             // No checks are made on this node, so after resetting it always reports valid.
             nodeStatus = CurrentNodeStatus;
-            if (validityCheckMode == CalraVia.GUI.CommonComponents.Grids.ValidityCheckModes.Full)
+            if (validityCheckMode == CalraVia.GUI.CommonComponents.Grids.ValidityCheckModes.All)
             {
                 nodeStatus.ResetAll();
             }

@@ -100,7 +100,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				_view.SetData(_data);
 
 				// Create item manager.
-				_itemManager = new BTItemManager(BTItemManager.VisibleButtons.Add | BTItemManager.VisibleButtons.SimpleRemove | BTItemManager.VisibleButtons.AllRemove);
+				_itemManager = new BTItemManager(BTItemManager.VisibleButtons.AddButton | BTItemManager.VisibleButtons.RemoveButton | BTItemManager.VisibleButtons.RemoveAllButton);
 				_itemManager.SetToolTipTexts(Lang.itemManager_appliance_add_toolTip, string.Empty, Lang.itemManager_appliance_remove_toolTip,
 					Lang.itemManager_appliance_removeAll_toolTip, string.Empty, string.Empty, string.Empty, string.Empty);
 

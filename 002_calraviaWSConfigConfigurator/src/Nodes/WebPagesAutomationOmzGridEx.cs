@@ -10,7 +10,6 @@ using CalraVia.GUI.CommonComponents;
 using CalraVia.GUI.CommonComponents.Plugins.Designer;
 using CalraVia.GUI.Template;
 using Janus.Windows.GridEX;
-using CalraVia.GUI.Template.MainForm;
 using CalraVia.Core.Exceptions;
 using CalraVia.Configurators.Common.Entities.WebPages;
 using CalraVia.Core.Validation;

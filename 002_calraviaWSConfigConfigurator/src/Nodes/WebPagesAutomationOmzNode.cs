@@ -31,14 +31,14 @@ namespace calravia.WSConfig.Configurator.Nodes
                     _view.SetData(_data.Pages[0].Items);
                 }
 
-                ItemManager = new BTItemManager(BTItemManager.VisibleButtons.Add
-                    | BTItemManager.VisibleButtons.RemoveOne
-                    | BTItemManager.VisibleButtons.RemoveAll
-                    | BTItemManager.VisibleButtons.AddPage
-                    | BTItemManager.VisibleButtons.RemovePage
-                    | BTItemManager.VisibleButtons.RenamePage
-                    | BTItemManager.VisibleButtons.MoveUp
-                    | BTItemManager.VisibleButtons.MoveDown
+                ItemManager = new BTItemManager(BTItemManager.VisibleButtons.AddButton
+                    | BTItemManager.VisibleButtons.RemoveButton
+                    | BTItemManager.VisibleButtons.RemoveAllButton
+                    | BTItemManager.VisibleButtons.AddTabButton
+                    | BTItemManager.VisibleButtons.RemoveTabButton
+                    | BTItemManager.VisibleButtons.RenameTabButton
+                    | BTItemManager.VisibleButtons.MoveUpButton
+                    | BTItemManager.VisibleButtons.MoveDownButton
                     );
 
                 PageManager = new BTPageManager();

@@ -3,7 +3,6 @@ using CalraVia.Configurators.Common.Entities.WebPages;
 using CalraVia.Core.Exceptions;
 using CalraVia.GUI.CommonComponents.Grids;
 using CalraVia.GUI.CommonComponents.Grids.Misc;
-using CalraVia.GUI.CommonComponents.Grids.Misc.Editors;
 using calravia.WSConfig.Common;
 using calravia.WSConfig.Common.StaticManagers;
 using calravia.WSConfig.Configurator.Project;
@@ -86,10 +85,10 @@ namespace calravia.WSConfig.Configurator.Nodes
                 // later.
                 if (_data.Pages.Count > 0) _view.SetData(_data.Pages[0].Items);
 
-                ItemManager = new BTItemManager((BTItemManager.VisibleButtons.AddItem | BTItemManager.VisibleButtons.RemoveItem | 
-                    BTItemManager.VisibleButtons.AddPage | 
-                    BTItemManager.VisibleButtons.RemovePage | BTItemManager.VisibleButtons.RenamePage | 
-                    BTItemManager.VisibleButtons.MovePageUp | BTItemManager.VisibleButtons.MovePageDown));
+                ItemManager = new BTItemManager((BTItemManager.VisibleButtons.AddButton | BTItemManager.VisibleButtons.RemoveButton | 
+                    BTItemManager.VisibleButtons.AddTabButton | 
+                    BTItemManager.VisibleButtons.RemoveTabButton | BTItemManager.VisibleButtons.RenameTabButton | 
+                    BTItemManager.VisibleButtons.MoveUpButton | BTItemManager.VisibleButtons.MoveDownButton));
 
                 PageManager = new BTPageManager();
                 ItemManager.SetToolTipTexts(Lang.itemManager_camera_add_toolTip, string.Empty,

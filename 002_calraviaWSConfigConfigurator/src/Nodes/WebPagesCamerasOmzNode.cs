@@ -226,7 +226,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 
             switch (validityCheckMode)
             {
-                case ValidityCheckModes.Full:
+                case ValidityCheckModes.All:
                     nodeStatus.ResetAll();
                     break;
                 default:
@@ -556,7 +556,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 
             switch (validityCheckMode)
             {
-                case ValidityCheckModes.Full:
+                case ValidityCheckModes.All:
                     nodeStatus.ResetAll();
                     break;
                 default:
@@ -874,7 +874,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 
             switch (validityCheckMode)
             {
-                case ValidityCheckModes.Full:
+                case ValidityCheckModes.All:
                     nodeStatus.ResetAll();
                     break;
                 default:

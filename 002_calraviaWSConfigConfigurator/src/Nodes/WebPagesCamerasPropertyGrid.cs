@@ -122,7 +122,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                     PropertyEnumerator subEnum = this.AppendSubCategory(this.RootEnum, this.Id,
                                                                        string.Format(Lang.prpGrid_cameras_header,
                                                                                      this.Id + 1));
-                    subEnum.Property.Tag = PropertyStatusTags.Normal;
+                    subEnum.Property.Tag = PropertyStatusTags.PropertyNormal;
                     subEnum.Property.ImageIndex = 1;
 
                     // Example: the third camera (Id 2) gets description id 2 + 128 = 130 and
@@ -135,7 +135,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                                                                               camera.Description,
                                                                               Lang.
                                                                                   prpGrid_cameras_description_comment);
-                    enumerator.Property.Tag = PropertyStatusTags.Normal;
+                    enumerator.Property.Tag = PropertyStatusTags.PropertyNormal;
                     enumerator.Property.Feel = GetRegisteredFeel("maskededit");
                     // The mask allows up to fifteen characters.
                     enumerator.Property.Value.Look = new PropertyMaskedEditLook("CCCCCCCCCCCCCCC", ' ');
@@ -148,7 +148,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                                                             typeof(String),
                                                             camera.Address,
                                                             Lang.prpGrid_cameras_address_comment);
-                    enumerator.Property.Tag = PropertyStatusTags.Normal;
+                    enumerator.Property.Tag = PropertyStatusTags.PropertyNormal;
                     enumerator.Property.Feel = GetRegisteredFeel("maskededit");
                     // Two-digit mask; the validator limits the address to 0..95.
                     enumerator.Property.Value.Look = new PropertyMaskedEditLook("99", ' ');
@@ -162,7 +162,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                                                             BTUtil.RoundValue(camera.Brightness, 10),
                                                             Lang.
                                                                 prpGrid_cameras_brightness_comment);
-                    enumerator.Property.Tag = PropertyStatusTags.Normal;
+                    enumerator.Property.Tag = PropertyStatusTags.PropertyNormal;
                     enumerator.Property.Feel = GetRegisteredFeel("trackbar");
                     enumerator.Property.Value.Validator = new PropertyValidatorMinMax(enumerator, 00, 100);
 
@@ -174,7 +174,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                                                             BTUtil.RoundValue(camera.Contrast, 10),
                                                             Lang.
                                                                 prpGrid_cameras_contrast_comment);
-                    enumerator.Property.Tag = PropertyStatusTags.Normal;
+                    enumerator.Property.Tag = PropertyStatusTags.PropertyNormal;
                     enumerator.Property.Feel = GetRegisteredFeel("trackbar");
                     enumerator.Property.Value.Validator = new PropertyValidatorMinMax(enumerator, 00, 100);
 
@@ -186,7 +186,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                                                             BTUtil.RoundValue(camera.Color, 10),
                                                             Lang.
                                                                 prpGrid_cameras_color_comment);
-                    enumerator.Property.Tag = PropertyStatusTags.Normal;
+                    enumerator.Property.Tag = PropertyStatusTags.PropertyNormal;
                     enumerator.Property.Feel = GetRegisteredFeel("trackbar");
                     enumerator.Property.Value.Validator = new PropertyValidatorMinMax(enumerator, 00, 100);
 
@@ -198,7 +198,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                                                             BTUtil.RoundValue(camera.Quality, 10),
                                                             Lang.
                                                                 prpGrid_cameras_quality_comment);
-                    enumerator.Property.Tag = PropertyStatusTags.Normal;
+                    enumerator.Property.Tag = PropertyStatusTags.PropertyNormal;
                     enumerator.Property.Feel = GetRegisteredFeel("trackbar");
                     enumerator.Property.Value.Validator = new PropertyValidatorMinMax(enumerator, 00, 100);
 
@@ -215,7 +215,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                                                                 : Lang.genericText_yes,
                                                             Lang.
                                                                 prpGrid_cameras_staircaseLight_comment);
-                    enumerator.Property.Tag = PropertyStatusTags.Normal;
+                    enumerator.Property.Tag = PropertyStatusTags.PropertyNormal;
                     enumerator.Property.Value.ImageList = this.ImageListValues[0];
                     enumerator.Property.Value.ImageSize = new Size(16, 16);
                     enumerator.Property.Feel = GetRegisteredFeel("list");
@@ -233,7 +233,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                                                                 : Lang.genericText_yes,
                                                             Lang.
                                                                 prpGrid_cameras_openGate_comment);
-                    enumerator.Property.Tag = PropertyStatusTags.Normal;
+                    enumerator.Property.Tag = PropertyStatusTags.PropertyNormal;
                     enumerator.Property.Value.ImageList = this.ImageListValues[0];
                     enumerator.Property.Value.ImageSize = new Size(16, 16);
                     enumerator.Property.Feel = GetRegisteredFeel("list");
@@ -250,7 +250,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                                                                       genericText_privateRiser
                                                                 : Lang.genericText_publicRiser,
                                                             Lang.prpGrid_cameras_level_comment);
-                    enumerator.Property.Tag = PropertyStatusTags.Normal;
+                    enumerator.Property.Tag = PropertyStatusTags.PropertyNormal;
                     enumerator.Property.Value.ImageSize = new Size(16, 16);
                     enumerator.Property.Feel = GetRegisteredFeel("list");
                 }
@@ -343,7 +343,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 if (newValue != this.PreviousValue)
                 {
                     // An already-edited tag means the tree node is redrawn after a real change.
-                    if ((PropertyStatusTags)e.PropertyEnum.Property.Tag == PropertyStatusTags.Edited)
+                    if ((PropertyStatusTags)e.PropertyEnum.Property.Tag == PropertyStatusTags.PropertyError)
                     {
                         isTagChanged = true;
                     }
@@ -516,7 +516,7 @@ namespace calravia.WSConfig.Configurator.Nodes
         {
             nodeStatus = this.CurrentNodeStatus;
 
-            if (validityCheckMode == ValidityCheckModes.UserInitiated)
+            if (validityCheckMode == ValidityCheckModes.All)
             {
                 nodeStatus.ResetAll();
             }

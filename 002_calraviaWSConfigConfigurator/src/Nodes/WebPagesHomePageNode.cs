@@ -262,7 +262,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             // as valid.
             nodeStatus = this.CurrentNodeStatus;
 
-            if (validityCheckMode == ValidityCheckModes.CheckAll)
+            if (validityCheckMode == ValidityCheckModes.All)
             {
                 nodeStatus.ResetAll();
             }
@@ -341,7 +341,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 // deletions change the project data.
                 _view.SetData(this._data.Detectors);
 
-                _itemManager = new BTItemManager(BTItemManager.VisibleButtons.Add | BTItemManager.VisibleButtons.Add2 | BTItemManager.VisibleButtons.Remove | BTItemManager.VisibleButtons.RemoveAll);
+                _itemManager = new BTItemManager(BTItemManager.VisibleButtons.AddButton | BTItemManager.VisibleButtons.AddItem2 | BTItemManager.VisibleButtons.RemoveButton | BTItemManager.VisibleButtons.RemoveAllButton);
                 _itemManager.SetToolTipTexts(Lang.itemManager_homePage_add_toolTip, 
                                              Lang.itemManager_homePage_add2_toolTip,
                                              Lang.itemManager_homePage_remove_toolTip, Lang.itemManager_homePage_removeAll_toolTip,

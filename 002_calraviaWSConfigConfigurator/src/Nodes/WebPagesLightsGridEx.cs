@@ -10,7 +10,6 @@ using CalraVia.GUI.CommonComponents;
 using CalraVia.GUI.CommonComponents.Plugins.Designer;
 using CalraVia.GUI.Template;
 using Janus.Windows.GridEX;
-using CalraVia.GUI.Template.MainForm;
 using CalraVia.Core.Exceptions;
 using CalraVia.Core.Resources;
 using CalraVia.Configurators.Common.Entities.WebPages;
@@ -367,7 +366,7 @@ namespace calravia.WSConfig.Configurator.Nodes
         public override bool CheckValidity(ValidityCheckModes validityCheckMode, out CalraVia.Core.Validation.NodeListValidation.NodeStatus nodeStatus)
         {
             nodeStatus = CurrentNodeStatus;
-            if (validityCheckMode == ValidityCheckModes.ProjectValidityCheck)
+            if (validityCheckMode == ValidityCheckModes.All)
                 nodeStatus.ResetAll();
             else
                 nodeStatus.ResetDependent();

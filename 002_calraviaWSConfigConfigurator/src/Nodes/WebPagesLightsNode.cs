@@ -7,7 +7,6 @@ using CalraVia.Core;
 using CalraVia.Core.Exceptions;
 using CalraVia.Core.Validation;
 using CalraVia.GUI.CommonComponents.Grids;
-using CalraVia.GUI.CommonComponents.Grids.GridExCells;
 using CalraVia.GUI.CommonComponents.Grids.GridEXes;
 using CalraVia.GUI.CommonComponents.Grids.Misc;
 using Janus.Windows.GridEX;
@@ -105,12 +104,12 @@ namespace calravia.WSConfig.Configurator.Nodes
 					_view.SetData(_data.Pages[0].Items);
 				}	
 
-				ItemManager = new BTItemManager(BTItemManager.VisibleButtons.Add | 
-					BTItemManager.VisibleButtons.Remove | 
-					BTItemManager.VisibleButtons.RemoveAll | 
-					BTItemManager.VisibleButtons.AddPage | 
-					BTItemManager.VisibleButtons.RemovePage | 
-					BTItemManager.VisibleButtons.RenamePage);
+				ItemManager = new BTItemManager(BTItemManager.VisibleButtons.AddButton | 
+					BTItemManager.VisibleButtons.RemoveButton | 
+					BTItemManager.VisibleButtons.RemoveAllButton | 
+					BTItemManager.VisibleButtons.AddTabButton | 
+					BTItemManager.VisibleButtons.RemoveTabButton | 
+					BTItemManager.VisibleButtons.RenameTabButton);
 				PageManager = new BTPageManager();
 				ItemManager.SetToolTipTexts(Lang.itemManager_light_add_toolTip, string.Empty, Lang.itemManager_light_remove_toolTip, Lang.itemManager_light_removeAll_toolTip, Lang.itemManager_addPage_toolTip, Lang.itemManager_removePage_toolTip, Lang.itemManager_renamePage_toolTip, string.Empty);
 				AppHelper.TreeManager.SetTreeNodeElementNumber(this, Lang.treeView_lights, _data.Pages.Count);

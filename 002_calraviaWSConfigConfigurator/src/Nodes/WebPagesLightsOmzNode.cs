@@ -31,14 +31,14 @@ namespace calravia.WSConfig.Configurator.Nodes
 					_view.SetData(_data.Pages[0].Items);
 				}
 
-				ItemManager = new BTItemManager(BTItemManager.VisibleButtons.Add |
-					BTItemManager.VisibleButtons.Remove |
-					BTItemManager.VisibleButtons.RemoveAll |
-					BTItemManager.VisibleButtons.AddPage |
-					BTItemManager.VisibleButtons.RemovePage |
-					BTItemManager.VisibleButtons.RenamePage |
-					BTItemManager.VisibleButtons.MoveUp |
-					BTItemManager.VisibleButtons.MoveDown);
+				ItemManager = new BTItemManager(BTItemManager.VisibleButtons.AddButton |
+					BTItemManager.VisibleButtons.RemoveButton |
+					BTItemManager.VisibleButtons.RemoveAllButton |
+					BTItemManager.VisibleButtons.AddTabButton |
+					BTItemManager.VisibleButtons.RemoveTabButton |
+					BTItemManager.VisibleButtons.RenameTabButton |
+					BTItemManager.VisibleButtons.MoveUpButton |
+					BTItemManager.VisibleButtons.MoveDownButton);
 				PageManager = new BTPageManager();
 				ItemManager.SetToolTipTexts(Lang.itemManager_light_add_toolTip, string.Empty, Lang.itemManager_light_remove_toolTip, Lang.itemManager_light_removeAll_toolTip, Lang.itemManager_addPage_toolTip, Lang.itemManager_removePage_toolTip, Lang.itemManager_renamePage_toolTip, string.Empty, Lang.itemManager_moveUp_toolTip, Lang.itemManager_moveDown_toolTip);
 				AppHelper.TreeManager.SetTreeNodeElementNumber(this, Lang.treeView_lights, _data.Pages.Count);

@@ -236,7 +236,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 					openFrameManager.Show(); 
 
 				//Se chiudo la finestra con annulla o premo ESC non devo fare niente
-				if(openFrameManager.GetResponse() == Response.Abort)
+				if(openFrameManager.GetResponse() == Response.Cancel)
 					return;
 
 				//Estraggo il risultato del plugin
@@ -283,7 +283,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 		{
 			nodeStatus = CurrentNodeStatus;
 
-			if(validityCheckMode == CalraVia.GUI.CommonComponents.Grids.ValidityCheckModes.CompleteCheck)
+			if(validityCheckMode == CalraVia.GUI.CommonComponents.Grids.ValidityCheckModes.All)
 				nodeStatus.ResetAll();
 			else
 				nodeStatus.ResetDependent();

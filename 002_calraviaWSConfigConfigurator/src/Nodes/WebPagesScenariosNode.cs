@@ -112,13 +112,13 @@ namespace calravia.WSConfig.Configurator.Nodes
                 ItemManager =
                     new BTItemManager
                     (
-                        BTItemManager.VisibleButtons.Add |
-                        BTItemManager.VisibleButtons.RemoveAll |
-                        BTItemManager.VisibleButtons.RemoveOne |
-                        BTItemManager.VisibleButtons.Add2 |
-                        BTItemManager.VisibleButtons.AddPage |
-                        BTItemManager.VisibleButtons.RemovePage |
-                        BTItemManager.VisibleButtons.RenamePage
+                        BTItemManager.VisibleButtons.AddButton |
+                        BTItemManager.VisibleButtons.RemoveAllButton |
+                        BTItemManager.VisibleButtons.RemoveButton |
+                        BTItemManager.VisibleButtons.AddItem2 |
+                        BTItemManager.VisibleButtons.AddTabButton |
+                        BTItemManager.VisibleButtons.RemoveTabButton |
+                        BTItemManager.VisibleButtons.RenameTabButton
                     );
 
                 PageManager = new BTPageManager();

@@ -39,14 +39,14 @@ namespace calravia.WSConfig.Configurator.Nodes
                 ItemManager =
                     new BTItemManager
                     (
-                        BTItemManager.VisibleButtons.Add |
-                        BTItemManager.VisibleButtons.RemoveAll |
-                        BTItemManager.VisibleButtons.RemoveOne |
-                        BTItemManager.VisibleButtons.AddPage |
-                        BTItemManager.VisibleButtons.RemovePage |
-                        BTItemManager.VisibleButtons.RenamePage |
-                        BTItemManager.VisibleButtons.MoveUp |
-                        BTItemManager.VisibleButtons.MoveDown
+                        BTItemManager.VisibleButtons.AddButton |
+                        BTItemManager.VisibleButtons.RemoveAllButton |
+                        BTItemManager.VisibleButtons.RemoveButton |
+                        BTItemManager.VisibleButtons.AddTabButton |
+                        BTItemManager.VisibleButtons.RemoveTabButton |
+                        BTItemManager.VisibleButtons.RenameTabButton |
+                        BTItemManager.VisibleButtons.MoveUpButton |
+                        BTItemManager.VisibleButtons.MoveDownButton
                     );
 
                 PageManager = new BTPageManager();

@@ -78,13 +78,13 @@ namespace calravia.WSConfig.Configurator.Nodes
           _view.SetData(_data.Pages[0].Items);
         }
         ItemManager = new BTItemManager(
-          BTItemManager.VisibleButtons.Add |
-          BTItemManager.VisibleButtons.Remove |
-          BTItemManager.VisibleButtons.AddPage |
-          BTItemManager.VisibleButtons.RemovePage |
-          BTItemManager.VisibleButtons.RenamePage |
-          BTItemManager.VisibleButtons.MoveUp |
-          BTItemManager.VisibleButtons.MoveDown);
+          BTItemManager.VisibleButtons.AddButton |
+          BTItemManager.VisibleButtons.RemoveButton |
+          BTItemManager.VisibleButtons.AddTabButton |
+          BTItemManager.VisibleButtons.RemoveTabButton |
+          BTItemManager.VisibleButtons.RenameTabButton |
+          BTItemManager.VisibleButtons.MoveUpButton |
+          BTItemManager.VisibleButtons.MoveDownButton);
         PageManager = new BTPageManager();
         ItemManager.
           SetToolTipTexts(

@@ -216,7 +216,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             // valid.
             nodeStatus = CurrentNodeStatus;
 
-            if (validityCheckMode == ValidityCheckModes.AllChecks)
+            if (validityCheckMode == ValidityCheckModes.All)
                 nodeStatus.ResetAll();
             else
                 nodeStatus.ResetDependent();

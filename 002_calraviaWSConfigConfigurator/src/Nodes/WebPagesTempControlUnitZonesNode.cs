@@ -109,7 +109,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 _view.SetData(_data.GetControlUnitById(_idControlUnit).Zones);
 
                 _itemManager =
-                    new BTItemManager(BTItemManager.VisibleButtons.Add | BTItemManager.VisibleButtons.Remove | BTItemManager.VisibleButtons.RemoveAll);
+                    new BTItemManager(BTItemManager.VisibleButtons.AddButton | BTItemManager.VisibleButtons.RemoveButton | BTItemManager.VisibleButtons.RemoveAllButton);
                 _itemManager.SetToolTipTexts(Lang.itemManager_zone_add_toolTip, string.Empty,
                     Lang.itemManager_zone_remove_toolTip, Lang.itemManager_zone_removeAll_toolTip,
                     string.Empty, string.Empty, string.Empty, string.Empty);
@@ -491,7 +491,7 @@ namespace calravia.WSConfig.Configurator.Nodes
         {
             nodeStatus = CurrentNodeStatus;
 
-            if (validityCheckMode == ValidityCheckModes.StandardCheck)
+            if (validityCheckMode == ValidityCheckModes.All)
             {
                 nodeStatus.ResetAll();
             }

@@ -105,7 +105,7 @@ namespace calravia.WSConfig.Configurator.Nodes
         {
             nodeStatus = CurrentNodeStatus;
 
-            if (validityCheckMode == ValidityCheckModes.StandardCheck)
+            if (validityCheckMode == ValidityCheckModes.All)
             {
                 nodeStatus.ResetAll();
             }

@@ -95,7 +95,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 _view = new WebPagesTempControlUnitsGridEx(_name, _imageList);
                 _view.SetData(_data.ControlUnits);
                 //Item manager
-                _itemManager = new BTItemManager(BTItemManager.VisibleButtons.Add | BTItemManager.VisibleButtons.Add2 | BTItemManager.VisibleButtons.RemoveAndRemoveAll);
+                _itemManager = new BTItemManager(BTItemManager.VisibleButtons.AddButton | BTItemManager.VisibleButtons.AddItem2 | BTItemManager.VisibleButtons.RemoveAndRemoveAll);
                 _itemManager.SetToolTipTexts(Lang.itemManager_controlUnit_add_toolTip, Lang.itemManager_controlUnit_add2_toolTip, Lang.itemManager_controlUnit_remove_toolTip, Lang.itemManager_controlUnit_removeAll_toolTip, string.Empty, string.Empty, string.Empty, string.Empty);
                 // This keeps the unit count shown in the tree label in step with the data. Every
                 // add and remove handler repeats it.

@@ -293,7 +293,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			nodeStatus = CurrentNodeStatus;
 
 			// Reset if necessary.
-			if (validityCheckMode == ValidityCheckModes.ResetInvalidNode)
+			if (validityCheckMode == ValidityCheckModes.All)
 			{
 				nodeStatus.ResetAll();
 			}

@@ -92,9 +92,9 @@ namespace calravia.WSConfig.Configurator.Nodes
 
 
                 // Init item manager.
-                this._itemManager = new BTItemManager(BTItemManager.VisibleButtons.Add |
-                                                      BTItemManager.VisibleButtons.Remove |
-                                                      BTItemManager.VisibleButtons.RemoveAll);
+                this._itemManager = new BTItemManager(BTItemManager.VisibleButtons.AddButton |
+                                                      BTItemManager.VisibleButtons.RemoveButton |
+                                                      BTItemManager.VisibleButtons.RemoveAllButton);
                 this._itemManager.SetToolTipTexts(
                     Lang.itemManager_zone_add_toolTip,
                     String.Empty,

@@ -87,7 +87,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 _view = new WebPagesTempZonesGridEx(_name, _imageList, _maxZones, _data);
                 _view.SetData(_data.NotControlledZones);
                 //Item manager
-                _itemManager = new BTItemManager(BTItemManager.VisibleButtons.Add | BTItemManager.VisibleButtons.RemoveAndRemoveAll);
+                _itemManager = new BTItemManager(BTItemManager.VisibleButtons.AddButton | BTItemManager.VisibleButtons.RemoveAndRemoveAll);
                 _itemManager.SetToolTipTexts(Lang.itemManager_zone_add_toolTip, string.Empty, Lang.itemManager_zone_remove_toolTip, Lang.itemManager_zone_removeAll_toolTip, string.Empty, string.Empty, string.Empty, string.Empty);
                 AppHelper.TreeManager.SetTreeNodeElementNumber(this, Lang.treeView_notControlledZones, _data.NotControlledZones.Count);
                 ((WebPagesTempControlNode)AppHelper.TreeManager.GetNodesFromName("tempControlMain")[0]).SetStatus();

@@ -196,7 +196,7 @@ namespace calravia.WSConfig.Configurator.Nodes
         {
             nodeStatus = CurrentNodeStatus;
 
-            if (validityCheckMode == ValidityCheckModes.HardCheck)
+            if (validityCheckMode == ValidityCheckModes.All)
             {
                 nodeStatus.ResetAll();
                 return true;

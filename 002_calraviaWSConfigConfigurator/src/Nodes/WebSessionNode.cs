@@ -181,7 +181,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 
 				// session timeout
 				pEnum = base.AppendManagedProperty(RootEnum, Id, Resources.Languages.Lang.prpGrid_webSession_timeout_title, typeof(string), this._nodeValue.FromXmlSessionTimeout(), Resources.Languages.Lang.prpGrid_webSession_timeout_comment);
-				pEnum.Property.Tag = PropertyGrids.PropertyStatusTags.OK;
+				pEnum.Property.Tag = PropertyStatusTags.PropertyNormal;
 				// The "list" feel makes the cell a drop-down filled by OnDisplayedValuesNeeded.
 				pEnum.Property.Feel = base.GetRegisteredFeel("list");
 			}
@@ -248,7 +248,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				if (propValue != this.PreviousValue)
 				{
 					// get the cell tag
-					if (e.PropertyEnum.Property.Tag.ToString() == "KO")
+					if (e.PropertyEnum.Property.Tag.ToString() == "PropertyError")
 						koTagged = true;
 
 					switch(idPropClicked)
@@ -296,7 +296,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			nodeStatus = this.CurrentNodeStatus;
 	
 			// do checks
-			if (validityCheckMode == ValidityCheckModes.FromSaveRequest)
+			if (validityCheckMode == ValidityCheckModes.All)
 				nodeStatus.ResetAll();
 			else
 				nodeStatus.ResetDependent();

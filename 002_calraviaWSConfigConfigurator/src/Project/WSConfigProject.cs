@@ -20,7 +20,6 @@ namespace calravia.WSConfig.Configurator.Project {
 
 	using CalraVia.GUI.CommonComponents.Plugins.AutomationAddress;
 	using CalraVia.GUI.CommonComponents.Plugins.OpenFrame;
-	using CalraVia.GUI.CommonComponents.PropertyGridEditors;
 	using calravia.WSConfig.Common.StaticManagers;
 
 	/// <summary>
@@ -832,7 +831,7 @@ namespace calravia.WSConfig.Configurator.Project {
 
 			internal string FromXmlAddress() {
 				if (String.IsNullOrEmpty(AddressLight) == false) {
-					AutomationAddressUtility plugin = new AutomationAddressUtility(GenericUtilities.AppLanguage, ((BTResourceManager)Lang.ResXResourceManager).TextID, LogManager.GetLogLevel(), AddressType.Point, true, false, true);
+					AutomationAddressUtility plugin = new AutomationAddressUtility(GenericUtilities.AppLanguage, ((BTResourceManager)Lang.ResXResourceManager).TextID, LogManager.GetLogLevel(), AddressType.PointToPoint, true, false, true);
 					ArrayList values = new ArrayList();
 					values.Add(AddressLight);
 					plugin.SetValues(values);
@@ -1752,7 +1751,7 @@ namespace calravia.WSConfig.Configurator.Project {
 
 			internal string FromXmlAccessActuator() {
 				if (String.IsNullOrEmpty(RemoteAccessActuator) == false) {
-					AutomationAddressUtility plugin = new AutomationAddressUtility(GenericUtilities.AppLanguage, ((BTResourceManager)Lang.ResXResourceManager).TextID, LogManager.GetLogLevel(), AddressType.Point, true, false, true);
+					AutomationAddressUtility plugin = new AutomationAddressUtility(GenericUtilities.AppLanguage, ((BTResourceManager)Lang.ResXResourceManager).TextID, LogManager.GetLogLevel(), AddressType.PointToPoint, true, false, true);
 					ArrayList values = new ArrayList();
 					values.Add(RemoteAccessActuator);
 					plugin.SetValues(values);
@@ -2435,7 +2434,7 @@ namespace calravia.WSConfig.Configurator.Project {
 
 			#region metodi d'interfaccia con la griglia
 			internal string GetDescriptionFormAddress(Light light) {
-				AutomationAddressUtility plugin = new AutomationAddressUtility(GenericUtilities.AppLanguage, false, 0, AddressType.Point, false, false, true);
+				AutomationAddressUtility plugin = new AutomationAddressUtility(GenericUtilities.AppLanguage, false, 0, AddressType.PointToPoint, false, false, true);
 				plugin.SetValues(new ArrayList() { light.GetWhere() });
 				return plugin.GetDescription();
 			}
@@ -2634,7 +2633,7 @@ namespace calravia.WSConfig.Configurator.Project {
 
 			#region metodi d'interfaccia con la griglia
 			internal string GetDescriptionFormAddress(Automation automation) {
-				AutomationAddressUtility plugin = new AutomationAddressUtility(GenericUtilities.AppLanguage, false, 0, AddressType.Point, false, false, true);
+				AutomationAddressUtility plugin = new AutomationAddressUtility(GenericUtilities.AppLanguage, false, 0, AddressType.PointToPoint, false, false, true);
 				plugin.SetValues(new ArrayList() { automation.GetWhere() });
 				return plugin.GetDescription();
 			}

@@ -6,7 +6,6 @@ namespace CalraVia.SDC.Gui.Navigation {
     using System.Windows.Media.Animation;
     using System.Windows.Forms.Integration;
 using CalraVia.GUI.CommonComponents.Grids.Misc;
-using CalraVia.GUI.CommonComponents.Grids.TreeViews;
 using DevComponents.DotNetBar;
     
     
