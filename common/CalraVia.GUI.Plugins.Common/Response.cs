@@ -6,7 +6,6 @@ namespace CalraVia.GUI.Plugins.Common
     public enum Response
     {
         Ok,
-        Abort,
         Cancel
     }
 }
