@@ -14,6 +14,8 @@ namespace CalraVia.SDC.Utility
         internal const string SDC_XML_WIDTH = "width";
         internal const string SDC_XML_MINSIZE = "minSize";
         internal const string SDC_XML_STARTWIDTH = "startWidth";
+        internal const string SDC_XML_STEP = "step";
+        internal const string SDC_XML_COMPONENT = "component";
 
         #region Custom SDCParameters
 
