@@ -76,11 +76,11 @@ namespace CalraVia.SDC
         public event EventHandler SdcClosed;
 
         /// <summary>
-        /// The SDC's control, built by InitComponents.
+        /// The SDC's control for a Windows Forms window, built by InitComponents.
         /// </summary>
-        public Gui.SDCControl Sdc
+        public System.Windows.Forms.Control Sdc
         {
-            get { return _view.Sdc; }
+            get { return _view.Host; }
         }
 
         /// <summary>

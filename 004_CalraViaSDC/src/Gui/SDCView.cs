@@ -16,9 +16,10 @@ using Panel = System.Windows.Forms.Panel;
 namespace CalraVia.SDC.Gui
 {
     /// <summary>
-    /// The SDCControl of an SDC: its control area holds the navigation (a tab strip above, or a
-    /// wizard bar below; none for a single step) and, in a WindowsFormsHost, the page of the
-    /// current step. A page is a one-row table of the step's columns, built when first shown.
+    /// The SDCControl of an SDC, in an ElementHost for the Windows Forms host window: its control
+    /// area holds the navigation (a tab strip above, or a wizard bar below; none for a single
+    /// step) and, in a WindowsFormsHost, the page of the current step. A page is a one-row table
+    /// of the step's columns, built when first shown.
     /// </summary>
     internal class SDCView
     {
@@ -53,9 +54,12 @@ namespace CalraVia.SDC.Gui
             }
             panel.Children.Add(new WindowsFormsHost { Child = _content });
             Sdc.ControlArea.Children.Add(panel);
+            Host = new ElementHost { Dock = DockStyle.Fill, Child = Sdc };
         }
 
         internal SDCControl Sdc { get; private set; }
+
+        internal ElementHost Host { get; private set; }
 
         internal void GoToStep(int index)
         {
@@ -70,6 +74,7 @@ namespace CalraVia.SDC.Gui
                 _tabManager.DoDispose();
             _content.Controls.Clear();
             _content.Dispose();
+            Host.Dispose();
         }
 
         private void ShowStep(int index)
@@ -96,7 +101,7 @@ namespace CalraVia.SDC.Gui
             foreach (Column column in step.Columns)
             {
                 table.ColumnStyles.Add(new ColumnStyle(SDCUtility.GetSizeType(column.WidthType), column.Width));
-                table.Controls.Add(column.Type == ColumnType.Splitter ? BuildSplitter(column) : Host(column.Components));
+                table.Controls.Add(column.Type == ColumnType.Splitter ? BuildSplitter(column) : HostComponents(column.Components));
             }
             return table;
         }
@@ -110,12 +115,12 @@ namespace CalraVia.SDC.Gui
             splitter.Panel2MinSize = column.MinSize;
             splitter.SplitterDistance = Math.Max(column.StartWidth, column.MinSize);
             splitter.Dock = DockStyle.Fill;
-            splitter.Panel1.Controls.Add(Host(column.Components.Take(1)));
-            splitter.Panel2.Controls.Add(Host(column.Components.Skip(1)));
+            splitter.Panel1.Controls.Add(HostComponents(column.Components.Take(1)));
+            splitter.Panel2.Controls.Add(HostComponents(column.Components.Skip(1)));
             return splitter;
         }
 
-        private static Control Host(IEnumerable<SDCComponent> components)
+        private static Control HostComponents(IEnumerable<SDCComponent> components)
         {
             Panel panel = new Panel { Dock = DockStyle.Fill, Margin = Padding.Empty };
             foreach (SDCComponent component in components)
