@@ -38,6 +38,14 @@ namespace CalraVia.Core.Exceptions
             ErrorCode = -1;
         }
 
+        /// <summary>A text-only exception raised in source (e.g. "[Class][Method]").</summary>
+        public BTException(string source, string message)
+            : base(message)
+        {
+            Source = source;
+            ErrorCode = -1;
+        }
+
         public int ErrorCode { get; private set; }
     }
 }

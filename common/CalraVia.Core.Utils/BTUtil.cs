@@ -23,7 +23,9 @@ namespace CalraVia.Core.Utils
             /// <summary>The subfolders, with their contents.</summary>
             DeleteFolders = 2,
             /// <summary>The files of the folder and of all its subfolders; the subfolders stay.</summary>
-            RecursiveFiles = 4
+            RecursiveFiles = 4,
+            /// <summary>The folder itself, with everything in it.</summary>
+            DeleteFolder = 8
         }
 
         public enum XMLSupportedEncoding
@@ -100,6 +102,11 @@ namespace CalraVia.Core.Utils
             {
                 return;
             }
+            if ((options & DeleteOptions.DeleteFolder) != 0)
+            {
+                SafeDeleteDirectory(folder);
+                return;
+            }
             if ((options & (DeleteOptions.DeleteFiles | DeleteOptions.RecursiveFiles)) != 0)
             {
                 SearchOption scope = (options & DeleteOptions.RecursiveFiles) != 0 ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
@@ -115,6 +122,38 @@ namespace CalraVia.Core.Utils
                     SafeDeleteDirectory(subFolder);
                 }
             }
+        }
+
+        /// <summary>
+        /// Copies the files directly in sourceFolder that match the pattern into destFolder,
+        /// replacing files of the same name.
+        /// </summary>
+        public static void CopyFiles(string sourceFolder, string destFolder, string pattern)
+        {
+            Directory.CreateDirectory(destFolder);
+            foreach (string file in Directory.GetFiles(sourceFolder, pattern))
+            {
+                File.Copy(file, Path.Combine(destFolder, Path.GetFileName(file)), true);
+            }
+        }
+
+        /// <summary>
+        /// Joins character ranges into one expression that a whole text must match, e.g.
+        /// "[\u0000-\u007F]" and "\u0400-\u04FF" give "^[\u0000-\u007F\u0400-\u04FF]*$".
+        /// </summary>
+        public static string ConvertToSingleRegExpr(List<string> ranges)
+        {
+            StringBuilder expression = new StringBuilder("^[");
+            foreach (string range in ranges)
+            {
+                string inner = range.Trim();
+                if (inner.StartsWith("^[") && inner.EndsWith("]*$"))
+                {
+                    inner = inner.Substring(1, inner.Length - 3);
+                }
+                expression.Append(inner.StartsWith("[") && inner.EndsWith("]") ? inner.Substring(1, inner.Length - 2) : inner);
+            }
+            return expression.Append("]*$").ToString();
         }
 
         /// <summary>
@@ -206,6 +245,20 @@ namespace CalraVia.Core.Utils
             Extract(zipFilePath, password, destFolder,
                     delegate(string name) { return string.Equals(Path.GetFileName(name), fileName, StringComparison.OrdinalIgnoreCase); },
                     null, keepPaths, overwrite);
+        }
+
+        public static void UnzipSingleFile(string zipFilePath, string password, string destFolder, string fileName)
+        {
+            UnzipSingleFile(zipFilePath, password, destFolder, fileName, false, true);
+        }
+
+        /// <summary>
+        /// Extracts the entries whose name ends with extension (all entries when it is empty),
+        /// replacing existing files.
+        /// </summary>
+        public static void Unzip(string zipFilePath, string password, string destFolder, string extension, bool keepPaths)
+        {
+            Unzip(zipFilePath, password, destFolder, null, extension, keepPaths, true);
         }
 
         /// <summary>

@@ -21,6 +21,10 @@ namespace calravia.WSConfig.Common.StaticManagers
     ///   Temp\Work\Software     AppSoftwareFolder, OldConfiguration, Project, Vault, Configurations
     ///                          (an opened or uploaded project's files; what goes to the device)
     ///   Temp\Work\Record       AppRecordFolder, NewConfiguration, WaterShedConf (what a save packs)
+    ///   Extra\Localizer        LocalizerExtras
+    ///   Temp\Packages          TempPackages
+    ///   Temp\Upload            Upload, UploadedFiles, MyFileDownload (what a protocol run receives)
+    /// and ModuleBasePath, the application's own folder.
     /// </summary>
     public static class AppFolderManager
     {
@@ -50,7 +54,13 @@ namespace calravia.WSConfig.Common.StaticManagers
             { FolderTypes.Configurations, Path.Combine("Temp", "Work", "Software") },
             { FolderTypes.AppRecordFolder, Path.Combine("Temp", "Work", "Record") },
             { FolderTypes.NewConfiguration, Path.Combine("Temp", "Work", "Record") },
-            { FolderTypes.WaterShedConf, Path.Combine("Temp", "Work", "Record") }
+            { FolderTypes.WaterShedConf, Path.Combine("Temp", "Work", "Record") },
+            { FolderTypes.LocalizerExtras, Path.Combine("Extra", "Localizer") },
+            { FolderTypes.TempPackages, Path.Combine("Temp", "Packages") },
+            { FolderTypes.Upload, Path.Combine("Temp", "Upload") },
+            { FolderTypes.UploadedFiles, Path.Combine("Temp", "Upload") },
+            { FolderTypes.MyFileDownload, Path.Combine("Temp", "Upload") },
+            { FolderTypes.ModuleBasePath, AppDomain.CurrentDomain.BaseDirectory }
         };
 
         public static string Brand { get; set; }
@@ -63,6 +73,23 @@ namespace calravia.WSConfig.Common.StaticManagers
                 return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
                                     Brand, SwFriendlyNameWithVersion);
             }
+        }
+
+        /// <summary>The folder of the data the application ships with (its own folder).</summary>
+        public static string AppDataFolder
+        {
+            get { return AppDomain.CurrentDomain.BaseDirectory; }
+        }
+
+        public static string MyDocumentsFolder
+        {
+            get { return Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments); }
+        }
+
+        /// <summary>A new folder name in the session's temp folder; the folder is not created.</summary>
+        public static string CreateMyTempFolderName()
+        {
+            return Path.Combine(GetFolder(FolderTypes.AppTempFolder), Guid.NewGuid().ToString("N"));
         }
 
         public static string GetFolder(FolderTypes folderType)

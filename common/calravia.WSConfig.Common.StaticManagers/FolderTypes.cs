@@ -30,6 +30,16 @@ namespace calravia.WSConfig.Common.StaticManagers
         Configurations,
         AppRecordFolder,
         NewConfiguration,
-        WaterShedConf
+        WaterShedConf,
+        /// <summary>Where the localizer leaves its extras.</summary>
+        LocalizerExtras,
+        /// <summary>The folder the application and its modules are installed in.</summary>
+        ModuleBasePath,
+        /// <summary>Where a protocol run puts the files it receives.</summary>
+        Upload,
+        UploadedFiles,
+        MyFileDownload,
+        /// <summary>Where a language package is unpacked.</summary>
+        TempPackages
     }
 }

@@ -12,6 +12,12 @@ namespace calravia.WSConfig.Common.StaticManagers
         /// </summary>
         public static int BtESUlog { get; set; }
 
+        /// <summary>Device operations run in debug mode while they are logged.</summary>
+        public static bool GetDebugMode()
+        {
+            return BtESUlog > 0;
+        }
+
         public static CheckModes GetCheckMode()
         {
             return _checkMode;

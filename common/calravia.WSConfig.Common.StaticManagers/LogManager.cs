@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using CalraVia.Core.Logging;
 
 namespace calravia.WSConfig.Common.StaticManagers
 {
@@ -52,6 +53,17 @@ namespace calravia.WSConfig.Common.StaticManagers
         public static void Log(string message)
         {
             Write(message);
+        }
+
+        public static void Log(string format, params object[] args)
+        {
+            Write(string.Format(format, args));
+        }
+
+        /// <summary>A logger to the same file at the same level, for the components.</summary>
+        public static Logger MyLogger
+        {
+            get { return new Logger(_logFile, _logLevel); }
         }
 
         /// <summary>
