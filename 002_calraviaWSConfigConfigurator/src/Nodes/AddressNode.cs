@@ -15,10 +15,8 @@ using calravia.WSConfig.Common.StaticManagers;
 using calravia.WSConfig.Configurator.Resources;
 using calravia.WSConfig.Configurator.Resources.Languages;
 using calravia.WSConfig.Configurator.Utilities;
-using calravia.WSConfig.Configurator.Utilities.WindowManager;
 using calravia.WSConfig.Configurator.StaticManagers;
 using CalraVia.Configurators.Common.Entities;
-using calravia.WSConfig.Validators.PropertyValidators;
 using calravia.WSConfig.Configurator.Project;
 
 namespace calravia.WSConfig.Configurator.Nodes

@@ -16,16 +16,12 @@ using VisualHint.SmartPropertyGrid;
 
 using calravia.WSConfig.Common.StaticManagers;
 
-using calravia.WSConfig.Configurator.Modules;
 using calravia.WSConfig.Configurator.Project;
 using calravia.WSConfig.Configurator.Resources;
 using calravia.WSConfig.Configurator.Resources.Languages;
 using calravia.WSConfig.Configurator.Utilities;
-using calravia.WSConfig.Configurator.Utilities.WindowManager;
 using calravia.WSConfig.Configurator.StaticManagers;
 
-using calravia.WSConfig.Validators.PropertyValidators;
-using calravia.WSConfig.Configurator.Extra;
 
 using Janus.Windows.GridEX;
 

@@ -3,7 +3,6 @@ using CalraVia.GUI.CommonComponents.Grids;
 using calravia.WSConfig.Common.StaticManagers;
 using calravia.WSConfig.Configurator.Resources.Languages;
 using calravia.WSConfig.Configurator.Utilities;
-using calravia.WSConfig.Configurator.Grids;
 using calravia.WSConfig.Configurator.Project;
 using calravia.WSConfig.Configurator.StaticManagers;
 

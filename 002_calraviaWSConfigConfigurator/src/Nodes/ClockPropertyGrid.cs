@@ -14,7 +14,6 @@ using CalraVia.GUI.CommonComponents.Grids.PropertyGrids;
 using calravia.WSConfig.Common.StaticManagers;
 
 using calravia.WSConfig.Configurator.Project;
-using calravia.WSConfig.Configurator.Resources.Grids;
 using calravia.WSConfig.Configurator.Resources.Languages;
 using calravia.WSConfig.Configurator.Resources;
 using calravia.WSConfig.Configurator.StaticManagers;

@@ -4,7 +4,7 @@ using CalraVia.GUI.CommonComponents.Grids.PropertyGrids;
 using CalraVia.GUI.Plugins.Common;
 using calravia.WSConfig.Common.StaticManagers;
 using calravia.WSConfig.Configurator.Project;
-using calravia.WSConfig.Configurator.Project.WSConfigProject;
+using static calravia.WSConfig.Configurator.Project.WSConfigProject;
 using calravia.WSConfig.Configurator.StaticManagers;
 using calravia.WSConfig.Configurator.Utilities;
 

@@ -5,7 +5,6 @@ using CalraVia.Configurators.Common.Entities.Misc;
 using calravia.WSConfig.Common.StaticManagers;
 using calravia.WSConfig.Configurator.Resources.Languages;
 using calravia.WSConfig.Configurator.Utilities;
-using calravia.WSConfig.Configurator.Grids;
 using calravia.WSConfig.Configurator.StaticManagers;
 
 namespace calravia.WSConfig.Configurator.Nodes

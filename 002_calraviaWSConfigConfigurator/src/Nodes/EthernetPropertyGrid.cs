@@ -12,7 +12,7 @@ using CalraVia.GUI.CommonComponents.Grids.PropertyGrids;
 using CalraVia.GUI.CommonComponents.Plugins.IPAddress;
 
 using calravia.WSConfig.Common.StaticManagers;
-using calravia.WSConfig.Configurator.Project.WSConfigProject;
+using static calravia.WSConfig.Configurator.Project.WSConfigProject;
 using calravia.WSConfig.Configurator.Resources.Languages;
 using calravia.WSConfig.Configurator.StaticManagers;
 using calravia.WSConfig.Configurator.Utilities;

@@ -6,7 +6,7 @@ using VisualHint.SmartPropertyGrid;
 using CalraVia.GUI.CommonComponents.Grids.PropertyGrids;
 using CalraVia.GUI.CommonComponents.Grids;
 using calravia.WSConfig.Configurator.Utilities;
-using calravia.WSConfig.Configurator.Project.WSConfigProject;
+using static calravia.WSConfig.Configurator.Project.WSConfigProject;
 using calravia.WSConfig.Configurator.Resources;
 using calravia.WSConfig.Configurator.Resources.Languages;
 using calravia.WSConfig.Configurator.StaticManagers;
@@ -25,7 +25,7 @@ namespace calravia.WSConfig.Configurator.Nodes
     /// </summary>
     class LanguagePropertyGrid : WSPropertyGrid
     {
-        private LanguageNode _nodeValue;
+        private Project.WSConfigProject.LanguageNode _nodeValue;
 
         internal LanguagePropertyGrid(String nodeName,
             System.Windows.Forms.ImageList imageList)
@@ -40,7 +40,7 @@ namespace calravia.WSConfig.Configurator.Nodes
         {
             try
             {
-                _nodeValue = data as LanguageNode;
+                _nodeValue = data as Project.WSConfigProject.LanguageNode;
 
                 if (_nodeValue == null)
                 {

@@ -8,7 +8,7 @@ using CalraVia.Core.Exceptions;
 using CalraVia.Core.Validation.NodeListValidation;
 using calravia.WSConfig.Configurator.StaticManagers;
 using calravia.WSConfig.Common.StaticManagers;
-using calravia.WSConfig.Configurator.Project.WSConfigProject;
+using static calravia.WSConfig.Configurator.Project.WSConfigProject;
 
 namespace calravia.WSConfig.Configurator.Nodes
 {

@@ -9,7 +9,7 @@ using calravia.WSConfig.Configurator.Resources;
 using calravia.WSConfig.Configurator.Resources.Languages;
 using calravia.WSConfig.Configurator.StaticManagers;
 using calravia.WSConfig.Configurator.Utilities;
-using calravia.WSConfig.Configurator.Project.WSConfigProject;
+using static calravia.WSConfig.Configurator.Project.WSConfigProject;
 using calravia.WSConfig.Common.StaticManagers;
 using CalraVia.Core.Exceptions;
 using CalraVia.Core.Resources;
@@ -25,7 +25,7 @@ namespace calravia.WSConfig.Configurator.Nodes
     /// </summary>
     class OpenBlockPropertyGrid : WSPropertyGrid
     {
-        private OpenBlockNode _nodeValue;
+        private Project.WSConfigProject.OpenBlockNode _nodeValue;
 
 
         public OpenBlockPropertyGrid(string nodeName, ImageList imageList)
@@ -51,7 +51,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             {
                 // Unlike the other grids, a null or wrong-type node is accepted here and only
                 // fails later when Draw or the button handler reads it.
-                _nodeValue = data as OpenBlockNode;
+                _nodeValue = data as Project.WSConfigProject.OpenBlockNode;
             }
             catch (Exception ex)
             {
@@ -93,7 +93,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 base.OnPropertyButtonClicked(e);
 
                 // The dialog mode depends on whether the node is an OpenBlockOmzNode.
-                ManageOpenForm plugin = new ManageOpenForm(_nodeValue is OpenBlockOmzNode);
+                ManageOpenForm plugin = new ManageOpenForm(_nodeValue is Project.WSConfigProject.OpenBlockOmzNode);
                 ArrayList currentValue = new ArrayList();
                 // The current entries are copied into a new list, so changes made in the dialog do
                 // not touch the node until it is confirmed.
@@ -111,7 +111,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                     return;
                 }
 
-                string[] newValue = plugin.OpenArray;
+                ArrayList newValue = plugin.OpenArray;
                 if (newValue == null)
                 {
                     throw new Exception("newValue is null");

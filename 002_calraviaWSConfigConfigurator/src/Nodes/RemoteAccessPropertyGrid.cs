@@ -9,7 +9,7 @@ using calravia.WSConfig.Configurator.Resources;
 using calravia.WSConfig.Configurator.Resources.Languages;
 using calravia.WSConfig.Configurator.StaticManagers;
 using calravia.WSConfig.Configurator.Utilities;
-using calravia.WSConfig.Configurator.Project.WSConfigProject;
+using static calravia.WSConfig.Configurator.Project.WSConfigProject;
 using calravia.WSConfig.Common.StaticManagers;
 using CalraVia.Core.Exceptions;
 using CalraVia.GUI.CommonComponents.Plugins.AutomationAddress;

@@ -11,13 +11,12 @@ using CalraVia.GUI.CommonComponents.Grids;
 using CalraVia.GUI.CommonComponents.Grids.PropertyGrids;
 using System;
 using calravia.WSConfig.Common.StaticManagers;
-using calravia.WSConfig.Configurator.Properties;
 using calravia.WSConfig.Configurator.Resources;
 using calravia.WSConfig.Configurator.StaticManagers;
-using calravia.WSConfig.Configurator.Utilities.GenericUtilities;
+using static calravia.WSConfig.Configurator.Utilities.GenericUtilities;
 using VisualHint.SmartPropertyGrid;
 using calravia.WSConfig.Configurator.Resources.Languages;
-using calravia.WSConfig.Configurator.Project.WSConfigProject;
+using static calravia.WSConfig.Configurator.Project.WSConfigProject;
 using calravia.WSConfig.Configurator.Utilities;
 
 namespace calravia.WSConfig.Configurator.Nodes

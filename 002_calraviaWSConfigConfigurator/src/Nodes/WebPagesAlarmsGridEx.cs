@@ -8,7 +8,7 @@ using CalraVia.Core.Validation;
 using CalraVia.GUI.CommonComponents.Grids;
 using Janus.Windows.GridEX;
 using calravia.WSConfig.Configurator.Project;
-using calravia.WSConfig.Configurator.Project.WSConfigProject;
+using static calravia.WSConfig.Configurator.Project.WSConfigProject;
 using calravia.WSConfig.Configurator.Resources;
 using calravia.WSConfig.Configurator.Resources.Languages;
 using calravia.WSConfig.Configurator.StaticManagers;

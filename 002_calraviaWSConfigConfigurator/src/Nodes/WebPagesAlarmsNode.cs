@@ -1,6 +1,7 @@
 using CalraVia.Configurators.Common.Entities.WebPages;
 using CalraVia.Core.Exceptions;
 using CalraVia.GUI.CommonComponents.Grids;
+using CalraVia.GUI.CommonComponents.Grids.GridEXes;
 using CalraVia.GUI.CommonComponents.Grids.Misc;
 using calravia.WSConfig.Common;
 using calravia.WSConfig.Common.StaticManagers;
@@ -112,7 +113,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             // The model creates the auxiliary; the grid is bound to the same list, so a Refetch is
             // enough to show it.
             _data.AddAuxiliary();
-            _view.Refetch();
+            ((BTGridEx)_view).Refetch();
             AppHelper.GetProject().ReportModifications();
             UpdateItemManager();
             AppHelper.TreeManager.SetTreeNodeElementNumber(this, Lang.treeView_alarms, _data.Alarms.Count);
@@ -121,7 +122,7 @@ namespace calravia.WSConfig.Configurator.Nodes
         private void _itemManager_Add2Click(object sender, System.EventArgs e)
         {
             _data.AddZone();
-            _view.Refetch();
+            ((BTGridEx)_view).Refetch();
             AppHelper.GetProject().ReportModifications();
             UpdateItemManager();
             AppHelper.TreeManager.SetTreeNodeElementNumber(this, Lang.treeView_alarms, _data.Alarms.Count);
@@ -133,15 +134,15 @@ namespace calravia.WSConfig.Configurator.Nodes
             {
                 // Deletion is allowed only during this call; the finally block restores the locked
                 // state even if Delete throws.
-                _view.AllowDelete = InheritableBoolean.True;
-                _view.Delete();
+                ((BTGridEx)_view).AllowDelete = InheritableBoolean.True;
+                ((BTGridEx)_view).Delete();
                 AppHelper.GetProject().ReportModifications();
                 UpdateItemManager();
                 AppHelper.TreeManager.SetTreeNodeElementNumber(this, Lang.treeView_alarms, _data.Alarms.Count);
             }
             finally
             {
-                _view.AllowDelete = InheritableBoolean.False;
+                ((BTGridEx)_view).AllowDelete = InheritableBoolean.False;
             }
         }
 
@@ -152,20 +153,20 @@ namespace calravia.WSConfig.Configurator.Nodes
 
             try
             {
-                _view.AllowDelete = InheritableBoolean.True;
+                ((BTGridEx)_view).AllowDelete = InheritableBoolean.True;
                 // Every row is selected first so one Delete clears the whole list.
-                foreach (GridEXRow row in _view.GetRows())
+                foreach (GridEXRow row in ((BTGridEx)_view).GetRows())
                 {
-                    _view.SelectedItems.Add(row.Position);
+                    ((BTGridEx)_view).SelectedItems.Add(row.Position);
                 }
-                _view.Delete();
+                ((BTGridEx)_view).Delete();
                 AppHelper.GetProject().ReportModifications();
                 UpdateItemManager();
                 AppHelper.TreeManager.SetTreeNodeElementNumber(this, Lang.treeView_alarms, _data.Alarms.Count);
             }
             finally
             {
-                _view.AllowDelete = InheritableBoolean.False;
+                ((BTGridEx)_view).AllowDelete = InheritableBoolean.False;
             }
         }
         #endregion

@@ -10,7 +10,7 @@ using CalraVia.GUI.CommonComponents.Grids;
 using CalraVia.GUI.CommonComponents.Grids.Misc;
 using calravia.WSConfig.Configurator.Utilities;
 using CalraVia.Core.Validation.NodeListValidation;
-using calravia.WSConfig.Configurator.Project.WSConfigProject;
+using static calravia.WSConfig.Configurator.Project.WSConfigProject;
 using CalraVia.Core.Exceptions;
 using calravia.WSConfig.Configurator.StaticManagers;
 using System.Windows.Forms;

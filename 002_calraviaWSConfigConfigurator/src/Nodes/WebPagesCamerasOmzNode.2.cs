@@ -2,6 +2,7 @@ using System.Windows.Forms;
 using CalraVia.Configurators.Common.Entities.WebPages;
 using CalraVia.Core.Exceptions;
 using CalraVia.GUI.CommonComponents.Grids;
+using CalraVia.GUI.CommonComponents.Grids.GridEXes;
 using CalraVia.GUI.CommonComponents.Grids.Misc;
 using calravia.WSConfig.Common;
 using calravia.WSConfig.Common.StaticManagers;
@@ -157,7 +158,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             OmzCamera data = new OmzCamera(Lang.description_camerasFormat(_data.Pages[PageManager.SelectedPageIndex].Items.Count + 1));
             _data.Pages[PageManager.SelectedPageIndex].AddCamera(data);
             // Note that _view is equal to _data.Pages[PageManager.SelectedPageIndex].Items so no need to change the data source
-            _view.Refetch();
+            ((BTGridEx)_view).Refetch();
             AppHelper.GetProject().ReportModifications();
             UpdateItemManager();
         }
@@ -168,14 +169,14 @@ namespace calravia.WSConfig.Configurator.Nodes
             {
                 // Deletion is allowed only for the duration of the call; the finally block turns
                 // it off again even if Delete throws.
-                _view.AllowDelete = InheritableBoolean.True;
-                _view.Delete();
+                ((BTGridEx)_view).AllowDelete = InheritableBoolean.True;
+                ((BTGridEx)_view).Delete();
                 AppHelper.GetProject().ReportModifications();
                 UpdateItemManager();
             }
             finally
             {
-                _view.AllowDelete = InheritableBoolean.False;
+                ((BTGridEx)_view).AllowDelete = InheritableBoolean.False;
 		    }
 	    }
 
@@ -186,16 +187,16 @@ namespace calravia.WSConfig.Configurator.Nodes
 
             try
             {
-                _view.AllowDelete = InheritableBoolean.True;
+                ((BTGridEx)_view).AllowDelete = InheritableBoolean.True;
                 // Every row is selected first so a single Delete removes the whole page content.
-                foreach (GridEXRow row in _view.GetRows()) _view.SelectedItems.Add(row.Position);
-                _view.Delete();
+                foreach (GridEXRow row in ((BTGridEx)_view).GetRows()) ((BTGridEx)_view).SelectedItems.Add(row.Position);
+                ((BTGridEx)_view).Delete();
                 AppHelper.GetProject().ReportModifications();
                 UpdateItemManager();
             }
             finally
             {
-                _view.AllowDelete = InheritableBoolean.False;
+                ((BTGridEx)_view).AllowDelete = InheritableBoolean.False;
             }
         }
 
@@ -212,7 +213,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             // Add a record to the new page
             _itemManager_AddClick(this, null); 
             _view.Draw(_nodeAtt.Label);
-            _view.Refetch();
+            ((BTGridEx)_view).Refetch();
 
             AppHelper.GetProject().ReportModifications();
             UpdateItemManager();
@@ -233,7 +234,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             {
                 _view.SetData(null);
                 _view.Draw(_nodeAtt.Label);
-                _view.Refetch();
+                ((BTGridEx)_view).Refetch();
             }
 
             AppHelper.GetProject().ReportModifications();
@@ -265,13 +266,13 @@ namespace calravia.WSConfig.Configurator.Nodes
         
         private void ItemManager_MoveDownClick(object sender, System.EventArgs e)
         {
-            if (_view.SelectedItems.Count == 0)
+            if (((BTGridEx)_view).SelectedItems.Count == 0)
             {
                 return;
             }
             // Only the first selected row is moved, even with several selected.
-            OmzCamera data = (OmzCamera)_view.SelectedItems[0].GetRow().DataRow;
-			int position = _view.SelectedItems[0].Position;
+            OmzCamera data = (OmzCamera)((BTGridEx)_view).SelectedItems[0].GetRow().DataRow;
+			int position = ((BTGridEx)_view).SelectedItems[0].Position;
             // A false result means the camera was already at that end of the page; nothing is
             // refreshed or marked changed.
             bool condition = _data.Pages[PageManager.SelectedPageIndex].MoveDownCamera(data);
@@ -279,30 +280,30 @@ namespace calravia.WSConfig.Configurator.Nodes
             {
                 return;
             }
-            _view.Refetch();
-            _view.SelectedItems.Clear();
+            ((BTGridEx)_view).Refetch();
+            ((BTGridEx)_view).SelectedItems.Clear();
             // Selection follows the moved camera so repeated clicks keep moving the same one.
-            _view.SelectedItems.Add(position + 1);
+            ((BTGridEx)_view).SelectedItems.Add(position + 1);
             AppHelper.GetProject().ReportModifications();
             UpdateItemManager();
         }
         
         private void ItemManager_MoveUpClick(object sender, System.EventArgs e)
         {
-            if (_view.SelectedItems.Count == 0)
+            if (((BTGridEx)_view).SelectedItems.Count == 0)
             {
                 return;
             }
-            OmzCamera data = (OmzCamera)_view.SelectedItems[0].GetRow().DataRow;
-			int position = _view.SelectedItems[0].Position;
+            OmzCamera data = (OmzCamera)((BTGridEx)_view).SelectedItems[0].GetRow().DataRow;
+			int position = ((BTGridEx)_view).SelectedItems[0].Position;
             bool condition = _data.Pages[PageManager.SelectedPageIndex].MoveUpCamera(data);
             if (!condition)
             {
                 return;
             }
-            _view.Refetch();
-            _view.SelectedItems.Clear();
-            _view.SelectedItems.Add(position - 1);
+            ((BTGridEx)_view).Refetch();
+            ((BTGridEx)_view).SelectedItems.Clear();
+            ((BTGridEx)_view).SelectedItems.Add(position - 1);
             AppHelper.GetProject().ReportModifications();
             UpdateItemManager();
         }

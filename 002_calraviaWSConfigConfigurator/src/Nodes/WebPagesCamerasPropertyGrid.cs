@@ -9,7 +9,7 @@ namespace calravia.WSConfig.Configurator.Nodes
     using CalraVia.GUI.CommonComponents.Grids.PropertyGrids;
     using calravia.WSConfig.Common.StaticManagers;
     using calravia.WSConfig.Configurator.Project;
-    using calravia.WSConfig.Configurator.Project.WSConfigProject;
+    using static calravia.WSConfig.Configurator.Project.WSConfigProject;
     using calravia.WSConfig.Configurator.Resources;
     using calravia.WSConfig.Configurator.Resources.Languages;
     using calravia.WSConfig.Configurator.StaticManagers;

@@ -13,7 +13,6 @@ using CalraVia.Configurators.Common.Entities.WebPages;
 using CalraVia.GUI.Plugins.Common;
 using calravia.WSConfig.Common.StaticManagers;
 using calravia.WSConfig.Configurator.Resources.Languages;
-using calravia.WSConfig.Configurator.WebPages.PluginManagers;
 using calravia.WSConfig.Configurator.Utilities;
 
 namespace calravia.WSConfig.Configurator.Nodes

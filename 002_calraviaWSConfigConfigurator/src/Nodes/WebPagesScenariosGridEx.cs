@@ -11,7 +11,6 @@ using CalraVia.Core;
 using CalraVia.Core.Exceptions;
 using CalraVia.Core.Validation.NodeListValidation;
 using CalraVia.Core.Validation;
-using CalraVia.BtESUWizard.Forms;
 using CalraVia.Configurators.Common.Entities;
 using CalraVia.Configurators.Common.Entities.WebPages;
 using CalraVia.GUI.Template.Forms;

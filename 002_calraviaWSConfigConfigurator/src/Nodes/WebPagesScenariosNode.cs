@@ -11,7 +11,7 @@ using CalraVia.Core.Validation.NodeListValidation;
 using CalraVia.GUI.CommonComponents.Grids.GridEXes;
 using CalraVia.Configurators.Common.Entities;
 using calravia.WSConfig.Configurator.StaticManagers;
-using calravia.WSConfig.Configurator.Project.WSConfigProject;
+using static calravia.WSConfig.Configurator.Project.WSConfigProject;
 using calravia.WSConfig.Common.StaticManagers;
 using DevComponents.DotNetBar;
 using Janus.Windows.GridEX;

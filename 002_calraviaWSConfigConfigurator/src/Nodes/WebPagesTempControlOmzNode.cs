@@ -11,7 +11,7 @@ using calravia.WSConfig.Common.StaticManagers;
 using Janus.Windows.GridEX;
 using System;
 using DevComponents.DotNetBar;
-using calravia.WSConfig.Configurator.Project.WSConfigProject;
+using static calravia.WSConfig.Configurator.Project.WSConfigProject;
 
 namespace calravia.WSConfig.Configurator.Nodes
 {

@@ -9,7 +9,6 @@ using calravia.WSConfig.Common.StaticManagers;
 using calravia.WSConfig.Configurator.Project;
 using calravia.WSConfig.Configurator.Resources.Languages;
 using calravia.WSConfig.Configurator.StaticManagers;
-using calravia.WSConfig.Configurator.UI;
 using calravia.WSConfig.Configurator.Utilities;
 
 namespace calravia.WSConfig.Configurator.Nodes

@@ -13,7 +13,6 @@ using calravia.WSConfig.Configurator.Project;
 using calravia.WSConfig.Configurator.Resources;
 using calravia.WSConfig.Configurator.Resources.Languages;
 using calravia.WSConfig.Configurator.StaticManagers;
-using calravia.WSConfig.Configurator.UI;
 using calravia.WSConfig.Configurator.Utilities;
 using Janus.Windows.GridEX;
 

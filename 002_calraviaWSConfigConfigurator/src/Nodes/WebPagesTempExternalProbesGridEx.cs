@@ -6,7 +6,7 @@ using CalraVia.Core.Exceptions;
 using CalraVia.Core.Validation;
 using CalraVia.GUI.CommonComponents.Grids;
 using calravia.WSConfig.Common.StaticManagers;
-using calravia.WSConfig.Configurator.Project.WSConfigProject;
+using static calravia.WSConfig.Configurator.Project.WSConfigProject;
 using calravia.WSConfig.Configurator.Resources.Languages;
 using calravia.WSConfig.Configurator.Utilities;
 using CalraVia.Core.Validation.NodeListValidation;

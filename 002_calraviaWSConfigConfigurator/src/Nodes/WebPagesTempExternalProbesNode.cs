@@ -6,7 +6,7 @@ namespace calravia.WSConfig.Configurator.Nodes
     using CalraVia.GUI.CommonComponents.Grids.GridEXes;
     using CalraVia.GUI.CommonComponents.Grids.Misc;
     using calravia.WSConfig.Common.StaticManagers;
-    using calravia.WSConfig.Configurator.Project.WSConfigProject;
+    using static calravia.WSConfig.Configurator.Project.WSConfigProject;
     using calravia.WSConfig.Configurator.Resources.Languages;
     using calravia.WSConfig.Configurator.StaticManagers;
     using calravia.WSConfig.Configurator.Utilities;
@@ -218,10 +218,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             {
                 this._view.Draw(_nodeAtt.Label);
                 // Draw in Area.
-                AppHelper.AreaManager.DrawGrid(this._view,
-                                               arrangeChildrenControlsRowIndex: 0,
-                                               arrangeChildrenControlsColIndex: 0,
-                                               arrangeChildrenControlsSpan: 2);
+                AppHelper.AreaManager.DrawGrid(this._view, 0, 0, 2);
                 AppHelper.AreaManager.DrawItemManager(this._itemManager, 0, 1, 1);
             }
             catch

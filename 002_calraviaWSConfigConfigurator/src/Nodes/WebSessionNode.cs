@@ -6,7 +6,7 @@ using CalraVia.GUI.CommonComponents.Grids;
 using CalraVia.Core.Validation.NodeListValidation;
 using calravia.WSConfig.Configurator.StaticManagers;
 using calravia.WSConfig.Configurator.Utilities;
-using calravia.WSConfig.Configurator.Project.WSConfigProject;
+using static calravia.WSConfig.Configurator.Project.WSConfigProject;
 using VisualHint.SmartPropertyGrid;
 using CalraVia.GUI.CommonComponents.Grids.PropertyGrids;
 

@@ -10,7 +10,6 @@ namespace calravia.WSConfig.Configurator.Project {
 	using CalraVia.Core.Utils;
 	using CalraVia.Core.Exceptions;
 	using CalraVia.Core.Resources;
-	using CalraVia.Converters.XmlToXml.Converter;
 	using CalraVia.Configurators.Common.Entities;
 	using CalraVia.Configurators.Common.Entities.Misc;
 	using CalraVia.Configurators.Common.Entities.WebPages;
