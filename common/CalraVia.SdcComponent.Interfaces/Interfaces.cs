@@ -63,10 +63,11 @@ namespace CalraVia.SdcComponent.Interfaces
         void SetData(object data);
     }
 
+    /// <summary>
+    /// Marks a component that can show that it is busy.
+    /// </summary>
     public interface IWaiting
     {
-        void StartWait();
-        void StopWait();
     }
 
     public interface IManageValidationResult
