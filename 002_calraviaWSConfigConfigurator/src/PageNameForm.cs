@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using System.Windows.Forms;
 using CalraVia.Core.Validation;
-using calravia.WSConfig.Configurator.Utilities.GenericUtilities;
+using static calravia.WSConfig.Configurator.Utilities.GenericUtilities;
 using Janus.Windows.EditControls;
 using Janus.Windows.GridEX.EditControls;
 using calravia.WSConfig.Configurator.Resources.Languages;

@@ -55,7 +55,7 @@ namespace calravia.WSConfig.Configurator.Managers
             EmailExtraXmlInfo.Type = "email";
             EmailExtraXmlInfo.Ver = "2.0.0";
             EmailExtraXmlInfo.SwName = AppAttributes.SoftwareFriendlyName;
-            EmailExtraXmlInfo.SwVer = AppAttributes.SoftwareVersion;
+            EmailExtraXmlInfo.SwVer = AppAttributes.AppVersion;
         }
 
         /// <summary>

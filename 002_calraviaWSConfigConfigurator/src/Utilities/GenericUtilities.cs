@@ -6,7 +6,6 @@ using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using calravia.WSConfig.Common.StaticManagers;
-using calravia.WSConfig.Configurator.Entities;
 using calravia.WSConfig.Configurator.Managers;
 using calravia.WSConfig.Configurator.Nodes;
 using calravia.WSConfig.Configurator.Project;

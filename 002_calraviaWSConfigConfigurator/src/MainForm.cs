@@ -1,0 +1,157 @@
+using System;
+using System.Drawing;
+using System.Globalization;
+using System.Windows.Forms;
+using calravia.WSConfig.Configurator.Managers;
+using calravia.WSConfig.Configurator.Resources.Languages;
+using calravia.WSConfig.Configurator.Utilities;
+using Janus.Windows.UI.StatusBar;
+
+namespace calravia.WSConfig.Configurator
+{
+    /// <summary>
+    /// The configurator's window: the menu, the project tree, the data area where the selected
+    /// node's views are drawn, and the status bar.
+    /// </summary>
+    internal class MainForm : DevComponents.DotNetBar.Office2007Form
+    {
+        internal readonly TreeView treeView = new TreeView { Dock = DockStyle.Fill, HideSelection = false };
+        /// <summary>One column; rows: the view, the page manager, the item manager (ConfiguratorForm.ViewIndexCodes).</summary>
+        internal readonly TableLayoutPanel dataArea = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 1, RowCount = 3 };
+        internal readonly UIStatusBar uiStatusBar = new UIStatusBar();
+
+        private readonly MenuStrip _menu = new MenuStrip();
+        private readonly ToolStripMenuItem _file, _new, _open, _save, _saveAs, _exit, _tools, _download, _upload, _updateFrw,
+            _requestInfo, _language, _info, _appInfo;
+
+        internal new event TextChangedEventHandler TextChanged;
+        internal event StartStopRotatingProgressEventHandler StartRotatingProgress;
+        internal event StartStopRotatingProgressEventHandler StopRotatingProgress;
+
+        internal MainForm()
+        {
+            Tag = "standardForm/mainOffice2007Form";
+            EnableGlass = false;
+            Size = new Size(1000, 700);
+            StartPosition = FormStartPosition.CenterScreen;
+
+            _new = Item(delegate { AppHelper.Controller.NewProject(); });
+            _open = Item(delegate { AppHelper.Controller.OpenProject(true); });
+            _save = Item(delegate { AppHelper.Controller.SaveProject(false); });
+            _saveAs = Item(delegate { AppHelper.Controller.SaveProject(true); });
+            _exit = Item(delegate { Close(); });
+            _file = Menu(_new, _open, _save, _saveAs, new ToolStripSeparator(), _exit);
+            _download = Item(delegate { AppHelper.Controller.DownloadExtraAndConfAction(this, true); });
+            _upload = Item(delegate { AppHelper.Controller.UploadAction(this, true); });
+            _updateFrw = Item(delegate { AppHelper.Controller.UpdateFirmwareAction(this, true); });
+            _requestInfo = Item(delegate { AppHelper.Controller.RequestDeviceInfoAction(this); });
+            _tools = Menu(_download, _upload, _updateFrw, _requestInfo);
+            _language = Menu();
+            foreach (CultureInfo culture in GenericUtilities.CultureList)
+            {
+                string code = culture.Name.Replace('-', '_');
+                ToolStripMenuItem item = Item(delegate { AppHelper.Controller.SetLanguage(code, this); SetText(); });
+                item.Tag = code;
+                item.Visible = GenericUtilities.CheckLanguageAvailability(code);
+                _language.DropDownItems.Add(item);
+            }
+            _appInfo = Item(delegate { WSConfigurator.ShowAbout(this); });
+            _info = Menu(_appInfo);
+            _menu.Items.AddRange(new ToolStripItem[] { _file, _tools, _language, _info });
+
+            dataArea.RowStyles.Add(new RowStyle(SizeType.Percent, 100f));
+            dataArea.RowStyles.Add(new RowStyle(SizeType.AutoSize));
+            dataArea.RowStyles.Add(new RowStyle(SizeType.AutoSize));
+            SplitContainer split = new SplitContainer { Dock = DockStyle.Fill, SplitterDistance = 260 };
+            split.Panel1.Controls.Add(treeView);
+            split.Panel2.Controls.Add(dataArea);
+
+            uiStatusBar.Panels.Add(new UIStatusBarPanel { Key = "FileName", Spring = true, TextAlign = ContentAlignment.MiddleLeft });
+            uiStatusBar.Panels.Add(new UIStatusBarPanel { Key = "FileStatus", AutoSize = false, Width = 24 });
+            uiStatusBar.Panels.Add(new UIStatusBarPanel { Key = "ProjectValidity", AutoSize = false, Width = 24 });
+            uiStatusBar.Panels.Add(new UIStatusBarPanel { Key = "LanguageId", AutoSize = false, Width = 120 });
+            uiStatusBar.Panels.Add(new UIStatusBarPanel { Key = "ProgressBar", PanelType = StatusBarPanelType.ProgressBar, AutoSize = false, Width = 150 });
+
+            Controls.Add(split);
+            Controls.Add(uiStatusBar);
+            Controls.Add(_menu);
+            MainMenuStrip = _menu;
+
+            // The wait of the extra-file preparation shows as the status bar's rotating progress.
+            ExtraFilesManager.StartWait += delegate { if (StartRotatingProgress != null) StartRotatingProgress(); };
+            ExtraFilesManager.StopWait += delegate { if (StopRotatingProgress != null) StopRotatingProgress(); };
+
+            GenericUtilities.ThemeParser.ApplyTheme(this);
+        }
+
+        /// <summary>Sets the captions in the interface language.</summary>
+        internal void SetText()
+        {
+            Text = AppAttributes.SoftwareFriendlyName;
+            _file.Text = Lang.mainForm_caption_file;
+            _new.Text = Lang.mainForm_caption_new;
+            _open.Text = Lang.mainForm_caption_open;
+            _save.Text = Lang.mainForm_caption_save;
+            _saveAs.Text = Lang.mainForm_caption_saveAs;
+            _exit.Text = Lang.mainForm_caption_exit;
+            _tools.Text = Lang.mainForm_caption_tools;
+            _download.Text = Lang.mainForm_caption_download;
+            _upload.Text = Lang.mainForm_caption_upload;
+            _updateFrw.Text = Lang.mainForm_caption_updateFrw;
+            _requestInfo.Text = Lang.mainForm_caption_requestInfo;
+            _info.Text = Lang.mainForm_caption_info;
+            _appInfo.Text = Lang.mainForm_caption_appInfo;
+            SetLanguageItems(_language);
+            if (TextChanged != null)
+            {
+                TextChanged();
+            }
+        }
+
+        /// <summary>The language menu's captions, the current language checked.</summary>
+        internal static void SetLanguageItems(ToolStripDropDownItem language)
+        {
+            language.Text = Lang.mainForm_caption_language;
+            foreach (ToolStripMenuItem item in language.DropDownItems)
+            {
+                string code = (string)item.Tag;
+                item.Text = GenericUtilities.GetLanguageNameFromCode(code.Replace('_', '-'));
+                item.Checked = code == GenericUtilities.AppLanguage;
+            }
+        }
+
+        /// <summary>Leaving the configurator (the close box or Exit) asks to save first; No exit when cancelled.</summary>
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            if (e.CloseReason != CloseReason.ApplicationExitCall && !AppHelper.Controller.Exit(true))
+            {
+                e.Cancel = true;
+            }
+            base.OnFormClosing(e);
+        }
+
+        internal static ToolStripMenuItem Item(EventHandler click)
+        {
+            ToolStripMenuItem item = new ToolStripMenuItem();
+            item.Click += click;
+            return item;
+        }
+
+        private static ToolStripMenuItem Menu(params ToolStripItem[] items)
+        {
+            ToolStripMenuItem menu = new ToolStripMenuItem();
+            menu.DropDownItems.AddRange(items);
+            return menu;
+        }
+    }
+
+    /// <summary>The data area's layout as the nodes draw in it.</summary>
+    internal static class ConfiguratorForm
+    {
+        internal enum ViewIndexCodes
+        {
+            /// <summary>A node's only view spans all three rows.</summary>
+            Node = 3
+        }
+    }
+}
