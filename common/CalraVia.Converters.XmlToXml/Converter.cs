@@ -11,9 +11,9 @@ namespace CalraVia.Converters.XmlToXml
 {
     /// <summary>
     /// Converts an XML file by a rules file. The rules file is an XSLT 1.0 stylesheet; its root may
-    /// carry the attribute <c>cv:control="XPath"</c> (xmlns:cv="urn:calravia:conversion"), and then
-    /// the rules apply only to a document for which that XPath is true, e.g.
-    /// <c>cv:control="configuratore/creator_sw/ver_sw &lt; '3'"</c>. The converted document
+    /// carry the attribute <c>cv:control="XPath"</c> (xmlns:cv="urn:calravia:conversion", with
+    /// exclude-result-prefixes="cv"), and then the rules apply only to a document for which that
+    /// XPath is true, e.g. <c>cv:control="configuratore/creator_sw/ver_sw = '2.0.0'"</c>. The converted document
     /// replaces the file of the input's name in the output folder, in the stylesheet's xsl:output
     /// encoding.
     /// </summary>
