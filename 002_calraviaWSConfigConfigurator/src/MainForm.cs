@@ -62,17 +62,19 @@ namespace calravia.WSConfig.Configurator
             dataArea.RowStyles.Add(new RowStyle(SizeType.Percent, 100f));
             dataArea.RowStyles.Add(new RowStyle(SizeType.AutoSize));
             dataArea.RowStyles.Add(new RowStyle(SizeType.AutoSize));
-            SplitContainer split = new SplitContainer { Dock = DockStyle.Fill, SplitterDistance = 260 };
+            SplitContainer split = new SplitContainer { Dock = DockStyle.Fill, FixedPanel = FixedPanel.Panel1 };
             split.Panel1.Controls.Add(treeView);
             split.Panel2.Controls.Add(dataArea);
 
-            uiStatusBar.Panels.Add(new UIStatusBarPanel { Key = "FileName", Spring = true, TextAlign = ContentAlignment.MiddleLeft });
-            uiStatusBar.Panels.Add(new UIStatusBarPanel { Key = "FileStatus", AutoSize = false, Width = 24 });
-            uiStatusBar.Panels.Add(new UIStatusBarPanel { Key = "ProjectValidity", AutoSize = false, Width = 24 });
-            uiStatusBar.Panels.Add(new UIStatusBarPanel { Key = "LanguageId", AutoSize = false, Width = 120 });
-            uiStatusBar.Panels.Add(new UIStatusBarPanel { Key = "ProgressBar", PanelType = StatusBarPanelType.ProgressBar, AutoSize = false, Width = 150 });
+            // The panels size themselves: a fixed-size item makes the strip as tall as two.
+            foreach (string key in new[] { "FileName", "FileStatus", "ProjectValidity", "LanguageId" })
+            {
+                uiStatusBar.Panels.Add(new UIStatusBarPanel { Key = key });
+            }
+            uiStatusBar.Panels.Add(new UIStatusBarPanel { Key = "ProgressBar", PanelType = StatusBarPanelType.ProgressBar, Padding = new Padding(75, 0, 75, 0) });
 
             Controls.Add(split);
+            split.SplitterDistance = 260;
             Controls.Add(uiStatusBar);
             Controls.Add(_menu);
             MainMenuStrip = _menu;

@@ -26,7 +26,7 @@ namespace calravia.WSConfig.Configurator
             FormBorderStyle = FormBorderStyle.FixedSingle;
             MaximizeBox = false;
             StartPosition = FormStartPosition.CenterScreen;
-            ClientSize = new Size(300, 290);
+            ClientSize = new Size(360, 290);
 
             TableLayoutPanel panel = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 1, Padding = new Padding(40, 20, 40, 20), Tag = "standardForm/tableLayoutPanel" };
             foreach (UIButton button in new[] { _new, _open, _upload, _language, _exit })
