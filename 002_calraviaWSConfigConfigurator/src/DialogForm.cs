@@ -16,7 +16,7 @@ namespace calravia.WSConfig.Configurator
     {
         protected readonly UIButton uiButtonOK = new UIButton();
         private readonly UIButton uiButtonCancel = new UIButton();
-        private readonly TableLayoutPanel _fields = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, AutoSize = true };
+        private readonly TableLayoutPanel _fields = new TableLayoutPanel { Dock = DockStyle.Top, ColumnCount = 2, AutoSize = true };
 
         protected DialogForm(string groupBoxText, string helpText)
         {
