@@ -11,6 +11,7 @@ using System.Collections;
 using CalraVia.Core;
 using CalraVia.Core.Validation.ProjectsValidity;
 using CalraVia.Core.Utils;
+using calravia.WSConfig.Common.StaticManagers;
 using CalraVia.Core.Resources;
 using CalraVia.Core.ParametersManagement;
 
@@ -888,12 +889,12 @@ namespace CalraVia.GUIDirector
                     return;
 
                 string missingParameter;
-                if (!CheckIfOperationIsAllowed(OperationType.UPDATE_FW, devices, true, out missingParameter))
+                if (!CheckIfOperationIsAllowed(OperationType.UpdateFirmware, devices, true, out missingParameter))
                     return;
             }
 
 
-            _protocolHelperMultiConfigurator.InitializeMultiDeviceInfo(devices, OperationType.UPDATE_FW, null, _multiProjectDataFlow);
+            _protocolHelperMultiConfigurator.InitializeMultiDeviceInfo(devices, OperationType.UpdateFirmware, null, _multiProjectDataFlow);
 
             bool isComplete;
             List<DeviceInformation> devicesInformation = _protocolHelperMultiConfigurator.UpdateFwWorkingMode(_guiMasterModule.GetGuiMasterForm(), out isComplete);
@@ -1112,7 +1113,7 @@ namespace CalraVia.GUIDirector
                 List<Guid> guids = GetSelectedDeviceGuids();
                 foreach (Guid guid in guids)
                 {
-                    if (_projectValidityGroup.HasDeviceProjectErrors(guid))
+                    if (!_projectValidityGroup.HasDeviceProjectErrors(guid))
                         continue;
                     MessageBox.Show(_guiMasterModule.GetGuiMasterForm(), Localize.GetString("message.downloadNotAllowedIfErrors"), AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
@@ -1120,7 +1121,7 @@ namespace CalraVia.GUIDirector
 
                 foreach (Guid guid in guids)
                 {
-                    if (_projectValidityGroup.HasDevicePlantErrors(guid))
+                    if (!_projectValidityGroup.HasDevicePlantErrors(guid))
                         continue;
                     MessageBox.Show(_guiMasterModule.GetGuiMasterForm(), Localize.GetString("message.downloadNotAllowedIfErrors"), AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
@@ -1128,7 +1129,7 @@ namespace CalraVia.GUIDirector
 
                 foreach (Guid guid in guids)
                 {
-                    if (_projectValidityGroup.HasDeviceMultiProjectErrors(guid))
+                    if (!_projectValidityGroup.HasDeviceMultiProjectErrors(guid))
                         continue;
                     MessageBox.Show(_guiMasterModule.GetGuiMasterForm(), Localize.GetString("message.downloadNotAllowedIfErrors"), AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
@@ -1151,7 +1152,7 @@ namespace CalraVia.GUIDirector
             if (devices.Count == 0 && AppAttributes.VisualMode == GuiMasterVisualMode.MonoConfigurator)
                 devices.Add(new Device(_multiProjectDataFlow.GetCurrentGuid()));
             string missingParameter;
-            if (!CheckIfOperationIsAllowed(OperationType.DOWNLOAD, devices, true, out missingParameter))
+            if (!CheckIfOperationIsAllowed(OperationType.Download, devices, true, out missingParameter))
                 return;
 
             // Extras for the download are prepared in a temporary folder. The finally block
@@ -1166,7 +1167,7 @@ namespace CalraVia.GUIDirector
                 // to come first.
                 _protocolHelperMultiConfigurator.SetupExtraForDownloadOperation(devices, _multiProjectDataFlow, dir, out guidBTFileInfoListForDownload);
 
-                _protocolHelperMultiConfigurator.InitializeMultiDeviceInfo(devices, OperationType.DOWNLOAD, guidBTFileInfoListForDownload, _multiProjectDataFlow);
+                _protocolHelperMultiConfigurator.InitializeMultiDeviceInfo(devices, OperationType.Download, guidBTFileInfoListForDownload, _multiProjectDataFlow);
 
                 bool isOk;
                 _protocolHelperMultiConfigurator.DownloadConfiguration(_guiMasterModule.GetGuiMasterForm(), out isOk);
@@ -1210,14 +1211,14 @@ namespace CalraVia.GUIDirector
                     if (devices == null || devices.Count == 0)
                         return; 
                     string missingParameter;
-                    if (!CheckIfOperationIsAllowed(OperationType.UPLOAD, devices, true, out missingParameter))
+                    if (!CheckIfOperationIsAllowed(OperationType.Upload, devices, true, out missingParameter))
                         return;
                 }
                 try
                 {
                     // An initialisation failure is shown with messages from the device resource
                     // manager and ends the upload.
-                    _protocolHelperMultiConfigurator.InitializeMultiDeviceInfo(devices, OperationType.UPLOAD, null, _multiProjectDataFlow);
+                    _protocolHelperMultiConfigurator.InitializeMultiDeviceInfo(devices, OperationType.Upload, null, _multiProjectDataFlow);
                 }
                 catch (Exception exception)
                 {
@@ -1270,16 +1271,18 @@ namespace CalraVia.GUIDirector
                     return;
 
                 string missingParameter;
-                if (!CheckIfOperationIsAllowed(OperationType.INFO, devices, true, out missingParameter))
+                if (!CheckIfOperationIsAllowed(OperationType.Connect, devices, true, out missingParameter))
                     return;
             }
 
 
 
-            _protocolHelperMultiConfigurator.InitializeMultiDeviceInfo(devices,OperationType.INFO, null, _multiProjectDataFlow);
+            _protocolHelperMultiConfigurator.InitializeMultiDeviceInfo(devices,OperationType.Connect, null, _multiProjectDataFlow);
 
             bool isComplete;
             List<DeviceInformation> devicesInformation = _protocolHelperMultiConfigurator.RequestDeviceInfos(_guiMasterModule.GetGuiMasterForm(), out isComplete);
+            if (devicesInformation.Count > 0)
+                MessageBox.Show(_guiMasterModule.GetGuiMasterForm(), string.Join(Environment.NewLine, devicesInformation), AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         /// <summary>
@@ -1310,17 +1313,17 @@ namespace CalraVia.GUIDirector
             List<BTFileInfo> list;
             switch (operationType)
             {
-                case OperationType.UPLOAD:
+                case OperationType.Upload:
                     list = deviceDataFlowHelper.GetBTFileInfoListForUpload();
                     break;
-                // INFO transfers no files, so the list is null and not empty.
-                case OperationType.INFO:
+                // Connect transfers no files, so the list is null and not empty.
+                case OperationType.Connect:
                     list = null;
                     break;
-                case OperationType.DOWNLOAD:
+                case OperationType.Download:
                     list = deviceDataFlowHelper.GetBTFileInfoListForDownload();
                     break;
-                case OperationType.UPDATE_FW:
+                case OperationType.UpdateFirmware:
                     list = deviceDataFlowHelper.GetBTFileInfoListForFwUpdate();
                     break;
                 default:
@@ -1335,17 +1338,17 @@ namespace CalraVia.GUIDirector
             List<ExtraFileRule> list;
             switch (operationType)
             {
-                case OperationType.UPLOAD:
+                case OperationType.Upload:
                     list = deviceAttributes.ExtrasDefinition.GetRulesForUpload();
                     break;
-                // INFO has no extra file rules, so the list is null.
-                case OperationType.INFO:
+                // Connect has no extra file rules, so the list is null.
+                case OperationType.Connect:
                     list = null;
                     break;
-                case OperationType.DOWNLOAD:
+                case OperationType.Download:
                     list = deviceAttributes.ExtrasDefinition.GetRulesForDownload();
                     break;
-                case OperationType.UPDATE_FW:
+                case OperationType.UpdateFirmware:
                     list = deviceAttributes.ExtrasDefinition.GetRulesForFwUpdate();
                     break;
                 default:

@@ -8,6 +8,7 @@ using CalraVia.Core.Exceptions;
 using CalraVia.Core.FileManagement;
 using CalraVia.Core.Resources;
 using CalraVia.Core.Utils;
+using calravia.WSConfig.Common.StaticManagers;
 using CalraVia.GUI.CommonComponents.Misc;
 using CalraVia.GUIDirector.Localization;
 using CalraVia.GUIDirector.Utilities;
@@ -105,6 +106,11 @@ namespace CalraVia.GUIDirector.Managers
                 // Esco e non faccio nulla.
                 cancel = true;
             }
+            if (res.OperationResult == Result.Error)
+            {
+                MessageBox.Show(parent, res.Message, Localize.GetString("err.error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                cancel = true;
+            }
             localizerExtra = _localizerExtra;
         }
 
@@ -186,7 +192,7 @@ namespace CalraVia.GUIDirector.Managers
         {
             // The localizer dialog must run on the progress form's thread, so the worker
             // re-invokes this method there. Invoke rethrows exceptions from the marshalled call,
-            // so any failure repeats the whole call from the start.
+            // and a failure ends the worker with it, so that the progress form reports an error.
             if (bck.InvokeRequired)
             {
                 bool res = false;
@@ -200,7 +206,7 @@ namespace CalraVia.GUIDirector.Managers
                     }
                     catch (Exception)
                     {
-                        res = false;
+                        throw;
                     }
                 }
                 // The run on the form's thread has already set e.Result, so the worker thread has
@@ -215,7 +221,7 @@ namespace CalraVia.GUIDirector.Managers
             _localizerExtra = null;
 
             // Default outcome. The early exits below replace it with Cancel.
-            e.Result = new MyOperationResult(Result.Ok);
+            e.Result = new MyOperationResult(Result.Success);
 
             worker.ReportProgress(30);
 
@@ -234,7 +240,7 @@ namespace CalraVia.GUIDirector.Managers
             LogManager.Log("Istanzio il Localizer");
             _launcher = new LocalizationGUILauncher();
             string title = Localize.GetString("app.LocalizerForm.title");
-            string logPath = AppFolderManager.GetFolder(FolderTypes.Logs);
+            string logPath = AppFolderManager.GetFolder(FolderTypes.Log);
 
             LogManager.Log("Avvio l'interfaccia grafica di BTLocalizer");
 
@@ -351,7 +357,7 @@ namespace CalraVia.GUIDirector.Managers
                 if (testExtra.IsExtra)
                 {
                     testExtra.Pwd = ExtraPassword;
-                    testExtra.CreateExtraXMLFileInfo(AppFolderManager.GetFolder(FolderTypes.Extras));
+                    testExtra.CreateExtraXMLFileInfo(AppFolderManager.GetFolder(FolderTypes.Extra));
                     LogManager.Log(string.Format(">>>>>> Il file {0} \u00E8 un extra. L'extra viene salvato.", testExtra.FullPath));
                     _localizerExtra = testExtra;
                     isExtra = true;
@@ -398,7 +404,7 @@ namespace CalraVia.GUIDirector.Managers
 
 
                 _localizerExtra = new BTFileInfo(localizerExtraFilename, ExtraPassword);
-                _localizerExtra.CreateExtraXMLFileInfo(AppFolderManager.GetFolder(FolderTypes.Extras));
+                _localizerExtra.CreateExtraXMLFileInfo(AppFolderManager.GetFolder(FolderTypes.Extra));
             }
 
             LogManager.Log("********** [LocalizerManager][ManageLocalization](END) **********");

@@ -3,6 +3,7 @@ using System.IO;
 using System.Xml;
 using CalraVia.Core.Resources;
 using CalraVia.Core.Utils;
+using calravia.WSConfig.Common.StaticManagers;
 using CalraVia.GUIDirector.DataFlow;
 using CalraVia.GUIDirector.Localization;
 using CalraVia.GUIMasterCommon;

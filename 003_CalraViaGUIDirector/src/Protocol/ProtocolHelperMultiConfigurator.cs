@@ -5,6 +5,7 @@ using System.Xml;
 using CalraVia.Core.Exceptions;
 using CalraVia.Core.FileManagement;
 using CalraVia.Core.Utils;
+using calravia.WSConfig.Common.StaticManagers;
 using CalraVia.GUIDirector.DataFlow;
 using CalraVia.GUIDirector.Protocol.ProtocolManagers;
 using CalraVia.GUIDirector.Utilities;
@@ -345,14 +346,16 @@ namespace CalraVia.GUIDirector.Protocol
             operationCorrectlyCompleted = ExecProtocolOperation(parent);
         }
 
-        internal void RequestDeviceInfos(Form parent, out bool operationCorrectlyCompleted)
+        internal List<DeviceInformation> RequestDeviceInfos(Form parent, out bool operationCorrectlyCompleted)
         {
             operationCorrectlyCompleted = ExecProtocolOperation(parent);
+            return _multiDeviceInfo.DeviceInfos.Where(info => info.DeviceInformation != null).Select(info => info.DeviceInformation).ToList();
         }
 
-        internal void UpdateFwWorkingMode(Form parent, out bool operationCorrectlyCompleted)
+        internal List<DeviceInformation> UpdateFwWorkingMode(Form parent, out bool operationCorrectlyCompleted)
         {
             operationCorrectlyCompleted = ExecProtocolOperation(parent);
+            return _multiDeviceInfo.DeviceInfos.Where(info => info.DeviceInformation != null).Select(info => info.DeviceInformation).ToList();
         }
 
         /// <summary>
@@ -376,7 +379,7 @@ namespace CalraVia.GUIDirector.Protocol
                                        AppFolderManager.GetFolder(FolderTypes.Upload),
                                        _multiDeviceInfo,
                                        GetUPNPSelectionMode(),
-                                       AppFolderManager.GetFolder(FolderTypes.Logs), 
+                                       AppFolderManager.GetFolder(FolderTypes.Log), 
                                        (short)LogManager.GetLogLevel(),
                                        AppAttributes.TimeZone,
                                        GlobalProperties.GetCheckMode(),

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
 
-using WPFLocalizeExtension.Engine;
 
 using CalraVia.GUI.PlantManager.Model;
 using CalraVia.Protocol.ProtocolManager.Common.Model;

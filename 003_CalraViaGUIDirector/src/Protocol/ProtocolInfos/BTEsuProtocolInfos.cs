@@ -8,7 +8,6 @@ namespace CalraVia.GUIDirector.Protocol.ProtocolInfos
     /// </summary>
     internal class BTEsuProtocolInfos : ProtocolInfos
     {
-        internal string DeviceCodeEthOpen;
         internal string DeviceID;
         internal string[] UsbVIdsPids;
         internal string WatershedVer;

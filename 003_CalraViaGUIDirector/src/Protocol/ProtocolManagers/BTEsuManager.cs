@@ -1,8 +1,7 @@
-using BabelFish.XB;
 using CalraVia.GUIDirector.DataFlow;
 using CalraVia.GUIMasterCommon;
-using CalraVia.GUIMasterCommon.Protocol;
 using CalraVia.Core.Utils;
+using calravia.WSConfig.Common.StaticManagers;
 using CalraVia.GUIDirector.Localization;
 using CalraVia.GUIDirector.Protocol.ProtocolInfos;
 using CalraVia.Protocol.ProtocolManager;
@@ -14,7 +13,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
-using CalraVia.Logging;
 using CalraVia.Converters.XmlToXml;
 using CalraVia.Core.Resources;
 using CalraVia.Protocol.ProtocolManager.Common;
@@ -41,10 +39,10 @@ namespace CalraVia.GUIDirector.Protocol.ProtocolManagers
             BTESUBaseDeviceInfo btesu = null;
             switch (DeviceAttributes.Protocol)
             {
-                case ManagedProtocolProvider.BTESU2:
+                case ManagedProtocolProvider.BTEsu2:
                     btesu = new BTESU2SingleDeviceInfo();
                     break;
-                case ManagedProtocolProvider.BTESU3:
+                case ManagedProtocolProvider.BTEsu3:
                     btesu = new BTESU3SingleDeviceInfo();
                     break;
             }
@@ -125,6 +123,13 @@ namespace CalraVia.GUIDirector.Protocol.ProtocolManagers
                     res = new ProtocolOperationInfo(OperationType.Download, fileList, 5 * 1000);
                     if (extraRules != null)
                         extraRules.ForEach(rule => res.AddRuleTx(rule.Dir, rule.TxAction, rule.ConfDependent));
+                    break;
+                case OperationType.Connect:
+                    res = new ProtocolOperationInfo(OperationType.Connect);
+                    break;
+                case OperationType.UpdateFirmware:
+                    res = new ProtocolOperationInfo(OperationType.UpdateFirmware, fileList);
+                    res.XtrFilesRulesTx = extraRules;
                     break;
                 case OperationType.ShowModbusChannel:
                     res = new ProtocolOperationInfo(OperationType.ShowModbusChannel, fileList);

@@ -3,6 +3,7 @@ using CalraVia.Protocol.ProtocolManager.Common.Model;
 using CalraVia.Core.FileManagement;
 using System.IO;
 using CalraVia.Core.Utils;
+using calravia.WSConfig.Common.StaticManagers;
 using System.Collections.Generic;
 using CalraVia.Protocol.ProtocolManager.Common;
 using CalraVia.GUIDirector.Protocol.HttpOperations;
@@ -11,7 +12,6 @@ using CalraVia.GUIDirector.Localization;
 using CalraVia.GUIMasterCommon;
 using System.Xml.XPath;
 using CalraVia.GUIDirector.Model;
-using CalraVia.GUI.UPNPSearcher.Protocol;
 using CalraVia.GUIDirector.Protocol.ProtocolInfos;
 
 namespace CalraVia.GUIDirector.Protocol.ProtocolManagers
@@ -82,8 +82,13 @@ namespace CalraVia.GUIDirector.Protocol.ProtocolManagers
                     isDownloadOperation = true;
                     break;
 
+                case OperationType.Connect:
                 case OperationType.Identify:
                     pureProtocolOperation = new ProtocolOperationInfo(OperationType.Identify);
+                    break;
+
+                case OperationType.UpdateFirmware:
+                    pureProtocolOperation = new ProtocolOperationInfo(OperationType.UpdateFirmware, fileList);
                     break;
 
                 case OperationType.Upload:

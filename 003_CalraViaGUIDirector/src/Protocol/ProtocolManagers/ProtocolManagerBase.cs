@@ -1,16 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CalraVia.BabelFish.ReaderCore;
-using CalraVia.Localizer.GUI;
 using CalraVia.Protocol.ProtocolManager.Common.Model;
 using CalraVia.GUIDirector.DataFlow;
 using CalraVia.Core.Utils;
+using calravia.WSConfig.Common.StaticManagers;
 using CalraVia.Core.FileManagement;
 using CalraVia.GUIDirector.Localization;
 using System.Windows;
 using System.Net.NetworkInformation;
-using CalraVia.GUI.PlantManager.Utils;
 using CalraVia.GUI.PlantManager.Model;
 using CalraVia.Protocol.ProtocolManager.Common;
 using CalraVia.GUIDirector.Protocol.HttpOperations;
@@ -18,7 +16,6 @@ using System.IO;
 using System.Xml;
 using CalraVia.GUIMasterCommon;
 using CalraVia.GUI.Plugins.Common;
-using CalraVia.Core.Utils.Xml;
 
 namespace CalraVia.GUIDirector.Protocol.ProtocolManagers
 {
