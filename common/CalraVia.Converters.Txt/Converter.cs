@@ -17,13 +17,11 @@ namespace CalraVia.Converters.Txt
         public const string NoError = "noerror";
 
         private readonly XmlNode _conversionNode;
-        private readonly string _deviceFolder;
 
-        /// <param name="deviceFolder">The folder of the device type the conversion belongs to.</param>
+        /// <param name="deviceFolder">The folder of the device type the conversion belongs to (its files are all in the working folder).</param>
         public Converter(XmlNode conversionNode, string deviceFolder)
         {
             _conversionNode = conversionNode;
-            _deviceFolder = deviceFolder;
         }
 
         public string Upload(string workFolder)

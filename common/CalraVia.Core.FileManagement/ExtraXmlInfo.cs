@@ -9,7 +9,7 @@ namespace CalraVia.Core.FileManagement
     /// </summary>
     public class ExtraXmlInfo
     {
-        internal const string FileName = "extra.xml";
+        public const string FileName = "extra.xml";
 
         public string Id { get; set; }
         /// <summary>The device folder the extra goes to, e.g. "6".</summary>
@@ -34,7 +34,7 @@ namespace CalraVia.Core.FileManagement
             document.Save(filePath);
         }
 
-        internal static ExtraXmlInfo Load(string filePath)
+        public static ExtraXmlInfo Load(string filePath)
         {
             XmlDocument document = new XmlDocument();
             document.Load(filePath);

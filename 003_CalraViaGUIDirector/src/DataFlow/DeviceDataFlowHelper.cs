@@ -148,6 +148,7 @@ namespace CalraVia.GUIDirector.DataFlow
                 node.InnerText = projectName;
                 SetModifiedProjectStatus();
                 if (ProjectNameChanged != null) ProjectNameChanged(this, projectName);
+                if (ProjectXmlChanged != null) ProjectXmlChanged(this);
             }
         }
 
@@ -215,6 +216,7 @@ namespace CalraVia.GUIDirector.DataFlow
             project.Load(_deviceAttributes.DefaultProjectFile);
             _fileName = null;
             SetProjectXml(project);
+            CreateExtrasInExchangeFolder(true);
             SetNotSavedProjectStatus();
         }
 
@@ -256,6 +258,7 @@ namespace CalraVia.GUIDirector.DataFlow
                 ConvertProjectFile(fileName, extractFolder);
                 ClearWorkingFolder();
                 FillDataFlowFoldersFromProjectExtras(extractFolder);
+                CreateExtrasInExchangeFolder(true);
             }
             finally
             {
@@ -297,13 +300,13 @@ namespace CalraVia.GUIDirector.DataFlow
             CreateExtras(GetExchangeFolder);
         }
 
-        /// <summary>Takes the extra (e.g. the localizer's) into the project: its content into its device folder, the file among the extras for the device.</summary>
+        /// <summary>Takes the extra (e.g. the localizer's) into the project: its content into its device folder, and among the extras for the device.</summary>
         internal void SaveExtraToExchangeFolder(BTFileInfo extra)
         {
             string target = Path.Combine(GetWorkingFolder, extra.ExtraXmlInfo.Dir);
             BTUtil.SafeDeleteDirectory(target);
             ExtraFileManager.GetExtraContent(extra, target, extra.Pwd, true);
-            File.Copy(extra.FullPath, Path.Combine(GetExchangeFolder, extra.ExtraXmlInfo.Dir + ".xtz"), true);
+            ExtraFileManager.BuildExtraFile(target, GetExchangeFolder, BTDefinitions.XTR_FILE_PASSWORD_PROTECTION, extra.ExtraXmlInfo);
             SetModifiedProjectStatus();
         }
 
@@ -401,7 +404,9 @@ namespace CalraVia.GUIDirector.DataFlow
             SaveProjectXml();
             foreach (string dir in Directory.GetDirectories(GetWorkingFolder))
             {
-                ExtraFileManager.BuildExtraFile(dir, outputFolder, BTDefinitions.XTR_FILE_PASSWORD_PROTECTION, Path.GetFileName(dir));
+                string descriptor = Path.Combine(dir, ExtraXmlInfo.FileName);
+                ExtraXmlInfo info = File.Exists(descriptor) ? ExtraXmlInfo.Load(descriptor) : new ExtraXmlInfo { Name = Path.GetFileName(dir), Dir = Path.GetFileName(dir) };
+                ExtraFileManager.BuildExtraFile(dir, outputFolder, BTDefinitions.XTR_FILE_PASSWORD_PROTECTION, info);
             }
         }
 

@@ -359,6 +359,13 @@ namespace CalraVia.GUIDirector.DataFlow
             {
                 return false;
             }
+            OpenPlant(fileName);
+            return true;
+        }
+
+        /// <summary>Opens the plant file in place of the plant.</summary>
+        internal void OpenPlant(string fileName)
+        {
             string folder = AppFolderManager.CreateMyTempFolderName();
             try
             {
@@ -389,7 +396,6 @@ namespace CalraVia.GUIDirector.DataFlow
             _plantFile = fileName;
             SetPlantStatus(ProjectStatus.Saved);
             OnDevicesListChanged();
-            return true;
         }
 
         /// <summary>
@@ -418,6 +424,12 @@ namespace CalraVia.GUIDirector.DataFlow
                     return;
                 }
             }
+            SavePlant(fileName);
+        }
+
+        /// <summary>Writes the plant to the file, which becomes the plant's.</summary>
+        internal void SavePlant(string fileName)
+        {
             string folder = AppFolderManager.CreateMyTempFolderName();
             try
             {

@@ -50,6 +50,7 @@ namespace CalraVia.GUI.PlantManager
                 Device device = AddDeviceFromDeviceInfo(info, true);
                 if (device != null && OnDeviceDrop != null) OnDeviceDrop(this, device);
             };
+            _BTPlantManagerGUI.Grid.DataBindingComplete += delegate { ChangeLanguage(null, _resourceManager); };
             ChangeLanguage(null, resourceManager);
             if (themeParser != null) themeParser.ApplyTheme(_BTPlantManagerGUI);
         }
@@ -79,6 +80,8 @@ namespace CalraVia.GUI.PlantManager
             foreach (DataGridViewColumn column in _BTPlantManagerGUI.Grid.Columns)
             {
                 column.HeaderText = Text("plantManager." + column.DataPropertyName, column.DataPropertyName);
+                column.Visible = column.DataPropertyName != "Guid";
+                column.ReadOnly = column.DataPropertyName == "DeviceType" || column.DataPropertyName == "HasErrors";
             }
             _BTPlantManagerGUI.ConfigureButton.Text = Text("plantManager.configure", "Configure");
         }

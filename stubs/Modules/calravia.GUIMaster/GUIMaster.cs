@@ -36,6 +36,7 @@ namespace calravia.GUIMaster
         private string _fileName = string.Empty;
         private ProjectStatus _status = ProjectStatus.Saved;
         private bool _plantMenuHidden;
+        private bool _saveRequested;
         private DeviceSelectionMode _selection = DeviceSelectionMode.None;
 
         public GUIMaster(BTThemeParser themeParser, Hashtable appAttributes, bool textId, bool validityManagerPresent, List<string> activeMenuItems,
@@ -106,8 +107,6 @@ namespace calravia.GUIMaster
             UpdateTitle();
             SetCommandStatus();
         }
-
-        private bool _saveRequested;
 
         public event EventHandler<bool> GUIClosed;
         public event EventHandler<Exception> ErrorCollected;
