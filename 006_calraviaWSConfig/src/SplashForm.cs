@@ -129,6 +129,7 @@ namespace calravia.WSConfig
 
             // All switches are handled before the form exists, so TextID and the log level are
             // already fixed when activation and the timer pass them on.
+            Configurator.WSConfigurator.AboutRequested += delegate { new SplashForm(false).ShowDialog(); };
             Application.Run(new SplashForm(true));
         }
 
