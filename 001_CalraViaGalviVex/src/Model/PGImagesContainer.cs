@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 
 namespace CalraVia.GalviVex.Model
@@ -34,6 +35,22 @@ namespace CalraVia.GalviVex.Model
             string copy = Path.Combine(_folder, id + Path.GetExtension(name));
             File.Copy(source, copy, true);
             _images[id] = copy;
+        }
+
+        /// <summary>
+        /// A copy of the image with the id (the file stays free to go), or null.
+        /// </summary>
+        internal Image GetImage(string id)
+        {
+            string path;
+            if (id == null || !_images.TryGetValue(id, out path))
+            {
+                return null;
+            }
+            using (Image image = Image.FromFile(path))
+            {
+                return new Bitmap(image);
+            }
         }
 
         internal void Dispose()

@@ -5,6 +5,7 @@ using System.Xml;
 using CalraVia.Core.Resources;
 using CalraVia.GalviVex.Localization;
 using CalraVia.GUI.Plugins.Common.Reflection;
+using CalraVia.GUI.Template.v2;
 
 namespace CalraVia.GalviVex.Utility
 {
@@ -22,6 +23,7 @@ namespace CalraVia.GalviVex.Utility
         internal static string TmpFolder { get; set; }
         internal static XmlDocument ProjectXml { get; set; }
         internal static PluginReflectionHelper PluginsHelper { get; set; }
+        internal static BTThemeParser ThemeParser { get; set; }
 
         /// <summary>
         /// The component's own texts in the language, e.g. "it" or "en_GB".

@@ -32,6 +32,7 @@ namespace VisualHint.SmartPropertyGrid
         private string _displayName;
         private string _comment;
         private int _imageIndex = -1;
+        private Font _font;
 
         internal Property(PropertyGrid grid, Property parent, int id, string displayName, string comment, PropertyValue value)
         {
@@ -90,6 +91,13 @@ namespace VisualHint.SmartPropertyGrid
         public PropertyFeel Feel { get; set; }
 
         public object Tag { get; set; }
+
+        /// <summary>The font of the property's row (null: the grid's).</summary>
+        public Font Font
+        {
+            get { return _font; }
+            set { _font = value; Grid.ShowProperty(this); }
+        }
 
         public PropertyValue Value { get; private set; }
 

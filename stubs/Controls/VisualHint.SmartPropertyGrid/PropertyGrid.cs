@@ -80,6 +80,13 @@ namespace VisualHint.SmartPropertyGrid
             }
         }
 
+        /// <summary>Whether the comment area under the grid shows.</summary>
+        public bool CommentsVisibility
+        {
+            get { return _comment.Visible; }
+            set { _comment.Visible = value; }
+        }
+
         /// <summary>The in-place editor of the selected property, or null.</summary>
         public Control InPlaceControl
         {
@@ -201,6 +208,10 @@ namespace VisualHint.SmartPropertyGrid
             {
                 line.DefaultCellStyle.BackColor = SystemColors.Control;
                 line.DefaultCellStyle.Font = _bold ?? (_bold = new Font(Font, FontStyle.Bold));
+            }
+            else
+            {
+                line.DefaultCellStyle.Font = property.Font;
             }
             property.ValueImage = category || property.Value.ImageList == null ? null
                 : ImageAt(property.Value.ImageList, Array.IndexOf(DisplayedValues(property).Select(v => Convert.ToString(v)).ToArray(), property.Value.DisplayStringWithoutLook));
