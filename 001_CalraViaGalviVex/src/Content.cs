@@ -114,12 +114,12 @@ namespace CalraVia.GalviVex
 
         internal string GetDescription()
         {
-            return LocalizeTag ? Localize.GetString(Tag) : Tag;
+            return LocalizeTag && Tag != null ? Localize.GetString(Tag) : Tag;
         }
 
         internal string GetComment()
         {
-            return LocalizeTag ? Localize.GetString(TagComm) : TagComm;
+            return LocalizeTag && TagComm != null ? Localize.GetString(TagComm) : TagComm;
         }
 
         internal string GetFixedDefaultValue()

@@ -337,7 +337,7 @@ namespace CalraVia.GalviVex
 
 		private void SafeDisposeParMgrInstance()
 		{
-			if (_paramMgrInstance.InvokeRequired)
+			if (_paramMgrInstance != null && _paramMgrInstance.InvokeRequired)
 			{
 				SafeDisposeCallback cb = SafeDisposeParMgrInstance;
 				_paramMgrInstance.Invoke(cb, new object[] { });

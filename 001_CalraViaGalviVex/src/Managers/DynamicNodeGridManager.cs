@@ -383,12 +383,12 @@ namespace CalraVia.GalviVex.Managers
 
         #region === TabManager Event Handler ===
         /// <summary>
-        /// The page id comes with the event. After the selection changes, the grid is redrawn to
-        /// show only the entities of that page.
+        /// The tab index comes with the event; the node maps it to its page id. After the selection
+        /// changes, the grid is redrawn to show only the entities of that page.
         /// </summary>
         private void _theTabManagerInstance_SelectedIndexChanged(object sender, PageManagerEventArgs e)
         {
-            _getNode.SetSelectedPage(e.SelectedId);
+            _getNode.SetSelectedPage(_getNode.GetPageIdFromIndex(e.SelectedId));
             _theGridManagerInstance.Draw(_getNode);
         }
 

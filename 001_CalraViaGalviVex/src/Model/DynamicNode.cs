@@ -70,14 +70,13 @@ namespace CalraVia.GalviVex.Model
         }
 
         /// <summary>
-        /// Empties the node of its rows and pages, e.g. before another project is read.
+        /// Empties the node of its rows and pages, e.g. before the project is read again; the
+        /// selected page and rows stay selected (by id) once they are read back.
         /// </summary>
         internal void Clear()
         {
             _entities.Clear();
             _tabPages.Clear();
-            _selectedPageId = null;
-            ResetStatus();
         }
 
         #region Rows

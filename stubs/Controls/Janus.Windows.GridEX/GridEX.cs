@@ -12,8 +12,9 @@ namespace Janus.Windows.GridEX
 {
     /// <summary>
     /// Shows one row per item of the bound list and the columns of RootTable. An edited cell runs
-    /// EditingCell, CellValueChanged (while the editor changes), UpdatingCell (may change the value
-    /// or cancel), writes the value to the item, then formats the row again and runs CellUpdated.
+    /// EditingCell, CellValueChanged (while the editor changes), then, if its value changed,
+    /// UpdatingCell (may change the value or cancel), writes the value to the item, then formats
+    /// the row again and runs CellUpdated.
     /// A row is formatted (FormattingRow) when first painted, on Refresh and on Refetch.
     /// </summary>
     public class GridEX : UserControl
@@ -301,6 +302,7 @@ namespace Janus.Windows.GridEX
         internal void StructureChanged()
         {
             BindColumns();
+            StopEdit();
             _loading++;
             try
             {
@@ -385,13 +387,31 @@ namespace Janus.Windows.GridEX
                 column.Property = _properties == null ? null : _properties.Find(column.Key, false);
         }
 
+        /// <summary>Drops a pending edit (Mono's grid may begin one as rows are added) before the rows are shown again, so its editor writes nothing.</summary>
+        private void StopEdit()
+        {
+            if (!_view.IsCurrentCellInEditMode) return;
+            _loading++;
+            try
+            {
+                _view.CancelEdit();
+                _view.EndEdit();
+            }
+            finally
+            {
+                _loading--;
+            }
+        }
+
         private void RebuildRows()
         {
+            StopEdit();
             _loading++;
             try
             {
                 _view.Rows.Clear();
                 if (_view.Columns.Count > 0 && _rows.Count > 0) _view.Rows.Add(_rows.Count);
+                StopEdit();
                 foreach (GridEXRow row in _rows)
                 {
                     row.Unformatted = true;
@@ -558,7 +578,7 @@ namespace Janus.Windows.GridEX
             if (_loading > 0 || column == null || row == null) return;
             GridEXCell cell = row.Cell(column);
             object value;
-            if (!TryParse(column, _view.Rows[e.RowIndex].Cells[e.ColumnIndex].Value, out value))
+            if (!TryParse(column, _view.Rows[e.RowIndex].Cells[e.ColumnIndex].Value, out value) || Equals(value, cell.Value))
             {
                 ShowCell(cell);
                 return;
