@@ -87,6 +87,7 @@ namespace CalraVia.GalviVex.Gui.DynamicGrid.Managers
             {
                 _drawing = false;
             }
+            if (LogRequired != null) LogRequired(this, string.Format("[PMGridManager][Draw] node {0}: {1} rows", node.Nid, Grid.GetRows().Length));
             RaiseSelectionChanged();
         }
 
