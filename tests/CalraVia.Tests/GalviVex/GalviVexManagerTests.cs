@@ -16,7 +16,6 @@ using CalraVia.GUI.CommonComponents.Grids.Misc;
 using CalraVia.SdcComponent;
 using CalraVia.SdcComponent.Interfaces;
 using DevComponents.DotNetBar;
-using VisualHint.SmartPropertyGrid;
 using Xunit;
 
 namespace CalraVia.Tests.GalviVex
@@ -226,7 +225,7 @@ namespace CalraVia.Tests.GalviVex
                 Application.DoEvents();
                 host.EditCell(0, 2, "e2");
                 Assert.Equal("n2,0,e2|n3,0,d", host.Rows());
-                Assert.Equal("2|3", string.Join("|", host.Project.SelectNodes("prj/zones/tabPage[2]/item/@id").Cast<XmlNode>().Select(a => a.Value)));
+                Assert.Equal("2|3", host.Xml("prj/zones/tabPage[2]/item/@id"));
                 Assert.Equal("e2", host.Xml("prj/zones/tabPage[2]/item[@id=2]/x/y/x/z"));
                 Assert.Empty(host.Errors);
             }
@@ -259,7 +258,7 @@ namespace CalraVia.Tests.GalviVex
                 host.ShowNode("2");
                 host.Click("+");
                 Assert.Equal("n1,0,d|Zone,0,d", host.Rows());
-                Assert.Equal("1|101", string.Join("|", host.Project.SelectNodes("prj/zones/tabPage[1]/item/@id").Cast<XmlNode>().Select(a => a.Value)));
+                Assert.Equal("1|101", host.Xml("prj/zones/tabPage[1]/item/@id"));
                 host.SelectRow(1);
                 host.Click("^");
                 Assert.Equal("Zone|n1", host.Xml("prj/zones/tabPage[1]/item/name"));
@@ -269,20 +268,20 @@ namespace CalraVia.Tests.GalviVex
 
                 host.Click("+P");
                 host.Click("P...", dialog => { Find<TextBox>(dialog).First().Text = "Garden"; dialog.DialogResult = DialogResult.OK; });
-                Assert.Equal("P1|P2|Garden", string.Join("|", host.Project.SelectNodes("prj/zones/tabPage/@name").Cast<XmlNode>().Select(a => a.Value)));
-                Rectangle(host.Tabs, 2, 0);
-                Assert.Equal("Garden|P1|P2", string.Join("|", host.Project.SelectNodes("prj/zones/tabPage/@name").Cast<XmlNode>().Select(a => a.Value)));
+                Assert.Equal("P1|P2|Garden", host.Xml("prj/zones/tabPage/@name"));
+                DragTab(host.Tabs, 2, 0);
+                Assert.Equal("Garden|P1|P2", host.Xml("prj/zones/tabPage/@name"));
                 host.Tabs.SelectedTabIndex = 2;
                 Application.DoEvents();
                 host.Click("-P");
-                Assert.Equal("Garden|P1", string.Join("|", host.Project.SelectNodes("prj/zones/tabPage/@name").Cast<XmlNode>().Select(a => a.Value)));
+                Assert.Equal("Garden|P1", host.Xml("prj/zones/tabPage/@name"));
                 Assert.Equal("Zone", host.Xml("prj/zones/tabPage/item/name"));
                 Assert.Empty(host.Errors);
             }
         }
 
         /// <summary>Drags the tab at from over the tab at to.</summary>
-        private static void Rectangle(TabStrip tabs, int from, int to)
+        private static void DragTab(TabStrip tabs, int from, int to)
         {
             System.Drawing.Rectangle source = tabs.GetTabRect(from), target = tabs.GetTabRect(to);
             Raise(tabs, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, source.X + 2, source.Y + 2, 0));
