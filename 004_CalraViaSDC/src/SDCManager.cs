@@ -144,7 +144,7 @@ namespace CalraVia.SDC
         }
 
         /// <summary>
-        /// The project changed by the component managerId: the other components take it.
+        /// The project changed by the component managerId: that component is refreshed with it.
         /// </summary>
         public void SetProjectXml(XmlDocument projectXml, int managerId, SetProjectXmlAction action)
         {
@@ -392,11 +392,11 @@ namespace CalraVia.SDC
         /// Components take Init as OpenProjectAction (the project is opened) and any other action
         /// as it is. The component skipId, if any, already holds the document and is skipped.
         /// </summary>
-        private void HandOverProjectXml(XmlDocument projectXml, int? skipId, SetProjectXmlAction action)
+        private void HandOverProjectXml(XmlDocument projectXml, int? onlyId, SetProjectXmlAction action)
         {
             _projectXml = projectXml;
             SetProjectXmlAction componentAction = action == SetProjectXmlAction.Init ? SetProjectXmlAction.OpenProjectAction : action;
-            foreach (SDCComponent component in _components.Where(component => component.Id != skipId))
+            foreach (SDCComponent component in _components.Where(component => onlyId == null || component.Id == onlyId))
             {
                 IManageProject project = component as IManageProject;
                 if (project != null)

@@ -72,9 +72,10 @@ namespace CalraVia.Tests.SDC
             sdc.SetProjectXml(project, 2, SetProjectXmlAction.Refresh);
             components[1].Raise("AddNode");
             components[0].Raise("NodeClicked");
-            Assert.Equal(new[] { "Init", "OpenProjectAction", "Refresh", "AddNode" }, components[0].Received);
-            Assert.Equal(new[] { "Init", "OpenProjectAction", "NodeClicked" }, components[1].Received);
-            Assert.Equal(new[] { "Init", "OpenProjectAction", "Refresh" }, components[2].Received);
+            // Refresh goes to the sending component only.
+            Assert.Equal(new[] { "Init", "OpenProjectAction", "AddNode" }, components[0].Received);
+            Assert.Equal(new[] { "Init", "OpenProjectAction", "Refresh", "NodeClicked" }, components[1].Received);
+            Assert.Equal(new[] { "Init", "OpenProjectAction" }, components[2].Received);
 
             int modifiedBy = 0;
             sdc.ProjectModified += (sender, managerId, xml) => modifiedBy = managerId;
