@@ -11,7 +11,7 @@ using calravia.WSConfig.Common.StaticManagers;
 namespace CalraVia.GUIDirector
 {
     /// <summary>
-    /// The application's attributes, read by Load from the application XML (appParams.xml,
+    /// The application's attributes, read by Load from the application XML (GUIDirector.xml,
     /// shipped beside the program; the device folders are relative to its folder, the plant's
     /// files and the image to the application's folder):
     /// <code>
@@ -65,11 +65,11 @@ namespace CalraVia.GUIDirector
             get { return _devices.FirstOrDefault(); }
         }
 
-        internal static void Load(string appParamsFile)
+        internal static void Load(string applicationXml)
         {
             XmlDocument document = new XmlDocument();
-            document.Load(appParamsFile);
-            string folder = Path.GetDirectoryName(Path.GetFullPath(appParamsFile));
+            document.Load(applicationXml);
+            string folder = Path.GetDirectoryName(Path.GetFullPath(applicationXml));
             XmlElement application = (XmlElement)document.SelectSingleNode("appParams/application");
             Brand = application.GetAttribute("brand");
             SoftwareFriendlyName = application.GetAttribute("softwareFriendlyName");
