@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using CalraVia.Core.FileManagement;
+using CalraVia.Core.Utils;
 using CalraVia.GUI.Template.v2;
 using CalraVia.Protocol.ProtocolManager.Common;
 using CalraVia.Protocol.ProtocolManager.Common.Model;
@@ -23,7 +24,8 @@ namespace CalraVia.Protocol.ProtocolManager
     /// the plant has none). A download sends each file to its extra's device folder (the
     /// configuration to the root); an upload brings the root's files (the configuration) and the
     /// folders of the receive rules into the upload folder; Connect and Identify read the
-    /// identity; a firmware update sends the service pack, else the first file.
+    /// identity; a firmware update sends the service pack, else the first file, as the firmware
+    /// the program manages (ManagedFirmwareVersion), which in CheckModes.Normal must be no downgrade.
     /// </summary>
     public class ProtocolManager
     {
@@ -91,7 +93,7 @@ namespace CalraVia.Protocol.ProtocolManager
                 {
                     current = operation;
                     step(operation.OpCode + "...");
-                    Run(window, device, deviceInfo, operation, uploadFolder, timeZone, step);
+                    Run(window, device, deviceInfo, operation, uploadFolder, timeZone, checkMode, step);
                     operation.CompletedWithSuccess = true;
                 }
                 return true;
@@ -104,7 +106,7 @@ namespace CalraVia.Protocol.ProtocolManager
             }
         }
 
-        private static void Run(Form window, Device device, SingleDeviceInfo deviceInfo, ProtocolOperationInfo operation, string uploadFolder, string timeZone, Action<string> step)
+        private static void Run(Form window, Device device, SingleDeviceInfo deviceInfo, ProtocolOperationInfo operation, string uploadFolder, string timeZone, CheckModes checkMode, Action<string> step)
         {
             switch (operation.OpCode)
             {
@@ -152,6 +154,10 @@ namespace CalraVia.Protocol.ProtocolManager
                     if (image == null)
                     {
                         throw new FileNotFoundException("There is no firmware to send.");
+                    }
+                    if (checkMode == CheckModes.Normal && VersionsHelper.CompareVersions(device["fwVersion"], deviceInfo.ManagedFirmwareVersion, VersionsHelper.PrecisionRequired.All) == VersionsHelper.CheckResult.CheckFailed)
+                    {
+                        throw new InvalidOperationException("The device runs firmware " + device["fwVersion"] + ": " + deviceInfo.ManagedFirmwareVersion + " would be a downgrade.");
                     }
                     Login(window, device, deviceInfo, "updateFw");
                     step("Updating the firmware...");
