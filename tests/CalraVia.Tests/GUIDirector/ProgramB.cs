@@ -1,0 +1,274 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Windows.Forms;
+using CalraVia.GUIDirector;
+using calravia.WSConfig.Common.StaticManagers;
+using Xunit;
+using StubDevice = CalraVia.Stubs.Device.Device;
+
+namespace CalraVia.Tests.GUIDirector
+{
+    /// <summary>
+    /// Program B started once per test run as its Main starts it (GUIDirector.xml beside the
+    /// program, multi-configurator mode), on its own UI thread, which keeps running its message
+    /// loop: the splash hands over to the director, which shows the plant window. Tests run their
+    /// steps on that thread and answer the modal dialogs a step opens as a user would.
+    /// Both programs share the static managers of calravia.WSConfig.Common.StaticManagers (the
+    /// folders' brand and name, the log, the check mode): the program's own values are in force
+    /// during its start and its steps only, and what was there before is put back after each;
+    /// the "ProgramB" collection runs alone, so no other test sees them meanwhile.
+    /// </summary>
+    public sealed class ProgramB
+    {
+        private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+        private static readonly Lazy<ProgramB> _instance = new Lazy<ProgramB>(() => new ProgramB());
+        private static readonly FieldInfo LogFile = typeof(LogManager).GetField("_logFile", Private);
+        private readonly object[] _state;
+
+        public static ProgramB Instance
+        {
+            get { return _instance.Value; }
+        }
+
+        /// <summary>The device's folder (CALRAVIA_DEVICE_DIR): an Ethernet web server when the program starts.</summary>
+        public string DeviceFolder { get; private set; }
+
+        /// <summary>The main window (GUIMaster's).</summary>
+        public Form Window { get; private set; }
+
+        private ProgramB()
+        {
+            DeviceFolder = Path.Combine(Path.GetTempPath(), "programB-device");
+            EmptyFolder(DeviceFolder);
+            System.IO.File.WriteAllText(Path.Combine(DeviceFolder, "device.xml"), "<device link='ETH'><id>42</id><code>WS3</code><mac>00:11:22:33:44:55</mac>" +
+                "<ip>127.0.0.1</ip><hwVersion>1.0</hwVersion><fwVersion>3.0.0</fwVersion><account user='down' pwd='down-pwd'/><account user='up' pwd='up-pwd'/></device>");
+            Environment.SetEnvironmentVariable(StubDevice.Setting, DeviceFolder);
+            object[] before = Capture();
+            ManualResetEventSlim shown = new ManualResetEventSlim();
+            Exception failure = null;
+            Thread ui = new Thread(delegate ()
+            {
+                System.Windows.Forms.Timer poll = new System.Windows.Forms.Timer { Interval = 100 };
+                poll.Tick += delegate
+                {
+                    object master = Creator == null ? null : Field<object>("_guiMasterModule");
+                    Form window = master == null ? null : (Form)master.GetType().GetMethod("GetGuiMasterForm").Invoke(master, null);
+                    if (window != null && window.Visible)
+                    {
+                        poll.Stop();
+                        Window = window;
+                        shown.Set();
+                    }
+                };
+                poll.Start();
+                try
+                {
+                    typeof(ModuleCreator).Assembly.GetType("CalraVia.GUIDirector.SplashForm").GetMethod("Main", Private).Invoke(null, new object[] { new string[0] });
+                }
+                catch (Exception ex)
+                {
+                    failure = ex;
+                }
+                shown.Set();
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.IsBackground = true;
+            ui.Start();
+            bool started = shown.Wait(TimeSpan.FromSeconds(60)) && Window != null;
+            _state = Capture();
+            Restore(before);
+            if (!started)
+            {
+                throw new InvalidOperationException("Program B did not reach its plant window", failure);
+            }
+        }
+
+        internal ModuleCreator Creator
+        {
+            get { return (ModuleCreator)typeof(ModuleCreator).GetField("_instance", Private).GetValue(null); }
+        }
+
+        /// <summary>A module or state the director holds (its private field).</summary>
+        public T Field<T>(string name)
+        {
+            return (T)typeof(ModuleCreator).GetField(name, Private).GetValue(Creator);
+        }
+
+        /// <summary>A control of the main window, by name.</summary>
+        public T Control<T>(string name) where T : Control
+        {
+            return Run(() => Window.Controls.Find(name, true).OfType<T>().First());
+        }
+
+        /// <summary>Chooses a command of the main window's menu.</summary>
+        public List<string> Click(string command, params Action<Form>[] answers)
+        {
+            return Run(() => ((ToolStripMenuItem)Window.MainMenuStrip.Items.Find(command, true)[0]).PerformClick(), answers);
+        }
+
+        /// <summary>Calls one of the director's handlers (a module's event reaching it).</summary>
+        public List<string> Raise(string handler, object sender, object param, params Action<Form>[] answers)
+        {
+            return Run(() => Invoke(handler, sender, param), answers);
+        }
+
+        public T Run<T>(Func<T> step)
+        {
+            T result = default(T);
+            Run(() => { result = step(); });
+            return result;
+        }
+
+        /// <summary>
+        /// Runs the step on the program's thread, answering the modal dialogs it opens in turn;
+        /// returns their texts. A dialog beyond the answers is closed and fails the step.
+        /// </summary>
+        public List<string> Run(Action step, params Action<Form>[] answers)
+        {
+            if (!Window.InvokeRequired)
+            {
+                step();
+                return new List<string>();
+            }
+            List<string> texts = new List<string>();
+            List<string> unexpected = new List<string>();
+            Exception failure = null;
+            ManualResetEventSlim done = new ManualResetEventSlim();
+            object[] before = Capture();
+            Restore(_state);
+            try
+            {
+                HashSet<Form> known = new HashSet<Form>(Invoke(() => Application.OpenForms.Cast<Form>().ToList()));
+                Window.BeginInvoke((Action)delegate
+                {
+                    try
+                    {
+                        step();
+                    }
+                    catch (Exception ex)
+                    {
+                        failure = ex is TargetInvocationException ? ex.InnerException : ex;
+                    }
+                    done.Set();
+                });
+                int next = 0;
+                DateTime limit = DateTime.Now.AddSeconds(60);
+                while (!done.Wait(100) && DateTime.Now < limit)
+                {
+                    Form dialog = Invoke(() => Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && !known.Contains(f)));
+                    if (dialog == null)
+                    {
+                        continue;
+                    }
+                    known.Add(dialog);
+                    string text = Invoke(() => Describe(dialog));
+                    texts.Add(text);
+                    Action<Form> answer = next < answers.Length ? answers[next++] : null;
+                    if (answer == null)
+                    {
+                        unexpected.Add(text);
+                    }
+                    Window.BeginInvoke((Action)delegate
+                    {
+                        try
+                        {
+                            (answer ?? (f => f.Close()))(dialog);
+                        }
+                        catch (Exception ex)
+                        {
+                            unexpected.Add(text + ": " + ex.Message);
+                            dialog.Close();
+                        }
+                    });
+                }
+                if (!done.IsSet)
+                {
+                    throw new TimeoutException("The step did not end; dialogs: " + string.Join(" | ", texts));
+                }
+            }
+            finally
+            {
+                Restore(before);
+            }
+            if (failure != null)
+            {
+                ExceptionDispatchInfo.Capture(failure).Throw();
+            }
+            Assert.True(unexpected.Count == 0, "Unexpected dialog: " + string.Join(" | ", unexpected));
+            return texts;
+        }
+
+        /// <summary>Answers a file dialog: the full path typed as the file name, then Open/Save.</summary>
+        public static Action<Form> File(string path)
+        {
+            return dialog =>
+            {
+                FileDialog owner = (FileDialog)dialog.GetType().GetField("owner", Private).GetValue(dialog);
+                ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Private).GetValue(owner)).Text = path;
+                ((Button)typeof(FileDialog).GetField("openSaveButton", Private).GetValue(owner)).PerformClick();
+            };
+        }
+
+        /// <summary>Answers a message box with the button of the result.</summary>
+        public static Action<Form> Press(DialogResult result)
+        {
+            return dialog => dialog.DialogResult = result;
+        }
+
+        internal object Invoke(string handler, params object[] args)
+        {
+            return typeof(ModuleCreator).GetMethod(handler, Private).Invoke(Creator, args);
+        }
+
+        private T Invoke<T>(Func<T> call)
+        {
+            return (T)Window.Invoke(call);
+        }
+
+        private static string Describe(Form dialog)
+        {
+            FieldInfo text = dialog.GetType().GetField("msgbox_text", Private);
+            return text == null ? dialog.Text : (string)text.GetValue(dialog);
+        }
+
+        private static object[] Capture()
+        {
+            return new object[]
+            {
+                AppFolderManager.Brand, AppFolderManager.SwFriendlyNameWithVersion, LogManager.GetLogLevel(), LogFile.GetValue(null),
+                GlobalProperties.GetCheckMode(), GlobalProperties.BtESUlog
+            };
+        }
+
+        private static void Restore(object[] state)
+        {
+            AppFolderManager.Brand = (string)state[0];
+            AppFolderManager.SwFriendlyNameWithVersion = (string)state[1];
+            LogManager.SetLogLevel((int)state[2]);
+            LogFile.SetValue(null, state[3]);
+            GlobalProperties.SetCheckMode((CheckModes)state[4]);
+            GlobalProperties.BtESUlog = (int)state[5];
+        }
+
+        /// <summary>An empty folder at the path.</summary>
+        public static string EmptyFolder(string folder)
+        {
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+    }
+
+    [CollectionDefinition("ProgramB", DisableParallelization = true)]
+    public class ProgramBCollection
+    {
+    }
+}
