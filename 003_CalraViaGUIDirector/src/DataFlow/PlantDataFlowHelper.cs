@@ -158,6 +158,7 @@ namespace CalraVia.GUIDirector.DataFlow
                 plantDevice.ServicePack = servicePack;
             }
             _devices.Add(plantDevice);
+            SetPlantStatus(ProjectStatus.Modified);
             OnDevicesListChanged();
         }
 
@@ -175,6 +176,7 @@ namespace CalraVia.GUIDirector.DataFlow
             }
             if (_devices.RemoveAll(device => device.Guid == guid) > 0)
             {
+                SetPlantStatus(ProjectStatus.Modified);
                 OnDevicesListChanged();
             }
         }

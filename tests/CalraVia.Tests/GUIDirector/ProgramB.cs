@@ -7,7 +7,9 @@ using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
 using CalraVia.GUIDirector;
+using calravia.GUIMaster.Common;
 using calravia.WSConfig.Common.StaticManagers;
+using CalraVia.GUI.PlantManager.Model;
 using Xunit;
 using StubDevice = CalraVia.Stubs.Device.Device;
 
@@ -108,13 +110,48 @@ namespace CalraVia.Tests.GUIDirector
         /// <summary>Chooses a command of the main window's menu.</summary>
         public List<string> Click(string command, params Action<Form>[] answers)
         {
-            return Run(() => ((ToolStripMenuItem)Window.MainMenuStrip.Items.Find(command, true)[0]).PerformClick(), answers);
+            return Run(() => Command(Window.MainMenuStrip.Items, command).PerformClick(), answers);
+        }
+
+        private static ToolStripMenuItem Command(ToolStripItemCollection items, string name)
+        {
+            return items.OfType<ToolStripMenuItem>().Select(item => item.Name == name ? item : Command(item.DropDownItems, name)).FirstOrDefault(item => item != null);
         }
 
         /// <summary>Calls one of the director's handlers (a module's event reaching it).</summary>
         public List<string> Raise(string handler, object sender, object param, params Action<Form>[] answers)
         {
             return Run(() => Invoke(handler, sender, param), answers);
+        }
+
+        /// <summary>The plant's devices, as its grid shows them.</summary>
+        public List<Device> Devices
+        {
+            get { return Run(() => Control<DataGridView>("plantGrid").Rows.Cast<DataGridViewRow>().Select(row => (Device)row.DataBoundItem).ToList()); }
+        }
+
+        /// <summary>A new, empty plant (as at the start: nothing asked).</summary>
+        public void NewPlant()
+        {
+            Run(() => Invoke("NewPlant", true));
+        }
+
+        /// <summary>Adds a device of the type as a double-click on the device selector does; returns it.</summary>
+        public Device AddDevice(string deviceType)
+        {
+            Raise("_deviceSelectorManager_OnDeviceDoubleClick", this, new DeviceInfo { DeviceType = deviceType });
+            return Devices.Last();
+        }
+
+        /// <summary>Selects the plant's devices at the rows.</summary>
+        public void Select(params int[] rows)
+        {
+            Run(delegate
+            {
+                DataGridView grid = Control<DataGridView>("plantGrid");
+                grid.ClearSelection();
+                Array.ForEach(rows, row => grid.Rows[row].Selected = true);
+            });
         }
 
         public T Run<T>(Func<T> step)
@@ -222,7 +259,7 @@ namespace CalraVia.Tests.GUIDirector
 
         internal object Invoke(string handler, params object[] args)
         {
-            return typeof(ModuleCreator).GetMethod(handler, Private).Invoke(Creator, args);
+            return typeof(ModuleCreator).GetMethods(Private).Single(m => m.Name == handler && m.GetParameters().Length == args.Length).Invoke(Creator, args);
         }
 
         private T Invoke<T>(Func<T> call)
