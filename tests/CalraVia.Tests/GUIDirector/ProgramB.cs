@@ -40,6 +40,9 @@ namespace CalraVia.Tests.GUIDirector
         /// <summary>The device's folder (CALRAVIA_DEVICE_DIR): an Ethernet web server when the program starts.</summary>
         public string DeviceFolder { get; private set; }
 
+        /// <summary>What the main window showed as it appeared: its title and the plant's devices.</summary>
+        public string Shown { get; private set; }
+
         /// <summary>The main window (GUIMaster's).</summary>
         public Form Window { get; private set; }
 
@@ -64,6 +67,7 @@ namespace CalraVia.Tests.GUIDirector
                     {
                         poll.Stop();
                         Window = window;
+                        Shown = window.Text + ", devices: " + Devices.Count;
                         shown.Set();
                     }
                 };
@@ -152,6 +156,12 @@ namespace CalraVia.Tests.GUIDirector
                 grid.ClearSelection();
                 Array.ForEach(rows, row => grid.Rows[row].Selected = true);
             });
+        }
+
+        /// <summary>Edits a device's value (the property's column) in the plant's grid.</summary>
+        public void Edit(int row, string property, object value)
+        {
+            Run(() => Control<DataGridView>("plantGrid").Rows[row].Cells[property].Value = value);
         }
 
         public T Run<T>(Func<T> step)

@@ -19,8 +19,7 @@ namespace CalraVia.Tests.GUIDirector
             ProgramB program = ProgramB.Instance;
 
             Assert.Equal(GuiMasterVisualMode.MultiConfigurator, AppAttributes.VisualMode);
-            Assert.Equal("New plant * - CalraVia_Plant", program.Run(() => program.Window.Text));
-            Assert.Empty(program.Control<DataGridView>("plantGrid").Rows.Cast<DataGridViewRow>());
+            Assert.Equal("New plant * - CalraVia_Plant, devices: 0", program.Shown);
             Assert.Equal(new[] { "Web server", "Control unit", "Touch panel" },
                 program.Run(() => program.Control<ListBox>("deviceSelector").Items.Cast<object>().Select(i => i.ToString()).ToArray()));
             Assert.Equal(new[] { "WS3 (00:11:22:33:44:55, 127.0.0.1)" },
