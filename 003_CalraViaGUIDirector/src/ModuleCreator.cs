@@ -1075,7 +1075,8 @@ namespace CalraVia.GUIDirector
             {
                 string mhzFileName = GetImportedMhzFileName();
                 // Overwrites any earlier import. An empty target path from GetImportedMhzFileName
-                // makes File.Copy throw, which ends up in the catch below.
+                // throws here, which ends up in the catch below.
+                BTUtil.CreateFolder(Path.GetDirectoryName(mhzFileName));
                 File.Copy((string)param, mhzFileName, true);
 
                 DeviceDataFlowHelper currentDeviceDataFlowHelper = _multiProjectDataFlow.CurrentDeviceDataFlowHelper;
@@ -1094,6 +1095,7 @@ namespace CalraVia.GUIDirector
                 _sdcModule.Set61KOSysAddress(bfManager.SysAddress61);
 
                 currentDeviceDataFlowHelper.SetProjectXml(bfManager.GetProject());
+                currentDeviceDataFlowHelper.SetModifiedProjectStatus();
                 // Update is used here instead of Init, so the SDC refreshes from the imported XML.
                 _sdcModule.SetProjectXml(currentDeviceDataFlowHelper.GetProjectXml(), SetProjectXmlAction.Update);
                 Validate();

@@ -35,6 +35,13 @@ namespace CalraVia.Tests.GUIDirector
             Assert.Equal(new[] { "WebServer", "ControlUnit" }, _program.Devices.Select(d => d.DeviceType));
             Assert.Equal("Web server", _program.Run(() => PlantDataFlowHelper.GetInstance().GetValidationItems()[0].Project.SelectSingleNode("/project/general/name").InnerText));
 
+            // Saved to its file, nothing asked; opened again, nothing asked.
+            _program.Select(1);
+            _program.Click("RemoveDevice");
+            _program.Click("SavePlant");
+            _program.Click("OpenPlant", ProgramB.File(file));
+            Assert.Equal(new[] { "WebServer" }, _program.Devices.Select(d => d.DeviceType));
+
             _program.Click("NewPlant");
             Assert.Empty(_program.Devices);
         }

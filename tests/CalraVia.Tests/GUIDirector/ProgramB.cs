@@ -7,6 +7,9 @@ using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
 using CalraVia.GUIDirector;
+using CalraVia.GUIDirector.DataFlow;
+using CalraVia.SDC;
+using CalraVia.SdcComponent.Interfaces;
 using calravia.GUIMaster.Common;
 using calravia.WSConfig.Common.StaticManagers;
 using CalraVia.GUI.PlantManager.Model;
@@ -158,6 +161,39 @@ namespace CalraVia.Tests.GUIDirector
             });
         }
 
+        /// <summary>
+        /// Configures the plant's device as ConfigureDevice does, as far as it runs without WPF: the
+        /// device becomes current and its SDC is built, with its components holding the project;
+        /// the SDC's view (InitComponents, WPF) is left out.
+        /// </summary>
+        public void Configure(int row)
+        {
+            Guid guid = Devices[row].Guid;
+            Run(delegate
+            {
+                DeviceAttributes attributes = (DeviceAttributes)Invoke("SetEnvironment", guid);
+                Invoke("CreateSdcModule", attributes.DeviceFolder, attributes.SdcXmlFileName);
+                Invoke("AssignSdcEvents");
+                SDCManager sdc = Field<SDCManager>("_sdcModule");
+                sdc.CreateComponents();
+                sdc.SetProjectXml(PlantDataFlowHelper.GetInstance().CurrentDeviceDataFlowHelper.GetProjectXml(), SetProjectXmlAction.Init);
+            });
+        }
+
+        /// <summary>As SdcClosed, but SDCManager.Dispose (which loads the WPF view's type) left out.</summary>
+        public void CloseDevice()
+        {
+            Run(delegate
+            {
+                Invoke("UpdateDeviceProjectName");
+                Invoke("ResetEnvironment");
+                Invoke("UnassignSdcEvents");
+                Field<SDCManager>("_sdcModule").Components.ForEach(component => component.Dispose());
+                typeof(ModuleCreator).GetField("_sdcModule", Private).SetValue(Creator, null);
+                Invoke("ShowPlantManager");
+            });
+        }
+
         /// <summary>Edits a device's value (the property's column) in the plant's grid.</summary>
         public void Edit(int row, string property, object value)
         {
@@ -186,13 +222,17 @@ namespace CalraVia.Tests.GUIDirector
             List<string> unexpected = new List<string>();
             Exception failure = null;
             ManualResetEventSlim done = new ManualResetEventSlim();
-            object[] before = Capture();
+            object[] state = Capture();
             Restore(_state);
             try
             {
-                HashSet<Form> known = new HashSet<Form>(Invoke(() => Application.OpenForms.Cast<Form>().ToList()));
+                List<Form> before = Invoke(() => Application.OpenForms.Cast<Form>().ToList());
+                HashSet<Form> known = new HashSet<Form>(before);
                 Window.BeginInvoke((Action)delegate
                 {
+                    bool autoInstall = WindowsFormsSynchronizationContext.AutoInstall;
+                    WindowsFormsSynchronizationContext.AutoInstall = false;
+                    SynchronizationContext.SetSynchronizationContext(new WindowContext(Window));
                     try
                     {
                         step();
@@ -201,46 +241,74 @@ namespace CalraVia.Tests.GUIDirector
                     {
                         failure = ex is TargetInvocationException ? ex.InnerException : ex;
                     }
+                    finally
+                    {
+                        WindowsFormsSynchronizationContext.AutoInstall = autoInstall;
+                    }
                     done.Set();
                 });
                 int next = 0;
                 DateTime limit = DateTime.Now.AddSeconds(60);
-                while (!done.Wait(100) && DateTime.Now < limit)
+                Dictionary<Form, DateTime> answered = new Dictionary<Form, DateTime>();
+                Dictionary<Form, Action<Form>> pending = new Dictionary<Form, Action<Form>>();
+                Action<Form, Action<Form>> apply = (dialog, answer) =>
                 {
-                    Form dialog = Invoke(() => Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && !known.Contains(f)));
-                    if (dialog == null)
-                    {
-                        continue;
-                    }
-                    known.Add(dialog);
-                    string text = Invoke(() => Describe(dialog));
-                    texts.Add(text);
-                    Action<Form> answer = next < answers.Length ? answers[next++] : null;
-                    if (answer == null)
-                    {
-                        unexpected.Add(text);
-                    }
+                    answered[dialog] = DateTime.Now;
                     Window.BeginInvoke((Action)delegate
                     {
                         try
                         {
-                            (answer ?? (f => f.Close()))(dialog);
+                            answer(dialog);
                         }
                         catch (Exception ex)
                         {
-                            unexpected.Add(text + ": " + ex.Message);
+                            unexpected.Add(Describe(dialog) + ": " + ex.Message);
+                            pending.Remove(dialog);
                             dialog.Close();
                         }
                     });
+                };
+                while (!done.Wait(100) && DateTime.Now < limit)
+                {
+                    // An answer that did not close its dialog (given as it was still opening) is given again.
+                    foreach (KeyValuePair<Form, Action<Form>> open in pending.ToList())
+                    {
+                        if (DateTime.Now - answered[open.Key] > TimeSpan.FromSeconds(2) && Invoke(() => open.Key.Visible && !open.Key.IsDisposed))
+                        {
+                            apply(open.Key, open.Value);
+                        }
+                    }
+                    Form shown = Invoke(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible && !known.Contains(f)));
+                    if (shown == null)
+                    {
+                        continue;
+                    }
+                    known.Add(shown);
+                    string text = Invoke(() => Describe(shown));
+                    texts.Add(text);
+                    Action<Form> given = next < answers.Length ? answers[next++] : null;
+                    if (given == null)
+                    {
+                        unexpected.Add(text);
+                        given = f => f.Close();
+                    }
+                    if (given != Leave)
+                    {
+                        pending[shown] = given;
+                        apply(shown, given);
+                    }
                 }
                 if (!done.IsSet)
                 {
+                    // The dialogs left open are closed, so that the program goes on for the next tests.
+                    Window.BeginInvoke((Action)(() => Application.OpenForms.Cast<Form>().Where(f => f.Modal && !before.Contains(f)).ToList().ForEach(f => f.Close())));
+                    done.Wait(10000);
                     throw new TimeoutException("The step did not end; dialogs: " + string.Join(" | ", texts));
                 }
             }
             finally
             {
-                Restore(before);
+                Restore(state);
             }
             if (failure != null)
             {
@@ -260,6 +328,9 @@ namespace CalraVia.Tests.GUIDirector
                 ((Button)typeof(FileDialog).GetField("openSaveButton", Private).GetValue(owner)).PerformClick();
             };
         }
+
+        /// <summary>Lets a dialog be (one that closes by itself, as a progress form).</summary>
+        public static readonly Action<Form> Leave = dialog => { };
 
         /// <summary>Answers a message box with the button of the result.</summary>
         public static Action<Form> Press(DialogResult result)
@@ -311,6 +382,36 @@ namespace CalraVia.Tests.GUIDirector
             }
             Directory.CreateDirectory(folder);
             return folder;
+        }
+    }
+
+    /// <summary>
+    /// Mono's WindowsFormsSynchronizationContext posts to the process's first UI thread (one static
+    /// control), program A's when it started first: during a step, what a background worker
+    /// reports goes to program B's window instead.
+    /// </summary>
+    internal sealed class WindowContext : SynchronizationContext
+    {
+        private readonly Control _window;
+
+        internal WindowContext(Control window)
+        {
+            _window = window;
+        }
+
+        public override void Post(SendOrPostCallback d, object state)
+        {
+            _window.BeginInvoke(d, state);
+        }
+
+        public override void Send(SendOrPostCallback d, object state)
+        {
+            _window.Invoke(d, state);
+        }
+
+        public override SynchronizationContext CreateCopy()
+        {
+            return this;
         }
     }
 
