@@ -259,11 +259,10 @@ namespace calravia.WSConfig
             {
                 this.timer.Enabled = true;
                 this.timer.Start();
-                GenericUtilities.InitApplication();
-                // The theme is applied after InitApplication. Logging uses level 1 with /LOG,
-                // otherwise 0.
+                GenericUtilities.InitApplication(_logLevel);
+                // The theme is applied after InitApplication, which turns logging on at level 1
+                // with /LOG, otherwise at the ini level.
                 GenericUtilities.ThemeParser.ApplyTheme(this);
-                GenericUtilities.ActivateLogs(_logLevel);
                 this._isLoadCompleted = true;                
             }   
             catch (Exception ex)

@@ -281,7 +281,8 @@ namespace calravia.WSConfig.Configurator.Managers
         /// <summary>
         /// InitProjectProcess builds the project model and tree view behind the wait form first.
         /// The app folders are then initialised, the nodes are built on the UI thread, the root is
-        /// selected, and a full validity check (doAllChecks true) runs. The finally block restores
+        /// selected, and a full validity check (doAllChecks true) runs. A failed build shows its
+        /// error and stops there. The finally block restores
         /// both cursors even when a step throws. The exception itself still reaches the caller.
         /// </summary>
         internal void InitProject(string projectName)
@@ -290,7 +291,12 @@ namespace calravia.WSConfig.Configurator.Managers
             {
                 var bgOpDelegate = new BackgroundOperationDelegate(InitProjectProcess);
                 string message = Lang.progressForm_pleaseWait;
-                AppHelper.StartWaitFormWork(bgOpDelegate, message, projectName);
+                MyOperationResult result = AppHelper.StartWaitFormWork(bgOpDelegate, message, projectName);
+                if (result.OperationResult == Result.Error)
+                {
+                    MessageBox.Show(result.Message, AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
 
                 AppFolderManager.InitAppFolders(FolderTypes.WaterShedProj);
 
@@ -335,7 +341,7 @@ namespace calravia.WSConfig.Configurator.Managers
             catch (Exception ex)
             {
                 string message = ErrorManager.GetErrorMessage(ex, Lang.ResXResourceManager, typeof(ErrorCodes));
-                myTxResult = new MyOperationResult(Result.Error, message);
+                e.Result = myTxResult = new MyOperationResult(Result.Error, message);
                 return false;
             }
         }
@@ -523,6 +529,7 @@ namespace calravia.WSConfig.Configurator.Managers
 
         internal void RequestDeviceInfoAction(Form form)
         {
+            AppController.MainFormRef = form;
             RunProtocolOperation(OperationType.REQUEST_DEVICE_INFO, out _operationCompletedOk);
         }
 

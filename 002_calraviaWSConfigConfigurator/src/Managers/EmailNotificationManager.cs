@@ -72,11 +72,10 @@ namespace calravia.WSConfig.Configurator.Managers
                     item.SendersEmail = existPort ? reader.ReadLine().Replace("from", string.Empty).Trim() : line.Replace("from", string.Empty).Trim();
 
                     string authenticationLine = reader.ReadLine().Replace("auth", string.Empty).Trim();
-                    item.AuthenticationType = EmailNotification.AuthenticationTypes.__Null;
-                    if (authenticationLine == "login") item.AuthenticationType = EmailNotification.AuthenticationTypes.Login;
-                    else if (authenticationLine == "plain") item.AuthenticationType = EmailNotification.AuthenticationTypes.Plain;
-                    else if (authenticationLine == "cram-md5") item.AuthenticationType = EmailNotification.AuthenticationTypes.CRAM_MD5;
-                    else if (authenticationLine == "digest-md5") item.AuthenticationType = EmailNotification.AuthenticationTypes.DIGEST_MD5;
+                    // The keyword is the name Parse wrote, the grid's types (e.g. "plainorcrammd5")
+                    // as well as "login", "plain", "cram-md5" and "digest-md5".
+                    EmailNotification.AuthenticationTypes authenticationType;
+                    item.AuthenticationType = Enum.TryParse(authenticationLine.Replace('-', '_'), true, out authenticationType) ? authenticationType : EmailNotification.AuthenticationTypes.__Null;
 
                     // User and password lines exist only for a recognised auth type, matching the
                     // condition Parse uses when writing.
@@ -103,7 +102,7 @@ namespace calravia.WSConfig.Configurator.Managers
                     line = reader.ReadLine();
                     // "tls_certcheck off" maps back to an empty trust file. Otherwise the remote
                     // folder prefix is stripped from the trust file path.
-                    item.TlsTrustFile = line == "tls_certcheck off" ? string.Empty : reader.ReadLine().Replace("tls_trust_file", string.Empty).Replace("/home/calravia/cfg/extra/6/", string.Empty).Trim();
+                    item.TlsTrustFile = line == "tls_certcheck off" ? string.Empty : line.Replace("tls_trust_file", string.Empty).Replace("/home/calravia/cfg/extra/6/", string.Empty).Trim();
                 }
                 return item;
             }

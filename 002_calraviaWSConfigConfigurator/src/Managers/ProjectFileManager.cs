@@ -265,7 +265,7 @@ namespace calravia.WSConfig.Configurator.Managers
 					//il nome visualizzato nella finestra di save in questo caso deve riflettere il contenuto del project
 
 					_saveFileDialog.FileName = zipFileName;
-					_saveFileDialog.InitialDirectory = _fileName;
+					_saveFileDialog.InitialDirectory = Path.GetDirectoryName(_fileName);
 					d = _saveFileDialog.ShowDialog();
 					switch (d)
 					{

@@ -69,7 +69,7 @@ namespace calravia.WSConfig.Configurator.Managers
 				return;
 
 			_statusBar.Panels["LanguageId"].Text =
-					Utilities.GenericUtilities.GetLanguageNameFromCode(Utilities.GenericUtilities.AppLanguage);
+					Utilities.GenericUtilities.GetLanguageNameFromCode(Utilities.GenericUtilities.AppLanguage.Replace('_', '-'));
 		}
 
 		internal void UpdateStatusBar(ProjectStatus projectStatus, string fileName)

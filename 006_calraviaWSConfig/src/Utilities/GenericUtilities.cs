@@ -66,8 +66,10 @@ namespace calravia.WSConfig.Utilities
         /// <summary>
         /// Order matters: folders must exist before the log file and the Config-folder ini are
         /// used, and the culture table must be built before ReadIniFile looks up the language.
+        /// The /LOG level (logLevel) is set before ReadIniFile, which applies the ini level only
+        /// when no level is set, and creates the theme parser.
         /// </summary>
-        internal static void InitApplication()
+        internal static void InitApplication(int logLevel)
         {
             //Inizializzo il nome del software
             AppFolderManager.SwFriendlyNameWithVersion = AppAttributes.SoftwareNameWithVersion;
@@ -77,6 +79,7 @@ namespace calravia.WSConfig.Utilities
             ExtraFilesManager.InitFileManagementLists();
 
             LogManager.CreateLogFile();
+            ActivateLogs(logLevel);
 
             InitCultureList();
             InitCultureHT();
@@ -137,7 +140,7 @@ namespace calravia.WSConfig.Utilities
                 }
                 // Hashtable.Add throws on a duplicate key; the message lists every configured
                 // name.
-                throw new Exception("Some cultureInfo keys duplicated:\n" + tempStr, e.InnerException);
+                throw new Exception("Some cultureInfo keys duplicated:\n" + tempStr, e);
             }
         }
         /// <summary>
