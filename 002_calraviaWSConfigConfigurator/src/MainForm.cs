@@ -84,6 +84,11 @@ namespace calravia.WSConfig.Configurator
             ExtraFilesManager.StopWait += delegate { if (StopRotatingProgress != null) StopRotatingProgress(); };
 
             GenericUtilities.ThemeParser.ApplyTheme(this);
+
+            // The project's worker fills the tree through TreeViewManager, which hands its calls to
+            // the UI thread by InvokeRequired: the tree's handle is made here, on the UI thread,
+            // before a project is built from the start menu with this form not yet shown.
+            IntPtr treeHandle = treeView.Handle;
         }
 
         /// <summary>Sets the captions in the interface language.</summary>

@@ -28,9 +28,8 @@ namespace CalraVia.Tests.GUIDirector
     /// during its start and its steps only, and what was there before is put back after each;
     /// the "ProgramB" collection runs alone, so no other test sees them meanwhile.
     /// </summary>
-    public sealed class ProgramB
+    public sealed class ProgramB : UiProgram
     {
-        private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
         private static readonly Lazy<ProgramB> _instance = new Lazy<ProgramB>(() => new ProgramB());
         private static readonly FieldInfo LogFile = typeof(LogManager).GetField("_logFile", Private);
         private readonly object[] _state;
@@ -48,6 +47,11 @@ namespace CalraVia.Tests.GUIDirector
 
         /// <summary>The main window (GUIMaster's).</summary>
         public Form Window { get; private set; }
+
+        protected override Control Target
+        {
+            get { return Window; }
+        }
 
         private ProgramB()
         {
@@ -200,158 +204,21 @@ namespace CalraVia.Tests.GUIDirector
             Run(() => Control<DataGridView>("plantGrid").Rows[row].Cells[property].Value = value);
         }
 
-        public T Run<T>(Func<T> step)
+        protected override object EnterStep()
         {
-            T result = default(T);
-            Run(() => { result = step(); });
-            return result;
-        }
-
-        /// <summary>
-        /// Runs the step on the program's thread, answering the modal dialogs it opens in turn;
-        /// returns their texts. A dialog beyond the answers is closed and fails the step.
-        /// </summary>
-        public List<string> Run(Action step, params Action<Form>[] answers)
-        {
-            if (!Window.InvokeRequired)
-            {
-                step();
-                return new List<string>();
-            }
-            List<string> texts = new List<string>();
-            List<string> unexpected = new List<string>();
-            Exception failure = null;
-            ManualResetEventSlim done = new ManualResetEventSlim();
             object[] state = Capture();
             Restore(_state);
-            try
-            {
-                List<Form> before = Invoke(() => Application.OpenForms.Cast<Form>().ToList());
-                HashSet<Form> known = new HashSet<Form>(before);
-                Window.BeginInvoke((Action)delegate
-                {
-                    bool autoInstall = WindowsFormsSynchronizationContext.AutoInstall;
-                    WindowsFormsSynchronizationContext.AutoInstall = false;
-                    SynchronizationContext.SetSynchronizationContext(new WindowContext(Window));
-                    try
-                    {
-                        step();
-                    }
-                    catch (Exception ex)
-                    {
-                        failure = ex is TargetInvocationException ? ex.InnerException : ex;
-                    }
-                    finally
-                    {
-                        WindowsFormsSynchronizationContext.AutoInstall = autoInstall;
-                    }
-                    done.Set();
-                });
-                int next = 0;
-                DateTime limit = DateTime.Now.AddSeconds(60);
-                Dictionary<Form, DateTime> answered = new Dictionary<Form, DateTime>();
-                Dictionary<Form, Action<Form>> pending = new Dictionary<Form, Action<Form>>();
-                Action<Form, Action<Form>> apply = (dialog, answer) =>
-                {
-                    answered[dialog] = DateTime.Now;
-                    Window.BeginInvoke((Action)delegate
-                    {
-                        try
-                        {
-                            answer(dialog);
-                        }
-                        catch (Exception ex)
-                        {
-                            unexpected.Add(Describe(dialog) + ": " + ex.Message);
-                            pending.Remove(dialog);
-                            dialog.Close();
-                        }
-                    });
-                };
-                while (!done.Wait(100) && DateTime.Now < limit)
-                {
-                    // An answer that did not close its dialog (given as it was still opening) is given again.
-                    foreach (KeyValuePair<Form, Action<Form>> open in pending.ToList())
-                    {
-                        if (DateTime.Now - answered[open.Key] > TimeSpan.FromSeconds(2) && Invoke(() => open.Key.Visible && !open.Key.IsDisposed))
-                        {
-                            apply(open.Key, open.Value);
-                        }
-                    }
-                    Form shown = Invoke(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible && !known.Contains(f)));
-                    if (shown == null)
-                    {
-                        continue;
-                    }
-                    known.Add(shown);
-                    string text = Invoke(() => Describe(shown));
-                    texts.Add(text);
-                    Action<Form> given = next < answers.Length ? answers[next++] : null;
-                    if (given == null)
-                    {
-                        unexpected.Add(text);
-                        given = f => f.Close();
-                    }
-                    if (given != Leave)
-                    {
-                        pending[shown] = given;
-                        apply(shown, given);
-                    }
-                }
-                if (!done.IsSet)
-                {
-                    // The dialogs left open are closed, so that the program goes on for the next tests.
-                    Window.BeginInvoke((Action)(() => Application.OpenForms.Cast<Form>().Where(f => f.Modal && !before.Contains(f)).ToList().ForEach(f => f.Close())));
-                    done.Wait(10000);
-                    throw new TimeoutException("The step did not end; dialogs: " + string.Join(" | ", texts));
-                }
-            }
-            finally
-            {
-                Restore(state);
-            }
-            if (failure != null)
-            {
-                ExceptionDispatchInfo.Capture(failure).Throw();
-            }
-            Assert.True(unexpected.Count == 0, "Unexpected dialog: " + string.Join(" | ", unexpected));
-            return texts;
+            return state;
         }
 
-        /// <summary>Answers a file dialog: the full path typed as the file name, then Open/Save.</summary>
-        public static Action<Form> File(string path)
+        protected override void LeaveStep(object replaced)
         {
-            return dialog =>
-            {
-                FileDialog owner = (FileDialog)dialog.GetType().GetField("owner", Private).GetValue(dialog);
-                ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Private).GetValue(owner)).Text = path;
-                ((Button)typeof(FileDialog).GetField("openSaveButton", Private).GetValue(owner)).PerformClick();
-            };
-        }
-
-        /// <summary>Lets a dialog be (one that closes by itself, as a progress form).</summary>
-        public static readonly Action<Form> Leave = dialog => { };
-
-        /// <summary>Answers a message box with the button of the result.</summary>
-        public static Action<Form> Press(DialogResult result)
-        {
-            return dialog => dialog.DialogResult = result;
+            Restore((object[])replaced);
         }
 
         internal object Invoke(string handler, params object[] args)
         {
             return typeof(ModuleCreator).GetMethods(Private).Single(m => m.Name == handler && m.GetParameters().Length == args.Length).Invoke(Creator, args);
-        }
-
-        private T Invoke<T>(Func<T> call)
-        {
-            return (T)Window.Invoke(call);
-        }
-
-        private static string Describe(Form dialog)
-        {
-            FieldInfo text = dialog.GetType().GetField("msgbox_text", Private);
-            return text == null ? dialog.Text : (string)text.GetValue(dialog);
         }
 
         private static object[] Capture()
@@ -371,47 +238,6 @@ namespace CalraVia.Tests.GUIDirector
             LogFile.SetValue(null, state[3]);
             GlobalProperties.SetCheckMode((CheckModes)state[4]);
             GlobalProperties.BtESUlog = (int)state[5];
-        }
-
-        /// <summary>An empty folder at the path.</summary>
-        public static string EmptyFolder(string folder)
-        {
-            if (Directory.Exists(folder))
-            {
-                Directory.Delete(folder, true);
-            }
-            Directory.CreateDirectory(folder);
-            return folder;
-        }
-    }
-
-    /// <summary>
-    /// Mono's WindowsFormsSynchronizationContext posts to the process's first UI thread (one static
-    /// control), program A's when it started first: during a step, what a background worker
-    /// reports goes to program B's window instead.
-    /// </summary>
-    internal sealed class WindowContext : SynchronizationContext
-    {
-        private readonly Control _window;
-
-        internal WindowContext(Control window)
-        {
-            _window = window;
-        }
-
-        public override void Post(SendOrPostCallback d, object state)
-        {
-            _window.BeginInvoke(d, state);
-        }
-
-        public override void Send(SendOrPostCallback d, object state)
-        {
-            _window.Invoke(d, state);
-        }
-
-        public override SynchronizationContext CreateCopy()
-        {
-            return this;
         }
     }
 

@@ -15,7 +15,7 @@ namespace CalraVia.Tests.SDC
 {
     public class SDCManagerTests
     {
-        private const string _component = "type=\"CalraVia.Tests.SDC.TestComponent, CalraVia.Tests\"";
+        private const string _component = "type=\"CalraVia.Tests.SDC.TestComponent, CalraVia.GalviVex.Tests\"";
 
         private static SDCManager Create(string steps)
         {

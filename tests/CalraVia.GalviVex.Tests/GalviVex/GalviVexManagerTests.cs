@@ -10,6 +10,7 @@ using CalraVia.Core.Exceptions;
 using CalraVia.Core.Logging;
 using CalraVia.Core.Validation.ProjectsValidity;
 using CalraVia.GalviVex;
+using CalraVia.GalviVex.Gui.DynamicGrid;
 using CalraVia.GalviVex.Gui.DynamicGrid.GridEx;
 using CalraVia.GalviVex.Gui.StaticGrid.PropGrid;
 using CalraVia.GUI.CommonComponents.Grids.Misc;
@@ -361,6 +362,9 @@ namespace CalraVia.Tests.GalviVex
             File.WriteAllText(Path.Combine(folder, "params.xml"), "<parametersManager>");
             BTException ex = Assert.Throws<BTException>(() => new GalviVexManager("App", configuration, "en", folder, folder, false, null, new Logger(null, 0), null));
             Assert.Equal(string.Format("The configuration file {0} is not a valid XML file", Path.Combine(folder, "params.xml")), ex.Message);
+            // The refused instance had already taken the static row-id event, which no other instance
+            // would take then: it is emptied, as a new process would have it.
+            typeof(DynamicGridUtility).GetField("NextRidRequired", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 
             File.WriteAllText(Path.Combine(folder, "params.xml"), string.Format(Config, "<parameter id='p5' idCat='c1' type='TrackBar' leaf='t'><params min='0' isPercentage='true'/></parameter>", ""));
             GalviVexManager gv = new GalviVexManager("App", configuration, "en", folder, folder, false, null, new Logger(null, 0), null);
