@@ -63,6 +63,9 @@ namespace CalraVia.GUI.CommonComponents.Misc
             _worker.RunWorkerCompleted += delegate(object sender, RunWorkerCompletedEventArgs e)
             {
                 Result = e.Error != null ? new MyOperationResult(Misc.Result.Error, e.Error.Message) : (MyOperationResult)e.Result;
+                // Setting the result ends ShowDialog: under Mono, Close alone does not end a dialog
+                // opened from a dialog shown after a message box.
+                DialogResult = DialogResult.OK;
                 Close();
             };
         }
