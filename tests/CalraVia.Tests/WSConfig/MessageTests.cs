@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using calravia.WSConfig.Common.StaticManagers;
+using calravia.WSConfig.Configurator;
+using calravia.WSConfig.Configurator.Resources.Languages;
+using calravia.WSConfig.Configurator.Utilities;
+using Janus.Windows.EditControls;
+using Xunit;
+
+namespace CalraVia.Tests.WSConfig
+{
+    /// <summary>
+    /// The answering machine's message files, as the node's message button handles them through
+    /// MessageForm and PageNameForm. Recording and playing go through winmm's MCI, which Mono
+    /// lacks: they are not run here.
+    /// </summary>
+    [Collection("ProgramA")]
+    public class MessageTests
+    {
+        private const BindingFlags Flags = BindingFlags.NonPublic | BindingFlags.Instance;
+
+        private readonly ProgramA _program = ProgramA.Instance;
+
+        [Fact]
+        public void NewMessageIsACopyOfTheFirstADuplicateNameIsRefusedAndRemoveDeletesTheFile()
+        {
+            _program.NewProject("Segreteria");
+            string messages = AppFolderManager.GetFolder(FolderTypes.configMessages);
+            string greeting = Path.Combine(messages, "greeting.wav");
+            File.WriteAllBytes(greeting, new byte[] { 82, 73, 70, 70, 36, 0, 0, 0, 87, 65, 86, 69 });
+            string hello = Path.Combine(messages, "hello.wav");
+            File.Delete(hello);
+            bool created = false;
+            string chosen = null;
+            Action<Form> name = dialog =>
+            {
+                ProgramA.All(dialog).OfType<TextBox>().First().Text = " hello ";
+                Button("uiButtonOK", dialog).PerformClick();
+                if (dialog.Visible)
+                {
+                    // Refused: the name is taken; the user gives up.
+                    Button("uiButtonCancel", dialog).PerformClick();
+                }
+            };
+            List<string> texts = _program.Run(delegate
+            {
+                MessageForm form = new MessageForm("greeting.wav");
+                form.ShowDialog();
+                chosen = form.MessageName;
+            }, dialog =>
+            {
+                Button("uiButtonNew", dialog).PerformClick();
+                created = File.Exists(hello) && ((UIComboBox)Field("uiComboBoxMessages", dialog)).SelectedItem.Text == "hello.wav";
+                Button("uiButtonNew", dialog).PerformClick();
+                Button("uiButtonRemove", dialog).PerformClick();
+                Button("uiButtonOK", dialog).PerformClick();
+            }, name, name, UiProgram.Press(DialogResult.OK));
+
+            Assert.True(created);
+            Assert.Equal(Lang.mainForm_message_messageAlreadyUsed, texts[3]);
+            Assert.False(File.Exists(hello));
+            Assert.True(File.Exists(greeting));
+            Assert.True(File.Exists(Path.Combine(messages, chosen)));
+        }
+
+        private static object Field(string name, Form dialog)
+        {
+            return dialog.GetType().GetField(name, Flags).GetValue(dialog);
+        }
+
+        private static Button Button(string name, Form dialog)
+        {
+            return (Button)Field(name, dialog);
+        }
+    }
+}
