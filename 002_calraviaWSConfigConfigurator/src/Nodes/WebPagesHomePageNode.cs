@@ -128,7 +128,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 
             RootTable.Columns["Type"].Caption                        = Lang.genericText_type;
             RootTable.Columns["Description"].Caption                 = Lang.genericText_description;
-            RootTable.Columns["address"].Caption                     = Lang.genericText_address;
+            RootTable.Columns["Address"].Caption                     = Lang.genericText_address;
 
             // Define the headers sizes
 

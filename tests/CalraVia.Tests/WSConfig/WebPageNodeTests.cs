@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using calravia.WSConfig.Configurator;
+using calravia.WSConfig.Configurator.Nodes;
+using calravia.WSConfig.Configurator.Project;
+using calravia.WSConfig.Configurator.Resources.Languages;
+using calravia.WSConfig.Configurator.Utilities;
+using CalraVia.Configurators.Common.Entities.WebPages;
+using CalraVia.GUI.CommonComponents.Grids.Misc;
+using Janus.Windows.GridEX;
+using VisualHint.SmartPropertyGrid;
+using Xunit;
+
+namespace CalraVia.Tests.WSConfig
+{
+    /// <summary>
+    /// The web pages' tree nodes: each view opens when its node is selected, its edits land in the
+    /// project, its buttons add, remove, move and page, and what its code refuses is refused with
+    /// its message.
+    /// </summary>
+    [Collection("ProgramA")]
+    public class WebPageNodeTests : IDisposable
+    {
+        // The item manager's buttons, in their order.
+        private const int Add = 0, Add2 = 1, Remove = 2, RemoveAll = 3, AddPage = 4, RemovePage = 5, RenamePage = 6, MoveUp = 8, MoveDown = 9;
+
+        private static ProgramA A
+        {
+            get { return ProgramA.Instance; }
+        }
+
+        private static WSConfigProject Project
+        {
+            get { return AppHelper.GetProject(); }
+        }
+
+        [Fact]
+        public void HomePageAddsDetectorsUpToTheirMaximumAndRefusesAnAddressOutOfRangeOrUsed()
+        {
+            // The detectors' addresses are checked against the OMZ pages'.
+            Omz("home");
+            A.Select("homePage");
+            WebPagesHomePageGridEx grid = A.Run(() => (WebPagesHomePageGridEx)AppHelper.TreeManager.SelectedNode.View);
+            // As shipped, one wind and one lux-level detector at most.
+            Click(Add);
+            Assert.False(A.Run(() => Button(Add).Enabled));
+            Assert.True(A.Run(() => Button(Add2).Enabled));
+            Click(Add2);
+            Assert.False(A.Run(() => Button(Add2).Enabled));
+            List<Detector> detectors = Project.HomePage.Detectors;
+            Detector wind = Assert.IsType<WindDetector>(detectors[0]);
+            Assert.IsType<LuxLevelDetector>(detectors[1]);
+
+            A.Run(() => Edit(grid, 0, "Address", "123"));
+            Assert.Equal(123, Convert.ToInt32(detectors[0].Address));
+            Assert.Equal(new[] { Lang.validator_message_errorFormalAddressFormat(0, 16777215) },
+                A.Run(() => Edit(grid, 1, "Address", "16777216"), UiProgram.Press(DialogResult.OK)));
+            Assert.Equal(new[] { Lang.mainForm_message_addressAlreadyUsed },
+                A.Run(() => Edit(grid, 1, "Address", "123"), UiProgram.Press(DialogResult.OK)));
+            Assert.NotEqual(123, Convert.ToInt32(detectors[1].Address));
+
+            Click(Remove);
+            Assert.Equal(new[] { wind }, detectors);
+            Assert.True(A.Run(() => Button(Add2).Enabled));
+        }
+
+        /// <summary>
+        /// A new project with the OMZ variants of the web pages, as an OMZ device's lists would
+        /// have them: the entity flags of scenarios, lights, automation, temperature control,
+        /// alarms and cameras switched to their "Omz" keys, and no tree nodes for the control
+        /// units, not-controlled zones and external probes (the non-OMZ temperature control's).
+        /// The lists are put back when the test ends.
+        /// </summary>
+        private void Omz(string name)
+        {
+            ProgramA program = A;
+            List<string> entities = GenericUtilities.ConfigEntities, nodes = GenericUtilities.ConfigNodes;
+            _restore = delegate
+            {
+                GenericUtilities.ConfigEntities = entities;
+                GenericUtilities.ConfigNodes = nodes;
+            };
+            string[] omz = { "scenarios", "lights", "automation", "tempControl", "alarms", "cameras" };
+            GenericUtilities.ConfigEntities = entities.Select(e => omz.Contains(e) ? e + "Omz" : e).ToList();
+            GenericUtilities.ConfigNodes = nodes.Except(new[] { "controlUnits", "notControlledZones", "externalProbes" }).ToList();
+            program.NewProject(name);
+        }
+
+        private Action _restore;
+
+        public void Dispose()
+        {
+            if (_restore != null) _restore();
+        }
+
+        /// <summary>The on-screen item manager's button.</summary>
+        private static Button Button(int index)
+        {
+            BTItemManager manager = Descendants(AppHelper.AppMainForm).OfType<BTItemManager>().Single();
+            return (Button)manager.Controls[0].Controls[index];
+        }
+
+        private static void Click(int index)
+        {
+            A.Run(() => Button(index).PerformClick());
+        }
+
+        private static IEnumerable<Control> Descendants(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+        }
+
+        /// <summary>Types a value into a grid's cell, the row becoming the current one.</summary>
+        private static void Edit(GridEX grid, int row, string column, object value)
+        {
+            DataGridView view = grid.Controls.OfType<DataGridView>().Single();
+            view.CurrentCell = view.Rows[row].Cells[column];
+            view.Rows[row].Cells[column].Value = value;
+        }
+    }
+}
