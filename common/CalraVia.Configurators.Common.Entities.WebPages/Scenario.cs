@@ -23,13 +23,14 @@ namespace CalraVia.Configurators.Common.Entities.WebPages
     }
 
     /// <summary>
-    /// A scenario called by its number.
+    /// A scenario called by its number (1 to 255, written with two digits at least), the first
+    /// one until it is chosen.
     /// </summary>
     public class PPTScenario : Scenario
     {
         public PPTScenario(string description) : base(description)
         {
-            Number = String.Empty;
+            Number = "01";
         }
 
         public string Number { get; set; }

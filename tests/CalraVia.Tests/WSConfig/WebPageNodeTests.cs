@@ -67,6 +67,39 @@ namespace CalraVia.Tests.WSConfig
             Assert.True(A.Run(() => Button(Add2).Enabled));
         }
 
+        [Fact]
+        public void ScenariosPagesHoldTenScenariosUpToNinePagesAndAPptScenarioTakesItsNumber()
+        {
+            A.NewProject("scenarios");
+            A.Select("scenarios");
+            WSConfigProject.ScenariosNode data = Project.Scenarios;
+            Assert.False(A.Run(() => Button(Add).Enabled));
+            Click(AddPage);
+            Assert.IsType<StandardScenario>(Assert.Single(Assert.Single(data.Pages).Items));
+            Click(Add2);
+            PPTScenario ppt = Assert.IsType<PPTScenario>(data.Pages[0].Items[1]);
+            for (int i = 2; i < 10; i++) Click(Add);
+            Assert.Equal(10, data.Pages[0].Items.Count);
+            Assert.False(A.Run(() => Button(Add).Enabled));
+            Assert.False(A.Run(() => Button(Add2).Enabled));
+
+            GridEX grid = A.Run(() => (GridEX)AppHelper.TreeManager.SelectedNode.View);
+            A.Run(() => Edit(grid, 1, "Description", "Night"));
+            Assert.Equal("Night", ppt.Description);
+            Assert.Equal(new[] { Lang.genericText_message_descriptionNotValid },
+                A.Run(() => Edit(grid, 1, "Description", "   "), UiProgram.Press(DialogResult.OK)));
+            Assert.Equal("Night", ppt.Description);
+            A.Run(() => ClickCell(grid, 1, "Params"), Choose(42));
+            Assert.Equal("42", ppt.Number);
+
+            for (int i = 1; i < 9; i++) Click(AddPage);
+            Assert.Equal(9, data.Pages.Count);
+            Assert.False(A.Run(() => Button(AddPage).Enabled));
+            Click(RemovePage);
+            Assert.Equal(8, data.Pages.Count);
+            Assert.True(A.Run(() => Button(AddPage).Enabled));
+        }
+
         /// <summary>
         /// A new project with the OMZ variants of the web pages, as an OMZ device's lists would
         /// have them: the entity flags of scenarios, lights, automation, temperature control,
@@ -111,6 +144,25 @@ namespace CalraVia.Tests.WSConfig
         private static IEnumerable<Control> Descendants(Control control)
         {
             return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+        }
+
+        /// <summary>Clicks the button of a grid's cell, the row becoming the current one.</summary>
+        private static void ClickCell(GridEX grid, int row, string column)
+        {
+            DataGridView view = grid.Controls.OfType<DataGridView>().Single();
+            view.CurrentCell = view.Rows[row].Cells[column];
+            typeof(GridEX).GetMethod("OnColumnButtonClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(grid, new object[] { new ColumnActionEventArgs(grid.RootTable.Columns[column]) });
+        }
+
+        /// <summary>Chooses the item of a dialog's list and presses its OK.</summary>
+        private static Action<Form> Choose(object item)
+        {
+            return dialog =>
+            {
+                ProgramA.All(dialog).OfType<ComboBox>().Single().SelectedItem = item;
+                ProgramA.All(dialog).OfType<Janus.Windows.EditControls.UIButton>().First(b => b.Text == Lang.genericText_ok).PerformClick();
+            };
         }
 
         /// <summary>Types a value into a grid's cell, the row becoming the current one.</summary>
