@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using calravia.WSConfig.Configurator;
+using calravia.WSConfig.Configurator.Managers;
 using calravia.WSConfig.Configurator.Nodes;
 using calravia.WSConfig.Configurator.Project;
 using calravia.WSConfig.Configurator.Resources.Languages;
@@ -70,7 +71,7 @@ namespace CalraVia.Tests.WSConfig
         [Fact]
         public void ScenariosPagesHoldTenScenariosUpToNinePagesAndAPptScenarioTakesItsNumber()
         {
-            A.NewProject("scenarios");
+            NewProject("scenarios");
             A.Select("scenarios");
             WSConfigProject.ScenariosNode data = Project.Scenarios;
             Assert.False(A.Run(() => Button(Add).Enabled));
@@ -100,6 +101,79 @@ namespace CalraVia.Tests.WSConfig
             Assert.True(A.Run(() => Button(AddPage).Enabled));
         }
 
+        [Fact]
+        public void LightsTakeAnAddressOfTheirOwnAndRefuseBlinkingWithTheDimmerOrAnAutomationAddress()
+        {
+            NewProject("lights");
+            Project.Automation.AddPage("Gates");
+            Project.Automation.Pages[0].AddAutomation(new Automation("Gate") { Address = "*2*0*45" });
+            A.Select("lights");
+            Click(AddPage);
+            Light light = Assert.Single(Assert.Single(Project.Lights.Pages).Items);
+            GridEX grid = A.Run(() => (GridEX)AppHelper.TreeManager.SelectedNode.View);
+
+            A.Run(() => ClickCell(grid, 0, "Params"), Where(2, 3));
+            Assert.Equal("*1*0*23", light.Address);
+            Assert.Equal(Lang.gridEx_lights_message_addressAlreadyUsedInAutomation,
+                A.Run(() => ClickCell(grid, 0, "Params"), Where(4, 5), UiProgram.Press(DialogResult.OK)).Last());
+            Assert.Equal("*1*0*23", light.Address);
+
+            A.Run(() => Edit(grid, 0, "Blinking", Lang.gridEx_lights_blinking_listFormat(1.5)));
+            Assert.Equal("22", light.Blinking);
+            A.Run(() => Edit(grid, 0, "Dimmer", Lang.gridEx_lights_dimmer_list_index1));
+            Assert.Equal("1", light.Dimmer);
+            Assert.Equal("0", light.Blinking);
+            Assert.Equal(new[] { Lang.gridEx_lights_message_cantSetBlinking },
+                A.Run(() => Edit(grid, 0, "Blinking", Lang.gridEx_lights_blinking_listFormat(1.5)), UiProgram.Press(DialogResult.OK)));
+            Assert.Equal("0", light.Blinking);
+
+            for (int i = 1; i < 10; i++) Click(Add);
+            Assert.False(A.Run(() => Button(Add).Enabled));
+            Click(Remove);
+            Assert.Equal(9, Project.Lights.Pages[0].Items.Count);
+            Assert.True(A.Run(() => Button(Add).Enabled));
+        }
+
+        [Fact]
+        public void AutomationTakesAPointToPointAddressNotUsedByLights()
+        {
+            NewProject("automation");
+            Project.Lights.AddPage("Hall");
+            Project.Lights.Pages[0].AddLight(new Light("Lamp") { Address = "*1*0*45" });
+            A.Select("automation");
+            Click(AddPage);
+            Automation automation = Assert.Single(Assert.Single(Project.Automation.Pages).Items);
+            GridEX grid = A.Run(() => (GridEX)AppHelper.TreeManager.SelectedNode.View);
+
+            A.Run(() => ClickCell(grid, 0, "Params"), Where(2, 3));
+            Assert.Equal("*2*0*23", automation.Address);
+            Assert.Equal(Lang.gridEx_automation_message_addressAlreadyUsedInLights,
+                A.Run(() => ClickCell(grid, 0, "Params"), Where(4, 5), UiProgram.Press(DialogResult.OK)).Last());
+            Assert.Equal("*2*0*23", automation.Address);
+
+            for (int i = 1; i < 10; i++) Click(Add);
+            Assert.False(A.Run(() => Button(Add).Enabled));
+            for (int i = 1; i < 9; i++) Click(AddPage);
+            Assert.False(A.Run(() => Button(AddPage).Enabled));
+            Click(RemovePage);
+            Assert.Equal(8, Project.Automation.Pages.Count);
+        }
+
+        /// <summary>
+        /// A new project as the fixture's NewProject makes it, the project in hand marked saved
+        /// first: after the save prompt (answered No) the progress form of the new project's build
+        /// does not close under Mono (its Close is not taken), and the step never ends.
+        /// </summary>
+        private static void NewProject(string name)
+        {
+            A.Run(delegate
+            {
+                object files = typeof(AppController).GetField("_projectFileManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AppHelper.Controller);
+                ((ProjectFileManager)files).ResetModifiedProjectStatus();
+            });
+            A.NewProject(name);
+        }
+
         /// <summary>
         /// A new project with the OMZ variants of the web pages, as an OMZ device's lists would
         /// have them: the entity flags of scenarios, lights, automation, temperature control,
@@ -119,7 +193,7 @@ namespace CalraVia.Tests.WSConfig
             string[] omz = { "scenarios", "lights", "automation", "tempControl", "alarms", "cameras" };
             GenericUtilities.ConfigEntities = entities.Select(e => omz.Contains(e) ? e + "Omz" : e).ToList();
             GenericUtilities.ConfigNodes = nodes.Except(new[] { "controlUnits", "notControlledZones", "externalProbes" }).ToList();
-            program.NewProject(name);
+            NewProject(name);
         }
 
         private Action _restore;
@@ -162,6 +236,18 @@ namespace CalraVia.Tests.WSConfig
             {
                 ProgramA.All(dialog).OfType<ComboBox>().Single().SelectedItem = item;
                 ProgramA.All(dialog).OfType<Janus.Windows.EditControls.UIButton>().First(b => b.Text == Lang.genericText_ok).PerformClick();
+            };
+        }
+
+        /// <summary>Answers the actuator address plugin's dialog with the room (A) and point (PL).</summary>
+        private static Action<Form> Where(int room, int point)
+        {
+            return dialog =>
+            {
+                List<TextBox> fields = ProgramA.All(dialog).OfType<CalraVia.GUI.CommonComponents.NumericTextBox>().Cast<TextBox>().ToList();
+                fields[0].Text = room.ToString();
+                fields[1].Text = point.ToString();
+                ProgramA.All(dialog).OfType<Button>().First(b => b.Text == "OK").PerformClick();
             };
         }
 
