@@ -61,7 +61,7 @@ namespace calravia.WSConfig.Configurator.Nodes
       } catch {
         ExceptionManager.Manage(
           new BTException(1103),
-          "[WebPagesAlarmsNode][BuildNode]");
+          "[WebPagesAlarmsOmzNode][BuildNode]");
       }
     }
 

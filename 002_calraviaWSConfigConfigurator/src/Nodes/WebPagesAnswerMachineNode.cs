@@ -125,7 +125,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 // example, removing index 4 of five panels leaves four and selects index 3.
                 int _index = ( index == _data.EntrancePanels.Count ? index - 1 : index );
                 ((BTPropertyGrid)_view).SelectProperty( ((BTPropertyGrid)View).FindProperty( _index + 128 ).GetVisibleDeepEnumerator() );
-                ((BTPropertyGrid)_view).EnsureVisible( ((BTPropertyGrid)View).FindProperty( _index + 32768 ).GetVisibleDeepEnumerator() );
+                ((BTPropertyGrid)_view).EnsureVisible( ((BTPropertyGrid)View).FindProperty( _index + WebPagesAnswerMachinePropertyGrid.BitLevel ).GetVisibleDeepEnumerator() );
             }
             finally
             {

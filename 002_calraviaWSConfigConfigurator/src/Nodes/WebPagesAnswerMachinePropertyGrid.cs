@@ -281,7 +281,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch (CalraVia.Core.Exceptions.BTException btEx)
             {
-                LogManager.LogException(btEx, "[ClockPropertyGrid][OnDisplayedValuesNeeded]");
+                LogManager.LogException(btEx, "[WebPagesAnswerMachinePropertyGrid][OnDisplayedValuesNeeded]");
                 throw new CalraVia.Core.Exceptions.BTException(1104);
             }
         }
@@ -473,15 +473,16 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new CalraVia.Core.Exceptions.BTException(1107), "[RemoteAccessPropertyGrid][OnPropertyButtonClicked]");
+                ExceptionManager.Manage(new CalraVia.Core.Exceptions.BTException(1107), "[WebPagesAnswerMachinePropertyGrid][OnPropertyButtonClicked]");
                 AppHelper.TreeManager.SelectedNode.DrawNode();
             }
         }
 
         internal int? GetSelectedItemIndex()
         {
-            // Id -1 is the first root category. Panel ids are decoded back to the panel index, and
-            // other fixed ids pass through unchanged.
+            // Id -1 is the first root category. Panel ids are decoded back to the panel index; the
+            // other ids are the fixed rows (0 to 40), which the panels' headers (0 to 9) reuse, so
+            // they name no panel.
             int index = ((PropertyEnumerator)SelectedPropertyEnumerator).Property.Id;
             if (index == -1)
                 return null;
@@ -492,7 +493,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                     return index - tmpBitAddr;
                 }
             }
-            return index;
+            return null;
         }
 
         #endregion

@@ -384,7 +384,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch (Exception exc)
             {
-                LogManager.LogException(exc, "[WebPagesNode][DoCrossChecks]");
+                LogManager.LogException(exc, "[WebPagesAutomationNode][DoCrossChecks]");
                 throw new BTException((int)ErrorCodes.unableToCheckNode);
             }
         }

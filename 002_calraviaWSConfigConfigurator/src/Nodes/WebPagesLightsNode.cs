@@ -376,7 +376,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			}
 			catch (Exception ex)
 			{
-				LogManager.LogException(ex, "[WebPagesNode][DoCrossChecks]");
+				LogManager.LogException(ex, "[WebPagesLightsNode][DoCrossChecks]");
 				throw new BTException((int)ErrorCodes.unableToCheckNode);
 			}
 		}

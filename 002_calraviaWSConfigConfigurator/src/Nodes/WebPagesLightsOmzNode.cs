@@ -62,7 +62,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			}
 			catch
 			{
-				ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToBuildNode), "[WebPagesLightsNode][BuildNode]");
+				ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToBuildNode), "[WebPagesLightsOmzNode][BuildNode]");
 			}
 		}
 

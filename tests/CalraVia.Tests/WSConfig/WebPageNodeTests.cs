@@ -13,6 +13,7 @@ using CalraVia.Configurators.Common.Entities.WebPages;
 using CalraVia.GUI.CommonComponents.Grids.Misc;
 using Janus.Windows.GridEX;
 using VisualHint.SmartPropertyGrid;
+using PropertyGrid = VisualHint.SmartPropertyGrid.PropertyGrid;
 using Xunit;
 
 namespace CalraVia.Tests.WSConfig
@@ -159,6 +160,37 @@ namespace CalraVia.Tests.WSConfig
             Assert.Equal(8, Project.Automation.Pages.Count);
         }
 
+        [Fact]
+        public void AnsweringMachineOnceInServiceTakesTenEntrancePanelsWithAddressesOfTheirOwn()
+        {
+            NewProject("answering");
+            A.Select("answerMachine");
+            WSConfigProject.AnswerServiceNode data = Project.AnswerService;
+            PropertyGrid grid = A.Run(() => (PropertyGrid)AppHelper.TreeManager.SelectedNode.View);
+            Assert.False(A.Run(() => Button(Add).Enabled));
+            A.Run(() => Enter(grid, 1, Lang.genericText_enabled));
+            Assert.Equal("1", data.Service.AnsweringService);
+
+            for (int i = 0; i < 10; i++) Click(Add);
+            Assert.Equal(10, data.EntrancePanels.Count);
+            Assert.False(A.Run(() => Button(Add).Enabled));
+            A.Run(() => Enter(grid, 128 + 2, "42"));
+            Assert.Equal("42", data.EntrancePanels[2].Address);
+            Assert.Equal(new[] { Lang.mainForm_message_addressAlreadyUsed },
+                A.Run(() => Enter(grid, 128 + 3, "42"), UiProgram.Press(DialogResult.OK)));
+            Assert.NotEqual("42", data.EntrancePanels[3].Address);
+
+            // Remove takes the panel whose row is selected, and no panel for another row.
+            EntrancePanel third = data.EntrancePanels[2];
+            A.Run(() => grid.SelectProperty(grid.FindProperty(256 + 2)));
+            Click(Remove);
+            Assert.DoesNotContain(third, data.EntrancePanels);
+            A.Run(() => grid.SelectProperty(grid.FindProperty(5)));
+            Click(Remove);
+            Assert.Equal(9, data.EntrancePanels.Count);
+            Assert.True(A.Run(() => Button(Add).Enabled));
+        }
+
         /// <summary>
         /// A new project as the fixture's NewProject makes it, the project in hand marked saved
         /// first: after the save prompt (answered No) the progress form of the new project's build
@@ -249,6 +281,23 @@ namespace CalraVia.Tests.WSConfig
                 fields[1].Text = point.ToString();
                 ProgramA.All(dialog).OfType<Button>().First(b => b.Text == "OK").PerformClick();
             };
+        }
+
+        /// <summary>Selects a property grid's property and enters the value (typed, or chosen from its list).</summary>
+        private static void Enter(PropertyGrid grid, int id, string value)
+        {
+            grid.SelectProperty(grid.FindProperty(id));
+            PropInPlaceList list = grid.InPlaceControl as PropInPlaceList;
+            if (list != null)
+            {
+                list.SelectedIndex = list.Items.IndexOf(value);
+                typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { EventArgs.Empty });
+            }
+            else
+            {
+                grid.InPlaceControl.Text = value;
+                typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid.InPlaceControl, new object[] { new KeyEventArgs(Keys.Enter) });
+            }
         }
 
         /// <summary>Types a value into a grid's cell, the row becoming the current one.</summary>
