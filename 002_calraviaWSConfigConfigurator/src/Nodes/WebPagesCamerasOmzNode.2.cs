@@ -259,7 +259,8 @@ namespace calravia.WSConfig.Configurator.Nodes
 
         private void _pageManager_SelectedIndexChanged(object sender, PageManagerEventArgs e)
         {
-            _view.SetData(_data.Pages[PageManager.SelectedPageIndex].Items);
+            // -1: the last page was removed and no tab is left.
+            if (PageManager.SelectedPageIndex != -1) _view.SetData(_data.Pages[PageManager.SelectedPageIndex].Items);
             _view.Draw(_nodeAtt.Label);
             UpdateItemManager();
         }

@@ -191,6 +191,37 @@ namespace CalraVia.Tests.WSConfig
             Assert.True(A.Run(() => Button(Add).Enabled));
         }
 
+        [Fact]
+        public void OmzCamerasPagesHoldEightUrlCamerasThatMoveAndAPageGoes()
+        {
+            Omz("cameras");
+            A.Select("cameras");
+            WSConfigProject.CamerasOmzNode data = Project.CamerasOmz;
+            Click(AddPage);
+            for (int i = 1; i < 8; i++) Click(Add);
+            List<OmzCamera> cameras = Assert.Single(data.Pages).Items;
+            Assert.Equal(8, cameras.Count);
+            Assert.False(A.Run(() => Button(Add).Enabled));
+
+            GridEX grid = A.Run(() => (GridEX)AppHelper.TreeManager.SelectedNode.View);
+            A.Run(() => Edit(grid, 0, "Address", "http://gate.example/video"));
+            Assert.Equal("http://gate.example/video", cameras[0].Address);
+            Assert.Equal(new[] { Lang.validator_message_errorAddress },
+                A.Run(() => Edit(grid, 1, "Address", "gate"), UiProgram.Press(DialogResult.OK)));
+            OmzCamera gate = cameras[0];
+            A.Run(() => Pick(grid, 0));
+            Click(MoveDown);
+            Assert.Same(gate, cameras[1]);
+            Click(MoveUp);
+            Assert.Same(gate, cameras[0]);
+
+            for (int i = 1; i < 9; i++) Click(AddPage);
+            Assert.False(A.Run(() => Button(AddPage).Enabled));
+            for (int i = 0; i < 9; i++) Click(RemovePage);
+            Assert.Empty(data.Pages);
+            Assert.False(A.Run(() => Button(Add).Enabled));
+        }
+
         /// <summary>
         /// A new project as the fixture's NewProject makes it, the project in hand marked saved
         /// first: after the save prompt (answered No) the progress form of the new project's build
@@ -298,6 +329,13 @@ namespace CalraVia.Tests.WSConfig
                 grid.InPlaceControl.Text = value;
                 typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid.InPlaceControl, new object[] { new KeyEventArgs(Keys.Enter) });
             }
+        }
+
+        /// <summary>Makes a grid's row the current (selected) one, as a click on it does.</summary>
+        private static void Pick(GridEX grid, int row)
+        {
+            DataGridView view = grid.Controls.OfType<DataGridView>().Single();
+            view.CurrentCell = view.Rows[row].Cells["Description"];
         }
 
         /// <summary>Types a value into a grid's cell, the row becoming the current one.</summary>
