@@ -124,6 +124,8 @@ namespace calravia.WSConfig.Configurator.Nodes
                 // equal to Count; stepping back one keeps the selection on the new last panel. For
                 // example, removing index 4 of five panels leaves four and selects index 3.
                 int _index = ( index == _data.EntrancePanels.Count ? index - 1 : index );
+                // None left (all removed): there is no row to select, FindProperty gives null.
+                if( _index < 0 ) return;
                 ((BTPropertyGrid)_view).SelectProperty( ((BTPropertyGrid)View).FindProperty( _index + 128 ).GetVisibleDeepEnumerator() );
                 ((BTPropertyGrid)_view).EnsureVisible( ((BTPropertyGrid)View).FindProperty( _index + WebPagesAnswerMachinePropertyGrid.BitLevel ).GetVisibleDeepEnumerator() );
             }

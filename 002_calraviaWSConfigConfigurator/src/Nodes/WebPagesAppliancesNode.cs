@@ -135,6 +135,8 @@ namespace calravia.WSConfig.Configurator.Nodes
 				// After the last item is removed the index equals the count, so the one before it
 				// is selected. When the list is empty this gives -1.
 				int tempIndex = (index == _data.GetAppliances.Count) ? index - 1 : index;
+				// None left (all removed): there is no row to select, FindProperty gives null.
+				if (tempIndex < 0) return;
 				((BTPropertyGrid)_view).SelectProperty(((BTPropertyGrid)View).FindProperty(tempIndex + WebPagesAppliancesPropertyGrid.BitDescription).GetVisibleDeepEnumerator());
 			}
 			finally

@@ -145,6 +145,8 @@ namespace calravia.WSConfig.Configurator.Nodes
 				// row 3 is selected. Property ids are the camera index offset by 128 for selection
 				// and by 32768 for scrolling.
 				int selIndex = (index == this._data.GetCameras.Count) ? index - 1 : index;
+				// None left (all removed): there is no row to select, FindProperty gives null.
+				if (selIndex < 0) { return; }
 				((BTPropertyGrid)this._view).SelectProperty(((BTPropertyGrid)this.View).FindProperty(selIndex + 128).GetVisibleDeepEnumerator());
 				((BTPropertyGrid)this._view).EnsureVisible(((BTPropertyGrid)this.View).FindProperty(selIndex + 32768).GetVisibleDeepEnumerator());
 			}

@@ -189,6 +189,8 @@ namespace CalraVia.Tests.WSConfig
             Click(Remove);
             Assert.Equal(9, data.EntrancePanels.Count);
             Assert.True(A.Run(() => Button(Add).Enabled));
+            A.Run(() => Button(RemoveAll).PerformClick(), UiProgram.Press(DialogResult.Yes));
+            Assert.Empty(data.EntrancePanels);
         }
 
         [Fact]
@@ -220,6 +222,59 @@ namespace CalraVia.Tests.WSConfig
             for (int i = 0; i < 9; i++) Click(RemovePage);
             Assert.Empty(data.Pages);
             Assert.False(A.Run(() => Button(Add).Enabled));
+        }
+
+        [Fact]
+        public void AppliancesUpToEightTakeTheirDescriptionsAndGo()
+        {
+            NewProject("appliances");
+            A.Select("appliances");
+            List<Appliance> appliances = Project.Appliances.GetAppliances;
+            PropertyGrid grid = A.Run(() => (PropertyGrid)AppHelper.TreeManager.SelectedNode.View);
+            for (int i = 0; i < 8; i++) Click(Add);
+            Assert.Equal(8, appliances.Count);
+            Assert.False(A.Run(() => Button(Add).Enabled));
+
+            A.Run(() => Enter(grid, 128 + 1, "Oven"));
+            Assert.Equal("Oven", appliances[1].Description.Trim());
+            A.Run(() => Enter(grid, 128 + 1, " "));
+            Assert.Equal("Oven", appliances[1].Description.Trim());
+            Assert.Equal(Lang.validator_message_errorDescription, PropertyValidatorBase.Message);
+
+            A.Run(() => grid.SelectProperty(grid.FindProperty(128 + 1)));
+            Click(Remove);
+            Assert.DoesNotContain(appliances, a => a.Description.Trim() == "Oven");
+            Assert.True(A.Run(() => Button(Add).Enabled));
+            A.Run(() => Button(RemoveAll).PerformClick(), UiProgram.Press(DialogResult.Yes));
+            Assert.Empty(appliances);
+        }
+
+        [Fact]
+        public void CamerasUpToTwentyTakeAnAddressUnusedOnTheirRiser()
+        {
+            NewProject("cameras");
+            A.Select("cameras");
+            List<Camera> cameras = Project.Cameras.GetCameras;
+            PropertyGrid grid = A.Run(() => (PropertyGrid)AppHelper.TreeManager.SelectedNode.View);
+            for (int i = 0; i < 20; i++) Click(Add);
+            Assert.Equal(20, cameras.Count);
+            Assert.False(A.Run(() => Button(Add).Enabled));
+
+            A.Run(() => Enter(grid, 256 + 1, "42"));
+            Assert.Equal("42", cameras[1].Address);
+            Assert.Equal(new[] { Lang.mainForm_message_addressAlreadyUsed },
+                A.Run(() => Enter(grid, 256 + 2, "42"), UiProgram.Press(DialogResult.OK)));
+            Assert.NotEqual("42", cameras[2].Address);
+            A.Run(() => Enter(grid, 512 + 1, "70"));
+            Assert.Equal("70", cameras[1].Brightness);
+
+            Camera second = cameras[1];
+            A.Run(() => grid.SelectProperty(grid.FindProperty(256 + 1)));
+            Click(Remove);
+            Assert.DoesNotContain(second, cameras);
+            Assert.True(A.Run(() => Button(Add).Enabled));
+            A.Run(() => Button(RemoveAll).PerformClick(), UiProgram.Press(DialogResult.Yes));
+            Assert.Empty(cameras);
         }
 
         /// <summary>
@@ -319,7 +374,12 @@ namespace CalraVia.Tests.WSConfig
         {
             grid.SelectProperty(grid.FindProperty(id));
             PropInPlaceList list = grid.InPlaceControl as PropInPlaceList;
-            if (list != null)
+            TrackBar track = grid.InPlaceControl as TrackBar;
+            if (track != null)
+            {
+                track.Value = int.Parse(value);
+            }
+            else if (list != null)
             {
                 list.SelectedIndex = list.Items.IndexOf(value);
                 typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { EventArgs.Empty });
