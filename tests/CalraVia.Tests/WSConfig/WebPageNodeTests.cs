@@ -277,6 +277,36 @@ namespace CalraVia.Tests.WSConfig
             Assert.Empty(cameras);
         }
 
+        [Fact]
+        public void AlarmsTakeNineAuxiliariesAndEightZonesNumberedInAlarmsFormOnce()
+        {
+            NewProject("alarms");
+            A.Select("alarms");
+            WSConfigProject.AlarmsNode data = Project.Alarms;
+            GridEX grid = A.Run(() => (GridEX)AppHelper.TreeManager.SelectedNode.View);
+            Click(Add);
+            Click(Add);
+            Alarm second = data.Alarms[1];
+            Assert.Equal("2", second.Number);
+
+            Assert.Equal(Lang.mainForm_message_addressAlreadyUsed,
+                A.Run(() => ClickCell(grid, 1, "Params"), Number("1"), UiProgram.Press(DialogResult.OK))[1]);
+            Assert.Equal("2", second.Number);
+            A.Run(() => ClickCell(grid, 1, "Params"), Number("5"));
+            Assert.Equal("5", second.Number);
+            Assert.Equal(data.GetDefaultDescriptionFromNumber(5), second.Description);
+
+            for (int i = 2; i < 9; i++) Click(Add);
+            Assert.False(A.Run(() => Button(Add).Enabled));
+            for (int i = 0; i < 8; i++) Click(Add2);
+            Assert.False(A.Run(() => Button(Add2).Enabled));
+            Assert.Equal(8, data.CountAlarms(WSConfigProject.AlarmsNode.AlarmTypes.Zone));
+            A.Run(() => Pick(grid, 1));
+            Click(Remove);
+            Assert.DoesNotContain(second, data.Alarms);
+            Assert.True(A.Run(() => Button(Add).Enabled));
+        }
+
         /// <summary>
         /// A new project as the fixture's NewProject makes it, the project in hand marked saved
         /// first: after the save prompt (answered No) the progress form of the new project's build
@@ -389,6 +419,16 @@ namespace CalraVia.Tests.WSConfig
                 grid.InPlaceControl.Text = value;
                 typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid.InPlaceControl, new object[] { new KeyEventArgs(Keys.Enter) });
             }
+        }
+
+        /// <summary>Answers AlarmsForm: the number chosen, then OK.</summary>
+        private static Action<Form> Number(string number)
+        {
+            return dialog =>
+            {
+                ProgramA.All(dialog).OfType<Janus.Windows.EditControls.UIComboBox>().First(c => c.Name == "uiComboBoxNumber").SelectedValue = number;
+                ProgramA.All(dialog).OfType<Janus.Windows.EditControls.UIButton>().First(b => b.Name == "uiButtonOK").PerformClick();
+            };
         }
 
         /// <summary>Makes a grid's row the current (selected) one, as a click on it does.</summary>
