@@ -29,6 +29,9 @@ namespace CalraVia.Tests.WSConfig
             get { return _instance.Value; }
         }
 
+        /// <summary>What the program showed as its start menu appeared: the start menu's title (and the main form, if shown).</summary>
+        public string Shown { get; private set; }
+
         /// <summary>A control of the program's UI thread, made when it starts.</summary>
         private Control _target;
 
@@ -53,6 +56,7 @@ namespace CalraVia.Tests.WSConfig
                     if (AppHelper.AppStartMenuForm != null && AppHelper.AppStartMenuForm.Visible)
                     {
                         poll.Stop();
+                        Shown = AppHelper.AppStartMenuForm.Text + (AppHelper.AppMainForm.Visible ? " and the main form" : "");
                         shown.Set();
                     }
                 };

@@ -1,6 +1,7 @@
+using System;
 using System.Diagnostics;
 using System.IO;
-using calravia.WSConfig.Configurator.Utilities;
+using System.Linq;
 using Xunit;
 using Configurator = calravia.WSConfig.Configurator;
 
@@ -21,19 +22,22 @@ namespace CalraVia.Tests.WSConfig
             Assert.Equal("WSConfig", Configurator.AppAttributes.SoftwareFriendlyName);
             Assert.Equal("3.7.120", Configurator.AppAttributes.AppVersion);
             Assert.Contains("lights", Configurator.Utilities.GenericUtilities.ConfigEntities);
-            Assert.True(program.Run(() => AppHelper.AppStartMenuForm.Visible));
-            Assert.False(program.Run(() => AppHelper.AppMainForm.Visible));
+            Assert.Equal("WSConfig", program.Shown);
         }
 
         [Fact]
         public void StartShowsTheStartMenuAndASecondStartExitsAtOnce()
         {
-            Process first = RunWSConfig(ExeFolder);
+            // The starts have a temp folder of their own (the instance's marker), apart from this
+            // process's program.
+            string temp = UiProgram.EmptyFolder(Path.Combine(Path.GetTempPath(), "wsconfig-instance"));
+            int before = CountWindows("\"WSConfig\"");
+            Process first = RunWSConfig(ExeFolder, temp);
             try
             {
                 // The start menu is the window captioned with the software's name.
-                Assert.True(WaitForWindow("\"WSConfig\"", 60000));
-                Process second = RunWSConfig(ExeFolder);
+                Assert.True(WaitFor(() => CountWindows("\"WSConfig\"") > before, 60000));
+                Process second = RunWSConfig(ExeFolder, temp);
                 Assert.True(second.WaitForExit(20000));
                 Assert.Equal(0, second.ExitCode);
                 Assert.False(first.HasExited);
@@ -61,21 +65,26 @@ namespace CalraVia.Tests.WSConfig
             Assert.NotEqual(0, start.ExitCode);
         }
 
-        private static bool WaitForWindow(string name, int timeout)
+        private static bool WaitFor(Func<bool> condition, int timeout)
         {
             Stopwatch watch = Stopwatch.StartNew();
             while (watch.ElapsedMilliseconds < timeout)
             {
-                Process list = Process.Start(new ProcessStartInfo("xwininfo", "-root -tree") { UseShellExecute = false, RedirectStandardOutput = true });
-                string windows = list.StandardOutput.ReadToEnd();
-                list.WaitForExit();
-                if (windows.Contains(name)) return true;
+                if (condition()) return true;
                 System.Threading.Thread.Sleep(500);
             }
             return false;
         }
 
-        private static Process RunWSConfig(string folder)
+        private static int CountWindows(string name)
+        {
+            Process list = Process.Start(new ProcessStartInfo("xwininfo", "-root -tree") { UseShellExecute = false, RedirectStandardOutput = true });
+            string windows = list.StandardOutput.ReadToEnd();
+            list.WaitForExit();
+            return windows.Split('\n').Count(line => line.Contains(name));
+        }
+
+        private static Process RunWSConfig(string folder, string temp = null)
         {
             ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(folder, "WSConfig.exe") + "\"")
             {
@@ -83,6 +92,7 @@ namespace CalraVia.Tests.WSConfig
                 RedirectStandardError = true,
                 RedirectStandardOutput = true
             };
+            info.EnvironmentVariables["TMPDIR"] = temp ?? Path.GetTempPath();
             Process process = Process.Start(info);
             process.StandardError.ReadToEndAsync();
             process.StandardOutput.ReadToEndAsync();
