@@ -307,6 +307,74 @@ namespace CalraVia.Tests.WSConfig
             Assert.True(A.Run(() => Button(Add).Enabled));
         }
 
+        [Fact]
+        public void OmzScenariosTakeNumbersOfTheirOwnAndMove()
+        {
+            Omz("scenariosOmz");
+            A.Select("scenarios");
+            Click(AddPage);
+            Click(Add);
+            List<Scenario> scenarios = Assert.Single(Project.Scenarios.Pages).Items;
+            PPTScenario first = (PPTScenario)scenarios[0], second = (PPTScenario)scenarios[1];
+            Assert.NotEqual(first.Number, second.Number);
+            GridEX grid = A.Run(() => (GridEX)AppHelper.TreeManager.SelectedNode.View);
+
+            A.Run(() => Edit(grid, 1, "Params", "77"));
+            Assert.Equal("77", second.Number);
+            Assert.Equal(new[] { Lang.mainForm_message_addressAlreadyUsed },
+                A.Run(() => Edit(grid, 0, "Params", "77"), UiProgram.Press(DialogResult.OK)));
+            Assert.Equal(new[] { Lang.validator_message_errorFormalAddressFormat(0, 16777215) },
+                A.Run(() => Edit(grid, 0, "Params", "16777216"), UiProgram.Press(DialogResult.OK)));
+            Assert.NotEqual("77", first.Number);
+            A.Run(() => Pick(grid, 0));
+            Click(MoveDown);
+            Assert.Equal(new[] { second, first }, scenarios);
+        }
+
+        [Fact]
+        public void OmzLightsAndAutomationTakeNumbersNotUsedByEachOther()
+        {
+            Omz("lightsOmz");
+            A.Select("lights");
+            Click(AddPage);
+            Light light = Assert.Single(Assert.Single(Project.Lights.Pages).Items);
+            GridEX lights = A.Run(() => (GridEX)AppHelper.TreeManager.SelectedNode.View);
+            A.Run(() => Edit(lights, 0, "Params", "300"));
+            Assert.Equal("300", light.GetOmzNumber());
+
+            A.Select("automation");
+            Click(AddPage);
+            Click(Add);
+            List<Automation> automation = Assert.Single(Project.Automation.Pages).Items;
+            GridEX grid = A.Run(() => (GridEX)AppHelper.TreeManager.SelectedNode.View);
+            A.Run(() => Edit(grid, 1, "Params", "301"));
+            Assert.Equal("301", automation[1].GetOmzNumber());
+            Assert.Equal(new[] { Lang.mainForm_message_addressAlreadyUsed },
+                A.Run(() => Edit(grid, 0, "Params", "301"), UiProgram.Press(DialogResult.OK)));
+            Assert.NotEqual("301", automation[0].GetOmzNumber());
+            Automation moved = automation[1];
+            A.Run(() => Pick(grid, 1));
+            Click(MoveUp);
+            Assert.Same(moved, automation[0]);
+        }
+
+        [Fact]
+        public void OmzAlarmsMove()
+        {
+            Omz("alarmsOmz");
+            A.Select("alarms");
+            Click(Add);
+            Click(Add2);
+            List<Alarm> alarms = Project.Alarms.Alarms;
+            Alarm zone = Assert.IsType<AlarmZone>(alarms[1]);
+            GridEX grid = A.Run(() => (GridEX)AppHelper.TreeManager.SelectedNode.View);
+            A.Run(() => Pick(grid, 1));
+            Click(MoveUp);
+            Assert.Same(zone, alarms[0]);
+            Click(MoveDown);
+            Assert.Same(zone, alarms[1]);
+        }
+
         /// <summary>
         /// A new project as the fixture's NewProject makes it, the project in hand marked saved
         /// first: after the save prompt (answered No) the progress form of the new project's build
