@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using calravia.WSConfig.Configurator;
-using calravia.WSConfig.Configurator.Managers;
 using calravia.WSConfig.Configurator.Nodes;
 using calravia.WSConfig.Configurator.Project;
 using calravia.WSConfig.Configurator.Resources.Languages;
@@ -72,7 +71,7 @@ namespace CalraVia.Tests.WSConfig
         [Fact]
         public void ScenariosPagesHoldTenScenariosUpToNinePagesAndAPptScenarioTakesItsNumber()
         {
-            NewProject("scenarios");
+            A.NewProject("scenarios");
             A.Select("scenarios");
             WSConfigProject.ScenariosNode data = Project.Scenarios;
             Assert.False(A.Run(() => Button(Add).Enabled));
@@ -105,7 +104,7 @@ namespace CalraVia.Tests.WSConfig
         [Fact]
         public void LightsTakeAnAddressOfTheirOwnAndRefuseBlinkingWithTheDimmerOrAnAutomationAddress()
         {
-            NewProject("lights");
+            A.NewProject("lights");
             Project.Automation.AddPage("Gates");
             Project.Automation.Pages[0].AddAutomation(new Automation("Gate") { Address = "*2*0*45" });
             A.Select("lights");
@@ -138,7 +137,7 @@ namespace CalraVia.Tests.WSConfig
         [Fact]
         public void AutomationTakesAPointToPointAddressNotUsedByLights()
         {
-            NewProject("automation");
+            A.NewProject("automation");
             Project.Lights.AddPage("Hall");
             Project.Lights.Pages[0].AddLight(new Light("Lamp") { Address = "*1*0*45" });
             A.Select("automation");
@@ -163,7 +162,7 @@ namespace CalraVia.Tests.WSConfig
         [Fact]
         public void AnsweringMachineOnceInServiceTakesTenEntrancePanelsWithAddressesOfTheirOwn()
         {
-            NewProject("answering");
+            A.NewProject("answering");
             A.Select("answerMachine");
             WSConfigProject.AnswerServiceNode data = Project.AnswerService;
             PropertyGrid grid = A.Run(() => (PropertyGrid)AppHelper.TreeManager.SelectedNode.View);
@@ -227,7 +226,7 @@ namespace CalraVia.Tests.WSConfig
         [Fact]
         public void AppliancesUpToEightTakeTheirDescriptionsAndGo()
         {
-            NewProject("appliances");
+            A.NewProject("appliances");
             A.Select("appliances");
             List<Appliance> appliances = Project.Appliances.GetAppliances;
             PropertyGrid grid = A.Run(() => (PropertyGrid)AppHelper.TreeManager.SelectedNode.View);
@@ -252,7 +251,7 @@ namespace CalraVia.Tests.WSConfig
         [Fact]
         public void CamerasUpToTwentyTakeAnAddressUnusedOnTheirRiser()
         {
-            NewProject("cameras");
+            A.NewProject("cameras");
             A.Select("cameras");
             List<Camera> cameras = Project.Cameras.GetCameras;
             PropertyGrid grid = A.Run(() => (PropertyGrid)AppHelper.TreeManager.SelectedNode.View);
@@ -280,7 +279,7 @@ namespace CalraVia.Tests.WSConfig
         [Fact]
         public void AlarmsTakeNineAuxiliariesAndEightZonesNumberedInAlarmsFormOnce()
         {
-            NewProject("alarms");
+            A.NewProject("alarms");
             A.Select("alarms");
             WSConfigProject.AlarmsNode data = Project.Alarms;
             GridEX grid = A.Run(() => (GridEX)AppHelper.TreeManager.SelectedNode.View);
@@ -376,21 +375,6 @@ namespace CalraVia.Tests.WSConfig
         }
 
         /// <summary>
-        /// A new project as the fixture's NewProject makes it, the project in hand marked saved
-        /// first: after the save prompt (answered No) the progress form of the new project's build
-        /// does not close under Mono (its Close is not taken), and the step never ends.
-        /// </summary>
-        private static void NewProject(string name)
-        {
-            A.Run(delegate
-            {
-                object files = typeof(AppController).GetField("_projectFileManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AppHelper.Controller);
-                ((ProjectFileManager)files).ResetModifiedProjectStatus();
-            });
-            A.NewProject(name);
-        }
-
-        /// <summary>
         /// A new project with the OMZ variants of the web pages, as an OMZ device's lists would
         /// have them: the entity flags of scenarios, lights, automation, temperature control,
         /// alarms and cameras switched to their "Omz" keys, and no tree nodes for the control
@@ -409,7 +393,7 @@ namespace CalraVia.Tests.WSConfig
             string[] omz = { "scenarios", "lights", "automation", "tempControl", "alarms", "cameras" };
             GenericUtilities.ConfigEntities = entities.Select(e => omz.Contains(e) ? e + "Omz" : e).ToList();
             GenericUtilities.ConfigNodes = nodes.Except(new[] { "controlUnits", "notControlledZones", "externalProbes" }).ToList();
-            NewProject(name);
+            A.NewProject(name);
         }
 
         private Action _restore;
