@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using calravia.WSConfig.Common.StaticManagers;
 using calravia.WSConfig.Configurator;
 using calravia.WSConfig.Configurator.Nodes;
 using calravia.WSConfig.Configurator.Project;
@@ -10,6 +12,7 @@ using calravia.WSConfig.Configurator.Resources.Languages;
 using calravia.WSConfig.Configurator.Utilities;
 using CalraVia.Configurators.Common.Entities.WebPages;
 using CalraVia.GUI.CommonComponents.Grids.Misc;
+using Janus.Windows.EditControls;
 using Janus.Windows.GridEX;
 using VisualHint.SmartPropertyGrid;
 using PropertyGrid = VisualHint.SmartPropertyGrid.PropertyGrid;
@@ -169,6 +172,24 @@ namespace CalraVia.Tests.WSConfig
             Assert.False(A.Run(() => Button(Add).Enabled));
             A.Run(() => Enter(grid, 1, Lang.genericText_enabled));
             Assert.Equal("1", data.Service.AnsweringService);
+
+            // The message is picked in MessageForm among the message files.
+            string welcome = Path.Combine(AppFolderManager.GetFolder(FolderTypes.configMessages), "welcome.wav");
+            File.WriteAllBytes(welcome, new byte[] { 82, 73, 70, 70, 36, 0, 0, 0, 87, 65, 86, 69 });
+            try
+            {
+                A.Run(() => Press(grid, 5), dialog =>
+                {
+                    UIComboBox messages = ProgramA.All(dialog).OfType<UIComboBox>().First(c => c.Name == "uiComboBoxMessages");
+                    messages.SelectedItem = messages.Items.First(i => i.Text == "welcome.wav");
+                    ProgramA.All(dialog).OfType<UIButton>().First(b => b.Name == "uiButtonOK").PerformClick();
+                });
+                Assert.Equal("welcome.wav", data.Message);
+            }
+            finally
+            {
+                File.Delete(welcome);
+            }
 
             for (int i = 0; i < 10; i++) Click(Add);
             Assert.Equal(10, data.EntrancePanels.Count);
@@ -449,6 +470,13 @@ namespace CalraVia.Tests.WSConfig
                 fields[1].Text = point.ToString();
                 ProgramA.All(dialog).OfType<Button>().First(b => b.Text == "OK").PerformClick();
             };
+        }
+
+        /// <summary>Selects a property grid's property and presses its button.</summary>
+        private static void Press(PropertyGrid grid, int id)
+        {
+            grid.SelectProperty(grid.FindProperty(id));
+            grid.InPlaceControl.Controls.OfType<Button>().Single().PerformClick();
         }
 
         /// <summary>Selects a property grid's property and enters the value (typed, or chosen from its list).</summary>
