@@ -173,6 +173,12 @@ namespace CalraVia.Tests.WSConfig
             A.Run(() => Enter(grid, 1, Lang.genericText_enabled));
             Assert.Equal("1", data.Service.AnsweringService);
 
+            A.Run(() => Enter(grid, 2, Lang.genericText_enabled));
+            Assert.Equal("11", data.AddressLight);
+            A.Run(() => Enter(grid, 7, Lang.genericText_enabled));
+            Assert.Equal("1", data.EmailSentEthernet);
+            Assert.Equal("1", Project.Email.Enabling);
+
             // The message is picked in MessageForm among the message files.
             string welcome = Path.Combine(AppFolderManager.GetFolder(FolderTypes.configMessages), "welcome.wav");
             File.WriteAllBytes(welcome, new byte[] { 82, 73, 70, 70, 36, 0, 0, 0, 87, 65, 86, 69 });
