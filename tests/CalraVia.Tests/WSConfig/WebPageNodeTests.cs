@@ -404,8 +404,9 @@ namespace CalraVia.Tests.WSConfig
         /// <summary>
         /// A new project with the OMZ variants of the web pages, as an OMZ device's lists would
         /// have them: the entity flags of scenarios, lights, automation, temperature control,
-        /// alarms and cameras switched to their "Omz" keys, and no tree nodes for the control
-        /// units, not-controlled zones and external probes (the non-OMZ temperature control's).
+        /// alarms and cameras switched to their "Omz" keys, the home page (whose detectors take
+        /// OMZ addresses) added, and no tree nodes for the control units, not-controlled zones
+        /// and external probes (the non-OMZ temperature control's).
         /// The lists are put back when the test ends.
         /// </summary>
         private void Omz(string name)
@@ -418,8 +419,8 @@ namespace CalraVia.Tests.WSConfig
                 GenericUtilities.ConfigNodes = nodes;
             };
             string[] omz = { "scenarios", "lights", "automation", "tempControl", "alarms", "cameras" };
-            GenericUtilities.ConfigEntities = entities.Select(e => omz.Contains(e) ? e + "Omz" : e).ToList();
-            GenericUtilities.ConfigNodes = nodes.Except(new[] { "controlUnits", "notControlledZones", "externalProbes" }).ToList();
+            GenericUtilities.ConfigEntities = entities.Select(e => omz.Contains(e) ? e + "Omz" : e).Concat(new[] { "homePage" }).ToList();
+            GenericUtilities.ConfigNodes = nodes.Except(new[] { "controlUnits", "notControlledZones", "externalProbes" }).Concat(new[] { "homePage" }).ToList();
             A.NewProject(name);
         }
 
