@@ -8,13 +8,14 @@ using Janus.Windows.EditControls;
 namespace calravia.WSConfig.Configurator
 {
     /// <summary>
-    /// The first window: a new project, open a project, upload one from the device, the language,
-    /// exit. A project opened here replaces it with the main form.
+    /// The first window: a new project, open a project, upload one from the device, the device's
+    /// firmware update and information, the language, exit. A project opened here replaces it
+    /// with the main form.
     /// </summary>
     internal class StartMenuForm : DevComponents.DotNetBar.Office2007Form
     {
         private readonly UIButton _new = new UIButton(), _open = new UIButton(), _upload = new UIButton(),
-            _language = new UIButton(), _exit = new UIButton();
+            _updateFrw = new UIButton(), _requestInfo = new UIButton(), _language = new UIButton(), _exit = new UIButton();
         private readonly ToolStripMenuItem _languageItems = new ToolStripMenuItem();
 
         internal new event TextChangedEventHandler TextChanged;
@@ -26,10 +27,10 @@ namespace calravia.WSConfig.Configurator
             FormBorderStyle = FormBorderStyle.FixedSingle;
             MaximizeBox = false;
             StartPosition = FormStartPosition.CenterScreen;
-            ClientSize = new Size(360, 290);
+            ClientSize = new Size(360, 390);
 
             TableLayoutPanel panel = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 1, Padding = new Padding(40, 20, 40, 20), Tag = "standardForm/tableLayoutPanel" };
-            foreach (UIButton button in new[] { _new, _open, _upload, _language, _exit })
+            foreach (UIButton button in new[] { _new, _open, _upload, _updateFrw, _requestInfo, _language, _exit })
             {
                 button.Dock = DockStyle.Fill;
                 button.Height = 40;
@@ -41,6 +42,8 @@ namespace calravia.WSConfig.Configurator
             _new.Click += delegate { new NewProjectForm(this, true).ShowDialog(); };
             _open.Click += delegate { AppHelper.Controller.OpenProject(true); };
             _upload.Click += delegate { AppHelper.Controller.UploadAction(this, true); };
+            _updateFrw.Click += delegate { AppHelper.Controller.UpdateFirmwareAction(this, true); };
+            _requestInfo.Click += delegate { AppHelper.Controller.RequestDeviceInfoAction(this); };
             _exit.Click += delegate { Close(); };
             foreach (CultureInfo culture in GenericUtilities.CultureList)
             {
@@ -66,6 +69,8 @@ namespace calravia.WSConfig.Configurator
             _new.Text = Lang.mainForm_caption_new;
             _open.Text = Lang.mainForm_caption_open;
             _upload.Text = Lang.mainForm_caption_upload;
+            _updateFrw.Text = Lang.mainForm_caption_updateFrw;
+            _requestInfo.Text = Lang.mainForm_caption_requestInfo;
             _exit.Text = Lang.mainForm_caption_exit;
             MainForm.SetLanguageItems(_languageItems);
             _language.Text = _languageItems.Text;

@@ -501,6 +501,8 @@ namespace calravia.WSConfig.Configurator.Managers
             ExtraFilesManager.SetupExtraFilesToDownload(out cancelDownload);
             if (cancelDownload) return;
 
+            // The project in hand as conf.xml, where the configuration is zipped from (as Save writes it).
+            ProjectXMLManager.GetInstance().Save();
             // Rebuilt on every download. The configuration XML is always the first entry. The wav
             // file is added only when an answering service exists and its value is not "0".
             AppAttributes.ConfZipContent = new List<CalraVia.Core.Utils.BTUtil.MyZipEntry>();
@@ -523,6 +525,7 @@ namespace calravia.WSConfig.Configurator.Managers
 
         internal void RequestDeviceInfoAction(Form form)
         {
+            AppController.MainFormRef = form;
             RunProtocolOperation(OperationType.REQUEST_DEVICE_INFO, out _operationCompletedOk);
         }
 
