@@ -63,7 +63,9 @@ namespace CalraVia.GUI.CommonComponents.Misc
             _worker.RunWorkerCompleted += delegate(object sender, RunWorkerCompletedEventArgs e)
             {
                 Result = e.Error != null ? new MyOperationResult(Misc.Result.Error, e.Error.Message) : (MyOperationResult)e.Result;
-                Close();
+                // Ends the modal loop: Mono ignores Close() while another modal form (the one
+                // that started the work) is still the window system's active one.
+                DialogResult = DialogResult.OK;
             };
         }
 
