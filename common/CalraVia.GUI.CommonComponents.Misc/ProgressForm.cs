@@ -63,9 +63,10 @@ namespace CalraVia.GUI.CommonComponents.Misc
             _worker.RunWorkerCompleted += delegate(object sender, RunWorkerCompletedEventArgs e)
             {
                 Result = e.Error != null ? new MyOperationResult(Misc.Result.Error, e.Error.Message) : (MyOperationResult)e.Result;
-                // Ends the modal loop: Mono ignores Close() while another modal form (the one
-                // that started the work) is still the window system's active one.
+                // Setting the result ends ShowDialog: under Mono, Close alone does not end a dialog
+                // opened from a dialog shown after a message box.
                 DialogResult = DialogResult.OK;
+                Close();
             };
         }
 
