@@ -67,7 +67,7 @@ namespace CalraVia.Tests.WSConfig
             _program.Run(() => AppHelper.GetProject().ProjectName = "Hall");
             StartMenu();
 
-            _program.Click("_upload", Built, Built, Built);
+            _program.Click("_upload", UiProgram.Leave, UiProgram.Leave);
 
             Assert.True(_program.Run(() => AppHelper.AppMainForm.Visible && !AppHelper.AppStartMenuForm.Visible));
             Assert.Equal("Kitchen", _program.Run(() => AppHelper.GetProject().ProjectName));
@@ -163,16 +163,6 @@ namespace CalraVia.Tests.WSConfig
             Assert.Equal("The operation failed: No device found.", shown.Single());
             Assert.Equal("Kitchen", _program.Run(() => AppHelper.GetProject().ProjectName));
         }
-
-        /// <summary>
-        /// Lets the wizard and the progress form of the project build be. The build's message
-        /// "Unable to build node" (the home page's grid, WebPagesHomePageNode.cs:131, that a new
-        /// project shows as well) is answered OK.
-        /// </summary>
-        private static readonly Action<Form> Built = dialog =>
-        {
-            if (dialog.GetType().Name == "MessageBoxForm") dialog.DialogResult = DialogResult.OK;
-        };
 
         /// <summary>The start menu in front, as at the program's start.</summary>
         private void StartMenu()
