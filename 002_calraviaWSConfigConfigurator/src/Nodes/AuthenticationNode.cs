@@ -95,7 +95,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 // Failures are handed to ExceptionManager and not rethrown, so the node can be
                 // left without a view.
                 ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToBuildNode),
-                                         "[UsersNodeNode][BuildNode]");
+                                         "[AuthenticationNode][BuildNode]");
             }
         }
 
@@ -113,7 +113,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch
             {
                 ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToDrawNode),
-                                         "[UsersNodeNode][DrawNode]");
+                                         "[AuthenticationNode][DrawNode]");
             }
 
         }

@@ -403,7 +403,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				// log
 				LogManager.LogException							(						
 				                                                    exc												,
-				                                                    "[ClockPropertyGrid][OnDisplayedValuesNeeded]"	);
+				                                                    "[EmailNotificationPropertyGrid][OnDisplayedValuesNeeded]"	);
 
 				// rethrow
 				throw new BTException							(						
@@ -482,11 +482,10 @@ namespace calravia.WSConfig.Configurator.Nodes
                             EnableProperty((FindProperty(7)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypes.__Null);  // user
                             EnableProperty((FindProperty(8)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypes.__Null);  // password
                             EnableProperty((FindProperty(10)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypes.__Null);  // Tls
-                            // On an authentication change, Start TLS and the trust file follow the
-                            // authentication type, whereas Draw and case 10 tie them to TLS. The
-                            // row states can therefore differ until the next redraw.
-                            EnableProperty((FindProperty(11)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypes.__Null);  // startTls
-                            EnableProperty((FindProperty(12)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypes.__Null);  // tlsTrustFile
+                            // Start TLS and the trust file follow TLS, as in Draw and case 10; without
+                            // authentication TLS is turned off below.
+                            EnableProperty((FindProperty(11)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypes.__Null && _nodeValue.Notification.Tls != EmailNotification.EnablingStates.Off);  // startTls
+                            EnableProperty((FindProperty(12)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypes.__Null && _nodeValue.Notification.Tls != EmailNotification.EnablingStates.Off);  // tlsTrustFile
 
                             // Without SMTP authentication, user, password and every TLS setting
                             // are reset, and the buffered trust file folder is emptied, so no
@@ -678,7 +677,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch
             {
                 // manage as custom message
-                StaticManagers.ExceptionManager.Manage(new BTException(1107), "[OpenBlockPropertyGrid][OnPropertyButtonClicked]");
+                StaticManagers.ExceptionManager.Manage(new BTException(1107), "[EmailNotificationPropertyGrid][OnPropertyButtonClicked]");
                 // After a failure the selected node is redrawn so the grid again shows the node's
                 // stored values.
                 AppHelper.TreeManager.SelectedNode.DrawNode();
@@ -750,10 +749,10 @@ namespace calravia.WSConfig.Configurator.Nodes
                 string servAdd                                      = _nodeValue.Notification.SMTPServerAddress;
                 prop                                                = FindProperty(5).Property;
                 // The server address must be non-empty and at most 255 characters, so a
-                // 256-character name is flagged. The message shown is the e-mail error text.
+                // 256-character name is flagged.
                 if ((servAdd == string.Empty) || (servAdd.Length > 255))
                 {
-                    value                                           = Lang.validator_message_errorEmail;
+                    value                                           = Lang.validator_message_errorAddress;
                     nodeStatus.AddErrorInternal						(						
                                                                         prop.Id.ToString()              ,
                                                                         value							);

@@ -225,7 +225,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			{
 				// Only BTException is caught here; any other exception leaves the handler
 				// unchanged.
-				calravia.WSConfig.Common.StaticManagers.LogManager.LogException(ex, "[ClockPropertyGrid][OnDisplayedValuesNeeded]");
+				calravia.WSConfig.Common.StaticManagers.LogManager.LogException(ex, "[WebSessionPropertyGrid][OnDisplayedValuesNeeded]");
 				throw new BTException((int)ErrorCodes.unableToDrawView);
 			}
 		}

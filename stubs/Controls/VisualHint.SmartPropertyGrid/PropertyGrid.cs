@@ -339,7 +339,7 @@ namespace VisualHint.SmartPropertyGrid
                     PropertyMaskedEditLook mask = property.Look as PropertyMaskedEditLook;
                     TextBoxBase text;
                     if (property.Feel.Name == "maskededit" && mask != null)
-                        text = new MaskedTextBox { Mask = mask.Mask, PromptChar = mask.PromptChar, TextMaskFormat = MaskFormat.IncludePromptAndLiterals };
+                        text = new MaskedTextBox { Mask = mask.Mask, PromptChar = mask.PromptChar, TextMaskFormat = MaskFormat.IncludeLiterals };
                     else
                         text = new TextBox { UseSystemPasswordChar = property.Feel.Name == "editpwd" || property.Look is PropertyPasswordLook };
                     text.BorderStyle = BorderStyle.None;
