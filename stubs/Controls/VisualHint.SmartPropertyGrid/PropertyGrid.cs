@@ -408,6 +408,8 @@ namespace VisualHint.SmartPropertyGrid
         {
             if (_editor == null) return;
             if (commit && _editor is TextBoxBase) Commit(_edited, _editor.Text);
+            // A change handled by redrawing the grid has closed the editor already.
+            if (_editor == null) return;
             Control editor = _editor;
             _editor = null;
             _edited = null;
