@@ -482,10 +482,11 @@ namespace calravia.WSConfig.Configurator.Nodes
                             EnableProperty((FindProperty(7)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypes.__Null);  // user
                             EnableProperty((FindProperty(8)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypes.__Null);  // password
                             EnableProperty((FindProperty(10)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypes.__Null);  // Tls
-                            // Start TLS and the trust file follow TLS, as in Draw and case 10; without
-                            // authentication TLS is turned off below.
-                            EnableProperty((FindProperty(11)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypes.__Null && _nodeValue.Notification.Tls != EmailNotification.EnablingStates.Off);  // startTls
-                            EnableProperty((FindProperty(12)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypes.__Null && _nodeValue.Notification.Tls != EmailNotification.EnablingStates.Off);  // tlsTrustFile
+                            // On an authentication change, Start TLS and the trust file follow the
+                            // authentication type, whereas Draw and case 10 tie them to TLS. The
+                            // row states can therefore differ until the next redraw.
+                            EnableProperty((FindProperty(11)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypes.__Null);  // startTls
+                            EnableProperty((FindProperty(12)), _nodeValue.Notification.AuthenticationType != EmailNotification.AuthenticationTypes.__Null);  // tlsTrustFile
 
                             // Without SMTP authentication, user, password and every TLS setting
                             // are reset, and the buffered trust file folder is emptied, so no

@@ -230,8 +230,10 @@ namespace calravia.WSConfig.Configurator.Nodes
                 DrawNode();
                 ((BTPropertyGrid)_view).Focus();
                 // An index equal to the count points past the end after a removal, so it is moved
-                // back one; with an empty list this gives -1, the root category.
+                // back one.
                 int newIndex = ((index == _data.Count) ? (index - 1) : index);
+                // None left (all removed): there is no range to select, FindProperty gives null.
+                if (newIndex < 0) return;
                 ((BTPropertyGrid)_view).SelectProperty((((BTPropertyGrid)View).FindProperty(newIndex)).GetVisibleDeepEnumerator());
                 ((BTPropertyGrid)_view).EnsureVisible((((BTPropertyGrid)View).FindProperty(newIndex + IPEnablingPropertyGrid.BitRangeValue)).GetVisibleDeepEnumerator());
             }

@@ -10,6 +10,7 @@ using calravia.WSConfig.Configurator.Utilities;
 using CalraVia.Configurators.Common.Entities.Misc;
 using CalraVia.GUI.CommonComponents.Grids.Misc;
 using CalraVia.GUI.CommonComponents.Grids.PropertyGrids;
+using Janus.Windows.EditControls;
 using VisualHint.SmartPropertyGrid;
 using Xunit;
 
@@ -214,6 +215,62 @@ namespace CalraVia.Tests.WSConfig
         }
 
         [Fact]
+        public void OpenBlockNodeEditsTheBlockedCommandsInManageOpenForm()
+        {
+            _program.NewProject("openblock");
+            _program.Select("openBlock");
+            Assert.Equal(Lang.genericText_noCommands, Shown(1));
+
+            // A command already in the list is refused with its message.
+            List<string> texts = Click(1, manage =>
+            {
+                Tip(manage, Lang.manageOpenForm_device_add_toolTip).PerformClick();
+                Tip(manage, Lang.manageOpenForm_device_add_toolTip).PerformClick();
+                Press(manage, Lang.genericText_ok);
+            }, Fill("*1*1*21##"), Fill("*1*1*21##"), UiProgram.Press(DialogResult.OK));
+            Assert.Contains(Lang.manageOpenForm_message_openAlreadyPresent, texts);
+            Assert.Equal(new[] { "*1*1*21##" }, Project.OpenBlock.BlockedOpenList);
+            Assert.Equal(Lang.genericText_configuredCommandsFormat(1), Shown(1));
+            Assert.True(Modified);
+
+            // The list holds 20 commands at most.
+            for (int i = 2; i <= 19; i++) Project.OpenBlock.Add("*1*1*" + (20 + i) + "##");
+            bool full = false;
+            Click(1, manage =>
+            {
+                Tip(manage, Lang.manageOpenForm_device_add_toolTip).PerformClick();
+                full = !Tip(manage, Lang.manageOpenForm_device_add_toolTip).Enabled && !Tip(manage, Lang.manageOpenForm_device_wizAdd_toolTip).Enabled;
+                Press(manage, Lang.genericText_ok);
+            }, Fill("*1*1*99##"));
+            Assert.True(full);
+            Assert.Equal(20, Project.OpenBlock.BlockedOpenList.Count);
+        }
+
+        [Fact]
+        public void OpenBlockNodeOfTheOmzEntityGuidesNitooCommands()
+        {
+            List<string> entities = GenericUtilities.ConfigEntities;
+            GenericUtilities.ConfigEntities = entities.Where(e => e != "openBlock").Concat(new[] { "openBlockOmz" }).ToList();
+            try
+            {
+                _program.NewProject("openblockomz");
+                _program.Select("openBlock");
+                Assert.IsType<WSConfigProject.OpenBlockOmzNode>(Project.OpenBlock);
+
+                List<string> texts = Click(1, manage =>
+                {
+                    Tip(manage, Lang.manageOpenForm_device_wizAdd_toolTip).PerformClick();
+                    Press(manage, Lang.genericText_cancel);
+                }, plugin => Press(plugin, "Cancel"));
+                Assert.Equal("Nitoo", texts[1]);
+            }
+            finally
+            {
+                GenericUtilities.ConfigEntities = entities;
+            }
+        }
+
+        [Fact]
         public void EmailNotificationNodeSetsAccountServerAuthenticationAndTls()
         {
             _program.NewProject("email");
@@ -392,6 +449,12 @@ namespace CalraVia.Tests.WSConfig
             bool ok = ProgramA.All(form).OfType<Button>().First(x => x.Text == Lang.genericText_ok).Enabled;
             Press(form, ok ? Lang.genericText_ok : Lang.genericText_cancel);
             return ok;
+        }
+
+        /// <summary>A dialog's button, by its tooltip (the buttons that show an image only).</summary>
+        private static UIButton Tip(Form form, string toolTip)
+        {
+            return ProgramA.All(form).OfType<UIButton>().Single(b => b.ToolTipText == toolTip);
         }
 
         private static void Press(Form form, string text)
