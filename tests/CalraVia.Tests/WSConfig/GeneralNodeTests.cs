@@ -150,6 +150,21 @@ namespace CalraVia.Tests.WSConfig
             Assert.Equal(new[] { "0", string.Empty }, new[] { Project.SafeCamera.Enabling, Project.SafeCamera.Password });
             Assert.False(Editable(9));
             Assert.True(Modified);
+
+            // With the F453 users the administrator's rows are not shown.
+            List<string> entities = GenericUtilities.ConfigEntities;
+            GenericUtilities.ConfigEntities = entities.Concat(new[] { "usersF453" }).ToList();
+            try
+            {
+                _program.NewProject("usersF453");
+                _program.Select("authentication");
+                Assert.Null(_program.Run(() => Grid.FindProperty(3)));
+                Assert.True(Editable(1));
+            }
+            finally
+            {
+                GenericUtilities.ConfigEntities = entities;
+            }
         }
 
         [Fact]
