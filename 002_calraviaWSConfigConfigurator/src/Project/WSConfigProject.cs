@@ -1193,7 +1193,7 @@ namespace calravia.WSConfig.Configurator.Project {
 				switch (Notification.AuthenticationType) {
 					case EmailNotification.AuthenticationTypes.NotDefined:
 						return Lang.prpGrid_emailNotification_authenticationType_list_indexM1;
-					case EmailNotification.AuthenticationTypes.__Null:
+					case EmailNotification.AuthenticationTypes.PlainOrCramMd5:
 						return Lang.prpGrid_emailNotification_authenticationType_list_index0;
 					case EmailNotification.AuthenticationTypes.PopBeforeSmtp:
 						return Lang.prpGrid_emailNotification_authenticationType_list_index1;
@@ -1216,7 +1216,7 @@ namespace calravia.WSConfig.Configurator.Project {
 						Notification.AuthenticationType = EmailNotification.AuthenticationTypes.NotDefined;
 						break;
 					case 1:
-						Notification.AuthenticationType = EmailNotification.AuthenticationTypes.__Null;
+						Notification.AuthenticationType = EmailNotification.AuthenticationTypes.PlainOrCramMd5;
 						break;
 					case 2:
 						Notification.AuthenticationType = EmailNotification.AuthenticationTypes.PopBeforeSmtp;

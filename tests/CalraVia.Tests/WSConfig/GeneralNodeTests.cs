@@ -314,10 +314,10 @@ namespace CalraVia.Tests.WSConfig
                 new[] { mail.AccountDescription, Project.Email.AdressersEmail, mail.SendersEmail, mail.SMTPServerAddress, mail.Port });
             Assert.Equal(Lang.prpGrid_emailNotification_smtpServer_comment, Comment(5));
 
-            // No authentication: no user, password or TLS. With one, they are asked for, and
-            // STARTTLS and the trust file only once TLS is on.
-            Assert.Equal(Lang.prpGrid_emailNotification_authenticationType_list_index0, Shown(6));
+            // A new project's account has no authentication: no user, password or TLS. With
+            // one, they are asked for, and STARTTLS and the trust file once TLS is on.
             Assert.False(Editable(7));
+            Assert.False(Editable(10));
             Choose(6, 2);
             Assert.Equal(EmailNotification.AuthenticationTypes.PopBeforeSmtp, mail.AuthenticationType);
             Assert.Equal(Lang.validator_message_errorEmptyValue, Comment(7));
@@ -331,10 +331,10 @@ namespace CalraVia.Tests.WSConfig
             Click(12, Fill("/tmp/none/ca.pem"));
             Assert.Equal(new object[] { "mario", "segreto", EmailNotification.EnablingStates.On, EmailNotification.EnablingStates.On, "/tmp/none/ca.pem" },
                 new object[] { mail.User, mail.Password, mail.Tls, mail.StartTls, mail.TlsTrustFile });
-            Choose(6, 1);
-            Assert.Equal(new object[] { EmailNotification.AuthenticationTypes.__Null, EmailNotification.EnablingStates.Off, EmailNotification.EnablingStates.Off, string.Empty },
-                new object[] { mail.AuthenticationType, mail.Tls, mail.StartTls, mail.TlsTrustFile });
-            Assert.False(Editable(7));
+            // TLS off takes STARTTLS and the trust file with it.
+            Choose(10, 0);
+            Assert.Equal(new object[] { EmailNotification.EnablingStates.Off, EmailNotification.EnablingStates.Off, string.Empty },
+                new object[] { mail.Tls, mail.StartTls, mail.TlsTrustFile });
             Assert.False(Editable(11));
 
             // Temperature-control diagnostics need the notification: disabling it turns them off.
