@@ -1,16 +1,18 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using calravia.WSConfig.Common.StaticManagers;
 using calravia.WSConfig.Configurator;
-using calravia.WSConfig.Configurator.Managers;
 using calravia.WSConfig.Configurator.Nodes;
 using calravia.WSConfig.Configurator.Project;
 using calravia.WSConfig.Configurator.Resources.Languages;
 using calravia.WSConfig.Configurator.Utilities;
 using CalraVia.Configurators.Common.Entities.WebPages;
 using CalraVia.GUI.CommonComponents.Grids.Misc;
+using Janus.Windows.EditControls;
 using Janus.Windows.GridEX;
 using VisualHint.SmartPropertyGrid;
 using PropertyGrid = VisualHint.SmartPropertyGrid.PropertyGrid;
@@ -72,7 +74,7 @@ namespace CalraVia.Tests.WSConfig
         [Fact]
         public void ScenariosPagesHoldTenScenariosUpToNinePagesAndAPptScenarioTakesItsNumber()
         {
-            NewProject("scenarios");
+            A.NewProject("scenarios");
             A.Select("scenarios");
             WSConfigProject.ScenariosNode data = Project.Scenarios;
             Assert.False(A.Run(() => Button(Add).Enabled));
@@ -105,7 +107,7 @@ namespace CalraVia.Tests.WSConfig
         [Fact]
         public void LightsTakeAnAddressOfTheirOwnAndRefuseBlinkingWithTheDimmerOrAnAutomationAddress()
         {
-            NewProject("lights");
+            A.NewProject("lights");
             Project.Automation.AddPage("Gates");
             Project.Automation.Pages[0].AddAutomation(new Automation("Gate") { Address = "*2*0*45" });
             A.Select("lights");
@@ -138,7 +140,7 @@ namespace CalraVia.Tests.WSConfig
         [Fact]
         public void AutomationTakesAPointToPointAddressNotUsedByLights()
         {
-            NewProject("automation");
+            A.NewProject("automation");
             Project.Lights.AddPage("Hall");
             Project.Lights.Pages[0].AddLight(new Light("Lamp") { Address = "*1*0*45" });
             A.Select("automation");
@@ -163,13 +165,37 @@ namespace CalraVia.Tests.WSConfig
         [Fact]
         public void AnsweringMachineOnceInServiceTakesTenEntrancePanelsWithAddressesOfTheirOwn()
         {
-            NewProject("answering");
+            A.NewProject("answering");
             A.Select("answerMachine");
             WSConfigProject.AnswerServiceNode data = Project.AnswerService;
             PropertyGrid grid = A.Run(() => (PropertyGrid)AppHelper.TreeManager.SelectedNode.View);
             Assert.False(A.Run(() => Button(Add).Enabled));
             A.Run(() => Enter(grid, 1, Lang.genericText_enabled));
             Assert.Equal("1", data.Service.AnsweringService);
+
+            A.Run(() => Enter(grid, 2, Lang.genericText_enabled));
+            Assert.Equal("11", data.AddressLight);
+            A.Run(() => Enter(grid, 7, Lang.genericText_enabled));
+            Assert.Equal("1", data.EmailSentEthernet);
+            Assert.Equal("1", Project.Email.Enabling);
+
+            // The message is picked in MessageForm among the message files.
+            string welcome = Path.Combine(AppFolderManager.GetFolder(FolderTypes.configMessages), "welcome.wav");
+            File.WriteAllBytes(welcome, new byte[] { 82, 73, 70, 70, 36, 0, 0, 0, 87, 65, 86, 69 });
+            try
+            {
+                A.Run(() => Press(grid, 5), dialog =>
+                {
+                    UIComboBox messages = ProgramA.All(dialog).OfType<UIComboBox>().First(c => c.Name == "uiComboBoxMessages");
+                    messages.SelectedItem = messages.Items.First(i => i.Text == "welcome.wav");
+                    ProgramA.All(dialog).OfType<UIButton>().First(b => b.Name == "uiButtonOK").PerformClick();
+                });
+                Assert.Equal("welcome.wav", data.Message);
+            }
+            finally
+            {
+                File.Delete(welcome);
+            }
 
             for (int i = 0; i < 10; i++) Click(Add);
             Assert.Equal(10, data.EntrancePanels.Count);
@@ -227,7 +253,7 @@ namespace CalraVia.Tests.WSConfig
         [Fact]
         public void AppliancesUpToEightTakeTheirDescriptionsAndGo()
         {
-            NewProject("appliances");
+            A.NewProject("appliances");
             A.Select("appliances");
             List<Appliance> appliances = Project.Appliances.GetAppliances;
             PropertyGrid grid = A.Run(() => (PropertyGrid)AppHelper.TreeManager.SelectedNode.View);
@@ -252,7 +278,7 @@ namespace CalraVia.Tests.WSConfig
         [Fact]
         public void CamerasUpToTwentyTakeAnAddressUnusedOnTheirRiser()
         {
-            NewProject("cameras");
+            A.NewProject("cameras");
             A.Select("cameras");
             List<Camera> cameras = Project.Cameras.GetCameras;
             PropertyGrid grid = A.Run(() => (PropertyGrid)AppHelper.TreeManager.SelectedNode.View);
@@ -280,7 +306,7 @@ namespace CalraVia.Tests.WSConfig
         [Fact]
         public void AlarmsTakeNineAuxiliariesAndEightZonesNumberedInAlarmsFormOnce()
         {
-            NewProject("alarms");
+            A.NewProject("alarms");
             A.Select("alarms");
             WSConfigProject.AlarmsNode data = Project.Alarms;
             GridEX grid = A.Run(() => (GridEX)AppHelper.TreeManager.SelectedNode.View);
@@ -307,19 +333,72 @@ namespace CalraVia.Tests.WSConfig
             Assert.True(A.Run(() => Button(Add).Enabled));
         }
 
-        /// <summary>
-        /// A new project as the fixture's NewProject makes it, the project in hand marked saved
-        /// first: after the save prompt (answered No) the progress form of the new project's build
-        /// does not close under Mono (its Close is not taken), and the step never ends.
-        /// </summary>
-        private static void NewProject(string name)
+        [Fact]
+        public void OmzScenariosTakeNumbersOfTheirOwnAndMove()
         {
-            A.Run(delegate
-            {
-                object files = typeof(AppController).GetField("_projectFileManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AppHelper.Controller);
-                ((ProjectFileManager)files).ResetModifiedProjectStatus();
-            });
-            A.NewProject(name);
+            Omz("scenariosOmz");
+            A.Select("scenarios");
+            Click(AddPage);
+            Click(Add);
+            List<Scenario> scenarios = Assert.Single(Project.Scenarios.Pages).Items;
+            PPTScenario first = (PPTScenario)scenarios[0], second = (PPTScenario)scenarios[1];
+            Assert.NotEqual(first.Number, second.Number);
+            GridEX grid = A.Run(() => (GridEX)AppHelper.TreeManager.SelectedNode.View);
+
+            A.Run(() => Edit(grid, 1, "Params", "77"));
+            Assert.Equal("77", second.Number);
+            Assert.Equal(new[] { Lang.mainForm_message_addressAlreadyUsed },
+                A.Run(() => Edit(grid, 0, "Params", "77"), UiProgram.Press(DialogResult.OK)));
+            Assert.Equal(new[] { Lang.validator_message_errorFormalAddressFormat(0, 16777215) },
+                A.Run(() => Edit(grid, 0, "Params", "16777216"), UiProgram.Press(DialogResult.OK)));
+            Assert.NotEqual("77", first.Number);
+            A.Run(() => Pick(grid, 0));
+            Click(MoveDown);
+            Assert.Equal(new[] { second, first }, scenarios);
+        }
+
+        [Fact]
+        public void OmzLightsAndAutomationTakeNumbersNotUsedByEachOther()
+        {
+            Omz("lightsOmz");
+            A.Select("lights");
+            Click(AddPage);
+            Light light = Assert.Single(Assert.Single(Project.Lights.Pages).Items);
+            GridEX lights = A.Run(() => (GridEX)AppHelper.TreeManager.SelectedNode.View);
+            A.Run(() => Edit(lights, 0, "Params", "300"));
+            Assert.Equal("300", light.GetOmzNumber());
+
+            A.Select("automation");
+            Click(AddPage);
+            Click(Add);
+            List<Automation> automation = Assert.Single(Project.Automation.Pages).Items;
+            GridEX grid = A.Run(() => (GridEX)AppHelper.TreeManager.SelectedNode.View);
+            A.Run(() => Edit(grid, 1, "Params", "301"));
+            Assert.Equal("301", automation[1].GetOmzNumber());
+            Assert.Equal(new[] { Lang.mainForm_message_addressAlreadyUsed },
+                A.Run(() => Edit(grid, 0, "Params", "301"), UiProgram.Press(DialogResult.OK)));
+            Assert.NotEqual("301", automation[0].GetOmzNumber());
+            Automation moved = automation[1];
+            A.Run(() => Pick(grid, 1));
+            Click(MoveUp);
+            Assert.Same(moved, automation[0]);
+        }
+
+        [Fact]
+        public void OmzAlarmsMove()
+        {
+            Omz("alarmsOmz");
+            A.Select("alarms");
+            Click(Add);
+            Click(Add2);
+            List<Alarm> alarms = Project.Alarms.Alarms;
+            Alarm zone = Assert.IsType<AlarmZone>(alarms[1]);
+            GridEX grid = A.Run(() => (GridEX)AppHelper.TreeManager.SelectedNode.View);
+            A.Run(() => Pick(grid, 1));
+            Click(MoveUp);
+            Assert.Same(zone, alarms[0]);
+            Click(MoveDown);
+            Assert.Same(zone, alarms[1]);
         }
 
         /// <summary>
@@ -341,7 +420,7 @@ namespace CalraVia.Tests.WSConfig
             string[] omz = { "scenarios", "lights", "automation", "tempControl", "alarms", "cameras" };
             GenericUtilities.ConfigEntities = entities.Select(e => omz.Contains(e) ? e + "Omz" : e).ToList();
             GenericUtilities.ConfigNodes = nodes.Except(new[] { "controlUnits", "notControlledZones", "externalProbes" }).ToList();
-            NewProject(name);
+            A.NewProject(name);
         }
 
         private Action _restore;
@@ -397,6 +476,13 @@ namespace CalraVia.Tests.WSConfig
                 fields[1].Text = point.ToString();
                 ProgramA.All(dialog).OfType<Button>().First(b => b.Text == "OK").PerformClick();
             };
+        }
+
+        /// <summary>Selects a property grid's property and presses its button.</summary>
+        private static void Press(PropertyGrid grid, int id)
+        {
+            grid.SelectProperty(grid.FindProperty(id));
+            grid.InPlaceControl.Controls.OfType<Button>().Single().PerformClick();
         }
 
         /// <summary>Selects a property grid's property and enters the value (typed, or chosen from its list).</summary>
