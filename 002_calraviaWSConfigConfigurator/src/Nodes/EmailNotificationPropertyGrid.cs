@@ -403,7 +403,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				// log
 				LogManager.LogException							(						
 				                                                    exc												,
-				                                                    "[ClockPropertyGrid][OnDisplayedValuesNeeded]"	);
+				                                                    "[EmailNotificationPropertyGrid][OnDisplayedValuesNeeded]"	);
 
 				// rethrow
 				throw new BTException							(						
@@ -678,7 +678,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch
             {
                 // manage as custom message
-                StaticManagers.ExceptionManager.Manage(new BTException(1107), "[OpenBlockPropertyGrid][OnPropertyButtonClicked]");
+                StaticManagers.ExceptionManager.Manage(new BTException(1107), "[EmailNotificationPropertyGrid][OnPropertyButtonClicked]");
                 // After a failure the selected node is redrawn so the grid again shows the node's
                 // stored values.
                 AppHelper.TreeManager.SelectedNode.DrawNode();
@@ -750,10 +750,10 @@ namespace calravia.WSConfig.Configurator.Nodes
                 string servAdd                                      = _nodeValue.Notification.SMTPServerAddress;
                 prop                                                = FindProperty(5).Property;
                 // The server address must be non-empty and at most 255 characters, so a
-                // 256-character name is flagged. The message shown is the e-mail error text.
+                // 256-character name is flagged.
                 if ((servAdd == string.Empty) || (servAdd.Length > 255))
                 {
-                    value                                           = Lang.validator_message_errorEmail;
+                    value                                           = Lang.validator_message_errorAddress;
                     nodeStatus.AddErrorInternal						(						
                                                                         prop.Id.ToString()              ,
                                                                         value							);

@@ -339,7 +339,7 @@ namespace VisualHint.SmartPropertyGrid
                     PropertyMaskedEditLook mask = property.Look as PropertyMaskedEditLook;
                     TextBoxBase text;
                     if (property.Feel.Name == "maskededit" && mask != null)
-                        text = new MaskedTextBox { Mask = mask.Mask, PromptChar = mask.PromptChar, TextMaskFormat = MaskFormat.IncludePromptAndLiterals };
+                        text = new MaskedTextBox { Mask = mask.Mask, PromptChar = mask.PromptChar, TextMaskFormat = MaskFormat.IncludeLiterals };
                     else
                         text = new TextBox { UseSystemPasswordChar = property.Feel.Name == "editpwd" || property.Look is PropertyPasswordLook };
                     text.BorderStyle = BorderStyle.None;
@@ -408,6 +408,8 @@ namespace VisualHint.SmartPropertyGrid
         {
             if (_editor == null) return;
             if (commit && _editor is TextBoxBase) Commit(_edited, _editor.Text);
+            // A change handled by redrawing the grid has closed the editor already.
+            if (_editor == null) return;
             Control editor = _editor;
             _editor = null;
             _edited = null;
