@@ -8,17 +8,18 @@ namespace CalraVia.Configurators.Common.Entities.Misc
     public class EmailNotification
     {
         /// <summary>
-        /// __Null is no SMTP authentication; the mail.conf keyword of the others is the lower-case
-        /// name with '-' for '_'. NotDefined to OAuth2 are the choices of the property grid.
+        /// __Null is no SMTP authentication, which the property grid, whose choices are NotDefined
+        /// to OAuth2, calls NotDefined; the mail.conf keyword of the others is the lower-case name
+        /// with '-' for '_'.
         /// </summary>
         public enum AuthenticationTypes
         {
             __Null,
+            NotDefined = __Null,
             Login,
             Plain,
             CRAM_MD5,
             DIGEST_MD5,
-            NotDefined,
             PlainOrCramMd5,
             PopBeforeSmtp,
             PopAfterSmtp,

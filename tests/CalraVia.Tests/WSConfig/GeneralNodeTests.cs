@@ -336,6 +336,10 @@ namespace CalraVia.Tests.WSConfig
             Assert.Equal(new object[] { EmailNotification.EnablingStates.Off, EmailNotification.EnablingStates.Off, string.Empty },
                 new object[] { mail.Tls, mail.StartTls, mail.TlsTrustFile });
             Assert.False(Editable(11));
+            // "(None)" chosen again is no authentication: no user, password or TLS.
+            Choose(6, 0);
+            Assert.Equal(EmailNotification.AuthenticationTypes.__Null, mail.AuthenticationType);
+            Assert.False(Editable(7));
 
             // Temperature-control diagnostics need the notification: disabling it turns them off.
             Choose(13, 1);
