@@ -340,10 +340,8 @@ namespace calravia.WSConfig.Configurator.Managers
                         _nodeCollection.Add(_automationNode = new WebPagesAutomationOmzNode());
                 if (GenericUtilities.CheckIfNodeEnabled("appliances"))
                     _nodeCollection.Add(_appliancesNode = new WebPagesAppliancesNode());
-                // The class for tempControl is chosen by the "automation" entity flag, not by a
-                // "tempControl" flag.
                 if (GenericUtilities.CheckIfNodeEnabled("tempControl"))
-                    if (GenericUtilities.CheckIfEntityEnabled("automation"))
+                    if (GenericUtilities.CheckIfEntityEnabled("tempControl"))
                         _nodeCollection.Add(_tempControlNode = new WebPagesTempControlNode());
                     else
                         _nodeCollection.Add(_tempControlNode = new WebPagesTempControlOmzNode());

@@ -27,8 +27,7 @@ namespace calravia.WSConfig.Configurator.Nodes
     private const string _name = "tempControlMain";
 
     /// <summary>
-    /// Hides the base _data field; the base methods still read their own field, which this class
-    /// never sets.
+    /// Hides the base _data field; InitNode sets the base's too, which the base's SetStatus reads.
     /// </summary>
     protected TempControlOmzNode _data;
     protected BTItemManager ItemManager { get; set;}
@@ -55,6 +54,7 @@ namespace calravia.WSConfig.Configurator.Nodes
     internal override void InitNode()
     {
       try {
+        base.InitNode();
         // The "as" cast gives null when the project does not hold a TempControlOmzNode, and
         // BuildNode then fails inside its catch.
         _data = AppHelper.GetProject().TempControl
@@ -255,8 +255,9 @@ namespace calravia.WSConfig.Configurator.Nodes
     private void _pageManager_SelectedIndexChanged(
       object sender, PageManagerEventArgs e)
     {
-      // Rebinds the grid to the items of the newly selected page.
-      _view.SetData(_data.Pages[PageManager.SelectedPageIndex].Items);
+      // Rebinds the grid to the items of the newly selected page; -1 means no tab is selected.
+      if (PageManager.SelectedPageIndex != -1)
+        _view.SetData(_data.Pages[PageManager.SelectedPageIndex].Items);
       _view.Draw(_nodeAtt.Label);
       UpdateItemManager();
     }
@@ -384,7 +385,7 @@ namespace calravia.WSConfig.Configurator.Nodes
         return _view.CheckValidity(validityCheckMode, out nodeStatus);
       } catch (Exception exception) {
         LogManager.
-          LogException(exception, "[WebPagesNode][DoCrossChecks]");
+          LogException(exception, "[WebPagesTempControlOmzNode][DoCrossChecks]");
         throw new BTException(1106);
       }
     }

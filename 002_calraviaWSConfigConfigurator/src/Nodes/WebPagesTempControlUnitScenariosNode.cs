@@ -227,7 +227,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                     // icon status update for parent node
                     ((WebPagesTempControlUnitNode)AppHelper.TreeManager.GetNodeFromName(_parentNodeName)).SetStatus();
                 }
-                catch
+                finally
                 { ((Janus.Windows.GridEX.GridEX)_view).AllowDelete = Janus.Windows.GridEX.InheritableBoolean.False; }
             }
         }

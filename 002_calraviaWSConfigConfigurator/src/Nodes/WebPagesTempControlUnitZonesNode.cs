@@ -197,7 +197,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                     ((WebPagesTempControlUnitNode)AppHelper.TreeManager.
                         GetNodeFromName(_parentNodeName)).SetStatus();
                 }
-                catch
+                finally
                 {
                     ((BTGridEx)_view).AllowDelete = InheritableBoolean.False;
                 }

@@ -2854,9 +2854,9 @@ namespace calravia.WSConfig.Configurator.Project {
 						}
 
 						if (child.SelectSingleNode("zone") != null) {
-							// Control unit ids start at 1 here, in document order, shared by both
-							// unit types.
-							ControlUnit99Zones controlUnit = new ControlUnit99Zones(++controlUnitCount);
+							// Control unit ids start at 0 here, as new units' ids do, in document
+							// order, shared by both unit types.
+							ControlUnit99Zones controlUnit = new ControlUnit99Zones(controlUnitCount++);
 							ControlUnits.Add(controlUnit);
 							foreach (XmlNode grandchild in child) {
 								if (grandchild.Name.Contains("mail_diag")) {
@@ -2903,7 +2903,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					if (ControlUnits.Exists(delegate(ControlUnit cu) { return cu is ControlUnit99Zones; }) == false) {
 
 						if (child.Name.Contains("termo_CU4Z")) {
-							ControlUnit4Zones controlUnit = new ControlUnit4Zones(++controlUnitCount);
+							ControlUnit4Zones controlUnit = new ControlUnit4Zones(controlUnitCount++);
 							ControlUnits.Add(controlUnit);
 							foreach (XmlNode grandchild in child) {
 								if (grandchild.Name.Contains("zones")) {
@@ -3302,7 +3302,7 @@ namespace calravia.WSConfig.Configurator.Project {
 
 		/// <summary>
 		/// This class lists INodeEntity again, so interface calls reach the Omz Parse. That Parse
-		/// writes mail_diag outside termo and pages of devices, not control units.
+		/// writes pages of devices, not control units.
 		/// </summary>
 		internal class TempControlOmzNode : TempControlNode, INodeEntity {
 			#region membri pubblici
@@ -3362,10 +3362,9 @@ namespace calravia.WSConfig.Configurator.Project {
 			public new String Parse() {
 				StringBuilder sb = new StringBuilder();
 
-				// In the Omz layout mail_diag is written before and outside the termo element,
-				// matching the Omz constructor, which reads it as a child of termo.
-				sb.AppendLine(space + "<mail_diag>" + TemperatureControlDiagnostics + "</mail_diag>");
+				// mail_diag is written as a child of termo, where the Omz constructor reads it.
 				sb.AppendLine(space + "<termo>");
+				sb.AppendLine(doubleSpace + "<mail_diag>" + TemperatureControlDiagnostics + "</mail_diag>");
 				foreach (TempControlInnerWebPage page in Pages) {
 					sb.AppendLine(doubleSpace + String.Format("<pagina{0}>", Pages.IndexOf(page) + 1));
 					if (page.Description != String.Empty) {
