@@ -155,6 +155,7 @@ namespace CalraVia.Tests.WSConfig
                 Assert.False(Button("+").Enabled);
                 Click("++");
                 Assert.False(Button("++").Enabled);
+                SelectRow(Grid(), 5);
                 Click("-");
                 SetCell(Grid(), 4, "Description", "Summer night");
                 Assert.Equal("Summer night", unit.Programs[4].Description);
@@ -165,6 +166,7 @@ namespace CalraVia.Tests.WSConfig
             refused = P.Run(() => SetCell(Grid(), 4, "Description", ""), UiProgram.Press(DialogResult.OK));
             Assert.Equal(new[] { Lang.genericText_message_descriptionNotValid }, refused);
             P.Run(() => SetCell(Grid(), 4, "Number", "3"));
+            P.Run(() => Assert.Equal(3, Project().ControlUnits[0].Programs[4].Number));
             P.Run(() => Click("--"), UiProgram.Press(DialogResult.Yes));
             P.Run(delegate
             {
@@ -192,6 +194,7 @@ namespace CalraVia.Tests.WSConfig
             List<string> refused = P.Run(() => SetCell(Grid(), 17, "Number", "1"), UiProgram.Press(DialogResult.OK));
             Assert.Equal(new[] { Lang.mainForm_message_addressAlreadyUsed }, refused);
             P.Run(() => SetCell(Grid(), 17, "Number", "16"));
+            P.Run(() => Assert.Equal(16, Project().ControlUnits[0].ScenarioPrograms[17].Number));
             P.Run(() => Click("--"), UiProgram.Press(DialogResult.Yes));
             P.Run(delegate
             {
@@ -293,6 +296,10 @@ namespace CalraVia.Tests.WSConfig
                 P.Run(delegate
                 {
                     Assert.Equal("Ground floor", OmzProject().Pages[0].Description);
+                    TempControl first = OmzProject().Pages[0].Items[0];
+                    SelectRow(Grid(), 0);
+                    Click("v");
+                    Assert.Same(first, OmzProject().Pages[0].Items[1]);
                     for (int i = 0; i < 6; i++) Click("+");
                     Assert.False(Button("+").Enabled);
                     Click("+P");
