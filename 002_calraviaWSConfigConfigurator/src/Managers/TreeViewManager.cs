@@ -422,8 +422,7 @@ namespace calravia.WSConfig.Configurator.Managers
             if (!_nodeCollection.Contains(child))
                 return;
             _nodeCollection.Remove(child);
-            // RemoveChildNode only removes from the TreeView's top-level Nodes collection, and it
-            // does nothing when the father is null.
+            // RemoveChildNode does nothing when the father is null.
             RemoveChildNode(father, child);
         }
 
@@ -709,7 +708,8 @@ namespace calravia.WSConfig.Configurator.Managers
             if (father == null)
                 return;
 
-            GetTreeView.Nodes.Remove(child.GetNodeAttributes().TreeNodeImpl);
+            // The node leaves its parent, wherever it hangs (Mono's Nodes.Remove looks at the top level only).
+            child.GetNodeAttributes().TreeNodeImpl.Remove();
         }
 
         internal void SafeSelectRootNode()

@@ -54,6 +54,7 @@ namespace CalraVia.Tests.WSConfig
                     Click("-");
                     Assert.Equal(3, units.Count);
                     Assert.Null(Tree("controlUnits.tempControlUnit3"));
+                    Assert.Equal(3, Tree("controlUnits").Nodes.Count);
                     Assert.True(Button("++").Enabled);
                     Click("-");
                     Click("-");
