@@ -19,6 +19,49 @@ namespace CalraVia.Tests
     {
         protected const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
+        /// <summary>
+        /// Starts the program on a UI thread of its own: start runs there (and keeps running its
+        /// message loop), and reached is asked on that thread, every 100 ms, whether the program has
+        /// come as far as the tests need. Throws with the message given, and what start threw, if it
+        /// has not within a minute.
+        /// </summary>
+        protected static void StartOnUiThread(Action start, Func<bool> reached, string notReached)
+        {
+            ManualResetEventSlim shown = new ManualResetEventSlim();
+            bool ready = false;
+            Exception failure = null;
+            Thread ui = new Thread(delegate ()
+            {
+                System.Windows.Forms.Timer poll = new System.Windows.Forms.Timer { Interval = 100 };
+                poll.Tick += delegate
+                {
+                    if (reached())
+                    {
+                        poll.Stop();
+                        ready = true;
+                        shown.Set();
+                    }
+                };
+                poll.Start();
+                try
+                {
+                    start();
+                }
+                catch (Exception ex)
+                {
+                    failure = ex;
+                }
+                shown.Set();
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.IsBackground = true;
+            ui.Start();
+            if (!shown.Wait(TimeSpan.FromSeconds(60)) || !ready)
+            {
+                throw new InvalidOperationException(notReached, failure);
+            }
+        }
+
         /// <summary>A control of the program's UI thread, that steps are posted to.</summary>
         protected abstract Control Target { get; }
 

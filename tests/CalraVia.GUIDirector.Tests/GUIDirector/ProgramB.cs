@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
-using System.Threading;
 using System.Windows.Forms;
 using CalraVia.GUIDirector;
 using CalraVia.GUIDirector.DataFlow;
@@ -61,43 +60,25 @@ namespace CalraVia.Tests.GUIDirector
                 "<ip>127.0.0.1</ip><hwVersion>1.0</hwVersion><fwVersion>3.0.0</fwVersion><account user='down' pwd='down-pwd'/><account user='up' pwd='up-pwd'/></device>");
             Environment.SetEnvironmentVariable(StubDevice.Setting, DeviceFolder);
             object[] before = Capture();
-            ManualResetEventSlim shown = new ManualResetEventSlim();
-            Exception failure = null;
-            Thread ui = new Thread(delegate ()
+            try
             {
-                System.Windows.Forms.Timer poll = new System.Windows.Forms.Timer { Interval = 100 };
-                poll.Tick += delegate
+                StartOnUiThread(() => typeof(ModuleCreator).Assembly.GetType("CalraVia.GUIDirector.SplashForm").GetMethod("Main", Private).Invoke(null, new object[] { new string[0] }), delegate
                 {
                     object master = Creator == null ? null : Field<object>("_guiMasterModule");
                     Form window = master == null ? null : (Form)master.GetType().GetMethod("GetGuiMasterForm").Invoke(master, null);
-                    if (window != null && window.Visible)
+                    if (window == null || !window.Visible)
                     {
-                        poll.Stop();
-                        Window = window;
-                        Shown = window.Text + ", devices: " + Devices.Count;
-                        shown.Set();
+                        return false;
                     }
-                };
-                poll.Start();
-                try
-                {
-                    typeof(ModuleCreator).Assembly.GetType("CalraVia.GUIDirector.SplashForm").GetMethod("Main", Private).Invoke(null, new object[] { new string[0] });
-                }
-                catch (Exception ex)
-                {
-                    failure = ex;
-                }
-                shown.Set();
-            });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.IsBackground = true;
-            ui.Start();
-            bool started = shown.Wait(TimeSpan.FromSeconds(60)) && Window != null;
-            _state = Capture();
-            Restore(before);
-            if (!started)
+                    Window = window;
+                    Shown = window.Text + ", devices: " + Devices.Count;
+                    return true;
+                }, "Program B did not reach its plant window");
+            }
+            finally
             {
-                throw new InvalidOperationException("Program B did not reach its plant window", failure);
+                _state = Capture();
+                Restore(before);
             }
         }
 

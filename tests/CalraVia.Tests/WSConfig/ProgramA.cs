@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using calravia.WSConfig;
 using calravia.WSConfig.Configurator;
@@ -43,42 +42,21 @@ namespace CalraVia.Tests.WSConfig
         private ProgramA()
         {
             PutBesideTheHost("appResources.dll");
-            ManualResetEventSlim shown = new ManualResetEventSlim();
-            Exception failure = null;
-            Thread ui = new Thread(delegate ()
+            StartOnUiThread(delegate
             {
                 _target = new Control();
-                _target.CreateControl();
                 IntPtr handle = _target.Handle;
-                System.Windows.Forms.Timer poll = new System.Windows.Forms.Timer { Interval = 100 };
-                poll.Tick += delegate
-                {
-                    if (AppHelper.AppStartMenuForm != null && AppHelper.AppStartMenuForm.Visible)
-                    {
-                        poll.Stop();
-                        Shown = AppHelper.AppStartMenuForm.Text + (AppHelper.AppMainForm.Visible ? " and the main form" : "");
-                        shown.Set();
-                    }
-                };
-                poll.Start();
-                try
-                {
-                    ReadAttributesAsMainDoes();
-                    Application.Run(new SplashForm(true));
-                }
-                catch (Exception ex)
-                {
-                    failure = ex;
-                    shown.Set();
-                }
-            });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.IsBackground = true;
-            ui.Start();
-            if (!shown.Wait(TimeSpan.FromSeconds(60)) || failure != null)
+                ReadAttributesAsMainDoes();
+                Application.Run(new SplashForm(true));
+            }, delegate
             {
-                throw new InvalidOperationException("Program A did not reach its start menu", failure);
-            }
+                if (AppHelper.AppStartMenuForm == null || !AppHelper.AppStartMenuForm.Visible)
+                {
+                    return false;
+                }
+                Shown = AppHelper.AppStartMenuForm.Text + (AppHelper.AppMainForm.Visible ? " and the main form" : "");
+                return true;
+            }, "Program A did not reach its start menu");
         }
 
         /// <summary>
