@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using calravia.WSConfig;
 using calravia.WSConfig.Configurator;
 using calravia.WSConfig.Configurator.Nodes;
+using calravia.WSConfig.Configurator.Resources.Languages;
 using calravia.WSConfig.Configurator.Utilities;
 using CalraVia.Configurators.WSConfig.NodeParser;
 using CalraVia.Core.Utils;
@@ -145,6 +146,16 @@ namespace CalraVia.Tests.WSConfig
                 }
             };
             Click("_new", answer, answer, answer);
+        }
+
+        /// <summary>Answers a dialog of one list (a number or item picker): the item chosen, then OK.</summary>
+        public static Action<Form> Choose(object item)
+        {
+            return dialog =>
+            {
+                All(dialog).OfType<ComboBox>().Single().SelectedItem = item;
+                All(dialog).OfType<Button>().Single(b => b.Text == Lang.genericText_ok).PerformClick();
+            };
         }
 
         /// <summary>The control and all the controls within it.</summary>

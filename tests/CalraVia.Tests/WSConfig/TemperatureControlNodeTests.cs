@@ -124,9 +124,9 @@ namespace CalraVia.Tests.WSConfig
                 Assert.Equal("05", Zones(1)[0].Address);
             });
             // Addresses 3..6 meet the other unit's 3 and 4; 9..12 are free.
-            refused = P.Run(() => ColumnButton(Grid(), 0, "Params"), Choose(3), UiProgram.Press(DialogResult.OK));
+            refused = P.Run(() => ColumnButton(Grid(), 0, "Params"), ProgramA.Choose(3), UiProgram.Press(DialogResult.OK));
             Assert.Equal(Lang.mainForm_message_addressAlreadyUsed, refused.Last());
-            P.Run(() => ColumnButton(Grid(), 0, "Params"), Choose(9));
+            P.Run(() => ColumnButton(Grid(), 0, "Params"), ProgramA.Choose(9));
             P.Run(() => P.Select("controlUnits.tempControlUnit0.zones"));
             P.Run(() => Click("--"), UiProgram.Press(DialogResult.Yes));
             P.Run(delegate
@@ -219,7 +219,7 @@ namespace CalraVia.Tests.WSConfig
                 SetCell(Grid(), 0, "Description", "Garage");
                 Assert.Equal("Garage", Project().NotControlledZones[0].Description);
             });
-            List<string> refused = P.Run(() => ColumnButton(Grid(), 0, "Params"), Choose(50), UiProgram.Press(DialogResult.OK));
+            List<string> refused = P.Run(() => ColumnButton(Grid(), 0, "Params"), ProgramA.Choose(50), UiProgram.Press(DialogResult.OK));
             Assert.Equal(Lang.mainForm_message_addressAlreadyUsed, refused.Last());
             // Every address used: a zone of the 99-zone unit finds none.
             P.Run(delegate
@@ -258,9 +258,9 @@ namespace CalraVia.Tests.WSConfig
                 SetCell(Grid(), 0, "Description", "Outside");
                 Assert.Equal("Outside", Project().ExternalProbesZones[0].Description);
             });
-            List<string> refused = P.Run(() => ColumnButton(Grid(), 0, "Params"), Choose(5), UiProgram.Press(DialogResult.OK));
+            List<string> refused = P.Run(() => ColumnButton(Grid(), 0, "Params"), ProgramA.Choose(5), UiProgram.Press(DialogResult.OK));
             Assert.Equal(Lang.mainForm_message_addressAlreadyUsed, refused.Last());
-            P.Run(() => ColumnButton(Grid(), 0, "Params"), Choose(9));
+            P.Run(() => ColumnButton(Grid(), 0, "Params"), ProgramA.Choose(9));
             P.Run(() => Assert.Equal("9", Project().ExternalProbesZones[0].Address));
         }
 
@@ -341,7 +341,7 @@ namespace CalraVia.Tests.WSConfig
                 P.Select("tempControlMain");
                 P.Run(delegate
                 {
-                    Assert.IsType<GenericPropertyGrid>(All(AppHelper.AppMainForm.dataArea).OfType<GenericPropertyGrid>().Single());
+                    Assert.IsType<GenericPropertyGrid>(ProgramA.All(AppHelper.AppMainForm.dataArea).OfType<GenericPropertyGrid>().Single());
                     P.Select("externalProbes");
                     Click("+");
                     Assert.True(Tree("tempControlMain").NodeFont.Bold);
@@ -368,23 +368,14 @@ namespace CalraVia.Tests.WSConfig
             return Project().GetControlUnitById(unit).Zones;
         }
 
-        private static IEnumerable<Control> All(Control parent)
-        {
-            foreach (Control child in parent.Controls)
-            {
-                yield return child;
-                foreach (Control grandChild in All(child)) yield return grandChild;
-            }
-        }
-
         private static GridEX Grid()
         {
-            return All(AppHelper.AppMainForm.dataArea).OfType<GridEX>().Single();
+            return ProgramA.All(AppHelper.AppMainForm.dataArea).OfType<GridEX>().Single();
         }
 
         private static Button Button(string text)
         {
-            return All(AppHelper.AppMainForm.dataArea).OfType<BTItemManager>().Single().Controls[0].Controls.OfType<Button>().Single(b => b.Text == text);
+            return ProgramA.All(AppHelper.AppMainForm.dataArea).OfType<BTItemManager>().Single().Controls[0].Controls.OfType<Button>().Single(b => b.Text == text);
         }
 
         /// <summary>A click on the item manager's button, which must be on.</summary>
@@ -433,30 +424,20 @@ namespace CalraVia.Tests.WSConfig
                 .Invoke(grid, new object[] { new ColumnActionEventArgs(grid.RootTable.Columns[column]) });
         }
 
-        /// <summary>Answers the number picker with the number and OK.</summary>
-        private static Action<Form> Choose(int value)
-        {
-            return form =>
-            {
-                All(form).OfType<ComboBox>().Single().SelectedItem = value;
-                All(form).OfType<Button>().Single(b => b.Text == Lang.genericText_ok).PerformClick();
-            };
-        }
-
         /// <summary>Answers the page-name dialog with the name and OK.</summary>
         private static Action<Form> Rename(string name)
         {
             return form =>
             {
-                All(form).OfType<TextBox>().Single().Text = name;
-                All(form).OfType<Button>().Single(b => b.Text == Lang.genericText_ok).PerformClick();
+                ProgramA.All(form).OfType<TextBox>().Single().Text = name;
+                ProgramA.All(form).OfType<Button>().Single(b => b.Text == Lang.genericText_ok).PerformClick();
             };
         }
 
         /// <summary>The e-mail notification grid's temperature diagnostics row set to off (0) or on (1).</summary>
         private static void SetDiagnostics(int index)
         {
-            VisualHint.SmartPropertyGrid.PropertyGrid grid = All(AppHelper.AppMainForm.dataArea).OfType<VisualHint.SmartPropertyGrid.PropertyGrid>().Single();
+            VisualHint.SmartPropertyGrid.PropertyGrid grid = ProgramA.All(AppHelper.AppMainForm.dataArea).OfType<VisualHint.SmartPropertyGrid.PropertyGrid>().Single();
             grid.SelectProperty(grid.FindProperty(13));
             ComboBox list = (ComboBox)grid.InPlaceControl;
             list.SelectedIndex = index;

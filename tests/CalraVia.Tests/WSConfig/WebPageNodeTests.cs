@@ -93,7 +93,7 @@ namespace CalraVia.Tests.WSConfig
             Assert.Equal(new[] { Lang.genericText_message_descriptionNotValid },
                 A.Run(() => Edit(grid, 1, "Description", "   "), UiProgram.Press(DialogResult.OK)));
             Assert.Equal("Night", ppt.Description);
-            A.Run(() => ClickCell(grid, 1, "Params"), Choose(42));
+            A.Run(() => ClickCell(grid, 1, "Params"), ProgramA.Choose(42));
             Assert.Equal("42", ppt.Number);
 
             for (int i = 1; i < 9; i++) Click(AddPage);
@@ -434,18 +434,13 @@ namespace CalraVia.Tests.WSConfig
         /// <summary>The on-screen item manager's button.</summary>
         private static Button Button(int index)
         {
-            BTItemManager manager = Descendants(AppHelper.AppMainForm).OfType<BTItemManager>().Single();
+            BTItemManager manager = ProgramA.All(AppHelper.AppMainForm).OfType<BTItemManager>().Single();
             return (Button)manager.Controls[0].Controls[index];
         }
 
         private static void Click(int index)
         {
             A.Run(() => Button(index).PerformClick());
-        }
-
-        private static IEnumerable<Control> Descendants(Control control)
-        {
-            return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
         }
 
         /// <summary>Clicks the button of a grid's cell, the row becoming the current one.</summary>
@@ -455,16 +450,6 @@ namespace CalraVia.Tests.WSConfig
             view.CurrentCell = view.Rows[row].Cells[column];
             typeof(GridEX).GetMethod("OnColumnButtonClick", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(grid, new object[] { new ColumnActionEventArgs(grid.RootTable.Columns[column]) });
-        }
-
-        /// <summary>Chooses the item of a dialog's list and presses its OK.</summary>
-        private static Action<Form> Choose(object item)
-        {
-            return dialog =>
-            {
-                ProgramA.All(dialog).OfType<ComboBox>().Single().SelectedItem = item;
-                ProgramA.All(dialog).OfType<Janus.Windows.EditControls.UIButton>().First(b => b.Text == Lang.genericText_ok).PerformClick();
-            };
         }
 
         /// <summary>Answers the actuator address plugin's dialog with the room (A) and point (PL).</summary>
