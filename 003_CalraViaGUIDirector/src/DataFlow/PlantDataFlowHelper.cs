@@ -387,8 +387,7 @@ namespace CalraVia.GUIDirector.DataFlow
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[PlantDataFlowHelper][OpenPlant]");
-                ClearEnvironment(true);
-                OnDevicesListChanged();
+                NewPlant();
                 throw ex as BTException ?? new BTException((int)ErrorCodes.PlantFileNotValid, Localize.GetString("err.unableOpenPlant"));
             }
             finally

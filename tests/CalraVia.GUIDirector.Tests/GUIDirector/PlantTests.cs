@@ -49,12 +49,21 @@ namespace CalraVia.Tests.GUIDirector
         [Fact]
         public void AFileThatIsNoPlantIsRefused()
         {
-            string file = Path.Combine(ProgramB.EmptyFolder(Path.Combine(Path.GetTempPath(), "programB-noplant")), "other.plz");
+            string folder = ProgramB.EmptyFolder(Path.Combine(Path.GetTempPath(), "programB-noplant"));
+            string file = Path.Combine(folder, "other.plz"), saved = Path.Combine(folder, "home.plz");
             File.WriteAllText(file, "no zip");
             _program.NewPlant();
+            _program.AddDevice("WebServer");
+            _program.Click("SavePlantAs", ProgramB.File(saved));
+            byte[] plant = File.ReadAllBytes(saved);
 
             Assert.Equal("The plant cannot be opened.", _program.Click("OpenPlant", ProgramB.File(file), ProgramB.Press(DialogResult.OK)).Last());
             Assert.Equal("New plant * - CalraVia_Plant", _program.Run(() => _program.Window.Text));
+
+            // As after a new plant: a save asks for the file, the plant's file stays as it was.
+            _program.Click("SavePlant", ProgramB.File(Path.Combine(folder, "new.plz")));
+            Assert.True(File.Exists(Path.Combine(folder, "new.plz")));
+            Assert.Equal(plant, File.ReadAllBytes(saved));
         }
     }
 }
