@@ -328,8 +328,8 @@ namespace CalraVia.Tests.WSConfig
             Assert.False(Editable(12));
             Choose(10, 1);
             Choose(11, 1);
-            Click(12, Fill("/tmp/none/ca.pem"));
-            Assert.Equal(new object[] { "mario", "segreto", EmailNotification.EnablingStates.On, EmailNotification.EnablingStates.On, "/tmp/none/ca.pem" },
+            Click(12, Fill("ca.pem"));
+            Assert.Equal(new object[] { "mario", "segreto", EmailNotification.EnablingStates.On, EmailNotification.EnablingStates.On, "ca.pem" },
                 new object[] { mail.User, mail.Password, mail.Tls, mail.StartTls, mail.TlsTrustFile });
             // TLS off takes STARTTLS and the trust file with it.
             Choose(10, 0);
