@@ -62,6 +62,14 @@ namespace calravia.WSConfig.Configurator
             dataArea.RowStyles.Add(new RowStyle(SizeType.Percent, 100f));
             dataArea.RowStyles.Add(new RowStyle(SizeType.AutoSize));
             dataArea.RowStyles.Add(new RowStyle(SizeType.AutoSize));
+            // Most nodes with an item manager draw a two-row view and the manager in the view's second row,
+            // where Mono lays it under the view: as .NET does, a control in a row the view spans goes below it.
+            dataArea.Layout += delegate
+            {
+                int below = dataArea.Controls.Count > 0 ? dataArea.GetRowSpan(dataArea.Controls[0]) : 0;
+                foreach (Control control in dataArea.Controls)
+                    if (dataArea.GetRow(control) > 0 && dataArea.GetRow(control) < below) dataArea.SetRow(control, below);
+            };
             SplitContainer split = new SplitContainer { Dock = DockStyle.Fill, FixedPanel = FixedPanel.Panel1 };
             split.Panel1.Controls.Add(treeView);
             split.Panel2.Controls.Add(dataArea);
