@@ -41,7 +41,8 @@ namespace CalraVia.GUI.CommonComponents.Grids.Misc
 
         public BTItemManager(VisibleButtons visibleButtons)
         {
-            FlowLayoutPanel panel = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false };
+            // As wide as its visible buttons.
+            FlowLayoutPanel panel = new FlowLayoutPanel { AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, WrapContents = false };
             for (int i = 0; i < _buttons.Length; i++)
             {
                 Button button = new Button { Text = Texts[i], Image = Images[i], ImageAlign = ContentAlignment.MiddleLeft, TextImageRelation = TextImageRelation.ImageBeforeText,
@@ -52,7 +53,8 @@ namespace CalraVia.GUI.CommonComponents.Grids.Misc
                 panel.Controls.Add(button);
             }
             Controls.Add(panel);
-            Height = 34;
+            AutoSize = true;
+            AutoSizeMode = AutoSizeMode.GrowAndShrink;
         }
 
         public event EventHandler AddClick, Add2Click, RemoveClick, RemoveAllClick, AddPageClick, RemovePageClick, RenamePageClick,
