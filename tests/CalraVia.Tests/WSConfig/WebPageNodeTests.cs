@@ -401,6 +401,46 @@ namespace CalraVia.Tests.WSConfig
             Assert.Same(zone, alarms[1]);
         }
 
+        [Fact]
+        public void EveryNodesItemManagerShowsAllItsButtonsBelowItsViewInsideTheDataArea()
+        {
+            // A 99-zone control unit brings its zones, programs and scenarios nodes.
+            A.NewProject("buttons");
+            A.Select("controlUnits");
+            Click(Add);
+            Assert.Equal(16, A.Run(ButtonsShowBelowTheView));
+            Omz("buttonsOmz");
+            Assert.Equal(12, A.Run(ButtonsShowBelowTheView));
+        }
+
+        /// <summary>
+        /// Selects every node of the tree in turn, as a click on it does; where the node shows an
+        /// item manager, each of its visible buttons must lie, on the screen, whole within the bar
+        /// and the data area and clear of the node's view (drawn at the top row). Returns the
+        /// number of item managers seen.
+        /// </summary>
+        private static int ButtonsShowBelowTheView()
+        {
+            TableLayoutPanel area = AppHelper.AppMainForm.dataArea;
+            Func<Control, System.Drawing.Rectangle> onScreen = c => c.RectangleToScreen(c.ClientRectangle);
+            int managers = 0;
+            foreach (BTTreeNode node in AppHelper.TreeManager.NodeCollection.ToList())
+            {
+                AppHelper.TreeManager.GetTreeView.SelectedNode = node.GetNodeAttributes().TreeNodeImpl;
+                BTItemManager manager = ProgramA.All(area).OfType<BTItemManager>().SingleOrDefault();
+                if (manager == null) continue;
+                managers++;
+                System.Drawing.Rectangle view = onScreen(area.Controls.Cast<Control>().Single(c => area.GetRow(c) == 0));
+                foreach (Button button in manager.Controls[0].Controls.OfType<Button>().Where(b => b.Visible))
+                {
+                    System.Drawing.Rectangle place = onScreen(button);
+                    Assert.True(onScreen(manager).Contains(place) && onScreen(area).Contains(place) && !view.IntersectsWith(place),
+                        node.GetNodeAttributes().Name + ": button " + button.Text + " at " + place + ", bar " + onScreen(manager) + ", view " + view + ", area " + onScreen(area));
+                }
+            }
+            return managers;
+        }
+
         /// <summary>
         /// A new project with the OMZ variants of the web pages, as an OMZ device's lists would
         /// have them: the entity flags of scenarios, lights, automation, temperature control,
