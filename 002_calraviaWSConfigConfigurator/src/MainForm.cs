@@ -47,14 +47,7 @@ namespace calravia.WSConfig.Configurator
             _requestInfo = Item(delegate { AppHelper.Controller.RequestDeviceInfoAction(this); });
             _tools = Menu(_download, _upload, _updateFrw, _requestInfo);
             _language = Menu();
-            foreach (CultureInfo culture in GenericUtilities.CultureList)
-            {
-                string code = culture.Name.Replace('-', '_');
-                ToolStripMenuItem item = Item(delegate { AppHelper.Controller.SetLanguage(code, this); SetText(); });
-                item.Tag = code;
-                item.Visible = GenericUtilities.CheckLanguageAvailability(code);
-                _language.DropDownItems.Add(item);
-            }
+            AddLanguageItems(_language.DropDownItems, this);
             _appInfo = Item(delegate { WSConfigurator.ShowAbout(this); });
             _info = Menu(_appInfo);
             _menu.Items.AddRange(new ToolStripItem[] { _file, _tools, _language, _info });
@@ -108,18 +101,39 @@ namespace calravia.WSConfig.Configurator
             _requestInfo.Text = Lang.mainForm_caption_requestInfo;
             _info.Text = Lang.mainForm_caption_info;
             _appInfo.Text = Lang.mainForm_caption_appInfo;
-            SetLanguageItems(_language);
+            _language.Text = Lang.mainForm_caption_language;
+            SetLanguageItems(_language.DropDownItems);
             if (TextChanged != null)
             {
                 TextChanged();
             }
         }
 
-        /// <summary>The language menu's captions, the current language checked.</summary>
-        internal static void SetLanguageItems(ToolStripDropDownItem language)
+        /// <summary>
+        /// The language items, one per culture of the list, shown where the application offers it:
+        /// a pick sets the language from the form and redraws the texts of both windows.
+        /// </summary>
+        internal static void AddLanguageItems(ToolStripItemCollection items, Form form)
         {
-            language.Text = Lang.mainForm_caption_language;
-            foreach (ToolStripMenuItem item in language.DropDownItems)
+            foreach (CultureInfo culture in GenericUtilities.CultureList)
+            {
+                string code = culture.Name.Replace('-', '_');
+                ToolStripMenuItem item = Item(delegate
+                {
+                    AppHelper.Controller.SetLanguage(code, form);
+                    AppHelper.AppMainForm.SetText();
+                    AppHelper.AppStartMenuForm.SetText();
+                });
+                item.Tag = code;
+                item.Visible = GenericUtilities.CheckLanguageAvailability(code);
+                items.Add(item);
+            }
+        }
+
+        /// <summary>The language items' captions, the current language checked.</summary>
+        internal static void SetLanguageItems(ToolStripItemCollection items)
+        {
+            foreach (ToolStripMenuItem item in items)
             {
                 string code = (string)item.Tag;
                 item.Text = GenericUtilities.GetLanguageNameFromCode(code.Replace('_', '-'));

@@ -1,5 +1,4 @@
 using System.Drawing;
-using System.Globalization;
 using System.Windows.Forms;
 using calravia.WSConfig.Configurator.Resources.Languages;
 using calravia.WSConfig.Configurator.Utilities;
@@ -16,7 +15,8 @@ namespace calravia.WSConfig.Configurator
     {
         private readonly UIButton _new = new UIButton(), _open = new UIButton(), _upload = new UIButton(),
             _updateFrw = new UIButton(), _requestInfo = new UIButton(), _language = new UIButton(), _exit = new UIButton();
-        private readonly ToolStripMenuItem _languageItems = new ToolStripMenuItem();
+        /// <summary>The language items, shown under the Language button (Mono shows no drop-down of an item on no menu).</summary>
+        private readonly ContextMenuStrip _languageMenu = new ContextMenuStrip();
 
         internal new event TextChangedEventHandler TextChanged;
 
@@ -45,20 +45,8 @@ namespace calravia.WSConfig.Configurator
             _updateFrw.Click += delegate { AppHelper.Controller.UpdateFirmwareAction(this, true); };
             _requestInfo.Click += delegate { AppHelper.Controller.RequestDeviceInfoAction(this); };
             _exit.Click += delegate { Close(); };
-            foreach (CultureInfo culture in GenericUtilities.CultureList)
-            {
-                string code = culture.Name.Replace('-', '_');
-                ToolStripMenuItem item = MainForm.Item(delegate
-                {
-                    AppHelper.Controller.SetLanguage(code, this);
-                    SetText();
-                    AppHelper.AppMainForm.SetText();
-                });
-                item.Tag = code;
-                item.Visible = GenericUtilities.CheckLanguageAvailability(code);
-                _languageItems.DropDownItems.Add(item);
-            }
-            _language.Click += delegate { _languageItems.DropDown.Show(_language, new Point(0, _language.Height)); };
+            MainForm.AddLanguageItems(_languageMenu.Items, this);
+            _language.Click += delegate { _languageMenu.Show(_language, new Point(0, _language.Height)); };
 
             GenericUtilities.ThemeParser.ApplyTheme(this);
         }
@@ -72,8 +60,8 @@ namespace calravia.WSConfig.Configurator
             _updateFrw.Text = Lang.mainForm_caption_updateFrw;
             _requestInfo.Text = Lang.mainForm_caption_requestInfo;
             _exit.Text = Lang.mainForm_caption_exit;
-            MainForm.SetLanguageItems(_languageItems);
-            _language.Text = _languageItems.Text;
+            _language.Text = Lang.mainForm_caption_language;
+            MainForm.SetLanguageItems(_languageMenu.Items);
             if (TextChanged != null)
             {
                 TextChanged();

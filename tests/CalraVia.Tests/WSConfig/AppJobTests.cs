@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using calravia.WSConfig.Common.StaticManagers;
+using calravia.WSConfig.Configurator;
 using calravia.WSConfig.Configurator.Nodes;
 using calravia.WSConfig.Configurator.Resources.Languages;
 using calravia.WSConfig.Configurator.Utilities;
@@ -50,6 +51,31 @@ namespace CalraVia.Tests.WSConfig
                 ChooseLanguage("en");
             }
             Assert.Equal("en", IniFileManager.GetLanguage());
+        }
+
+        [Fact]
+        public void LanguageFromTheStartMenuStoresItAndRedrawsTheStartMenu()
+        {
+            bool mainShown = _program.Run(() => AppHelper.AppMainForm.Visible);
+            _program.Run(delegate { AppHelper.AppMainForm.Hide(); AppHelper.AppStartMenuForm.Show(); });
+            ContextMenuStrip menu = (ContextMenuStrip)typeof(StartMenuForm).GetField("_languageMenu", Flags).GetValue(AppHelper.AppStartMenuForm);
+            Func<string, ToolStripMenuItem> item = code => menu.Items.Cast<ToolStripMenuItem>().Single(i => (string)i.Tag == code);
+            try
+            {
+                _program.Click("_language");
+                // The menu shows under the button and is drawn (a drop-down of an item on no menu was not).
+                Assert.True(_program.Run(() => { menu.Refresh(); return menu.Visible; }));
+                _program.Run(() => item("de").PerformClick());
+
+                Assert.Equal("de", IniFileManager.GetLanguage());
+                Assert.Equal(new[] { "de" }, _program.Run(() => menu.Items.Cast<ToolStripMenuItem>().Where(i => i.Checked).Select(i => (string)i.Tag).ToList()));
+                Assert.Equal(Lang.mainForm_caption_german, StatusBarLanguage());
+            }
+            finally
+            {
+                _program.Run(() => item("en").PerformClick());
+                _program.Run(delegate { AppHelper.AppStartMenuForm.Visible = !mainShown; AppHelper.AppMainForm.Visible = mainShown; });
+            }
         }
 
         [Fact]
