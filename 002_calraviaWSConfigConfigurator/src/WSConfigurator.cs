@@ -1,9 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using CalraVia.Core.Exceptions;
 using CalraVia.Core.Resources;
+using CalraVia.Core.Utils;
 using CalraVia.GUI.Template.v2;
 using calravia.WSConfig.Common.StaticManagers;
 using calravia.WSConfig.Configurator.Resources.Languages;
@@ -38,6 +41,17 @@ namespace calravia.WSConfig.Configurator
                 Application.ThreadException += ExceptionManager.ThreadExceptionHandler;
 
                 GenericUtilities.InitApplication();
+                // The folders made, a Messages folder with no message (a new user's) gets the one
+                // shipped in appResources.dll: the message window offers the folder's messages and
+                // copies the first for a new one.
+                string messages = AppFolderManager.GetFolder(FolderTypes.configMessages);
+                if (Directory.GetFiles(messages).Length == 0)
+                {
+                    using (Stream wav = Assembly.LoadFile(Path.Combine(Application.StartupPath, AppAttributes.ResourcesDllName)).GetManifestResourceStream("messaggio.wav"))
+                    {
+                        BTUtil.Copy(wav, Path.Combine(messages, "messaggio.wav"));
+                    }
+                }
                 AppHelper.AppStartMenuForm.Show();
                 return 0;
             }

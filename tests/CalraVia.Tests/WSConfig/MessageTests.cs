@@ -26,14 +26,13 @@ namespace CalraVia.Tests.WSConfig
         private readonly ProgramA _program = ProgramA.Instance;
 
         [Fact]
-        public void NewMessageIsACopyOfTheFirstADuplicateNameIsRefusedAndRemoveDeletesTheFile()
+        public void NewMessageIsACopyOfTheShippedOneADuplicateNameIsRefusedAndRemoveDeletesTheFile()
         {
             _program.NewProject("Segreteria");
+            // The program started with an empty Messages folder (a new user's, see ProgramA).
             string messages = AppFolderManager.GetFolder(FolderTypes.configMessages);
-            string greeting = Path.Combine(messages, "greeting.wav");
-            File.WriteAllBytes(greeting, new byte[] { 82, 73, 70, 70, 36, 0, 0, 0, 87, 65, 86, 69 });
+            string shipped = Path.Combine(messages, "messaggio.wav");
             string hello = Path.Combine(messages, "hello.wav");
-            File.Delete(hello);
             bool created = false;
             string chosen = null;
             Action<Form> name = dialog =>
@@ -48,13 +47,14 @@ namespace CalraVia.Tests.WSConfig
             };
             List<string> texts = _program.Run(delegate
             {
-                MessageForm form = new MessageForm("greeting.wav");
+                MessageForm form = new MessageForm(AppHelper.GetProject().AnswerService.Message);
                 form.ShowDialog();
                 chosen = form.MessageName;
             }, dialog =>
             {
                 Button("uiButtonNew", dialog).PerformClick();
-                created = File.Exists(hello) && ((UIComboBox)Field("uiComboBoxMessages", dialog)).SelectedItem.Text == "hello.wav";
+                created = File.Exists(hello) && File.ReadAllBytes(hello).SequenceEqual(File.ReadAllBytes(shipped))
+                          && ((UIComboBox)Field("uiComboBoxMessages", dialog)).SelectedItem.Text == "hello.wav";
                 Button("uiButtonNew", dialog).PerformClick();
                 Button("uiButtonRemove", dialog).PerformClick();
                 Button("uiButtonOK", dialog).PerformClick();
@@ -63,8 +63,8 @@ namespace CalraVia.Tests.WSConfig
             Assert.True(created);
             Assert.Equal(Lang.mainForm_message_messageAlreadyUsed, texts[3]);
             Assert.False(File.Exists(hello));
-            Assert.True(File.Exists(greeting));
-            Assert.True(File.Exists(Path.Combine(messages, chosen)));
+            Assert.Equal(new[] { shipped }, Directory.GetFiles(messages));
+            Assert.Equal("messaggio.wav", chosen);
         }
 
         private static object Field(string name, Form dialog)

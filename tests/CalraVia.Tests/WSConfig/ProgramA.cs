@@ -48,6 +48,9 @@ namespace CalraVia.Tests.WSConfig
                 _target = new Control();
                 IntPtr handle = _target.Handle;
                 ReadAttributesAsMainDoes();
+                // A new user's Messages folder, empty: the start puts the shipped message there.
+                EmptyFolder(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
+                                         calravia.WSConfig.AppAttributes.Brand, calravia.WSConfig.AppAttributes.SoftwareNameWithVersion, "Messages"));
                 Application.Run(new SplashForm(true));
             }, delegate
             {
