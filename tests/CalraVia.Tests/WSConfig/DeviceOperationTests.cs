@@ -48,9 +48,11 @@ namespace CalraVia.Tests.WSConfig
         public void DownloadSendsTheProjectInConfZipAndTheEmailExtraToTheDevice()
         {
             _program.NewProject("Kitchen");
+            List<string> shown = new List<string>();
 
-            _program.Click("_download", UiProgram.Leave);
+            _program.Click("_download", Wizard(shown, null));
 
+            Assert.Equal("The configuration has been sent to the device.", shown.Single());
             string conf = UiProgram.EmptyFolder(Path.Combine(_device, "conf"));
             BTUtil.UnzipAll(Path.Combine(_device, "files", "conf.zip"), AppAttributes.DefaultPwd, conf);
             Assert.Equal("Kitchen", Xml(Path.Combine(conf, AppAttributes.ConfXml), "configuratore/setup/generale/nome"));
@@ -63,12 +65,14 @@ namespace CalraVia.Tests.WSConfig
         public void UploadFromTheStartMenuOpensTheDeviceConfigurationAsAnUnnamedModifiedProject()
         {
             _program.NewProject("Kitchen");
-            _program.Click("_download", UiProgram.Leave);
+            List<string> shown = new List<string>();
+            _program.Click("_download", Wizard(shown, null));
             _program.Run(() => AppHelper.GetProject().ProjectName = "Hall");
             StartMenu();
 
-            _program.Click("_upload", UiProgram.Leave, UiProgram.Leave);
+            _program.Click("_upload", Wizard(shown, null), UiProgram.Leave);
 
+            Assert.Equal("The configuration has been received from the device.", shown[1]);
             Assert.True(_program.Run(() => AppHelper.AppMainForm.Visible && !AppHelper.AppStartMenuForm.Visible));
             Assert.Equal("Kitchen", _program.Run(() => AppHelper.GetProject().ProjectName));
             Assert.Equal(Lang.genericText_projectNotSaved, _program.Run(() => AppHelper.AppMainForm.uiStatusBar.Panels["FileName"].Text));
@@ -145,9 +149,10 @@ namespace CalraVia.Tests.WSConfig
             Assert.False(Directory.Exists(Path.Combine(_device, "files")));
 
             GlobalProperties.SetCheckMode(CheckModes.Service);
-            _program.Click("_download", UiProgram.Leave);
+            _program.Click("_download", Wizard(shown, null));
 
-            Assert.Equal(Enumerable.Repeat("The operation failed: A configuration file cannot be downloaded over Ethernet.", 2), shown);
+            Assert.Equal(Enumerable.Repeat("The operation failed: A configuration file cannot be downloaded over Ethernet.", 2)
+                         .Concat(new[] { "The configuration has been sent to the device." }), shown);
             Assert.True(File.Exists(Path.Combine(_device, "files", "conf.zip")));
         }
 
@@ -172,7 +177,7 @@ namespace CalraVia.Tests.WSConfig
 
         /// <summary>
         /// Answers the wizard: with a firmware file, chooses it and starts; keeps the message the
-        /// window shows at the end and closes it (one that completed a transfer closes itself).
+        /// window shows at the end and closes it with its Close button.
         /// </summary>
         private static Action<Form> Wizard(List<string> shown, string firmware)
         {
@@ -184,7 +189,7 @@ namespace CalraVia.Tests.WSConfig
                     ((Button)dialog.Controls["startButton"]).PerformClick();
                 }
                 shown.Add(dialog.Controls["messageLabel"].Text);
-                dialog.Close();
+                ((Button)dialog.Controls["closeButton"]).PerformClick();
             };
         }
 
