@@ -58,6 +58,11 @@ namespace CalraVia.Tests.WSConfig
         {
             bool mainShown = _program.Run(() => AppHelper.AppMainForm.Visible);
             _program.Run(delegate { AppHelper.AppMainForm.Hide(); AppHelper.AppStartMenuForm.Show(); });
+            // The start menu active, as the user finds it (its activation closes a menu shown before it).
+            for (DateTime limit = DateTime.Now.AddSeconds(10); _program.Run(() => Form.ActiveForm) != AppHelper.AppStartMenuForm && DateTime.Now < limit;)
+            {
+                Thread.Sleep(100);
+            }
             ContextMenuStrip menu = (ContextMenuStrip)typeof(StartMenuForm).GetField("_languageMenu", Flags).GetValue(AppHelper.AppStartMenuForm);
             Func<string, ToolStripMenuItem> item = code => menu.Items.Cast<ToolStripMenuItem>().Single(i => (string)i.Tag == code);
             try
