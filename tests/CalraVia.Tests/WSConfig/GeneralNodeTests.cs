@@ -134,7 +134,9 @@ namespace CalraVia.Tests.WSConfig
             Assert.Equal(new[] { "mario", "segreto", "capo1", "capo12", "4321" },
                 new[] { Project.Users.UserLogin, Project.Users.UserPassword, Project.Users.AdministratorLogin, Project.Users.AdministratorPassword, Project.PasswordOpen.Open });
             // Logins and passwords of 5 to 10 letters or digits; an open password of 4 digits at least.
-            Assert.Equal(Lang.validator_message_errorDescriptionLenghtFormat(5, 10), Refused(1, "abc"));
+            string lengths = Refused(1, "abc");
+            Assert.Equal(Lang.validator_message_errorDescriptionLenghtFormat(5, 10), lengths);
+            Assert.Matches(@"\b5\b.*\b10\b", lengths);
             Assert.Equal(Lang.validator_message_errorOpenPassword, Refused(6, "123"));
 
             // Safe camera: its password is asked for once enabled, and an empty one is refused.
