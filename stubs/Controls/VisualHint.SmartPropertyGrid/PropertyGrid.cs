@@ -343,6 +343,8 @@ namespace VisualHint.SmartPropertyGrid
                     else
                         text = new TextBox { UseSystemPasswordChar = property.Feel.Name == "editpwd" || property.Look is PropertyPasswordLook };
                     text.BorderStyle = BorderStyle.None;
+                    // Enter is the editor's: the grid under it would take it for its own move.
+                    text.PreviewKeyDown += (s, e) => e.IsInputKey |= e.KeyCode == Keys.Enter;
                     text.KeyDown += (s, e) =>
                     {
                         if (e.KeyCode == Keys.Enter) Commit(property, text.Text);
@@ -413,6 +415,8 @@ namespace VisualHint.SmartPropertyGrid
             Control editor = _editor;
             _editor = null;
             _edited = null;
+            // The keyboard stays in the grid: Mono leaves it nowhere when the focused editor goes.
+            if (editor.ContainsFocus) _view.Focus();
             _view.Controls.Remove(editor);
             editor.Dispose();
         }

@@ -109,10 +109,14 @@ namespace CalraVia.Tests.WSConfig
         {
             _program.NewProject("identifier");
             _program.Select("univocalIdentifier");
-            Type(1, "042");
+            // Enter takes the value typed, or refuses it with a message that names both limits.
+            Keys(1, "042", "{ENTER}");
             Assert.Equal("42", Project.KeyObjects.GatewayIdentifier);
-            Assert.Equal(Lang.validator_message_errorFormalAddressFormat("0", "10000"), Refused(1, "10001"));
+            PropertyValidatorBase.Message = null;
+            Keys(1, "10001", "{ENTER}");
             Assert.Equal("42", Project.KeyObjects.GatewayIdentifier);
+            Assert.Equal(Lang.validator_message_errorFormalAddressFormat("0", "10000"), PropertyValidatorBase.Message);
+            Assert.Matches(@"\b0\b.*\b10000\b", PropertyValidatorBase.Message);
 
             // Two digits at most.
             _program.Select("address");
@@ -126,7 +130,9 @@ namespace CalraVia.Tests.WSConfig
             _program.NewProject("authentication");
             _program.Select("authentication");
 
-            Type(1, "mario");
+            // A value taken redraws the grid: the keyboard stays in the data area.
+            Keys(1, "mario", "{ENTER}");
+            Assert.True(_program.Run(() => AppHelper.AppMainForm.dataArea.ContainsFocus));
             Type(2, "segreto");
             Type(3, "capo1");
             Type(4, "capo12");
@@ -402,6 +408,25 @@ namespace CalraVia.Tests.WSConfig
                 Edit(id).Text = text;
                 Grid.SelectProperty(Grid.RootEnum);
             }, answers);
+        }
+
+        /// <summary>
+        /// Types into a property's editor as the user does: a click in it, its text selected, the
+        /// text, then each key (as "{ENTER}"). The keys go through the program's message loop, as
+        /// a user's do (SendWait's own loop skips the grid's key handling); of the two steps
+        /// queued behind them, the first ends once the keys are taken, the second once the
+        /// characters they post are.
+        /// </summary>
+        private void Keys(int id, string text, params string[] keys)
+        {
+            Control editor = _program.Run(() => Edit(id));
+            _program.Run(() => editor.Focus());
+            foreach (string stroke in new[] { "{HOME}+{END}" + text }.Concat(keys))
+            {
+                _program.Run(() => SendKeys.Send(stroke));
+                _program.Run(() => { });
+                _program.Run(() => { });
+            }
         }
 
         /// <summary>Types a value the row's validator refuses; the property keeps its value. Returns the message.</summary>
