@@ -95,7 +95,8 @@ namespace calravia.WSConfig.Configurator
 
         protected override void OnKeyPress(KeyPressEventArgs e)
         {
-            if (e.KeyChar == '\r' && uiButtonOK.Enabled)
+            // IsValid, not OK's state: a number field takes its typed text when it is read.
+            if (e.KeyChar == '\r' && IsValid())
             {
                 e.Handled = true;
                 uiButtonOK.PerformClick();

@@ -18,8 +18,8 @@ namespace calravia.WSConfig.Configurator
             for (int i = 0; i < 4; i++)
             {
                 FlowLayoutPanel row = new FlowLayoutPanel { AutoSize = true, WrapContents = false };
-                _from[i] = new NumericUpDown { Maximum = 255, Width = 60 };
-                _to[i] = new NumericUpDown { Maximum = 255, Width = 60 };
+                _from[i] = new Number { Maximum = 255, Width = 60 };
+                _to[i] = new Number { Maximum = 255, Width = 60 };
                 row.Controls.AddRange(new Control[] { _from[i], new Label { Text = "-", AutoSize = true, Anchor = AnchorStyles.Left }, _to[i] });
                 AddField((i + 1) + ".", row);
                 _from[i].ValueChanged += UpdateOK;
@@ -62,6 +62,21 @@ namespace calravia.WSConfig.Configurator
                 }
             }
             return true;
+        }
+
+        /// <summary>
+        /// A number field whose next edit counts after it has written its own text. Mono's
+        /// NumericUpDown leaves ChangingText set when that text is unchanged (when it is made, and
+        /// after each edit it takes), and then takes the next change, the user's, for its own: a
+        /// number typed in one stroke over a field's text was shown but never became its value.
+        /// </summary>
+        private sealed class Number : NumericUpDown
+        {
+            protected override void UpdateEditText()
+            {
+                base.UpdateEditText();
+                ChangingText = false;
+            }
         }
     }
 }

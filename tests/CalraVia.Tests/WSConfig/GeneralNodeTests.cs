@@ -195,6 +195,19 @@ namespace CalraVia.Tests.WSConfig
             Assert.True(forwards);
             Assert.Equal("192.168.1.10-20", Project.IpEnabling[1]);
             Assert.Equal("192.168.1.10-20", Shown(IPEnablingPropertyGrid.BitRangeValue + 1));
+            // Typed, each number in one stroke over the field's: 5-3 is refused by Enter, 1-1 kept.
+            bool refused = false;
+            Click(IPEnablingPropertyGrid.BitRangeValue + 2, form =>
+            {
+                NumericUpDown[] numbers = ProgramA.All(form).OfType<NumericUpDown>().ToArray();
+                Keys(numbers[4], "5");
+                Keys(numbers[5], "3", "{ENTER}");
+                refused = form.Visible;
+                Keys(numbers[4], "1");
+                Keys(numbers[5], "1", "{ENTER}");
+            });
+            Assert.True(refused);
+            Assert.Equal("1-255.0-255.1.1-254", Project.IpEnabling[2]);
 
             // Removing the first range leaves the edited one first and lets a range be added again.
             _program.Run(() =>
@@ -427,6 +440,14 @@ namespace CalraVia.Tests.WSConfig
                 _program.Run(() => { });
                 _program.Run(() => { });
             }
+        }
+
+        /// <summary>Types into a dialog's field: focused, its text selected, the text, then each key once the text is in.</summary>
+        private static void Keys(Control control, string text, params string[] keys)
+        {
+            control.Focus();
+            SendKeys.SendWait("{HOME}+{END}" + text);
+            foreach (string key in keys) SendKeys.SendWait(key);
         }
 
         /// <summary>Types a value the row's validator refuses; the property keeps its value. Returns the message.</summary>
