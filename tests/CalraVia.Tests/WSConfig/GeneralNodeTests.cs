@@ -109,10 +109,14 @@ namespace CalraVia.Tests.WSConfig
         {
             _program.NewProject("identifier");
             _program.Select("univocalIdentifier");
-            Type(1, "042");
+            // Enter takes the value typed, or refuses it with a message that names both limits.
+            Keys(1, "042", "{ENTER}");
             Assert.Equal("42", Project.KeyObjects.GatewayIdentifier);
-            Assert.Equal(Lang.validator_message_errorFormalAddressFormat("0", "10000"), Refused(1, "10001"));
+            PropertyValidatorBase.Message = null;
+            Keys(1, "10001", "{ENTER}");
             Assert.Equal("42", Project.KeyObjects.GatewayIdentifier);
+            Assert.Equal(Lang.validator_message_errorFormalAddressFormat("0", "10000"), PropertyValidatorBase.Message);
+            Assert.Matches(@"\b0\b.*\b10000\b", PropertyValidatorBase.Message);
 
             // Two digits at most.
             _program.Select("address");
@@ -126,7 +130,9 @@ namespace CalraVia.Tests.WSConfig
             _program.NewProject("authentication");
             _program.Select("authentication");
 
-            Type(1, "mario");
+            // A value taken redraws the grid: the keyboard stays in the data area.
+            Keys(1, "mario", "{ENTER}");
+            Assert.True(_program.Run(() => AppHelper.AppMainForm.dataArea.ContainsFocus));
             Type(2, "segreto");
             Type(3, "capo1");
             Type(4, "capo12");
@@ -134,7 +140,9 @@ namespace CalraVia.Tests.WSConfig
             Assert.Equal(new[] { "mario", "segreto", "capo1", "capo12", "4321" },
                 new[] { Project.Users.UserLogin, Project.Users.UserPassword, Project.Users.AdministratorLogin, Project.Users.AdministratorPassword, Project.PasswordOpen.Open });
             // Logins and passwords of 5 to 10 letters or digits; an open password of 4 digits at least.
-            Assert.Equal(Lang.validator_message_errorDescriptionLenghtFormat(5, 10), Refused(1, "abc"));
+            string lengths = Refused(1, "abc");
+            Assert.Equal(Lang.validator_message_errorDescriptionLenghtFormat(5, 10), lengths);
+            Assert.Matches(@"\b5\b.*\b10\b", lengths);
             Assert.Equal(Lang.validator_message_errorOpenPassword, Refused(6, "123"));
 
             // Safe camera: its password is asked for once enabled, and an empty one is refused.
@@ -187,6 +195,19 @@ namespace CalraVia.Tests.WSConfig
             Assert.True(forwards);
             Assert.Equal("192.168.1.10-20", Project.IpEnabling[1]);
             Assert.Equal("192.168.1.10-20", Shown(IPEnablingPropertyGrid.BitRangeValue + 1));
+            // Typed, each number in one stroke over the field's: 5-3 is refused by Enter, 1-1 kept.
+            bool refused = false;
+            Click(IPEnablingPropertyGrid.BitRangeValue + 2, form =>
+            {
+                NumericUpDown[] numbers = ProgramA.All(form).OfType<NumericUpDown>().ToArray();
+                Keys(numbers[4], "5");
+                Keys(numbers[5], "3", "{ENTER}");
+                refused = form.Visible;
+                Keys(numbers[4], "1");
+                Keys(numbers[5], "1", "{ENTER}");
+            });
+            Assert.True(refused);
+            Assert.Equal("1-255.0-255.1.1-254", Project.IpEnabling[2]);
 
             // Removing the first range leaves the edited one first and lets a range be added again.
             _program.Run(() =>
@@ -400,6 +421,33 @@ namespace CalraVia.Tests.WSConfig
                 Edit(id).Text = text;
                 Grid.SelectProperty(Grid.RootEnum);
             }, answers);
+        }
+
+        /// <summary>
+        /// Types into a property's editor as the user does: a click in it, its text selected, the
+        /// text, then each key (as "{ENTER}"). The keys go through the program's message loop, as
+        /// a user's do (SendWait's own loop skips the grid's key handling); of the two steps
+        /// queued behind them, the first ends once the keys are taken, the second once the
+        /// characters they post are.
+        /// </summary>
+        private void Keys(int id, string text, params string[] keys)
+        {
+            Control editor = _program.Run(() => Edit(id));
+            _program.Run(() => editor.Focus());
+            foreach (string stroke in new[] { "{HOME}+{END}" + text }.Concat(keys))
+            {
+                _program.Run(() => SendKeys.Send(stroke));
+                _program.Run(() => { });
+                _program.Run(() => { });
+            }
+        }
+
+        /// <summary>Types into a dialog's field: focused, its text selected, the text, then each key once the text is in.</summary>
+        private static void Keys(Control control, string text, params string[] keys)
+        {
+            control.Focus();
+            SendKeys.SendWait("{HOME}+{END}" + text);
+            foreach (string key in keys) SendKeys.SendWait(key);
         }
 
         /// <summary>Types a value the row's validator refuses; the property keeps its value. Returns the message.</summary>
