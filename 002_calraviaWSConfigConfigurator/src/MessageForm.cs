@@ -65,8 +65,9 @@ namespace calravia.WSConfig.Configurator
             this.InitCombo();
             _recordState = RecordStates.StandBy;
             this.UpdateButtons();
-            // Set after InitializeComponent, so this size overrides the designer's client size.
-            this.Size = new System.Drawing.Size(425, 335);
+            // Set after InitializeComponent, so this size overrides the designer's client size;
+            // in the designer's units (its font's 6x13), scaled by the font as its controls are.
+            this.Size = new System.Drawing.Size((int)(425 * CurrentAutoScaleDimensions.Width / 6F), (int)(335 * CurrentAutoScaleDimensions.Height / 13F));
             calravia.WSConfig.Configurator.Utilities.GenericUtilities.ThemeParser.ApplyTheme(this);
         }
         #endregion

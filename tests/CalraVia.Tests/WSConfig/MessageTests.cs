@@ -33,7 +33,7 @@ namespace CalraVia.Tests.WSConfig
             string messages = AppFolderManager.GetFolder(FolderTypes.configMessages);
             string shipped = Path.Combine(messages, "messaggio.wav");
             string hello = Path.Combine(messages, "hello.wav");
-            bool created = false;
+            bool created = false, reachable = true;
             string chosen = null;
             Action<Form> name = dialog =>
             {
@@ -52,7 +52,13 @@ namespace CalraVia.Tests.WSConfig
                 chosen = form.MessageName;
             }, dialog =>
             {
-                Button("uiButtonNew", dialog).PerformClick();
+                // New lies whole inside every container that shows it, within the mouse's reach.
+                Button create = Button("uiButtonNew", dialog);
+                for (Control shown = create.Parent; shown != null; shown = shown.Parent)
+                {
+                    reachable &= shown.RectangleToScreen(shown.ClientRectangle).Contains(create.RectangleToScreen(create.ClientRectangle));
+                }
+                create.PerformClick();
                 created = File.Exists(hello) && File.ReadAllBytes(hello).SequenceEqual(File.ReadAllBytes(shipped))
                           && ((UIComboBox)Field("uiComboBoxMessages", dialog)).SelectedItem.Text == "hello.wav";
                 Button("uiButtonNew", dialog).PerformClick();
@@ -60,6 +66,7 @@ namespace CalraVia.Tests.WSConfig
                 Button("uiButtonOK", dialog).PerformClick();
             }, name, name, UiProgram.Press(DialogResult.OK));
 
+            Assert.True(reachable);
             Assert.True(created);
             Assert.Equal(Lang.mainForm_message_messageAlreadyUsed, texts[3]);
             Assert.False(File.Exists(hello));
