@@ -33,6 +33,7 @@ namespace Janus.Windows.GridEX
         private int _loading;
         private bool _onButton;
         private bool _rowEdited;
+        private int _rebuilds;
         private Point _hover = new Point(-1, -1);
 
         public GridEX()
@@ -233,6 +234,18 @@ namespace Janus.Windows.GridEX
             return bounds;
         }
 
+        /// <summary>Enter ends an edit; if the edit's handlers drew the rows again, the view's own move to the next row (of the old rows) is stopped.</summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            if (keyData == Keys.Enter && _view.IsCurrentCellInEditMode)
+            {
+                int rebuilds = _rebuilds;
+                _view.EndEdit();
+                if (rebuilds != _rebuilds) return true;
+            }
+            return base.ProcessCmdKey(ref msg, keyData);
+        }
+
         protected virtual void OnFormattingRow(RowLoadEventArgs e)
         {
         }
@@ -405,6 +418,7 @@ namespace Janus.Windows.GridEX
 
         private void RebuildRows()
         {
+            _rebuilds++;
             StopEdit();
             _loading++;
             try

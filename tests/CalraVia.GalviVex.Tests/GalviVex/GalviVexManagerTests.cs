@@ -129,13 +129,18 @@ namespace CalraVia.Tests.GalviVex
                 Raise(list, "OnSelectionChangeCommitted", EventArgs.Empty);
             }
 
+            /// <summary>Clicks a cell, types a text and presses Enter, the key going to the cell's editor as from the keyboard.</summary>
             internal void EditCell(int row, int column, string text)
             {
                 DataGridView view = Find<DataGridView>(Grid).First();
+                System.Drawing.Rectangle cell = view.GetCellDisplayRectangle(column, row, false);
+                Cursor.Position = view.PointToScreen(new System.Drawing.Point(cell.X + cell.Width / 2, cell.Y + cell.Height / 2));
                 view.CurrentCell = view.Rows[row].Cells[column];
                 view.BeginEdit(true);
-                view.EditingControl.Text = text;
-                view.EndEdit();
+                Control editor = view.EditingControl;
+                editor.Text = text;
+                Message key = Message.Create(editor.Handle, 0x100, (IntPtr)Keys.Enter, IntPtr.Zero);
+                editor.PreProcessMessage(ref key);
                 Application.DoEvents();
             }
 
