@@ -44,11 +44,12 @@ namespace DevComponents.DotNetBar
 
     /// <summary>
     /// Shows a control's tooltip when the mouse rests on it while Enabled, and at a given point on
-    /// ShowTooltip for TooltipDuration seconds.
+    /// ShowTooltip for TooltipDuration seconds, whether Enabled or not.
     /// </summary>
     public class SuperTooltip : Component
     {
         private readonly ToolTip _tip = new ToolTip();
+        private readonly ToolTip _shown = new ToolTip();
         private bool _enabled = true;
         private Control _control;
         private SuperTooltipInfo _info;
@@ -89,7 +90,7 @@ namespace DevComponents.DotNetBar
         {
             if (_info == null || control != _control) return;
             Point at = PositionBelowControl ? new Point(0, control.Height) : control.PointToClient(screenPoint);
-            _tip.Show(_info.Text, control, at, TooltipDuration * 1000);
+            _shown.Show(_info.Text, control, at, TooltipDuration * 1000);
         }
 
         private void Hover()
@@ -99,7 +100,11 @@ namespace DevComponents.DotNetBar
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing) _tip.Dispose();
+            if (disposing)
+            {
+                _tip.Dispose();
+                _shown.Dispose();
+            }
             base.Dispose(disposing);
         }
     }

@@ -1,9 +1,11 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml;
 using CalraVia.Core.Exceptions;
@@ -37,7 +39,7 @@ namespace CalraVia.Tests.GalviVex
     </parameters></node>
   <node id='2'><style><view mode='grd'/><editing isItemManagerVisible='true' allowAddOrRemoveItem='true'><tabPages allowRename='true'/></editing></style>
     <parameters dataSource='prj/zones'><entity id='zone' tag='Zones'>
-      <col key='COL1' colName='Name' leaf='name' widthType='auto'><default>Zone</default></col>
+      <col key='COL1' colName='Name' leaf='name' widthType='auto' regExp='^.{{0,8}}$' regExpMsg='at most 8 characters'><default>Zone</default></col>
       <col key='COL2' colName='Kind' type='Int' leaf='kind' widthType='auto'><default>0</default></col>
       <col key='COL3' colName='Extra' leaf='x/y/x/z' widthType='auto'><default>d</default></col>
     </entity></parameters></node>
@@ -327,6 +329,34 @@ namespace CalraVia.Tests.GalviVex
                 Assert.Equal("home", host.Xml("prj/general/name"));
                 host.EnterProperty("Name", "Office");
                 Assert.Empty(host.Gv.GetCustomErrors().ValidityItems);
+
+                host.ShowNode("2");
+                host.EditCell(0, 0, "Greenhouse1");
+                Assert.Equal("n1", host.Xml("prj/zones/tabPage[1]/item/name"));
+                Assert.True(Shown("Name: at most 8 characters"));
+            }
+        }
+
+        /// <summary>Whether a window on the screen shows the text within two seconds (a tip is a window of its own).</summary>
+        private static bool Shown(string text)
+        {
+            for (DateTime end = DateTime.Now.AddSeconds(2); DateTime.Now < end; Application.DoEvents())
+            {
+                foreach (Match window in Regex.Matches(Run("xwininfo", "-root -tree"), @"(0x[0-9a-f]+) ""[^""]*" + Regex.Escape(text)))
+                {
+                    if (Run("xwininfo", "-id " + window.Groups[1].Value).Contains("IsViewable")) return true;
+                }
+            }
+            return false;
+        }
+
+        private static string Run(string file, string arguments)
+        {
+            using (Process process = Process.Start(new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return output;
             }
         }
 
