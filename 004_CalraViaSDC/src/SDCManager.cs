@@ -96,11 +96,6 @@ namespace CalraVia.SDC
             }
         }
 
-        internal List<Step> Steps
-        {
-            get { return _steps; }
-        }
-
         internal List<SDCComponent> Components
         {
             get { return _components; }

@@ -324,6 +324,11 @@ namespace CalraVia.Tests.GalviVex
                 object nodeId;
                 Assert.True(host.Gv.DoesManageValidityItem(item, out nodeId));
                 Assert.Equal("1", nodeId);
+                // Double-clicked in the list of faults (the SDC has shown the component's step): its node and parameter are shown.
+                host.ShowNode("2");
+                host.Gv.ValidityItemDoubleClicked(item);
+                Assert.True(host.Pg.Visible);
+                Assert.Equal("Name", host.Pg.SelectedPropertyEnumerator.Property.DisplayName);
 
                 host.EnterProperty("Name", "office");
                 Assert.Equal("home", host.Xml("prj/general/name"));

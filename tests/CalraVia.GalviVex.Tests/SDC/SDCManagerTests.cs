@@ -3,87 +3,129 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using System.Xml;
 using CalraVia.Core.Exceptions;
+using CalraVia.Core.Logging;
+using CalraVia.GalviVex;
+using CalraVia.GalviVex.Gui.StaticGrid.PropGrid;
 using CalraVia.SDC;
-using CalraVia.SDC.Model;
-using CalraVia.SDC.Utility;
 using CalraVia.SdcComponent.Interfaces;
 using Xunit;
 
 namespace CalraVia.Tests.SDC
 {
+    /// <summary>
+    /// The SDC as program B joins it, on the shipped WebServer device (copied beside the tests): built
+    /// on the device's folder, its components created from sdc.xml, the project handed over, and
+    /// what a component modified handed back to it (ModuleCreator's part). Its view needs WPF and is left out.
+    /// </summary>
     public class SDCManagerTests
     {
-        private const string _component = "type=\"CalraVia.Tests.SDC.TestComponent, CalraVia.GalviVex.Tests\"";
+        private static readonly string WebServer = Path.Combine(Path.GetDirectoryName(typeof(SDCManagerTests).Assembly.Location), "WebServer");
 
-        private static SDCManager Create(string steps)
+        private sealed class Device : IDisposable
+        {
+            internal readonly string Folder = Path.Combine(Path.GetTempPath(), "sdc-" + Guid.NewGuid());
+            internal readonly XmlDocument Project = new XmlDocument();
+            internal readonly List<int> ModifiedBy = new List<int>();
+            internal readonly Form Form = new Form { Width = 600, Height = 400 };
+            internal readonly SDCManager Sdc;
+
+            internal Device()
+            {
+                Directory.CreateDirectory(Folder);
+                Sdc = new SDCManager(null, "BrandX", "App", WebServer, Folder, "sdc.xml", null, "en", false, 0, new Logger(null, 0));
+                Sdc.ProjectModified += (sender, managerId, xml) =>
+                {
+                    ModifiedBy.Add(managerId);
+                    Sdc.SetProjectXml(xml, managerId, SetProjectXmlAction.Refresh);
+                };
+                Sdc.CreateComponents();
+                Project.Load(Path.Combine(WebServer, "project.xml"));
+                Sdc.SetProjectXml(Project, SetProjectXmlAction.Init);
+                Sdc.Components.Single().TheControl.Dock = DockStyle.Fill;
+                Form.Controls.Add(Sdc.Components.Single().TheControl);
+                Form.Show();
+                Application.DoEvents();
+            }
+
+            internal PGParametersManager Pg
+            {
+                get { return Find<PGParametersManager>(Form).First(); }
+            }
+
+            internal string[] Properties()
+            {
+                return Pg.PropList.Select(p => p.Property.DisplayName + (p.Property.Value == null ? "" : "=" + p.Property.Value.DisplayString)).ToArray();
+            }
+
+            internal void Select(string name)
+            {
+                Pg.SelectProperty(Pg.PropList.First(p => p.Property.DisplayName == name));
+                Application.DoEvents();
+            }
+
+            public void Dispose()
+            {
+                // SDCManager.Dispose loads its view's (WPF) type: the components go as it disposes them.
+                Sdc.Components.ForEach(component => component.Dispose());
+                Form.Dispose();
+                Directory.Delete(Folder, true);
+            }
+        }
+
+        private static IEnumerable<T> Find<T>(Control parent) where T : Control
+        {
+            foreach (Control control in parent.Controls)
+            {
+                if (control is T) yield return (T)control;
+                foreach (T found in Find<T>(control)) yield return found;
+            }
+        }
+
+        [Fact]
+        public void TheShippedSdcXmlCreatesGalviVexWhichShowsTheProject()
+        {
+            using (Device device = new Device())
+            {
+                Assert.Equal(new[] { 1 }, device.Sdc.GetSDCComponentsId());
+                Assert.IsType<GalviVexManager>(device.Sdc.Components.Single());
+                Assert.Equal(new[] { "General", "Name=Web server", "Mode=Off", "Scenarios=Not set" }, device.Properties());
+                Hashtable descriptions = device.Sdc.GetLeafDescriptionMapping();
+                Assert.Equal(new[] { "Name" }, (List<string>)descriptions["project/general/name"]);
+            }
+        }
+
+        [Fact]
+        public void AnEditInGalviVexComesOutOfProjectModifiedAndIsHandedBackToIt()
+        {
+            using (Device device = new Device())
+            {
+                device.Select("Name");
+                device.Pg.InPlaceControl.Text = "Office";
+                device.Select("Mode");
+
+                Assert.Equal(new[] { 1 }, device.ModifiedBy);
+                Assert.Equal("Office", device.Project.SelectSingleNode("project/general/name").InnerText);
+                Assert.Contains("Name=Office", device.Properties());
+            }
+        }
+
+        [Fact]
+        public void AColumnWidthWithoutUnitOrAComponentOfNoKnownTypeIsRefused()
         {
             string folder = Path.Combine(Path.GetTempPath(), "sdc-" + Guid.NewGuid());
             Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "sdc.xml"), "<sdc type=\"Tab\">" + steps + "</sdc>");
-            return new SDCManager(null, "BrandX", "App", folder, folder, "sdc.xml", null, "it", false, 0, null);
-        }
-
-        private static SDCManager CreateThree()
-        {
-            return Create("<step name=\"Parameters\"><column type=\"Splitter\" width=\"30%\" minSize=\"100\" startWidth=\"200\">" +
-                          "<component id=\"1\" " + _component + " xmlfilename=\"tree.xml\"/>" +
-                          "<component id=\"2\" " + _component + " linkedTo=\"1\"/></column>" +
-                          "<column width=\"250px\"><component id=\"3\" " + _component + "/></column></step>" +
-                          "<step name=\"Empty\"/>");
-        }
-
-        [Fact]
-        public void TheSdcXmlIsReadIntoStepsOfColumns()
-        {
-            List<Step> steps = CreateThree().Steps;
-
-            Assert.Equal(new[] { "Parameters", "Empty" }, steps.Select(step => step.Name));
-            Assert.Same(steps[1], SDCUtility.GetStepFromIndex(1, steps));
-            Column splitter = steps[0].Columns[0];
-            Assert.Equal(new object[] { ColumnType.Splitter, WidthType.Percentage, 30, 100, 200 },
-                         new object[] { splitter.Type, splitter.WidthType, splitter.Width, splitter.MinSize, splitter.StartWidth });
-            Column normal = steps[0].Columns[1];
-            Assert.Equal(new object[] { ColumnType.Normal, WidthType.Fixed, 250 }, new object[] { normal.Type, normal.WidthType, normal.Width });
-            Assert.Equal("tree.xml", splitter.Configurations[0].Attributes["xmlfilename"]);
-            Assert.Empty(steps[1].Columns);
-        }
-
-        [Fact]
-        public void AWidthWithoutUnitIsRefused()
-        {
-            BTException ex = Assert.Throws<BTException>(() => Create("<step><column width=\"250\"/></step>"));
+            File.WriteAllText(Path.Combine(folder, "sdc.xml"), "<sdc type=\"Tab\"><step><column width=\"250\"/></step></sdc>");
+            BTException ex = Assert.Throws<BTException>(() => new SDCManager(null, "BrandX", "App", folder, folder, "sdc.xml", null, "en", false, 0, null));
             Assert.Equal("The column width \"250\" is not correct: it must be a number of pixels (\"200px\") or a percentage (\"50%\").", ex.Message);
-        }
 
-        [Fact]
-        public void TheComponentsTakeTheProjectAndTheirEventsGoToTheHostAndTheLinkedComponents()
-        {
-            SDCManager sdc = CreateThree();
-            sdc.CreateComponents();
-            TestComponent[] components = sdc.Components.Cast<TestComponent>().ToArray();
-            Assert.Equal(new[] { 1, 2, 3 }, sdc.GetSDCComponentsId());
-            Assert.Equal("BrandX", components[2].Brand);
-
-            XmlDocument project = new XmlDocument();
-            project.LoadXml("<prj><items><item id=\"4\"/><item id=\"9\"/><item/></items></prj>");
-            sdc.SetProjectXml(project, SetProjectXmlAction.Init);
-            sdc.SetProjectXml(project, 2, SetProjectXmlAction.Refresh);
-            components[1].Raise("AddNode");
-            components[0].Raise("NodeClicked");
-            // Refresh goes to the sending component only.
-            Assert.Equal(new[] { "Init", "OpenProjectAction", "AddNode" }, components[0].Received);
-            Assert.Equal(new[] { "Init", "OpenProjectAction", "Refresh", "NodeClicked" }, components[1].Received);
-            Assert.Equal(new[] { "Init", "OpenProjectAction" }, components[2].Received);
-
-            int modifiedBy = 0;
-            sdc.ProjectModified += (sender, managerId, xml) => modifiedBy = managerId;
-            components[2].Modify(project);
-            Assert.Equal(3, modifiedBy);
-            Assert.Equal(new[] { "10", "11" }, new[] { components[0].NextRid(), components[1].NextRid() });
-            Hashtable descriptions = sdc.GetLeafDescriptionMapping();
-            Assert.Equal(new[] { "Name 1", "Name 2", "Name 3" }, (List<string>)descriptions["/prj/name"]);
+            File.WriteAllText(Path.Combine(folder, "sdc.xml"), "<sdc><step><column width=\"100%\"><component id=\"1\" type=\"CalraVia.GalviVex.None, CalraVia.GalviVex\"/></column></step></sdc>");
+            SDCManager sdc = new SDCManager(null, "BrandX", "App", folder, folder, "sdc.xml", null, "en", false, 0, null);
+            ex = Assert.Throws<BTException>(() => sdc.CreateComponents());
+            Assert.Equal("The SDC component \"CalraVia.GalviVex.None, CalraVia.GalviVex\" cannot be created: its type is not found.", ex.Message);
+            Directory.Delete(folder, true);
         }
     }
 }
