@@ -1,9 +1,11 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml;
 using CalraVia.Core.Exceptions;
@@ -37,7 +39,7 @@ namespace CalraVia.Tests.GalviVex
     </parameters></node>
   <node id='2'><style><view mode='grd'/><editing isItemManagerVisible='true' allowAddOrRemoveItem='true'><tabPages allowRename='true'/></editing></style>
     <parameters dataSource='prj/zones'><entity id='zone' tag='Zones'>
-      <col key='COL1' colName='Name' leaf='name' widthType='auto'><default>Zone</default></col>
+      <col key='COL1' colName='Name' leaf='name' widthType='auto' regExp='^.{{0,8}}$' regExpMsg='at most 8 characters'><default>Zone</default></col>
       <col key='COL2' colName='Kind' type='Int' leaf='kind' widthType='auto'><default>0</default></col>
       <col key='COL3' colName='Extra' leaf='x/y/x/z' widthType='auto'><default>d</default></col>
     </entity></parameters></node>
@@ -129,13 +131,18 @@ namespace CalraVia.Tests.GalviVex
                 Raise(list, "OnSelectionChangeCommitted", EventArgs.Empty);
             }
 
+            /// <summary>Clicks a cell, types a text and presses Enter, the key going to the cell's editor as from the keyboard.</summary>
             internal void EditCell(int row, int column, string text)
             {
                 DataGridView view = Find<DataGridView>(Grid).First();
+                System.Drawing.Rectangle cell = view.GetCellDisplayRectangle(column, row, false);
+                Cursor.Position = view.PointToScreen(new System.Drawing.Point(cell.X + cell.Width / 2, cell.Y + cell.Height / 2));
                 view.CurrentCell = view.Rows[row].Cells[column];
                 view.BeginEdit(true);
-                view.EditingControl.Text = text;
-                view.EndEdit();
+                Control editor = view.EditingControl;
+                editor.Text = text;
+                Message key = Message.Create(editor.Handle, 0x100, (IntPtr)Keys.Enter, IntPtr.Zero);
+                editor.PreProcessMessage(ref key);
                 Application.DoEvents();
             }
 
@@ -317,11 +324,44 @@ namespace CalraVia.Tests.GalviVex
                 object nodeId;
                 Assert.True(host.Gv.DoesManageValidityItem(item, out nodeId));
                 Assert.Equal("1", nodeId);
+                // Double-clicked in the list of faults (the SDC has shown the component's step): its node and parameter are shown.
+                host.ShowNode("2");
+                host.Gv.ValidityItemDoubleClicked(item);
+                Assert.True(host.Pg.Visible);
+                Assert.Equal("Name", host.Pg.SelectedPropertyEnumerator.Property.DisplayName);
 
                 host.EnterProperty("Name", "office");
                 Assert.Equal("home", host.Xml("prj/general/name"));
                 host.EnterProperty("Name", "Office");
                 Assert.Empty(host.Gv.GetCustomErrors().ValidityItems);
+
+                host.ShowNode("2");
+                host.EditCell(0, 0, "Greenhouse1");
+                Assert.Equal("n1", host.Xml("prj/zones/tabPage[1]/item/name"));
+                Assert.True(Shown("Name: at most 8 characters"));
+            }
+        }
+
+        /// <summary>Whether a window on the screen shows the text within two seconds (a tip is a window of its own).</summary>
+        private static bool Shown(string text)
+        {
+            for (DateTime end = DateTime.Now.AddSeconds(2); DateTime.Now < end; Application.DoEvents())
+            {
+                foreach (Match window in Regex.Matches(Run("xwininfo", "-root -tree"), @"(0x[0-9a-f]+) ""[^""]*" + Regex.Escape(text)))
+                {
+                    if (Run("xwininfo", "-id " + window.Groups[1].Value).Contains("IsViewable")) return true;
+                }
+            }
+            return false;
+        }
+
+        private static string Run(string file, string arguments)
+        {
+            using (Process process = Process.Start(new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return output;
             }
         }
 
