@@ -52,7 +52,7 @@ namespace CalraVia.SVM
         public event EventHandler<Exception> ErrorCollected;
         public event EventHandler<int> ResetValidityItemNeeded;
 
-        /// <summary>The descriptions of the project's values by their path, to say where a fault is.</summary>
+        /// <summary>The descriptions of the project's values by their path (lists of texts), to say where a fault is.</summary>
         public Hashtable HtLeafDescription { private get; set; }
 
         public void SetDeviceTypeResourceManager(Dictionary<string, TxtResourceManager> deviceTypeResourceManagers)
@@ -139,12 +139,15 @@ namespace CalraVia.SVM
                     }
                     string path = PathOf(node);
                     string text = texts == null ? null : texts.GetString(rule.GetAttribute("message"));
-                    string where = HtLeafDescription != null && HtLeafDescription.ContainsKey(path) ? HtLeafDescription[path].ToString() : path;
-                    validity.ValidityItems.Add(new ValidityItem(where, string.IsNullOrEmpty(text) ? rule.GetAttribute("message") : text));
+                    // The path stays the item's, for the components to find the value; its descriptions name it in the text.
+                    List<string> where = HtLeafDescription == null ? null : HtLeafDescription[path] as List<string>;
+                    validity.ValidityItems.Add(new ValidityItem(path, (where == null ? string.Empty : string.Join(", ", where) + ": ")
+                        + (string.IsNullOrEmpty(text) ? rule.GetAttribute("message") : text)));
                 }
             }
         }
 
+        /// <summary>The node's path from the document's element, as the components' data sources write it (project/general/name).</summary>
         private static string PathOf(XmlNode node)
         {
             string path = string.Empty;
@@ -152,7 +155,7 @@ namespace CalraVia.SVM
             {
                 path = "/" + node.Name + path;
             }
-            return path.Length == 0 ? "/" : path;
+            return path.Length == 0 ? "/" : path.Substring(1);
         }
     }
 }

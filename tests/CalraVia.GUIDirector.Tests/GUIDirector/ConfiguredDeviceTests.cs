@@ -5,8 +5,11 @@ using System.Windows.Forms;
 using System.Xml;
 using BTLocalizerGUI.LocalizerWCF;
 using CalraVia.Core.Utils;
+using CalraVia.Core.Validation.ProjectsValidity;
 using CalraVia.GUIDirector.DataFlow;
 using CalraVia.GUIMasterCommon;
+using CalraVia.SDC;
+using CalraVia.SdcComponent.Interfaces;
 using calravia.WSConfig.Common.StaticManagers;
 using Xunit;
 
@@ -63,6 +66,32 @@ namespace CalraVia.Tests.GUIDirector
             finally
             {
                 File.Delete(csv);
+                _program.CloseDevice();
+            }
+        }
+
+        [Fact]
+        public void AFaultOfTheDevicesRulesNamesItsParameterWhichTheSdcShowsOnDoubleClick()
+        {
+            _program.NewPlant();
+            _program.AddDevice("WebServer");
+            _program.Configure(0);
+            try
+            {
+                // As InitSdcComponents does once the SDC is shown; the SDC's view (WPF) is left out.
+                _program.Run(() => _program.Invoke("SetLeafDescriptionsOnSVM"));
+                _program.Edit(0, "ProjectName", " ");
+
+                ValidityItem item = _program.Run(() => _program.Field<ProjectValidityGroup>("_projectValidityGroup").ProjectValidities
+                    .Single(v => v.OwnerId == ProjectValidityGroup.DeviceOwnerId).ValidityItems.Single());
+                Assert.Equal(new[] { "project/general/name", "Name: The project has no name." }, new[] { item.AbsolutePath, item.ItemValidityDescription });
+                // The double-click's SDC finds the component and the node that show the value.
+                object node = null;
+                Assert.True(_program.Run(() => _program.Field<SDCManager>("_sdcModule").Components.OfType<IManageValidationResult>().Single().DoesManageValidityItem(item, out node)));
+                Assert.Equal("1", node);
+            }
+            finally
+            {
                 _program.CloseDevice();
             }
         }

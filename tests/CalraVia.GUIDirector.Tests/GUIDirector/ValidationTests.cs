@@ -22,8 +22,8 @@ namespace CalraVia.Tests.GUIDirector
             // The plant shows the faults of the plant's rules and of the rules across its projects.
             Assert.Equal(new[]
             {
-                "Plant | /plant/device | Two devices have the same MAC address.", "Plant | /plant/device | Two devices have the same MAC address.",
-                "Projects | /projects/project | Two projects have the same name.", "Projects | /projects/project | Two projects have the same name."
+                "Plant | plant/device | Two devices have the same MAC address.", "Plant | plant/device | Two devices have the same MAC address.",
+                "Projects | projects/project | Two projects have the same name.", "Projects | projects/project | Two projects have the same name."
             }, Faults().OrderBy(f => f));
             Assert.Equal(new[] { true, true }, _program.Devices.Select(d => d.HasErrors));
             Assert.Equal("Not valid", Validity());
