@@ -185,7 +185,8 @@ namespace CalraVia.Tests.GalviVex
             }
         }
 
-        private static IEnumerable<T> Find<T>(Control parent) where T : Control
+        /// <summary>The controls of the type below the parent, at any depth.</summary>
+        internal static IEnumerable<T> Find<T>(Control parent) where T : Control
         {
             foreach (Control control in parent.Controls)
             {

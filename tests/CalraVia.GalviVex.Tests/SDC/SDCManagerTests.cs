@@ -11,6 +11,7 @@ using CalraVia.GalviVex;
 using CalraVia.GalviVex.Gui.StaticGrid.PropGrid;
 using CalraVia.SDC;
 using CalraVia.SdcComponent.Interfaces;
+using CalraVia.Tests.GalviVex;
 using Xunit;
 
 namespace CalraVia.Tests.SDC
@@ -52,7 +53,7 @@ namespace CalraVia.Tests.SDC
 
             internal PGParametersManager Pg
             {
-                get { return Find<PGParametersManager>(Form).First(); }
+                get { return GalviVexManagerTests.Find<PGParametersManager>(Form).First(); }
             }
 
             internal string[] Properties()
@@ -72,15 +73,6 @@ namespace CalraVia.Tests.SDC
                 Sdc.Components.ForEach(component => component.Dispose());
                 Form.Dispose();
                 Directory.Delete(Folder, true);
-            }
-        }
-
-        private static IEnumerable<T> Find<T>(Control parent) where T : Control
-        {
-            foreach (Control control in parent.Controls)
-            {
-                if (control is T) yield return (T)control;
-                foreach (T found in Find<T>(control)) yield return found;
             }
         }
 
