@@ -37,20 +37,16 @@ namespace CalraVia.GalviVex.Events
             if ( !IsAnExpression( expression ) )
                 return expression;
 
-            // Only the first brace pair is evaluated. With "Tot {2*3}", todel becomes "Tot {0}",
-            // and string.Format turns that into "Tot 6".
+            // Only the first brace pair is evaluated. With "Tot {2*3}", that pair is replaced
+            // by its result, giving "Tot 6".
             var begOp = expression.IndexOf( _openedBrace );
             var endOp = expression.IndexOf( _closedBrace );
 
             var operationWholeSubstring = expression.Substring( begOp + 1, endOp - begOp - 1 );
 
-            // Replaces the braced text with "0" so that the remaining braces form a string.Format
-            // placeholder.
-            var todel = expression.Substring( 0, begOp + 1 ) + "0" + expression.Substring( endOp );
-
             var res = EvalExpressionRecursive( model, operationWholeSubstring, entityId, entityModelId );
 
-            return string.Format( todel, res.ToString() );
+            return expression.Substring( 0, begOp ) + res.ToString() + expression.Substring( endOp + 1 );
         }
 
         private static bool IsExpressionASingleModelEntity( string expression, out string modelEntityId )
