@@ -165,6 +165,7 @@ namespace CalraVia.GalviVex.Model
                 TagComm = this.TagComm,
                 IsRoot = this.IsRoot,
                 LocalizeTag = this.LocalizeTag,
+                _isTagUnLocalized = this._isTagUnLocalized,
                 Nid = nid
             };
         }
