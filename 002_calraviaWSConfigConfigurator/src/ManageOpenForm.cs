@@ -112,6 +112,8 @@ namespace calravia.WSConfig.Configurator
             // element is added as a null item.
             foreach (string str in OpenArray)
                 LstOpen.Items.Add(str);
+            uiButtonOpenAdd.Enabled = LstOpen.Items.Count < 20;
+            uiButtonOpenWizAdd.Enabled = LstOpen.Items.Count < 20;
         }
 
         /// <summary>
@@ -158,9 +160,8 @@ namespace calravia.WSConfig.Configurator
                 return;
             }
 
-            // The cap of 20 is kept only by disabling both add buttons when the count reaches
-            // exactly 20; the list itself is never checked, so a list that already holds 20 or
-            // more when loaded leaves the buttons enabled.
+            // The cap of 20 is kept by disabling both add buttons when the count reaches
+            // exactly 20 here, or when the list is loaded with 20 or more entries.
             LstOpen.Items.Add(newOpen);
             if (LstOpen.Items.Count == 20)
             {
