@@ -220,9 +220,9 @@ namespace calravia.WSConfig.Configurator.Managers
 				}
 			}
 
-			using (StreamReader sr = new StreamReader(confXmlTempPath))
+			using (FileStream fs = File.OpenRead(confXmlTempPath))
 			{
-				_tmpXmlDocument.LoadXml(sr.ReadToEnd());
+				_tmpXmlDocument.Load(fs);
 			}
 		}
 

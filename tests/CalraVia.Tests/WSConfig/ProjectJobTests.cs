@@ -124,6 +124,13 @@ namespace CalraVia.Tests.WSConfig
             });
             Assert.Equal(Folder, start);
             Assert.Equal(Conf(first), Conf(second));
+
+            // The file is written in ISO-8859-1; a name beyond ASCII is read back as it was.
+            _program.Run(() => AppHelper.GetProject().ProjectName = "Città");
+            _program.Click("_save");
+            _program.NewProject("Other");
+            _program.Click("_open", UiProgram.File(second), UiProgram.Leave);
+            Assert.Equal("Città", _program.Run(() => AppHelper.GetProject().ProjectName));
         }
 
         [Fact]
