@@ -95,6 +95,12 @@ namespace calravia.WSConfig.Configurator.Managers
         {
             _treeView = treeView;
 
+            // The colour depth and size are set before the images are added. In Windows Forms,
+            // changing ColorDepth or ImageSize on an ImageList discards the images already added,
+            // so this order matters here.
+            _imageList.ColorDepth = ColorDepth.Depth32Bit;
+            _imageList.ImageSize = new Size(16, 16);
+
             // The string keys must match each node's ImageKey. SafeAddChildNode uses that key for
             // both the normal and the selected image.
             _imageList.Images.Add("root", TreeViewRes.root);
@@ -143,12 +149,7 @@ namespace calravia.WSConfig.Configurator.Managers
             _imageList.Images.Add("answerMachine", TreeViewRes.answerMachine);
             _imageList.Images.Add("myHomePortal", TreeViewRes.myHomePortal);
 
-            // The images are added before the colour depth and size are set. In Windows Forms,
-            // changing ColorDepth or ImageSize on an ImageList discards the images already added,
-            // so this order matters here.
             GetTreeView.ImageList = _imageList;
-            GetTreeView.ImageList.ColorDepth = ColorDepth.Depth32Bit;
-            GetTreeView.ImageList.ImageSize = new Size(16, 16);
             GetTreeView.ImageList.TransparentColor = Color.Transparent;
 
             AssignEventHandlers();
