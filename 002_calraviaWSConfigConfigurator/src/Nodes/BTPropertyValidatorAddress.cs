@@ -136,11 +136,11 @@ namespace calravia.WSConfig.Configurator.Nodes
             switch (this.AddressBound)
             {
                 case AddressBound.Single:
-                    // int.Parse throws on non-numeric text or values beyond int range; nothing
-                    // here catches that, so the caller sees the exception rather than a false
-                    // result.
-                    int singleint = int.Parse(dispvalue);
-                    if (!Validator.CheckNumericValue(singleint.ToString(),
+                    // Non-numeric text or values beyond the unsigned range fail the parse and
+                    // are reported as a format error rather than raising an exception.
+                    ulong singleint;
+                    if (!ulong.TryParse(dispvalue, out singleint) ||
+                        !Validator.CheckNumericValue(singleint.ToString(),
                                                      LowerValue,
                                                      UpperValue))
                     {
@@ -153,20 +153,34 @@ namespace calravia.WSConfig.Configurator.Nodes
                 // This property is the lower end: its own value becomes the lower bound and the
                 // paired property supplies the upper one.
                 case AddressBound.Lower:
-                    int lowerint = int.Parse(dispvalue);
+                    ulong lowerint;
+                    ulong lowerComparame;
+                    if (!ulong.TryParse(dispvalue, out lowerint) ||
+                        !ulong.TryParse(this.SecondPropEnum.Property.Value.DisplayString.Trim(), out lowerComparame))
+                    {
+                        PropertyValidatorBase.Message = Lang.validator_message_errorFormalRangeFormat(limitvalues[0], limitvalues[1]);
+
+                        return false;
+                    }
                     lowerdispstr = lowerint.ToString();
 
-                    int lowerComparame = int.Parse(this.SecondPropEnum.Property.Value.DisplayString.Trim());
                     upperdispstr = lowerComparame.ToString();
                     break;
 
                 // Mirror of Lower: the paired property supplies the lower end and this value
                 // becomes the upper one.
                 case AddressBound.Upper:
-                    int upperComparame = int.Parse(this.SecondPropEnum.Property.Value.DisplayString.Trim());
+                    ulong upperComparame;
+                    ulong upperint;
+                    if (!ulong.TryParse(this.SecondPropEnum.Property.Value.DisplayString.Trim(), out upperComparame) ||
+                        !ulong.TryParse(dispvalue, out upperint))
+                    {
+                        PropertyValidatorBase.Message = Lang.validator_message_errorFormalRangeFormat(limitvalues[0], limitvalues[1]);
+
+                        return false;
+                    }
                     lowerdispstr       = upperComparame.ToString();
 
-                    int upperint       = int.Parse(dispvalue);
                     upperdispstr       = upperint.ToString();
                     break;
             }

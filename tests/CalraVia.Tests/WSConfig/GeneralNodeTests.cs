@@ -117,6 +117,8 @@ namespace CalraVia.Tests.WSConfig
             Assert.Equal("42", Project.KeyObjects.GatewayIdentifier);
             Assert.Equal(Lang.validator_message_errorFormalAddressFormat("0", "10000"), PropertyValidatorBase.Message);
             Assert.Matches(@"\b0\b.*\b10000\b", PropertyValidatorBase.Message);
+            // Blanks between digits, which the mask lets through, are refused the same way.
+            Assert.Equal(Lang.validator_message_errorFormalAddressFormat("0", "10000"), Refused(1, "1 2"));
 
             // Two digits at most.
             _program.Select("address");
