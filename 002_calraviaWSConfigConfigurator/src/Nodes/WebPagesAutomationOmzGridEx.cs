@@ -247,11 +247,11 @@ namespace calravia.WSConfig.Configurator.Nodes
             if (e.Column == RootTable.Columns["Params"])
             {
                 // Se il numero inserito non è valido allora ripristino il vecchio valore
-                if (Int32.Parse(e.Value.ToString()) > NumericTextBox.UpperLimit3ByteUnsigned)
+                int omzNumber;
+                if (!Int32.TryParse(Convert.ToString(e.Value), out omzNumber) || omzNumber > NumericTextBox.UpperLimit3ByteUnsigned)
                 {
-                    // Int32.Parse throws if the masked text has no digits or contains blanks
-                    // between digits; only the upper bound is checked, and the message quotes both
-                    // limits.
+                    // Masked text with no digits or with blanks between digits is rejected; only
+                    // the upper bound is checked, and the message quotes both limits.
                     System.Windows.Forms.MessageBox.Show(Lang.validator_message_errorFormalAddressFormat(NumericTextBox.LowerLimit3ByteUnsigned, NumericTextBox.UpperLimit3ByteUnsigned), AppAttributes.SoftwareFriendlyName, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                     e.Value = e.InitialValue;
                     return;
