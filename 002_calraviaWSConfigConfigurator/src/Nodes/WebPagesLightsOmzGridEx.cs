@@ -171,7 +171,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			BaseOnUpdatingCell(e);
 
 			//Non agisco sul db se non ho cambiato effettivamente qualcosa
-			if(e.Value == e.InitialValue)
+			if(object.Equals(e.Value, e.InitialValue))
 				return;
 
 			if(e.Column == RootTable.Columns["Description"])
@@ -188,7 +188,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			// The new type is checked against the light's current address, because an address is
 			// used together with its type.
 			if(e.Column == RootTable.Columns["OmzType"])
-				if(AppHelper.GetProject().WebPages.CheckIfOmzAddressUsed(((Light) SelectedItems[0].GetRow().DataRow).GetOmzNumber(), (OmzAddressTypes) e.Value) && e.Value != e.InitialValue)
+				if(AppHelper.GetProject().WebPages.CheckIfOmzAddressUsed(((Light) SelectedItems[0].GetRow().DataRow).GetOmzNumber(), (OmzAddressTypes) e.Value) && !object.Equals(e.Value, e.InitialValue))
 				{
 					MessageBox.Show(Lang.mainForm_message_addressAlreadyUsed, AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 					e.Value = e.InitialValue;
@@ -199,7 +199,8 @@ namespace calravia.WSConfig.Configurator.Nodes
 			{
 				// Upper limit for the address: 16777215 is 2^24 - 1. A masked entry of up to 8
 				// digits, for example 20000000, passes the mask but fails here.
-				if(int.Parse(e.Value.ToString()) > 16777215)
+				int omzNumber;
+				if(!int.TryParse(e.Value.ToString(), out omzNumber) || omzNumber > 16777215)
 				{
 					MessageBox.Show(Lang.validator_message_errorFormalAddressFormat(0, 16777215), AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 					e.Value = e.InitialValue;
@@ -208,7 +209,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 
 				// The new address is checked against the light's current type. If it is free, it
 				// is written back, because the cell is not bound to the light.
-				if(AppHelper.GetProject().WebPages.CheckIfOmzAddressUsed(e.Value.ToString(), ((Light) SelectedItems[0].GetRow().DataRow).GetOmzType()) && e.Value != e.InitialValue)
+				if(AppHelper.GetProject().WebPages.CheckIfOmzAddressUsed(e.Value.ToString(), ((Light) SelectedItems[0].GetRow().DataRow).GetOmzType()) && !object.Equals(e.Value, e.InitialValue))
 				{
 					MessageBox.Show(Lang.mainForm_message_addressAlreadyUsed, AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 					e.Value = e.InitialValue;

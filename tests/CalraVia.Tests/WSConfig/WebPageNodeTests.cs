@@ -367,6 +367,10 @@ namespace CalraVia.Tests.WSConfig
             GridEX lights = A.Run(() => (GridEX)AppHelper.TreeManager.SelectedNode.View);
             A.Run(() => Edit(lights, 0, "Params", "300"));
             Assert.Equal("300", light.GetOmzNumber());
+            // A cleared address, only the mask's blanks, is refused with the range message.
+            Assert.Equal(new[] { Lang.validator_message_errorFormalAddressFormat(0, 16777215) },
+                A.Run(() => Edit(lights, 0, "Params", "        "), UiProgram.Press(DialogResult.OK)));
+            Assert.Equal("300", light.GetOmzNumber());
 
             A.Select("automation");
             Click(AddPage);
