@@ -142,7 +142,8 @@ namespace calravia.WSConfig.Configurator.Nodes
 			{
 				// Same 0 to 16777215 limit as for light addresses. The masked input can still hold
 				// 8 digits.
-				if(int.Parse(e.Value.ToString()) > 16777215)
+				int address;
+				if(!int.TryParse(e.Value.ToString(), out address) || address > 16777215)
 				{
 					MessageBox.Show(Lang.validator_message_errorFormalAddressFormat(0, 16777215), AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 					e.Value = e.InitialValue;
