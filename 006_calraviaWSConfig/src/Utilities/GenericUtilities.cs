@@ -176,7 +176,8 @@ namespace calravia.WSConfig.Utilities
                 }
             }
             // The ini may store "zh_CN"; the table key is "zh-CN".
-            Thread.CurrentThread.CurrentUICulture = GetCulture(IniFileManager.GetLanguage().Replace('_', '-'));
+            // An unlisted language falls back to the default "en".
+            Thread.CurrentThread.CurrentUICulture = GetCulture(IniFileManager.GetLanguage().Replace('_', '-')) ?? GetCulture("en");
             // Right-to-left layout is used only for Arabic; this first access also creates the
             // theme parser.
             if (Thread.CurrentThread.CurrentUICulture == _cultureHT["ar"])

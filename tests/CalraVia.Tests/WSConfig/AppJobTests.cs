@@ -138,6 +138,24 @@ namespace CalraVia.Tests.WSConfig
             }
         }
 
+        [Fact]
+        public void StartWithALanguageTheListLacksRunsInEnglish()
+        {
+            try
+            {
+                IniFileManager.SetLanguage("pt_BR");
+                Assert.Equal("en", _program.Run(() =>
+                {
+                    LogLevelAfterLoading();
+                    return Thread.CurrentThread.CurrentUICulture.Name;
+                }));
+            }
+            finally
+            {
+                IniFileManager.SetLanguage("en");
+            }
+        }
+
         /// <summary>
         /// The splash's loading step (its first activation), its hand-over timer stopped: the log
         /// level it leaves.
