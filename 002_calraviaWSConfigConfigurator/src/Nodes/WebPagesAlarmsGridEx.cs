@@ -170,9 +170,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 		protected override void OnUpdatingCell(UpdatingCellEventArgs e)
 		{
 			base.OnUpdatingCell(e);
-			// This compares object references, so an edit that produces an equal value in a new
-			// object still continues to validation and reports a modification.
-			if (e.Value == e.InitialValue)
+			if (object.Equals(e.Value, e.InitialValue))
 			{ return; }
 			if (e.Column == this.RootTable.Columns["Description"])
 			{

@@ -202,7 +202,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             BaseOnUpdatingCell(e);
 
             // Se non è avvenuto il cambio di valori
-            if (e.Value == e.InitialValue)
+            if (object.Equals(e.Value, e.InitialValue))
                 return;
 
             #region CONTROLLO DESCRIZIONE
@@ -233,7 +233,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             {
                 // Controllo se l'indirizzo è già utilizzato
                 if (AppHelper.GetProject().WebPages.CheckIfOmzAddressUsed(((Automation)SelectedItems[0].GetRow().DataRow).GetOmzNumber(), (OmzAddressTypes)e.Value)
-                    && e.Value!=e.InitialValue)
+                    && !object.Equals(e.Value, e.InitialValue))
                 {
                     // The duplicate check pairs the row's current number with the newly chosen
                     // type, so changing only the type can still collide with another row.
@@ -258,7 +258,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 }
 
                 // Se l'indirizzo è già presente allora ripristino il vecchio valore
-                if (AppHelper.GetProject().WebPages.CheckIfOmzAddressUsed(e.Value.ToString(), ((Automation)SelectedItems[0].GetRow().DataRow).GetOmzType()) && e.Value != e.InitialValue)
+                if (AppHelper.GetProject().WebPages.CheckIfOmzAddressUsed(e.Value.ToString(), ((Automation)SelectedItems[0].GetRow().DataRow).GetOmzType()) && !object.Equals(e.Value, e.InitialValue))
                 {
                     // This check pairs the new number with the row's current type, which mirrors
                     // the OmzType check above.

@@ -168,9 +168,7 @@ namespace calravia.WSConfig.Configurator.Nodes
         {
             base.OnUpdatingCell(e);
 
-            // This is a reference comparison of boxed values, so an unchanged value may still fall
-            // through. The checks below only run when the value differs by reference.
-            if (e.Value == e.InitialValue)
+            if (object.Equals(e.Value, e.InitialValue))
             {
                 return;
             }
@@ -467,7 +465,7 @@ namespace calravia.WSConfig.Configurator.Nodes
         {
             base.OnUpdatingCell(e);
 
-            if (e.Value == e.InitialValue)
+            if (object.Equals(e.Value, e.InitialValue))
             {
                 return;
             }
@@ -489,7 +487,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             // The new type is checked against the row's existing number, so changing only the type
             // still cannot create a number/type pair that is already used elsewhere.
             if (e.Column == RootTable.Columns["OmzType"]
-                && AppHelper.GetProject().WebPages.CheckIfOmzAddressUsed(((TempControl)SelectedItems[0].GetRow().DataRow).GetOmzNumber(), (OmzAddressTypes)e.Value) && e.Value != e.InitialValue)
+                && AppHelper.GetProject().WebPages.CheckIfOmzAddressUsed(((TempControl)SelectedItems[0].GetRow().DataRow).GetOmzNumber(), (OmzAddressTypes)e.Value) && !object.Equals(e.Value, e.InitialValue))
             {
                 MessageBox.Show(
                     Lang.mainForm_message_addressAlreadyUsed,
@@ -503,7 +501,8 @@ namespace calravia.WSConfig.Configurator.Nodes
                 // The value is parsed as an int before the range check, so 16777215 is the largest
                 // accepted number. The input mask allows up to eight digits, which means values
                 // such as 16777216 or 99999999 get through the mask and are rejected here.
-                if (int.Parse(e.Value.ToString()) > 16777215)
+                int omzNumber;
+                if (!int.TryParse(e.Value.ToString(), out omzNumber) || omzNumber > 16777215)
                 {
                     MessageBox.Show(
                         Lang.validator_message_errorFormalAddressFormat(0, 16777215),
@@ -516,7 +515,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 // The OmzType branch above does the reverse, pairing the row's current number with
                 // the new type, so every number/type pair stays unique across the web pages.
                 if (AppHelper.GetProject().WebPages.CheckIfOmzAddressUsed(e.Value.ToString(), ((TempControl)SelectedItems[0].GetRow().DataRow).GetOmzType())
-                    && e.Value != e.InitialValue)
+                    && !object.Equals(e.Value, e.InitialValue))
                 {
                     MessageBox.Show(
                         Lang.mainForm_message_addressAlreadyUsed,
@@ -774,7 +773,7 @@ namespace calravia.WSConfig.Configurator.Nodes
         {
             base.OnUpdatingCell(e);
 
-            if (e.Value == e.InitialValue)
+            if (object.Equals(e.Value, e.InitialValue))
             {
                 return;
             }

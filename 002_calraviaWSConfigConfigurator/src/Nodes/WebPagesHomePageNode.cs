@@ -195,9 +195,7 @@ namespace calravia.WSConfig.Configurator.Nodes
         {
             base.OnUpdatingCell(e);
 
-            // This compares object references, not values, so an edit that retypes the same text
-            // still runs the checks below.
-            if (e.Value == e.InitialValue)
+            if (object.Equals(e.Value, e.InitialValue))
             {
                 // nothing here to change
                 return;
@@ -220,10 +218,11 @@ namespace calravia.WSConfig.Configurator.Nodes
 
             if (e.Column == RootTable.Columns["Address"])
             {
-                // The address mask admits at most 8 digits, so int.Parse cannot overflow; 16777215
+                // The address mask admits at most 8 digits, so the parse cannot overflow; 16777215
                 // is the largest value that fits in 24 bits (2^24 - 1), e.g. 16777216 is rejected
                 // and the old value restored.
-                if (int.Parse(e.Value.ToString()) > 16777215)
+                int omzNumber;
+                if (!int.TryParse(e.Value.ToString(), out omzNumber) || omzNumber > 16777215)
                 {
                     MessageBox.Show(Lang.validator_message_errorFormalAddressFormat(0, 16777215), AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     e.Value = e.InitialValue;
@@ -235,7 +234,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                     // project's web pages, so two detectors can never share a LocalPlant address.
                     if (AppHelper.GetProject().WebPages.CheckIfOmzAddressUsed(e.Value.ToString(), OmzAddressTypes.Point))
                     {
-                        if (e.Value != e.InitialValue)
+                        if (!object.Equals(e.Value, e.InitialValue))
                         {
                             MessageBox.Show(Lang.mainForm_message_addressAlreadyUsed, AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             e.Value = e.InitialValue;

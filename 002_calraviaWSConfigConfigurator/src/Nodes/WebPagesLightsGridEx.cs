@@ -231,7 +231,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             base.OnUpdatingCell(e);
 
             // Se non è avvenuto il cambio di valori
-            if (e.Value == e.InitialValue)
+            if (object.Equals(e.Value, e.InitialValue))
                 return;
 
             #region CONTROLLO DESCRIZIONE

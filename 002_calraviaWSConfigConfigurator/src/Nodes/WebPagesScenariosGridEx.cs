@@ -196,7 +196,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			base.OnUpdatingCell(e);
 
 			//Non agisco sul db se non ho cambiato effettivamente qualcosa
-			if(e.Value == e.InitialValue)
+			if(object.Equals(e.Value, e.InitialValue))
 				return;
 
 			if(e.Column == RootTable.Columns["Description"] &&

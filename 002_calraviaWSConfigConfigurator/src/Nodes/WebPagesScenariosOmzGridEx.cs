@@ -127,7 +127,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			BaseOnUpdatingCell(e);
 
 			//Non agisco sul db se non ho cambiato effettivamente qualcosa
-			if(e.Value == e.InitialValue)
+			if(object.Equals(e.Value, e.InitialValue))
 				return;
 
 			if(e.Column == RootTable.Columns["Description"] &&
@@ -151,7 +151,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				}
 
 				// Scenario addresses are checked under the Scenario address type.
-				if(AppHelper.GetProject().WebPages.CheckIfOmzAddressUsed(e.Value.ToString(), OmzAddressTypes.Scenario) && e.Value != e.InitialValue)
+				if(AppHelper.GetProject().WebPages.CheckIfOmzAddressUsed(e.Value.ToString(), OmzAddressTypes.Scenario) && !object.Equals(e.Value, e.InitialValue))
 				{
 					MessageBox.Show(Lang.mainForm_message_addressAlreadyUsed, AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 					e.Value = e.InitialValue;

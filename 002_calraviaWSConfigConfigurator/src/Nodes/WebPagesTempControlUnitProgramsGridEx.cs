@@ -149,9 +149,7 @@ namespace calravia.WSConfig.Configurator.Nodes
         {
             base.OnUpdatingCell(e);
 
-            // Reference comparison on boxed values, so an equal value entered anew may still run
-            // the checks below.
-            if (e.Value == e.InitialValue) return;
+            if (object.Equals(e.Value, e.InitialValue)) return;
 
             // Description
             if (e.Column == RootTable.Columns["Description"])

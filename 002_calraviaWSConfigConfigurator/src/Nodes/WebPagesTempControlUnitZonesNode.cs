@@ -406,9 +406,7 @@ namespace calravia.WSConfig.Configurator.Nodes
         protected override void OnUpdatingCell(UpdatingCellEventArgs e)
         {
             base.OnUpdatingCell(e);
-            // Reference comparison: boxed values that are equal but not the same object still go
-            // on to validation and report a modification.
-            if (e.Value == e.InitialValue) return;
+            if (object.Equals(e.Value, e.InitialValue)) return;
 
             if (e.Column == RootTable.Columns["Description"])
             {

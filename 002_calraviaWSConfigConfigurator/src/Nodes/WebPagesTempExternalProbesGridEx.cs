@@ -207,10 +207,8 @@ namespace calravia.WSConfig.Configurator.Nodes
 			base.OnUpdatingCell(e);
 
 			// Return if the value has not been changed.
-			if (e.Value == e.InitialValue)
+			if (object.Equals(e.Value, e.InitialValue))
 			{
-				// This compares object references, so a boxed value equal to the initial one can
-				// still pass as a change.
 				return;
 			}
 

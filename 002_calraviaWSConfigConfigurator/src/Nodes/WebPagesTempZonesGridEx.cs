@@ -119,7 +119,7 @@ namespace calravia.WSConfig.Configurator.Nodes
         {
             base.OnUpdatingCell(e);
 
-            if (e.Value == e.InitialValue)
+            if (object.Equals(e.Value, e.InitialValue))
                 return;
 
             if (e.Column == RootTable.Columns["Description"])
