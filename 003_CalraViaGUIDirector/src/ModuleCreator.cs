@@ -166,7 +166,7 @@ namespace CalraVia.GUIDirector
                         {
                             // The active configuration is -100 followed by the ids of every SDC
                             // component; when there is no SDC, only -100 is used.
-                            List<int> defModules = new List<int>{-100};
+                            List<int> defModules = new List<int>{ProjectValidityGroup.DeviceOwnerId};
                             if (_sdcModule != null)
                                 defModules.AddRange(_sdcModule.GetSDCComponentsId());
                             _validityManager.SetActiveConfiguration(defModules);
@@ -177,7 +177,7 @@ namespace CalraVia.GUIDirector
 
                     case GuiMasterVisualMode.MultiConfigurator:
 
-                        _validityManager.SetActiveConfiguration(new List<int> { -101, -102, -103 });
+                        _validityManager.SetActiveConfiguration(new List<int> { ProjectValidityGroup.PlantOwnerId, ProjectValidityGroup.NetworkOwnerId, ProjectValidityGroup.MultiProjectOwnerId });
 
                         // isStart is true, so no save prompt is shown for a plant that cannot have
                         // been modified yet.
@@ -1608,7 +1608,7 @@ namespace CalraVia.GUIDirector
             _multiProjectDataFlow.UpdateFileNameAndStatus();
             Validate();
             if (_validityManager != null)
-                _validityManager.SetActiveConfiguration(new List<int> { -100 }, _multiProjectDataFlow.GetCurrentGuid());
+                _validityManager.SetActiveConfiguration(new List<int> { ProjectValidityGroup.DeviceOwnerId }, _multiProjectDataFlow.GetCurrentGuid());
         }
         
         /// <summary>
@@ -1635,7 +1635,7 @@ namespace CalraVia.GUIDirector
             if (_validityManager != null)
             {
                 List<string> projectsName = _multiProjectDataFlow.GetProjectNameWithErrors();
-                _validityManager.SetActiveConfiguration(new List<int> { -101, -102, -103 }, Guid.Empty,
+                _validityManager.SetActiveConfiguration(new List<int> { ProjectValidityGroup.PlantOwnerId, ProjectValidityGroup.NetworkOwnerId, ProjectValidityGroup.MultiProjectOwnerId }, Guid.Empty,
                     projectsName);
             }
         }
