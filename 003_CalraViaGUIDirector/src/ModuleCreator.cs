@@ -1745,7 +1745,7 @@ namespace CalraVia.GUIDirector
             SetDeviceDefaultValues(device);
             _plantManagerManager.AddDevice(device);
 
-            _multiProjectDataFlow.AddDevice(device as Device, fileName, addDeviceMode);
+            _multiProjectDataFlow.AddDevice(device, fileName, addDeviceMode);
             Validate(); 
 
         }
