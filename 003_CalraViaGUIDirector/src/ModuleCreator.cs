@@ -897,7 +897,7 @@ namespace CalraVia.GUIDirector
             _protocolHelperMultiConfigurator.InitializeMultiDeviceInfo(devices, OperationType.UpdateFirmware, null, _multiProjectDataFlow);
 
             bool isComplete;
-            List<DeviceInformation> devicesInformation = _protocolHelperMultiConfigurator.UpdateFwWorkingMode(_guiMasterModule.GetGuiMasterForm(), out isComplete);
+            _protocolHelperMultiConfigurator.UpdateFwWorkingMode(_guiMasterModule.GetGuiMasterForm(), out isComplete);
         }
 
         /// <summary>
