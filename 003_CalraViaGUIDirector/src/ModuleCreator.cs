@@ -1467,9 +1467,9 @@ namespace CalraVia.GUIDirector
         {
             // param must be a bool and is passed as isSaveAs, while the confirmation flag is
             // false.
-            bool confirm = (bool)param;
+            bool isSaveAs = (bool)param;
             bool cancel, no;
-            SavePlant(false, confirm, out cancel, out no);
+            SavePlant(false, isSaveAs, out cancel, out no);
         }
 
         private void SavePlant(string projectName, bool isConfirmAsked, bool isSaveAs, out bool dialogResponseIsCancel, out bool dialogResponseIsNo)
