@@ -34,18 +34,18 @@ namespace CalraVia.GUIDirector.Protocol.ProtocolManagers
         /// </summary>
         internal override SingleDeviceInfo CreateSingleDeviceInfo()
         {
-            PIProtocolInfos nosbadProtoCol = (DeviceAttributes.ProtocolInformations as PIProtocolInfos);
+            PIProtocolInfos piProtocolInfos = (DeviceAttributes.ProtocolInformations as PIProtocolInfos);
 
-            PISingleDeviceInfo gsDeviceInfo = new PISingleDeviceInfo();
-            gsDeviceInfo.SetDeviceCodes(null, Core.Utils.ObjectModel.FromValue(nosbadProtoCol.DeviceCodeUSB), nosbadProtoCol.DeviceID);
-            gsDeviceInfo.ObjectModels = nosbadProtoCol.ObjectModelList;
-            gsDeviceInfo.BootloaderToolId = nosbadProtoCol.BootloaderToolId;
+            PISingleDeviceInfo piDeviceInfo = new PISingleDeviceInfo();
+            piDeviceInfo.SetDeviceCodes(null, Core.Utils.ObjectModel.FromValue(piProtocolInfos.DeviceCodeUSB), piProtocolInfos.DeviceID);
+            piDeviceInfo.ObjectModels = piProtocolInfos.ObjectModelList;
+            piDeviceInfo.BootloaderToolId = piProtocolInfos.BootloaderToolId;
 
-            gsDeviceInfo.ManagedFirmwareVersion = nosbadProtoCol.ManagedFirmwareVersion;
-            gsDeviceInfo.ServicePackPassword = nosbadProtoCol.ServicePackPassword;
-            gsDeviceInfo.ConfPwd = nosbadProtoCol.ConfPwd;
+            piDeviceInfo.ManagedFirmwareVersion = piProtocolInfos.ManagedFirmwareVersion;
+            piDeviceInfo.ServicePackPassword = piProtocolInfos.ServicePackPassword;
+            piDeviceInfo.ConfPwd = piProtocolInfos.ConfPwd;
 
-            return gsDeviceInfo;
+            return piDeviceInfo;
         }
 
         internal override List<ProtocolOperationInfo> CreateProtocolOperationInfos(OperationType operationType, List<BTFileInfo> fileList, List<ExtraFileRule> extraRules)
