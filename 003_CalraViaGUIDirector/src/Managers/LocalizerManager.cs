@@ -118,7 +118,7 @@ namespace CalraVia.GUIDirector.Managers
         /// Read by ManageLocalization to test InvokeRequired, so it must be assigned before the
         /// worker starts.
         /// </summary>
-        private static ProgressForm bck;
+        private static ProgressForm _progressForm;
 
         /// <summary>
         /// Creo una pagina di Wait 
@@ -131,12 +131,12 @@ namespace CalraVia.GUIDirector.Managers
         {
             try
             {
-                // Assigned before ShowDialog because the worker started by the form reads bck.
-                bck = new ProgressForm(GenericUtilities.ThemeParser, dlg, parent, message, args);
+                // Assigned before ShowDialog because the worker started by the form reads _progressForm.
+                _progressForm = new ProgressForm(GenericUtilities.ThemeParser, dlg, parent, message, args);
 
-                bck.ShowDialog(parent);
+                _progressForm.ShowDialog(parent);
 
-                return bck.Result;
+                return _progressForm.Result;
 
             }
             catch (Exception)
@@ -193,7 +193,7 @@ namespace CalraVia.GUIDirector.Managers
             // The localizer dialog must run on the progress form's thread, so the worker
             // re-invokes this method there. Invoke rethrows exceptions from the marshalled call,
             // and a failure ends the worker with it, so that the progress form reports an error.
-            if (bck.InvokeRequired)
+            if (_progressForm.InvokeRequired)
             {
                 bool res = false;
                 while (!res)
@@ -201,7 +201,7 @@ namespace CalraVia.GUIDirector.Managers
                     try
                     {
                         SafeCallLocalizer sc = ManageLocalization;
-                        bck.Invoke(sc, new object[] { worker, e });
+                        _progressForm.Invoke(sc, new object[] { worker, e });
                         res = true;
                     }
                     catch (Exception)
