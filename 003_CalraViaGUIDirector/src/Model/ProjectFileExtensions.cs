@@ -64,10 +64,10 @@ namespace CalraVia.GUIDirector.Model
                     return new List<string>();
                 }
                 string fileExtension = Path.GetExtension(fileName);
-                IEnumerable<string> resNames = _prjFileExtensions.Values
+                return _prjFileExtensions.Values
                     .Where(extension => fileExtension.Equals("." + extension.Name))
-                    .Select(extension => extension.Id);
-                return resNames.ToList();
+                    .Select(extension => extension.Id)
+                    .ToList();
             }
             catch
             {

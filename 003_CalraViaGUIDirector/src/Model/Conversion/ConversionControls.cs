@@ -31,8 +31,7 @@ namespace CalraVia.GUIDirector.Model.Conversion
         /// </summary>
         internal IEnumerable<ConversionControl> GetConversionControlsById(string id)
         {
-            IEnumerable<ConversionControl> resul = _conversionControls.Where(c => c.Id.Equals(id));
-            return resul;
+            return _conversionControls.Where(c => c.Id.Equals(id));
         } 
     }
 }

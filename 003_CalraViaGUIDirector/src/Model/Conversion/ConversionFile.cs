@@ -57,8 +57,7 @@ namespace CalraVia.GUIDirector.Model.Conversion
             var info = new CalraVia.Core.FileManagement.BTFileInfo(System.IO.Path.Combine(extractFolder, Dir), DirPwd);
             info.CreateExtraXMLFileInfo();
             CalraVia.Core.FileManagement.ExtraFileManager.GetExtraContent(info, tmpFolder, DirPwd, false);
-            var inputFileName = System.IO.Path.Combine(tmpFolder, Name);
-            return inputFileName;
+            return System.IO.Path.Combine(tmpFolder, Name);
         }
     }
 }

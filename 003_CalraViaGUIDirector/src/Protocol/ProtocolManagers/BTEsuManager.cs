@@ -229,8 +229,7 @@ namespace CalraVia.GUIDirector.Protocol.ProtocolManagers
                 // without one, project.xml is used unchanged.
                 string conversionFileName = Path.Combine(dev.DeviceFolder, dev.Prj2ConfFileName);
 
-                bool converis = File.Exists(conversionFileName);
-                if (converis)
+                if (File.Exists(conversionFileName))
                 {
                     Converter converter = new Converter();
                     converter.Init(tmpPrj, conversionFileName, Localize.ApplicationResourceManager);
@@ -292,8 +291,7 @@ namespace CalraVia.GUIDirector.Protocol.ProtocolManagers
                 ////----------------------------------------------
                 ////  Perform conversion from prj >> conf
                 ////----------------------------------------------
-                bool converis = File.Exists(conversionFileName);
-                if (converis)
+                if (File.Exists(conversionFileName))
                 {
                     Converter converter = new Converter();
                     converter.Init(tmpPrj, conversionFileName, Localize.ApplicationResourceManager);
