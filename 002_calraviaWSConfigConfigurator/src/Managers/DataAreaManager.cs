@@ -60,7 +60,7 @@ namespace calravia.WSConfig.Configurator.Managers
                     // A null panel is rejected only on first creation. Later calls ignore the
                     // argument entirely.
                     if (layoutPanel == null)
-                        throw new BTException(1000);
+                        throw new BTException((int)ErrorCodes.internalError);
                     return _instance = new DataAreaManager(layoutPanel);
                 }
                 return _instance;

@@ -5,6 +5,7 @@ using CalraVia.Core;
 using CalraVia.Core.Exceptions;
 using CalraVia.Core.Validation.NodeListValidation;
 using calravia.WSConfig.Configurator.Resources;
+using calravia.WSConfig.Configurator.StaticManagers;
 using Janus.Windows.UI.StatusBar;
 
 namespace calravia.WSConfig.Configurator.Managers
@@ -38,7 +39,7 @@ namespace calravia.WSConfig.Configurator.Managers
 				{
 					if (statusBar == null)
 					{
-						throw new BTException(1000);
+						throw new BTException((int)ErrorCodes.internalError);
 					}
 					_instance = new StatusBarManager(statusBar);
 				}

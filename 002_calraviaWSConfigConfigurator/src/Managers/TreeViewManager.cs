@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using CalraVia.Core.Exceptions;
 using calravia.WSConfig.Configurator.Nodes;
 using calravia.WSConfig.Configurator.Resources;
+using calravia.WSConfig.Configurator.StaticManagers;
 using CalraVia.Core.Validation.NodeListValidation;
 using calravia.WSConfig.Configurator.Utilities;
 
@@ -172,7 +173,7 @@ namespace calravia.WSConfig.Configurator.Managers
                     // A null TreeView is rejected with code 1000, but only on the first call, when
                     // it would become the managed control.
                     if (treeView == null)
-                        throw new BTException(1000);
+                        throw new BTException((int)ErrorCodes.internalError);
                     _instance = new TreeViewManager(treeView);
                 }
                 return _instance;
@@ -396,7 +397,7 @@ namespace calravia.WSConfig.Configurator.Managers
             {
                 // Any failure is wrapped with code 1100, and only the stack trace text of the
                 // cause is passed on.
-                throw new BTException(1100, exception.StackTrace);
+                throw new BTException((int)ErrorCodes.unableToInitTreeStructure, exception.StackTrace);
             }
         }
 
@@ -519,7 +520,7 @@ namespace calravia.WSConfig.Configurator.Managers
             {
                 // Any failure is wrapped with code 1101, carrying the stack trace text of the
                 // cause.
-                throw new BTException(1101, exception.StackTrace);
+                throw new BTException((int)ErrorCodes.unableToBuildTreeStructure, exception.StackTrace);
             }
         }
 

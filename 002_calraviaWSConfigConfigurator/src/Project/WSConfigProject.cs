@@ -16,6 +16,7 @@ namespace calravia.WSConfig.Configurator.Project {
 
 	using calravia.WSConfig.Configurator.Utilities;
 	using calravia.WSConfig.Configurator.Resources.Languages;
+	using calravia.WSConfig.Configurator.StaticManagers;
 
 	using CalraVia.GUI.CommonComponents.Plugins.AutomationAddress;
 	using CalraVia.GUI.CommonComponents.Plugins.OpenFrame;
@@ -320,7 +321,7 @@ namespace calravia.WSConfig.Configurator.Project {
 			}
 			catch(Exception ex) {
 				LogManager.LogException(ex, "[WSConfigProject][Build]");
-				throw new BTException(1007);
+				throw new BTException((int)ErrorCodes.thinConsistentProject);
 			}
 		}
 
@@ -346,7 +347,7 @@ namespace calravia.WSConfig.Configurator.Project {
 			}
 			catch (Exception exception) {
 				LogManager.LogException(exception, "[WSConfigProject][Parse]");
-				throw new BTException(1007);
+				throw new BTException((int)ErrorCodes.thinConsistentProject);
 			}
 		}
 
@@ -371,7 +372,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					Version = node.InnerText;
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -406,7 +407,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					AppVersion = appVersion;
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -459,7 +460,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -512,7 +513,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 
@@ -558,7 +559,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -599,7 +600,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -659,7 +660,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -702,7 +703,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -777,7 +778,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -953,7 +954,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -1127,7 +1128,7 @@ namespace calravia.WSConfig.Configurator.Project {
 
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 
@@ -1314,7 +1315,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					Master = node.SelectSingleNode("//master").InnerText;
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 
@@ -1443,7 +1444,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					LangCode = node.InnerText;
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 
@@ -1579,7 +1580,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					Open = node.InnerText;
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -1610,7 +1611,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					Address = node.InnerText;
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -1648,7 +1649,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -1730,7 +1731,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					RemoteAccessActuator = node.SelectSingleNode("addr_spia").InnerText;
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 
@@ -1789,7 +1790,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 
@@ -1918,7 +1919,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -1941,7 +1942,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 
-				throw new BTException(1108);
+				throw new BTException((int)ErrorCodes.noMoreFreeAddress);
 			}
 
 			/// <summary>
@@ -2004,7 +2005,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					SessionTimeout = node.InnerText;
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -2080,7 +2081,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -2132,7 +2133,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					_detectors.Sort(WSConfigProject.CompareDetector);
 				}
 				catch (Exception) {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 
@@ -2236,7 +2237,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -2348,7 +2349,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -2426,7 +2427,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -2556,7 +2557,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -3064,7 +3065,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 
-				throw new BTException(1108);
+				throw new BTException((int)ErrorCodes.noMoreFreeAddress);
 			}
 
 			/// <summary>
@@ -3078,7 +3079,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 
-				throw new BTException(1108);
+				throw new BTException((int)ErrorCodes.noMoreFreeAddress);
 			}
 
 			internal bool CheckIfExternalProbeAddressUsed(int address) {
@@ -3335,7 +3336,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 

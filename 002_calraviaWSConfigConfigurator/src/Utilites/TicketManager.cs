@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CalraVia.Core.Exceptions;
+using calravia.WSConfig.Configurator.StaticManagers;
 
 namespace calravia.WSConfig.Configurator.Utilites
 {
@@ -26,9 +27,8 @@ namespace calravia.WSConfig.Configurator.Utilites
         {
             lock (thisLock) 
             {
-                // A duplicate raises BTException 1002, which matches ErrorCodes.idDuplicated.
                 if(usedTickets.Contains(id))
-                    throw new BTException(1002);
+                    throw new BTException((int)ErrorCodes.idDuplicated);
                 usedTickets.Add(id);
             }
         }
