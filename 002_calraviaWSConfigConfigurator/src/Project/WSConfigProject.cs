@@ -18,6 +18,7 @@ namespace calravia.WSConfig.Configurator.Project {
 	using calravia.WSConfig.Configurator.Resources.Languages;
 	using calravia.WSConfig.Configurator.StaticManagers;
 
+	using CalraVia.GUI.CommonComponents;
 	using CalraVia.GUI.CommonComponents.Plugins.AutomationAddress;
 	using CalraVia.GUI.CommonComponents.Plugins.OpenFrame;
 	using calravia.WSConfig.Common.StaticManagers;
@@ -1934,7 +1935,7 @@ namespace calravia.WSConfig.Configurator.Project {
 			internal String GetFirstFreeAddress(OmzAddressTypes forcedType) {
 				foreach (OmzAddressTypes currentType in Enum.GetValues(typeof(OmzAddressTypes))) {
 					if ((forcedType & currentType) == currentType) {
-						for (int i = 0; i <= 16777215; i++) {
+						for (int i = 0; i <= NumericTextBox.UpperLimit3ByteUnsigned; i++) {
 							if (CheckIfOmzAddressUsed(i.ToString(), currentType) == false) {
 								return i.ToString();
 							}
