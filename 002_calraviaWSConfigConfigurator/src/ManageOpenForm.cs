@@ -98,7 +98,7 @@ namespace calravia.WSConfig.Configurator
                 // Any failure while filling the list, for example an element that is not a string
                 // in the foreach cast, is logged and rethrown as a generic application exception,
                 // so the original type does not reach the caller.
-                throw new CalraVia.Core.Exceptions.BTException(1000);
+                throw new CalraVia.Core.Exceptions.BTException((int)StaticManagers.ErrorCodes.internalError);
             }
         }
 
