@@ -342,11 +342,11 @@ namespace calravia.WSConfig.Configurator
             MessageForm.mciSendString("status recsound length", lengthBuf, lengthBuf.Capacity, IntPtr.Zero);
             MessageForm.mciSendString("close recsound", null, 0, IntPtr.Zero);
 
-            int secondLength;
+            int length;
             // If the reply cannot be parsed, the result is 0, so playback ends on the first timer
             // tick.
-            Int32.TryParse(lengthBuf.ToString(), out secondLength);
-            return secondLength;
+            Int32.TryParse(lengthBuf.ToString(), out length);
+            return length;
         }
         #endregion
     }

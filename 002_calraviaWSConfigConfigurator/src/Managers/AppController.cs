@@ -436,7 +436,7 @@ namespace calravia.WSConfig.Configurator.Managers
             set { AppController._multiDeviceInfo = value; }
         }
 
-        private static bool _operationCompletedOk = false;
+        private static bool _operationCancelled = false;
 
         /// <summary>
         /// The order matters. First the save prompt, then the extra-file lists are reset before
@@ -483,7 +483,7 @@ namespace calravia.WSConfig.Configurator.Managers
             SavingProcess(out _saveDlgResponseIsCancel, out _saveDlgResponseIsNo, true, false, true);
             if (_saveDlgResponseIsCancel) return;
 
-            RunProtocolOperation(OperationType.UPDATE_FW, out _operationCompletedOk);
+            RunProtocolOperation(OperationType.UPDATE_FW, out _operationCancelled);
         }
 
         internal void DownloadExtraAndConfAction(Form sender, bool checkProjectStatus)
@@ -526,13 +526,13 @@ namespace calravia.WSConfig.Configurator.Managers
             }
             ExtraFilesManager.AddConfToDownloadListFile();
 
-            RunProtocolOperation(OperationType.DOWNLOAD, out _operationCompletedOk);
+            RunProtocolOperation(OperationType.DOWNLOAD, out _operationCancelled);
         }
 
         internal void RequestDeviceInfoAction(Form form)
         {
             AppController.MainFormRef = form;
-            RunProtocolOperation(OperationType.REQUEST_DEVICE_INFO, out _operationCompletedOk);
+            RunProtocolOperation(OperationType.REQUEST_DEVICE_INFO, out _operationCancelled);
         }
 
         /// <summary>
@@ -651,13 +651,13 @@ namespace calravia.WSConfig.Configurator.Managers
             {
                 foreach (MultiDeviceInfo uploadedDevice in transferredInfo)
                 {
-                    MultiDeviceInfo tmp;
+                    MultiDeviceInfo requestedDevice;
                     // Matched by Id, first match wins. Transferred devices with no entry in
                     // mDevInfo are dropped.
-                    tmp = mDevInfo.Find(delegate(MultiDeviceInfo devInfo) { return devInfo.Id == uploadedDevice.Id; });
-                    if (tmp != null)
+                    requestedDevice = mDevInfo.Find(delegate(MultiDeviceInfo devInfo) { return devInfo.Id == uploadedDevice.Id; });
+                    if (requestedDevice != null)
                     {
-                        tmp.FileListRx = uploadedDevice.FileListRx;
+                        requestedDevice.FileListRx = uploadedDevice.FileListRx;
                     }
                 }
 

@@ -112,9 +112,9 @@ namespace calravia.WSConfig.Configurator.Managers
         {
             string file;
             //------------------------------
-            foreach (MultiDeviceInfo MultiDeviceInfo in AppController.MultiDeviceInfo)
+            foreach (MultiDeviceInfo deviceInfo in AppController.MultiDeviceInfo)
             {
-                foreach (BTFileInfo rxFileInfo in MultiDeviceInfo.FileListRx)
+                foreach (BTFileInfo rxFileInfo in deviceInfo.FileListRx)
                 {
                     if (rxFileInfo.IsExtra)
                     {

@@ -142,19 +142,19 @@ namespace calravia.WSConfig.Configurator.Managers
 		/// <summary>
 		/// Used to report progress via the status bar; thread safe 
 		/// </summary>
-		/// <param name="prgMaxValue"></param>
-		internal void ReportProgress(int prgMaxValue)
+		/// <param name="value"></param>
+		internal void ReportProgress(int value)
 		{
 			if (_statusBar.InvokeRequired)
 			{
 				// Not on the UI thread, switch it out
 				ReportProgressCallBack request = ReportProgress;
-				_statusBar.Invoke(request, new object[] { prgMaxValue });
+				_statusBar.Invoke(request, new object[] { value });
 			}
 			else
 			{
 				// Running on UI thread, do modifications
-				_statusBar.Panels["ProgressBar"].ProgressBarValue = prgMaxValue;
+				_statusBar.Panels["ProgressBar"].ProgressBarValue = value;
 			}
 		}
 
@@ -182,7 +182,7 @@ namespace calravia.WSConfig.Configurator.Managers
 		private readonly System.Windows.Forms.Timer _timer = new System.Windows.Forms.Timer();
 		private static readonly object _lockObj = new object();
 
-		private delegate void ReportProgressCallBack(int prgMaxValue);
+		private delegate void ReportProgressCallBack(int value);
 		#endregion
 	}
 }

@@ -2622,9 +2622,9 @@ namespace calravia.WSConfig.Configurator.Project {
 					Pages.Add(currentWebPage);
 					foreach (XmlNode key in webPage.ChildNodes) {
 						if (key.Name.Contains("tasto")) {
-							Automation currentLight = new Automation(key.SelectSingleNode("descrizione").InnerText);
-							currentLight.Address = key.SelectSingleNode("open").InnerText;
-							currentWebPage.AddAutomation(currentLight);
+							Automation currentAutomation = new Automation(key.SelectSingleNode("descrizione").InnerText);
+							currentAutomation.Address = key.SelectSingleNode("open").InnerText;
+							currentWebPage.AddAutomation(currentAutomation);
 						}
 					}
 				}
@@ -3327,10 +3327,10 @@ namespace calravia.WSConfig.Configurator.Project {
 							this.Pages.Add(currentWebPage);
 							foreach (XmlNode grandchild in child) {
 								if (grandchild.Name.Contains("device")) {
-									TempControl currentScenario = new TempControl(grandchild.SelectSingleNode("descrizione").InnerText);
-									currentScenario.Address = grandchild.SelectSingleNode("address").InnerText;
-									currentScenario.SetObjectType(grandchild.SelectSingleNode("type").InnerText);
-									currentWebPage.AddTempControl(currentScenario);
+									TempControl currentTempControl = new TempControl(grandchild.SelectSingleNode("descrizione").InnerText);
+									currentTempControl.Address = grandchild.SelectSingleNode("address").InnerText;
+									currentTempControl.SetObjectType(grandchild.SelectSingleNode("type").InnerText);
+									currentWebPage.AddTempControl(currentTempControl);
 								}
 							}
 						}
