@@ -126,17 +126,17 @@ namespace calravia.WSConfig.Utilities
             {
                 _cultureHT = new Hashtable();
                 // Keys are CultureInfo.Name, for example "zh-CN".
-                foreach (CultureInfo colt in CultureList)
+                foreach (CultureInfo culture in CultureList)
                 {
-                    _cultureHT.Add(colt.Name, colt);
+                    _cultureHT.Add(culture.Name, culture);
                 }
             }
             catch (Exception e)
             {
                 tempStr = "";
-                foreach (CultureInfo colt in CultureList)
+                foreach (CultureInfo culture in CultureList)
                 {
-                    tempStr += colt.Name + " | "; 
+                    tempStr += culture.Name + " | "; 
                 }
                 // Hashtable.Add throws on a duplicate key; the message lists every configured
                 // name.
