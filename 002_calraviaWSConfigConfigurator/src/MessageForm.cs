@@ -241,11 +241,11 @@ namespace calravia.WSConfig.Configurator
         {
             // The counter and timer start before "record" is sent, so the 15-second limit includes
             // any delay in starting the capture.
-            int res = mciSendString(startPrepareRecordMessage, string.Empty, 0, 0);
+            mciSendString(startPrepareRecordMessage, string.Empty, 0, 0);
             labelCounter.Visible = true;
             labelCounter.Text = "15";
             timerLong.Start();
-            res = mciSendString(recordMessage, string.Empty, 0, 0);
+            mciSendString(recordMessage, string.Empty, 0, 0);
             _recordState = RecordStates.Recording;
             UpdateButtons();
 
@@ -282,10 +282,10 @@ namespace calravia.WSConfig.Configurator
 
                         // The selected message's file is overwritten by the new recording. It is
                         // deleted first so the save writes a fresh file under the same name.
-                        int res = mciSendString(@"save recsound """ + fileName + @"""", string.Empty, 0, 0);
+                        mciSendString(@"save recsound """ + fileName + @"""", string.Empty, 0, 0);
                         // The alias must be closed after saving, or the next "open ... Alias
                         // recsound" in Record or GetSoundLength would clash with it.
-                        res = mciSendString(finishRecordMessage, string.Empty, 0, 0);
+                        mciSendString(finishRecordMessage, string.Empty, 0, 0);
                     }
                     break;
                 case RecordStates.Playing:

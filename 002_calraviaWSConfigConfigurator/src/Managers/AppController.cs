@@ -323,7 +323,6 @@ namespace calravia.WSConfig.Configurator.Managers
         /// </summary>
         private bool InitProjectProcess(Form parentForm, object[] args, BackgroundWorker worker, DoWorkEventArgs e)
         {
-            var myTxResult = new MyOperationResult(Result.Success);
             try
             {
                 // args[0] is the name given to StartWaitFormWork. The open and upload paths pass
@@ -341,7 +340,7 @@ namespace calravia.WSConfig.Configurator.Managers
             catch (Exception ex)
             {
                 string message = ErrorManager.GetErrorMessage(ex, Lang.ResXResourceManager, typeof(ErrorCodes));
-                e.Result = myTxResult = new MyOperationResult(Result.Error, message);
+                e.Result = new MyOperationResult(Result.Error, message);
                 return false;
             }
         }

@@ -169,7 +169,6 @@ namespace calravia.WSConfig.Configurator.Managers
 			try
 			{
 				string resourcesPath = Path.Combine(Application.StartupPath, AppAttributes.ResourcesDllName);
-				string confXmlName = AppAttributes.ConfXml;
 
 				if (!File.Exists(resourcesPath))
 				{
