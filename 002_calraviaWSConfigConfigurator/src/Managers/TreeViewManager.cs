@@ -745,8 +745,7 @@ namespace calravia.WSConfig.Configurator.Managers
                 // This returns the first node whose Name matches exactly, or null when there is no
                 // match. Any exception raised while reading node attributes is also turned into
                 // null.
-                BTTreeNode searchNode = _nodeCollection.Find(node => node.GetNodeAttributes().Name == nameAndSessionId);
-                return searchNode;
+                return _nodeCollection.Find(node => node.GetNodeAttributes().Name == nameAndSessionId);
             }
             catch
             {
@@ -760,8 +759,7 @@ namespace calravia.WSConfig.Configurator.Managers
             {
                 // This matches by substring, so a short name can return many nodes. On an
                 // exception the result is null, not an empty list.
-                List<BTTreeNode> searchNode = _nodeCollection.FindAll((node) => node.GetNodeAttributes().Name.Contains(name));
-                return searchNode;
+                return _nodeCollection.FindAll((node) => node.GetNodeAttributes().Name.Contains(name));
             }
             catch
             {

@@ -164,8 +164,7 @@ namespace calravia.WSConfig.Utilities
             // non-integer value leaves logging off.
             if (LogManager.GetLogLevel() == 0)
             {
-                bool logKeyExists = IniFileManager.HasEntry("Log", "level");
-                if (logKeyExists)
+                if (IniFileManager.HasEntry("Log", "level"))
                 {
                     string logvalue = IniFileManager.GetValue("Log", "level");
                     int logLevel;
