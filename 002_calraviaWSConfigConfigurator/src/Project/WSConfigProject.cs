@@ -16,7 +16,9 @@ namespace calravia.WSConfig.Configurator.Project {
 
 	using calravia.WSConfig.Configurator.Utilities;
 	using calravia.WSConfig.Configurator.Resources.Languages;
+	using calravia.WSConfig.Configurator.StaticManagers;
 
+	using CalraVia.GUI.CommonComponents;
 	using CalraVia.GUI.CommonComponents.Plugins.AutomationAddress;
 	using CalraVia.GUI.CommonComponents.Plugins.OpenFrame;
 	using calravia.WSConfig.Common.StaticManagers;
@@ -320,7 +322,7 @@ namespace calravia.WSConfig.Configurator.Project {
 			}
 			catch(Exception ex) {
 				LogManager.LogException(ex, "[WSConfigProject][Build]");
-				throw new BTException(1007);
+				throw new BTException((int)ErrorCodes.thinConsistentProject);
 			}
 		}
 
@@ -346,7 +348,7 @@ namespace calravia.WSConfig.Configurator.Project {
 			}
 			catch (Exception exception) {
 				LogManager.LogException(exception, "[WSConfigProject][Parse]");
-				throw new BTException(1007);
+				throw new BTException((int)ErrorCodes.thinConsistentProject);
 			}
 		}
 
@@ -371,7 +373,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					Version = node.InnerText;
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -406,7 +408,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					AppVersion = appVersion;
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -459,7 +461,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -512,7 +514,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 
@@ -558,7 +560,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -599,7 +601,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -659,7 +661,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -702,7 +704,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -777,7 +779,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -953,7 +955,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -1127,7 +1129,7 @@ namespace calravia.WSConfig.Configurator.Project {
 
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 
@@ -1314,7 +1316,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					Master = node.SelectSingleNode("//master").InnerText;
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 
@@ -1443,7 +1445,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					LangCode = node.InnerText;
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 
@@ -1579,7 +1581,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					Open = node.InnerText;
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -1610,7 +1612,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					Address = node.InnerText;
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -1648,7 +1650,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -1730,7 +1732,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					RemoteAccessActuator = node.SelectSingleNode("addr_spia").InnerText;
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 
@@ -1789,7 +1791,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 
@@ -1918,7 +1920,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -1933,7 +1935,7 @@ namespace calravia.WSConfig.Configurator.Project {
 			internal String GetFirstFreeAddress(OmzAddressTypes forcedType) {
 				foreach (OmzAddressTypes currentType in Enum.GetValues(typeof(OmzAddressTypes))) {
 					if ((forcedType & currentType) == currentType) {
-						for (int i = 0; i <= 16777215; i++) {
+						for (int i = 0; i <= NumericTextBox.UpperLimit3ByteUnsigned; i++) {
 							if (CheckIfOmzAddressUsed(i.ToString(), currentType) == false) {
 								return i.ToString();
 							}
@@ -1941,7 +1943,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 
-				throw new BTException(1108);
+				throw new BTException((int)ErrorCodes.noMoreFreeAddress);
 			}
 
 			/// <summary>
@@ -2004,7 +2006,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					SessionTimeout = node.InnerText;
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -2080,7 +2082,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -2132,7 +2134,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					_detectors.Sort(WSConfigProject.CompareDetector);
 				}
 				catch (Exception) {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 
@@ -2236,7 +2238,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -2348,7 +2350,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -2426,7 +2428,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -2556,7 +2558,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 			#endregion
@@ -2620,9 +2622,9 @@ namespace calravia.WSConfig.Configurator.Project {
 					Pages.Add(currentWebPage);
 					foreach (XmlNode key in webPage.ChildNodes) {
 						if (key.Name.Contains("tasto")) {
-							Automation currentLight = new Automation(key.SelectSingleNode("descrizione").InnerText);
-							currentLight.Address = key.SelectSingleNode("open").InnerText;
-							currentWebPage.AddAutomation(currentLight);
+							Automation currentAutomation = new Automation(key.SelectSingleNode("descrizione").InnerText);
+							currentAutomation.Address = key.SelectSingleNode("open").InnerText;
+							currentWebPage.AddAutomation(currentAutomation);
 						}
 					}
 				}
@@ -3064,7 +3066,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 
-				throw new BTException(1108);
+				throw new BTException((int)ErrorCodes.noMoreFreeAddress);
 			}
 
 			/// <summary>
@@ -3078,7 +3080,7 @@ namespace calravia.WSConfig.Configurator.Project {
 					}
 				}
 
-				throw new BTException(1108);
+				throw new BTException((int)ErrorCodes.noMoreFreeAddress);
 			}
 
 			internal bool CheckIfExternalProbeAddressUsed(int address) {
@@ -3325,17 +3327,17 @@ namespace calravia.WSConfig.Configurator.Project {
 							this.Pages.Add(currentWebPage);
 							foreach (XmlNode grandchild in child) {
 								if (grandchild.Name.Contains("device")) {
-									TempControl currentScenario = new TempControl(grandchild.SelectSingleNode("descrizione").InnerText);
-									currentScenario.Address = grandchild.SelectSingleNode("address").InnerText;
-									currentScenario.SetObjectType(grandchild.SelectSingleNode("type").InnerText);
-									currentWebPage.AddTempControl(currentScenario);
+									TempControl currentTempControl = new TempControl(grandchild.SelectSingleNode("descrizione").InnerText);
+									currentTempControl.Address = grandchild.SelectSingleNode("address").InnerText;
+									currentTempControl.SetObjectType(grandchild.SelectSingleNode("type").InnerText);
+									currentWebPage.AddTempControl(currentTempControl);
 								}
 							}
 						}
 					}
 				}
 				catch {
-					throw new BTException(1000);
+					throw new BTException((int)ErrorCodes.internalError);
 				}
 			}
 
