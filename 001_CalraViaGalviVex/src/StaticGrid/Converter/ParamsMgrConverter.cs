@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using CalraVia.GalviVex.Model;
-using XmlRawValueType=CalraVia.GalviVex.Localization.Localize;
 using CalraVia.GalviVex.Xml;
 using CalraVia.GalviVex.Localization;
 
