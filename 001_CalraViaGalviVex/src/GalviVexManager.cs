@@ -1160,7 +1160,7 @@ namespace CalraVia.GalviVex
 			_modelInstance.ResetEntitiesStatus();
 			// Validity results with this component's id and with id -100 are both applied to the
 			// model.
-			int[] matchingIds = new int[] { base.Id, -100 };
+			int[] matchingIds = new int[] { base.Id, ProjectValidityGroup.DeviceOwnerId };
 			List<ProjectValidity> matchingPrjValids = ProjectValidityUtility.GetProjectsValidityFromIds(prjValidityGroup, matchingIds);
 			List<ValidityItem> validItems = ProjectValidityUtility.GetValidityItems(matchingPrjValids);
 			validItems.ForEach(item =>
