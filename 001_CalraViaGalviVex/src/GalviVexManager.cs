@@ -170,8 +170,7 @@ namespace CalraVia.GalviVex
 
 			// The xmlfilename attribute is resolved against basePath. A missing file and a file
 			// that does not parse both stop construction with a BTException.
-			string configXmlFullPath = base.Configuration.Attributes[_confFileAttributeName];
-			string configFile = Path.Combine(basePath, configXmlFullPath);
+			string configFile = Path.Combine(basePath, base.Configuration.Attributes[_confFileAttributeName]);
 			if (!File.Exists(configFile))
 				throw new BTException(Localize.GetString("err.ConfXmlNotFound", configFile));
 			try
@@ -1042,8 +1041,7 @@ namespace CalraVia.GalviVex
 
 		private void LogWarning(string message)
 		{
-			string warningMessage = string.Format("{0} {1}", "WARNING", message);
-			Log(warningMessage);
+			Log(string.Format("{0} {1}", "WARNING", message));
 		}
 
 		private void Log(string message)
@@ -1605,16 +1603,14 @@ namespace CalraVia.GalviVex
 
 		private string Content_GetProjectLeafVal(string path)
 		{
-			string outstr = XMLConfParser.ReadLeaf(_projectXml, path);
-			return outstr;
+			return XMLConfParser.ReadLeaf(_projectXml, path);
 		}
 
 		private GridEntity _dynamicGridManager_GridEntityCreationRequested(DynamicNode dynamicNode, bool showMsg, int? tabId)
 		{
 			// The new row is not linked to an external entity, so it gets a fresh rid and no
 			// copied columns.
-			GridEntity newEntity = AddGridEntityToGrdNode(dynamicNode, showMsg, tabId, default(ExternalEntity), null);
-			return newEntity;
+			return AddGridEntityToGrdNode(dynamicNode, showMsg, tabId, default(ExternalEntity), null);
 		}
 
 		private void ExecuteModeActionsHandler(Node originNode, ModelEntity originCellPar, GridEntity originRow)
@@ -1753,8 +1749,7 @@ namespace CalraVia.GalviVex
 								// Events are cloned onto the new ids before they run, so the new
 								// parameters trigger their own copies rather than the template's.
 								_modelInstance.CloneEvents(dynamicNodeId, dicOldToNewPid, dicOldToNewEntityId, dicOldToNewTemplateId);
-								IEnumerable<string> values = dicOldToNewPid.Values;
-								foreach (string item in values)
+								foreach (string item in dicOldToNewPid.Values)
 								{
 									Parameter par = _modelInstance.GetParameter(item);
 									EventsManager.ExecByParameterOrigin(base.Id, par.Pid, par.GetAbsolutePath(), Event.MaxCycle, _modelInstance, _projectXml);

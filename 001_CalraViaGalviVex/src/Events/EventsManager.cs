@@ -68,8 +68,7 @@ namespace CalraVia.GalviVex.Events
                 {
                     IEnumerable<GridCellEntity> enumEntityCell = targets.Where( dep => dep is GridCellEntity ).Select( dep => dep as GridCellEntity );
                     List<GridCellEntity> targetList = enumEntityCell.ToList();
-                    var target = targetList.Where( targetCell => targetCell.EntityId == publisher.Id ).First();
-                    return target;
+                    return targetList.Where( targetCell => targetCell.EntityId == publisher.Id ).First();
                 }
             }
             catch ( Exception ex )

@@ -248,8 +248,7 @@ namespace CalraVia.GalviVex.Managers
 
         private void _theGridManagerInstance_SelectedRowsChanged(List<GridEXRow> selectedRows)
         {
-            List<GridEntity> selectedEntities = DynamicGridUtility.GetEntitiesFromRows(selectedRows);
-            _getNode.GetGridStatus.SelectedItems = selectedEntities;
+            _getNode.GetGridStatus.SelectedItems = DynamicGridUtility.GetEntitiesFromRows(selectedRows);
         }
 
         private bool _theGridManagerInstance_CellUpdating(GridCellEntity nttColumn, object value, out string errorDescription)
@@ -498,8 +497,7 @@ namespace CalraVia.GalviVex.Managers
             // shares it.
             currentlyUsedPageNames.Clear();
 
-            int currTabIndex = _theTabManagerInstance.SelectedPageIndex;
-            int currTabId = _getNode.GetPageIdFromIndex(currTabIndex);
+            int currTabId = _getNode.GetPageIdFromIndex(_theTabManagerInstance.SelectedPageIndex);
             PMTabPage currPage = _getNode.GetTabPage(currTabId);
             if (null == currPage) return;
             // The page is removed before its entities. The selection is then reset and picked

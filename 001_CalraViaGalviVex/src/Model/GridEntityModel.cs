@@ -128,8 +128,7 @@ namespace CalraVia.GalviVex.Model
         {
             // Keeps a column when its width flags are a subset of widthType, so a column with no
             // flags (value 0) always matches.
-            var cells = ColumnList.Where(cellModel => (cellModel.WidthType & widthType) == cellModel.WidthType);
-            return cells.ToList();
+            return ColumnList.Where(cellModel => (cellModel.WidthType & widthType) == cellModel.WidthType).ToList();
         }
     }
 }

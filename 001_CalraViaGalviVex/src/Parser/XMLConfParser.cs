@@ -776,8 +776,7 @@ namespace CalraVia.GalviVex.Parser
             if (node.Attributes[nameAtt] == null)
                 throw new BTException(String.Format(Localize.GetString("err.AttributeMandatory"), nameAtt));
             string tabName = node.Attributes[nameAtt].Value;            
-            PMTabPage tabPage = new PMTabPage(id, tabName,order);
-            return tabPage;                     
+            return new PMTabPage(id, tabName,order);
         }
 
         internal static String ReadLeaf(XmlDocument projectXml, string leaf)

@@ -1014,7 +1014,6 @@ namespace CalraVia.GalviVex.Parser
 			string itemValue;
 			string tagName;
 			string itemImage;
-			ListItem itemList;
 
 			foreach (XmlNode item in itemsNodes)
 			{
@@ -1047,8 +1046,7 @@ namespace CalraVia.GalviVex.Parser
 
 				// Tag list items use a different ListItem constructor from plain lists, and pass
 				// true where plain lists pass false.
-				itemList = new ListItem(itemText, itemValue, true, itemImage);
-				listItem.Add(itemList);
+				listItem.Add(new ListItem(itemText, itemValue, true, itemImage));
 			} 
 		}
 
@@ -2158,8 +2156,7 @@ namespace CalraVia.GalviVex.Parser
 		{
 			// Reuses the base model's localization flag and updates baseModel itself rather than a
 			// copy.
-			GridCellEntityModel gceModel = ParseEntityColumnModel(node, baseModel, baseModel.Content.LocalizeTag);
-			return gceModel;
+			return ParseEntityColumnModel(node, baseModel, baseModel.Content.LocalizeTag);
 		}
 
 		private static GridCellEntityModel ParseEntityColumnModel(XmlNode node, string dataSource, string nodeId, string entityModelId, int order, bool localizeTag)

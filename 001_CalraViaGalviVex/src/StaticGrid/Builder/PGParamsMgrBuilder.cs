@@ -177,8 +177,7 @@ namespace CalraVia.GalviVex.StaticGrid.Builder
                             prp.Property.Feel = pg.GetRegisteredFeel("maskededit");
                             // The mask allows up to 17 digits with a space as the prompt
                             // character. No sign or decimal point can be entered.
-                            PropertyMaskedEditLook pmle = new PropertyMaskedEditLook("99999999999999999", ' ');
-                            prp.Property.Look = pmle;
+                            prp.Property.Look = new PropertyMaskedEditLook("99999999999999999", ' ');
                             break;
                         case ModelEntityType.String:
                             // Only encrypted generic string content gets the masked password

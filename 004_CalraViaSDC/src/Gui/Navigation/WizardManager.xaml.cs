@@ -88,8 +88,7 @@ namespace CalraVia.SDC.Gui.Navigation {
         /// </summary>
         public void SetStepLabel(int currentStep, int stepNumber)
         {
-            var lbl = string.Format("{0}/{1}", currentStep, stepNumber);
-            SetStepLabel(lbl);
+            SetStepLabel(string.Format("{0}/{1}", currentStep, stepNumber));
         }
 
         /// <summary>
