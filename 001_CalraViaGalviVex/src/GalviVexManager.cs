@@ -2038,12 +2038,6 @@ namespace CalraVia.GalviVex
 				newPidParameters.Add(newPid);
 			}
 
-			List<string> newIds = new List<string>();
-			foreach (string newId in oldEntityIdNewEntityId.Values)
-			{
-				newIds.Add(newId);
-			}
-
 			PluginManager.InitPluginsUtility(_modelInstance, newPidParameters, _projectXml, base.BasePath, base.WorkingFolder, _tmpFolder);
 
 			//Aggiungo l'item alla tabella di associazione databound
