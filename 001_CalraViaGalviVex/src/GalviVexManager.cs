@@ -632,8 +632,8 @@ namespace CalraVia.GalviVex
 				// raised.
 				if (action != SetProjectXmlAction.OpenProjectAction)
 				{
-					List<string> removedNows = _modelInstance.GetAllEntityDynamicNodeValues();
-					foreach (string item in removedNows)
+					List<string> removedNodeIds = _modelInstance.GetAllEntityDynamicNodeValues();
+					foreach (string item in removedNodeIds)
 					{
 						RaiseRemoveNodeEvent(item);
 					}
@@ -2008,7 +2008,7 @@ namespace CalraVia.GalviVex
 			bool raiseModificationsEvents, out Dictionary<string, string> oldPidsNewPids, out Dictionary<string, string> oldEntityIdNewEntityId,
 			out Dictionary<string, string> oldTemplateIdNewTemplateId)
 		{
-			List<string> newPids;
+			List<string> newCids;
 			string dataSource;
 
 			// Select-case nodes have no parent data source. Rows of a dynamic node use their own
@@ -2026,7 +2026,7 @@ namespace CalraVia.GalviVex
 				dataSource = fatherNode.GetDataSource();
 			}
 
-			List<Node> templatedNodes = _modelInstance.CreateTemplatedNodes(dataSource, newEntityId, fatherNodeId, t, out newPids, out oldPidsNewPids, out oldEntityIdNewEntityId, out oldTemplateIdNewTemplateId);
+			List<Node> templatedNodes = _modelInstance.CreateTemplatedNodes(dataSource, newEntityId, fatherNodeId, t, out newCids, out oldPidsNewPids, out oldEntityIdNewEntityId, out oldTemplateIdNewTemplateId);
 
 			// The first templated node is the root of the new subtree. Its id is returned and used
 			// for the association.
@@ -2047,7 +2047,7 @@ namespace CalraVia.GalviVex
 			}
 
 			//Mapping Parameter nuovo nodo
-			newPids.ForEach(_propertyGridManager.AddCategoryMapping);
+			newCids.ForEach(_propertyGridManager.AddCategoryMapping);
 
 			newPidParameters.ForEach(_propertyGridManager.AddParameterMapping);
 			string newDescriptionByCategory = null;

@@ -66,10 +66,10 @@ namespace CalraVia.GalviVex.Model
             {
                 // GetDataSource depends on _manageTab, _nodeDataSource and Rid, so these must be
                 // set before the cells are built.
-                var gridEntity = new GridCellEntity(gridCellEntityModel, Id, otherEntities, showMsg, GetDataSource())
+                var cell = new GridCellEntity(gridCellEntityModel, Id, otherEntities, showMsg, GetDataSource())
                 {EntityTypeId = entityModel.Id, NodeId = _nodeId};
 
-                Entities.Add(gridEntity);
+                Entities.Add(cell);
             }
         }
 

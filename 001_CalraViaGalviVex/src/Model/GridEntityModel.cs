@@ -78,11 +78,11 @@ namespace CalraVia.GalviVex.Model
         internal GridCellEntityModel GetColumnModel(string tag)
         {
             GridCellEntityModel rval = null;
-            ColumnList.ForEach(dec =>
+            ColumnList.ForEach(column =>
             {
-                if (dec.Content.Tag.Equals(tag))
+                if (column.Content.Tag.Equals(tag))
                 {
-                    rval = dec;
+                    rval = column;
                 }
             });
             return rval;

@@ -374,13 +374,13 @@ namespace CalraVia.GalviVex.Parser
 
 		private static List<NodeEvent> ParseNodeEvents(XmlNode node)
 		{
-			XmlNode eventar;
-			eventar = node.SelectSingleNode( "events" );
-			if (eventar == null) {return new List<NodeEvent>();}
+			XmlNode eventsNode;
+			eventsNode = node.SelectSingleNode( "events" );
+			if (eventsNode == null) {return new List<NodeEvent>();}
 
 			List<NodeEvent> eventsModel= new List<NodeEvent>();
 
-			foreach (XmlNode onenode in eventar.ChildNodes)
+			foreach (XmlNode onenode in eventsNode.ChildNodes)
 			{
 				//filter out the childnodes that are not elements, like comments, text, etc...
 				if (onenode.NodeType == XmlNodeType.Element) 
@@ -994,10 +994,10 @@ namespace CalraVia.GalviVex.Parser
 			}
 		}
 
-		internal static void ParseTagList(XmlNode parNode, out List<string> idImgList, out List<ListItem> listItem)
+		internal static void ParseTagList(XmlNode parNode, out List<string> idImgList, out List<ListItem> listItems)
 		{
 			idImgList = new List<string>();
-			listItem = new List<ListItem>();
+			listItems = new List<ListItem>();
 
 			XmlNode listNode = parNode.SelectSingleNode("list");
 			if (listNode == null)
@@ -1046,7 +1046,7 @@ namespace CalraVia.GalviVex.Parser
 
 				// Tag list items use a different ListItem constructor from plain lists, and pass
 				// true where plain lists pass false.
-				listItem.Add(new ListItem(itemText, itemValue, true, itemImage));
+				listItems.Add(new ListItem(itemText, itemValue, true, itemImage));
 			} 
 		}
 
@@ -2047,14 +2047,14 @@ namespace CalraVia.GalviVex.Parser
 						{
 							throw new BTException(Localize.GetString("err.XmlConfFile.NoMaxRangeTypeVal"));
 						}
-						string mTtype = maxAttribute.Value;
+						string maxType = maxAttribute.Value;
 						try
 						{
-							content.DefValRange.MaxType = (E_DefValRangeType)Enum.Parse(typeof(E_DefValRangeType), mTtype, true);
+							content.DefValRange.MaxType = (E_DefValRangeType)Enum.Parse(typeof(E_DefValRangeType), maxType, true);
 						}
 						catch (Exception)
 						{
-							throw new BTException(string.Format(Localize.GetString("err.XmlConfFile.BadMaxRangeTypeVal"), mTtype));
+							throw new BTException(string.Format(Localize.GetString("err.XmlConfFile.BadMaxRangeTypeVal"), maxType));
 						}
 
 						valueAttribute = maxRangeXmlNode.Attributes["value"];
