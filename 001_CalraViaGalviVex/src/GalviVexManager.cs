@@ -170,8 +170,7 @@ namespace CalraVia.GalviVex
 
 			// The xmlfilename attribute is resolved against basePath. A missing file and a file
 			// that does not parse both stop construction with a BTException.
-			string configXmlFullPath = base.Configuration.Attributes[_confFileAttributeName];
-			string configFile = Path.Combine(basePath, configXmlFullPath);
+			string configFile = Path.Combine(basePath, base.Configuration.Attributes[_confFileAttributeName]);
 			if (!File.Exists(configFile))
 				throw new BTException(Localize.GetString("err.ConfXmlNotFound", configFile));
 			try
@@ -633,8 +632,8 @@ namespace CalraVia.GalviVex
 				// raised.
 				if (action != SetProjectXmlAction.OpenProjectAction)
 				{
-					List<string> removedNows = _modelInstance.GetAllEntityDynamicNodeValues();
-					foreach (string item in removedNows)
+					List<string> removedNodeIds = _modelInstance.GetAllEntityDynamicNodeValues();
+					foreach (string item in removedNodeIds)
 					{
 						RaiseRemoveNodeEvent(item);
 					}
@@ -1042,8 +1041,7 @@ namespace CalraVia.GalviVex
 
 		private void LogWarning(string message)
 		{
-			string warningMessage = string.Format("{0} {1}", "WARNING", message);
-			Log(warningMessage);
+			Log(string.Format("{0} {1}", "WARNING", message));
 		}
 
 		private void Log(string message)
@@ -1160,7 +1158,7 @@ namespace CalraVia.GalviVex
 			_modelInstance.ResetEntitiesStatus();
 			// Validity results with this component's id and with id -100 are both applied to the
 			// model.
-			int[] matchingIds = new int[] { base.Id, -100 };
+			int[] matchingIds = new int[] { base.Id, ProjectValidityGroup.DeviceOwnerId };
 			List<ProjectValidity> matchingPrjValids = ProjectValidityUtility.GetProjectsValidityFromIds(prjValidityGroup, matchingIds);
 			List<ValidityItem> validItems = ProjectValidityUtility.GetValidityItems(matchingPrjValids);
 			validItems.ForEach(item =>
@@ -1605,16 +1603,14 @@ namespace CalraVia.GalviVex
 
 		private string Content_GetProjectLeafVal(string path)
 		{
-			string outstr = XMLConfParser.ReadLeaf(_projectXml, path);
-			return outstr;
+			return XMLConfParser.ReadLeaf(_projectXml, path);
 		}
 
 		private GridEntity _dynamicGridManager_GridEntityCreationRequested(DynamicNode dynamicNode, bool showMsg, int? tabId)
 		{
 			// The new row is not linked to an external entity, so it gets a fresh rid and no
 			// copied columns.
-			GridEntity newEntity = AddGridEntityToGrdNode(dynamicNode, showMsg, tabId, default(ExternalEntity), null);
-			return newEntity;
+			return AddGridEntityToGrdNode(dynamicNode, showMsg, tabId, default(ExternalEntity), null);
 		}
 
 		private void ExecuteModeActionsHandler(Node originNode, ModelEntity originCellPar, GridEntity originRow)
@@ -1753,8 +1749,7 @@ namespace CalraVia.GalviVex
 								// Events are cloned onto the new ids before they run, so the new
 								// parameters trigger their own copies rather than the template's.
 								_modelInstance.CloneEvents(dynamicNodeId, dicOldToNewPid, dicOldToNewEntityId, dicOldToNewTemplateId);
-								IEnumerable<string> values = dicOldToNewPid.Values;
-								foreach (string item in values)
+								foreach (string item in dicOldToNewPid.Values)
 								{
 									Parameter par = _modelInstance.GetParameter(item);
 									EventsManager.ExecByParameterOrigin(base.Id, par.Pid, par.GetAbsolutePath(), Event.MaxCycle, _modelInstance, _projectXml);
@@ -2013,7 +2008,7 @@ namespace CalraVia.GalviVex
 			bool raiseModificationsEvents, out Dictionary<string, string> oldPidsNewPids, out Dictionary<string, string> oldEntityIdNewEntityId,
 			out Dictionary<string, string> oldTemplateIdNewTemplateId)
 		{
-			List<string> newPids;
+			List<string> newCids;
 			string dataSource;
 
 			// Select-case nodes have no parent data source. Rows of a dynamic node use their own
@@ -2031,7 +2026,7 @@ namespace CalraVia.GalviVex
 				dataSource = fatherNode.GetDataSource();
 			}
 
-			List<Node> templatedNodes = _modelInstance.CreateTemplatedNodes(dataSource, newEntityId, fatherNodeId, t, out newPids, out oldPidsNewPids, out oldEntityIdNewEntityId, out oldTemplateIdNewTemplateId);
+			List<Node> templatedNodes = _modelInstance.CreateTemplatedNodes(dataSource, newEntityId, fatherNodeId, t, out newCids, out oldPidsNewPids, out oldEntityIdNewEntityId, out oldTemplateIdNewTemplateId);
 
 			// The first templated node is the root of the new subtree. Its id is returned and used
 			// for the association.
@@ -2043,12 +2038,6 @@ namespace CalraVia.GalviVex
 				newPidParameters.Add(newPid);
 			}
 
-			List<string> newIds = new List<string>();
-			foreach (string newId in oldEntityIdNewEntityId.Values)
-			{
-				newIds.Add(newId);
-			}
-
 			PluginManager.InitPluginsUtility(_modelInstance, newPidParameters, _projectXml, base.BasePath, base.WorkingFolder, _tmpFolder);
 
 			//Aggiungo l'item alla tabella di associazione databound
@@ -2058,7 +2047,7 @@ namespace CalraVia.GalviVex
 			}
 
 			//Mapping Parameter nuovo nodo
-			newPids.ForEach(_propertyGridManager.AddCategoryMapping);
+			newCids.ForEach(_propertyGridManager.AddCategoryMapping);
 
 			newPidParameters.ForEach(_propertyGridManager.AddParameterMapping);
 			string newDescriptionByCategory = null;

@@ -78,11 +78,11 @@ namespace CalraVia.GalviVex.Model
         internal GridCellEntityModel GetColumnModel(string tag)
         {
             GridCellEntityModel rval = null;
-            ColumnList.ForEach(dec =>
+            ColumnList.ForEach(column =>
             {
-                if (dec.Content.Tag.Equals(tag))
+                if (column.Content.Tag.Equals(tag))
                 {
-                    rval = dec;
+                    rval = column;
                 }
             });
             return rval;
@@ -128,8 +128,7 @@ namespace CalraVia.GalviVex.Model
         {
             // Keeps a column when its width flags are a subset of widthType, so a column with no
             // flags (value 0) always matches.
-            var cells = ColumnList.Where(cellModel => (cellModel.WidthType & widthType) == cellModel.WidthType);
-            return cells.ToList();
+            return ColumnList.Where(cellModel => (cellModel.WidthType & widthType) == cellModel.WidthType).ToList();
         }
     }
 }
