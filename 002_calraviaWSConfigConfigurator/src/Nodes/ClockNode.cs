@@ -64,7 +64,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new CalraVia.Core.Exceptions.BTException(1103), "[ClockNode][BuildNode]");
+                ExceptionManager.Manage(new CalraVia.Core.Exceptions.BTException((int)ErrorCodes.unableToBuildNode), "[ClockNode][BuildNode]");
             }
         }
 
@@ -81,7 +81,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new CalraVia.Core.Exceptions.BTException(1105), "[ClockNode][DrawNode]");
+                ExceptionManager.Manage(new CalraVia.Core.Exceptions.BTException((int)ErrorCodes.unableToDrawNode), "[ClockNode][DrawNode]");
             }
         }
 
@@ -100,7 +100,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (System.Exception ex)
             {
                 LogManager.LogException(ex, "[ClockNode][DoCrossChecks]");
-                throw new CalraVia.Core.Exceptions.BTException(1106);
+                throw new CalraVia.Core.Exceptions.BTException((int)ErrorCodes.unableToCheckNode);
             }
         }
 

@@ -66,7 +66,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (System.Exception ex)
             {
                 LogManager.LogException(ex, "[ClockPropertyGrid][SetData]");
-                throw new BTException(1004);
+                throw new BTException((int)ErrorCodes.unableToSetValueNode);
             }
         }
 
@@ -136,7 +136,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (System.Exception ex)
             {
                 LogManager.LogException(ex, "[ClockPropertyGrid][Draw]");
-                throw new BTException(1104);
+                throw new BTException((int)ErrorCodes.unableToDrawView);
             }
         }
         #endregion
@@ -187,7 +187,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (BTException btex)
             {
                 LogManager.LogException(btex, "[ClockPropertyGrid][OnDisplayedValuesNeeded]");
-                throw new BTException(1104);
+                throw new BTException((int)ErrorCodes.unableToDrawView);
             }
         }
 
@@ -267,7 +267,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch (System.Exception)
             {
-                ExceptionManager.Manage(new BTException(1107), "[ClockPropertyGrid][OnPropertyChanged]");
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToChangeValueNode), "[ClockPropertyGrid][OnPropertyChanged]");
             }
         }
         #endregion

@@ -78,7 +78,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				this._view.Draw(this._nodeAtt.Label);
 			}
 			catch
-			{ ExceptionManager.Manage(new BTException(1103), "[EmailNotificationNode][BuildNode]"); }
+			{ ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToBuildNode), "[EmailNotificationNode][BuildNode]"); }
 		}
 
 		/// <summary>
@@ -95,7 +95,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				AppHelper.AreaManager.DrawGrid(this._view, 0, 0, 3);
 			}
 			catch
-			{ ExceptionManager.Manage(new BTException(1105), "[EmailNotificationNode][DrawNode]"); }
+			{ ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToDrawNode), "[EmailNotificationNode][DrawNode]"); }
 		}
 
 		/// <summary>
@@ -114,7 +114,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch (Exception e)
 			{
 				LogManager.LogException(e, "[EmailNotificationNode][DoCrossChecks]");
-				throw new BTException(1106);
+				throw new BTException((int)ErrorCodes.unableToCheckNode);
 			}
 		}
 

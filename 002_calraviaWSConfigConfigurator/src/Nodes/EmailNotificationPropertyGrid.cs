@@ -91,7 +91,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				// The original exception is logged and replaced with a BTException code, so
 				// callers see only the code.
 				throw new BTException							(						
-				                                                    1004											);
+				                                                    (int)StaticManagers.ErrorCodes.unableToSetValueNode											);
 			}
 		}
 
@@ -346,7 +346,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				                                                    exc												,
 				                                                    "[EmailNotificationPropertyGrid][Draw]"		);
 				throw new BTException							(						
-				                                                    1104											);
+				                                                    (int)StaticManagers.ErrorCodes.unableToDrawView											);
 			}
 		}
 		#endregion
@@ -407,7 +407,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 
 				// rethrow
 				throw new BTException							(						
-				                                                    1104											);
+				                                                    (int)StaticManagers.ErrorCodes.unableToDrawView											);
 			}
 		}
 
@@ -606,7 +606,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception)
             {
                 // manage as custom message
-                StaticManagers.ExceptionManager.Manage(new BTException(1107), "[EmailNotificationPropertyGrid][OnPropertyChanged]");
+                StaticManagers.ExceptionManager.Manage(new BTException((int)StaticManagers.ErrorCodes.unableToChangeValueNode), "[EmailNotificationPropertyGrid][OnPropertyChanged]");
             }
 		}
 
@@ -678,7 +678,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch
             {
                 // manage as custom message
-                StaticManagers.ExceptionManager.Manage(new BTException(1107), "[EmailNotificationPropertyGrid][OnPropertyButtonClicked]");
+                StaticManagers.ExceptionManager.Manage(new BTException((int)StaticManagers.ErrorCodes.unableToChangeValueNode), "[EmailNotificationPropertyGrid][OnPropertyButtonClicked]");
                 // After a failure the selected node is redrawn so the grid again shows the node's
                 // stored values.
                 AppHelper.TreeManager.SelectedNode.DrawNode();

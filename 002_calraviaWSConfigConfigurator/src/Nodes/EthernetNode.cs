@@ -78,7 +78,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new CalraVia.Core.Exceptions.BTException(1103), "[EthernetNode][BuildNode]");
+                ExceptionManager.Manage(new CalraVia.Core.Exceptions.BTException((int)ErrorCodes.unableToBuildNode), "[EthernetNode][BuildNode]");
             }
         }
 
@@ -95,7 +95,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new CalraVia.Core.Exceptions.BTException(1105), "[EthernetNode][DrawNode]");
+                ExceptionManager.Manage(new CalraVia.Core.Exceptions.BTException((int)ErrorCodes.unableToDrawNode), "[EthernetNode][DrawNode]");
             }
         }
 
@@ -159,7 +159,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (System.Exception ex)
             {
                 LogManager.LogException(ex, "[EthernetNode][DoCrossChecks]");
-                throw new CalraVia.Core.Exceptions.BTException(1106);
+                throw new CalraVia.Core.Exceptions.BTException((int)ErrorCodes.unableToCheckNode);
             }
         }
 

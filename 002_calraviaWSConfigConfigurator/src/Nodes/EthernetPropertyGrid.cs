@@ -65,7 +65,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception exception)
             {
                 LogManager.LogException(exception, "[EthernetPropertyGrid][SetData]");
-                throw new BTException(1004);
+                throw new BTException((int)ErrorCodes.unableToSetValueNode);
             }
         }
 
@@ -125,7 +125,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception exception)
             {
                 LogManager.LogException(exception, "[EthernetPropertyGrid][Draw]");
-                throw new BTException(1104);
+                throw new BTException((int)ErrorCodes.unableToDrawView);
             }
         }
 
@@ -180,7 +180,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new BTException(1107), "[EthernetPropertyGrid][OnPropertyButtonClicked]");
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToChangeValueNode), "[EthernetPropertyGrid][OnPropertyButtonClicked]");
                 // Redrawing the selected node discards a half-applied edit from the grid display.
                 AppHelper.TreeManager.SelectedNode.DrawNode();
             }

@@ -65,7 +65,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new BTException(1103), "[GeneralParametersNode][BuildNode]");
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToBuildNode), "[GeneralParametersNode][BuildNode]");
             }
         }
 
@@ -80,7 +80,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new BTException(1105), "[GeneralParametersNode][DrawNode]");
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToDrawNode), "[GeneralParametersNode][DrawNode]");
             }
         }
 
@@ -100,7 +100,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception exception)
             {
                 LogManager.LogException(exception, "[GeneralParametersNode][DoCrossChecks]");
-                throw new BTException(1106);
+                throw new BTException((int)ErrorCodes.unableToCheckNode);
             }
         }
 

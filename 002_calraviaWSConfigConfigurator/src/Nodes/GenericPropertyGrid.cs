@@ -59,7 +59,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception exception)
             {
                 LogManager.LogException(exception, "[GenericPropertyGrid][Draw]");
-                throw new BTException(1104);
+                throw new BTException((int)StaticManagers.ErrorCodes.unableToDrawView);
             }
         }
 

@@ -84,7 +84,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception exception)
             {
                 LogManager.LogException(exception, "[IPEnablingNode][InitNode]");
-                throw new BTException(1102);
+                throw new BTException((int)ErrorCodes.unableToInitNode);
             }
         }
 
@@ -114,7 +114,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new BTException(1103), "[IPEnablingNode][BuildNode]");
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToBuildNode), "[IPEnablingNode][BuildNode]");
             }
         }
 
@@ -166,7 +166,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new BTException(1108), "[IPEnablingNode][_itemManager_AddClick]");
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.noMoreFreeAddress), "[IPEnablingNode][_itemManager_AddClick]");
             }
         }
 
@@ -190,7 +190,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new BTException(1105), "[IPEnablingNode][DrawNode]");
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToDrawNode), "[IPEnablingNode][DrawNode]");
             }
         }
 
@@ -256,7 +256,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception exception)
             {
                 LogManager.LogException(exception, "[IPEnablingNode][DoCrossChecks]");
-                throw new BTException(1106);
+                throw new BTException((int)ErrorCodes.unableToCheckNode);
             }
         }
 

@@ -65,7 +65,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception exception)
             {
                 LogManager.LogException(exception, "[IPEnablingPropertyGrid][SetData]");
-                throw new BTException(1004);
+                throw new BTException((int)ErrorCodes.unableToSetValueNode);
             }
         }
 
@@ -96,7 +96,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception exception)
             {
                 LogManager.LogException(exception, "[IPEnablingPropertyGrid][Draw]");
-                throw new BTException(1104);
+                throw new BTException((int)ErrorCodes.unableToDrawView);
             }
         }
 
@@ -132,7 +132,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new BTException(1107), "[IPEnablingPropertyGrid][OnPropertyButtonClicked]");
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToChangeValueNode), "[IPEnablingPropertyGrid][OnPropertyButtonClicked]");
                 AppHelper.TreeManager.SelectedNode.DrawNode();
             }
         }

@@ -67,7 +67,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new BTException(1103), "[LanguageNode][BuildNode]");
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToBuildNode), "[LanguageNode][BuildNode]");
             }
         }
 
@@ -82,7 +82,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new BTException(1105), "[LanguageNode][DrawNode]");
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToDrawNode), "[LanguageNode][DrawNode]");
             }
         }
 
@@ -102,7 +102,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception exception)
             {
                 LogManager.LogException(exception, "[LanguageNode][DoCrossChecks]");
-                throw new BTException(1106);
+                throw new BTException((int)ErrorCodes.unableToCheckNode);
             }
         }
 

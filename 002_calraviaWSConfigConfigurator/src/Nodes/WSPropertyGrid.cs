@@ -112,7 +112,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				LogManager.LogException(ex, "[WebPagesAppliancesPropertyGrid][SetData]");
 
 				// Throw BTException.
-				throw new BTException(1004);
+				throw new BTException((int)ErrorCodes.unableToSetValueNode);
 			}
 		}
 
@@ -191,7 +191,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				LogManager.LogException(ex, "[WebPagesAppliancesPropertyGrid][OnDisplayedValuesNeeded]");
 
 				// Rethrow exception.
-				throw new BTException(1104);
+				throw new BTException((int)ErrorCodes.unableToDrawView);
 			}
 		}
 
@@ -258,7 +258,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			{
 				// All errors are handled here and not rethrown, so a failed edit does not stop the
 				// grid.
-				ExceptionManager.Manage(new BTException(1107), "[WebPagesAppliancesPropertyGrid][OnPropertyChanged]");
+				ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToChangeValueNode), "[WebPagesAppliancesPropertyGrid][OnPropertyChanged]");
 			}
 		}
 

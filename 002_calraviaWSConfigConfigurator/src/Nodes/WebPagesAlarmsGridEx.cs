@@ -67,7 +67,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch (Exception e)
 			{
 				calravia.WSConfig.Common.StaticManagers.LogManager.LogException(e, "[WebPagesAlarmsGridEx][SetData]");
-				throw new BTException(1004);
+				throw new BTException((int)ErrorCodes.unableToSetValueNode);
 			}
 		}
 
@@ -97,7 +97,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch (Exception e)
 			{
 				calravia.WSConfig.Common.StaticManagers.LogManager.LogException(e, "[WebPagesAlarmsGridEx][Draw]");
-				throw new BTException(1104);
+				throw new BTException((int)ErrorCodes.unableToDrawView);
 			}
 			finally
 			{

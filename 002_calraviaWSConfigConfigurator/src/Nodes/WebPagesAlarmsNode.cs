@@ -64,7 +64,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (System.Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesAlarmsNode][InitNode]");
-                throw new BTException(1102);
+                throw new BTException((int)ErrorCodes.unableToInitNode);
             }
         }
 
@@ -93,7 +93,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch
             {
                 ExceptionManager.Manage(
-                    new BTException(1103),
+                    new BTException((int)ErrorCodes.unableToBuildNode),
                     "[WebPagesAlarmsNode][BuildNode]");
             }
         }
@@ -185,7 +185,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch
             {
                 ExceptionManager.Manage(
-                    new BTException(1105),
+                    new BTException((int)ErrorCodes.unableToDrawNode),
                     "[WebPagesAlarmsNode][DrawNode]");
             }
         }
@@ -234,7 +234,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (System.Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesAlarmsNode][DoCrossChecks]");
-                throw new BTException(1106);
+                throw new BTException((int)ErrorCodes.unableToCheckNode);
             }
         }
         #endregion

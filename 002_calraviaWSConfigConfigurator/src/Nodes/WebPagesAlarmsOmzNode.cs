@@ -60,7 +60,7 @@ namespace calravia.WSConfig.Configurator.Nodes
         _view.Draw(_nodeAtt.Label);
       } catch {
         ExceptionManager.Manage(
-          new BTException(1103),
+          new BTException((int)ErrorCodes.unableToBuildNode),
           "[WebPagesAlarmsOmzNode][BuildNode]");
       }
     }

@@ -67,7 +67,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesAnswerMachinePropertyGrid][SetData]");
-                throw new CalraVia.Core.Exceptions.BTException(1004);
+                throw new CalraVia.Core.Exceptions.BTException((int)ErrorCodes.unableToSetValueNode);
             }
         }
 
@@ -202,7 +202,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesAnswerMachinePropertyGrid][Draw]");
-                throw new CalraVia.Core.Exceptions.BTException(1104);
+                throw new CalraVia.Core.Exceptions.BTException((int)ErrorCodes.unableToDrawView);
             }
         }
 
@@ -282,7 +282,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (CalraVia.Core.Exceptions.BTException btEx)
             {
                 LogManager.LogException(btEx, "[WebPagesAnswerMachinePropertyGrid][OnDisplayedValuesNeeded]");
-                throw new CalraVia.Core.Exceptions.BTException(1104);
+                throw new CalraVia.Core.Exceptions.BTException((int)ErrorCodes.unableToDrawView);
             }
         }
 
@@ -423,7 +423,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch (Exception)
             {
-                ExceptionManager.Manage(new CalraVia.Core.Exceptions.BTException(1107), "[WebPagesAnswerMachinePropertyGrid][OnPropertyChanged]");
+                ExceptionManager.Manage(new CalraVia.Core.Exceptions.BTException((int)ErrorCodes.unableToChangeValueNode), "[WebPagesAnswerMachinePropertyGrid][OnPropertyChanged]");
             }
         }
 
@@ -473,7 +473,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             catch
             {
-                ExceptionManager.Manage(new CalraVia.Core.Exceptions.BTException(1107), "[WebPagesAnswerMachinePropertyGrid][OnPropertyButtonClicked]");
+                ExceptionManager.Manage(new CalraVia.Core.Exceptions.BTException((int)ErrorCodes.unableToChangeValueNode), "[WebPagesAnswerMachinePropertyGrid][OnPropertyButtonClicked]");
                 AppHelper.TreeManager.SelectedNode.DrawNode();
             }
         }

@@ -82,7 +82,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				LogManager.LogException(ex, "[WebPagesAppliancesNode][InitNode]");
 
 				// Throw BTException.
-				throw new BTException(1102);
+				throw new BTException((int)ErrorCodes.unableToInitNode);
 			}
 		}
 
@@ -119,7 +119,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			}
 			catch
 			{
-                ExceptionManager.Manage(new BTException(1103),
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToBuildNode),
                                         "[WebPagesAppliancesNode][BuildNode]");
 			}
 		}
@@ -215,7 +215,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch
             {
                 // Manage exception.
-                ExceptionManager.Manage(new BTException(1105),
+                ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToDrawNode),
                                         "[WebPagesAppliancesNode][DrawNode]");
             }
         }
@@ -256,7 +256,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 LogManager.LogException(ex, "[WebPagesAppliancesNode][DoCrossChecks]");
 
                 // Throw BTException.
-                throw new BTException(1106);
+                throw new BTException((int)ErrorCodes.unableToCheckNode);
             }
         }
 

@@ -87,7 +87,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch (Exception e)
 			{
 				LogManager.LogException(e, "[WebPagesCamerasNode][InitNode]");
-				throw new BTException(1102); 
+				throw new BTException((int)ErrorCodes.unableToInitNode); 
 			}
 		}
 
@@ -124,7 +124,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				this._view.Draw(this._nodeAtt.Label);
 			}
 			catch
-			{ ExceptionManager.Manage(new BTException(1103), "[WebPagesCamerasNode][BuildNode]"); }
+			{ ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToBuildNode), "[WebPagesCamerasNode][BuildNode]"); }
 		}
 
 		/// <summary>
@@ -235,7 +235,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				AppHelper.AreaManager.DrawItemManager(this._itemManager, 0, 1, 1);
 			}
 			catch
-			{ ExceptionManager.Manage(new BTException(1105), "[WebPagesCamerasNode][DrawNode]"); }
+			{ ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToDrawNode), "[WebPagesCamerasNode][DrawNode]"); }
 		}
 
 		/// <summary>
@@ -280,7 +280,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch (Exception e)
 			{
 				LogManager.LogException(e, "[WebPagesCamerasNode][DoCrossChecks]");
-				throw new BTException(1106);
+				throw new BTException((int)ErrorCodes.unableToCheckNode);
 			}
 
 		}

@@ -72,7 +72,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (System.Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesCamerasOmzNode][InitNode]");
-                throw new BTException(1102);
+                throw new BTException((int)ErrorCodes.unableToInitNode);
             }
         }
 
@@ -120,7 +120,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch
             {
                 ExceptionManager.Manage(
-                    new BTException(1103),
+                    new BTException((int)ErrorCodes.unableToBuildNode),
                     "[WebPagesCamerasOmzNode][BuildNode]");
             }
         }
@@ -326,7 +326,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch
             {
                 ExceptionManager.Manage(
-                    new BTException(1105),
+                    new BTException((int)ErrorCodes.unableToDrawNode),
                     "[WebPagesCamerasOmzNode][DrawNode]");
             }
         }
@@ -412,7 +412,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (System.Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesCamerasOmzNode][DoCrossChecks]");
-                throw new BTException(1106);
+                throw new BTException((int)ErrorCodes.unableToCheckNode);
             }
         }
         #endregion

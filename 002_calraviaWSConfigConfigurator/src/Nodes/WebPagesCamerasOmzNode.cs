@@ -82,7 +82,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesCamerasOmzGridEx][SetData]");
-                throw new BTException(1004);
+                throw new BTException((int)StaticManagers.ErrorCodes.unableToSetValueNode);
             }
         }
 
@@ -114,7 +114,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesCamerasOmzGridEx][Draw]");
-                throw new BTException(1104);
+                throw new BTException((int)StaticManagers.ErrorCodes.unableToDrawView);
             }
             finally
             {
@@ -333,7 +333,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesTempControlOmzGridEx][SetData]");
-                throw new BTException(1004);
+                throw new BTException((int)StaticManagers.ErrorCodes.unableToSetValueNode);
             }
         }
 
@@ -363,7 +363,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesTempControlOmzGridEx][Draw]");
-                throw new BTException(1104);
+                throw new BTException((int)StaticManagers.ErrorCodes.unableToDrawView);
             }
             finally
             {
@@ -658,7 +658,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesAutomationGridEx][SetData]");
-                throw new BTException(1004);
+                throw new BTException((int)StaticManagers.ErrorCodes.unableToSetValueNode);
             }
         }
 
@@ -688,7 +688,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesAutomationGridEx][Draw]");
-                throw new BTException(1104);
+                throw new BTException((int)StaticManagers.ErrorCodes.unableToDrawView);
             }
             finally
             {

@@ -58,7 +58,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesHomePageGridEx][SetData]");
-                throw new BTException(1004);
+                throw new BTException((int)ErrorCodes.unableToSetValueNode);
             }
         }
 
@@ -91,7 +91,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesHomePageGridEx][Draw]");
-                throw new BTException(1104);
+                throw new BTException((int)ErrorCodes.unableToDrawView);
             }
             finally
             {
@@ -327,7 +327,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesHomePageNode][InitNode]");
-                throw new BTException(1102);
+                throw new BTException((int)ErrorCodes.unableToInitNode);
             }
         }
 
@@ -362,7 +362,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 // Build errors are passed to the exception manager instead of being thrown, so a
                 // failed build does not stop the tree.
                 StaticManagers.ExceptionManager.Manage(
-                    new BTException(1103), "[WebPagesHomePageNode][BuildNode]");
+                    new BTException((int)ErrorCodes.unableToBuildNode), "[WebPagesHomePageNode][BuildNode]");
             }
         }
 
@@ -468,7 +468,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch
             {
                 StaticManagers.ExceptionManager.Manage(
-                    new BTException(1105), "[WebPagesHomePageNode][DrawNode]");
+                    new BTException((int)ErrorCodes.unableToDrawNode), "[WebPagesHomePageNode][DrawNode]");
             }
         }
 
@@ -533,7 +533,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesHomePageNode][DoCrossChecks]");
-                throw new BTException(1106);
+                throw new BTException((int)ErrorCodes.unableToCheckNode);
             }
         }
 

@@ -80,7 +80,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch(Exception ex)
 			{
 				LogManager.LogException(ex, "[WebPagesLightsOmzGridEx][Draw]");
-				throw new BTException(1104);
+				throw new BTException((int)StaticManagers.ErrorCodes.unableToDrawView);
 			}
 			finally
 			{

@@ -72,7 +72,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch(Exception ex)
 			{
 				LogManager.LogException(ex, "[WebPagesScenariosGridEx][SetData]");
-				throw new BTException(1004);
+				throw new BTException((int)StaticManagers.ErrorCodes.unableToSetValueNode);
 			}
 		}
 
@@ -102,7 +102,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch(Exception ex)
 			{
 				LogManager.LogException(ex, "[WebPagesScenariosGridEx][Draw]");
-				throw new BTException(1104);
+				throw new BTException((int)StaticManagers.ErrorCodes.unableToDrawView);
 			}
 			finally
 			{

@@ -66,7 +66,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch(Exception ex)
 			{
 				LogManager.LogException(ex, "[WebPagesScenariosOmzGridEx][Draw]");
-				throw new BTException(1104);
+				throw new BTException((int)StaticManagers.ErrorCodes.unableToDrawView);
 			}
 			finally
 			{

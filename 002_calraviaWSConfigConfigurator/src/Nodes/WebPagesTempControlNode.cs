@@ -75,7 +75,7 @@ namespace calravia.WSConfig.Configurator.Nodes
       } catch (Exception exception) {
         LogManager.
           LogException(exception, "[WebPagesTempControlNode][InitNode]");
-        throw new BTException(1102);
+        throw new BTException((int)ErrorCodes.unableToInitNode);
       }
     }
 
@@ -89,7 +89,7 @@ namespace calravia.WSConfig.Configurator.Nodes
         _view.Draw(_nodeAtt.Label);
       } catch {
         ExceptionManager.Manage(
-          new BTException(1103),
+          new BTException((int)ErrorCodes.unableToBuildNode),
           "[WebPagesTempControlNode][BuildNode]");
       }
     }
@@ -102,7 +102,7 @@ namespace calravia.WSConfig.Configurator.Nodes
         AppHelper.AreaManager.DrawGrid(_view, 0, 0, 3);
       } catch {
         ExceptionManager.Manage(
-          new BTException(1105),
+          new BTException((int)ErrorCodes.unableToDrawNode),
           "[WebPagesTempControlNode][DrawNode]");
       }
     }
@@ -120,7 +120,7 @@ namespace calravia.WSConfig.Configurator.Nodes
       } catch (Exception exception) {
         LogManager.
           LogException(exception, "[WebPagesTempControlNode][DoCrossChecks]");
-        throw new BTException(1106);
+        throw new BTException((int)ErrorCodes.unableToCheckNode);
       }
     }
 

@@ -62,7 +62,7 @@ namespace calravia.WSConfig.Configurator.Nodes
       } catch (Exception exception) {
         LogManager.
           LogException(exception, "[WebPagesTempControlOmzNode][InitNode]");
-        throw new BTException(1102);
+        throw new BTException((int)ErrorCodes.unableToInitNode);
       }
     }
 
@@ -113,7 +113,7 @@ namespace calravia.WSConfig.Configurator.Nodes
         PageManager.CanReorderTabs = true;
       } catch {
         ExceptionManager.Manage(
-          new BTException(1103),
+          new BTException((int)ErrorCodes.unableToBuildNode),
           "[WebPagesTempControlOmzNode][BuildNode]");
       }
     }
@@ -307,7 +307,7 @@ namespace calravia.WSConfig.Configurator.Nodes
           0, 2, 1);
       } catch {
         ExceptionManager.Manage(
-          new BTException(1105),
+          new BTException((int)ErrorCodes.unableToDrawNode),
           "[WebPagesTempControlOmzNode][DrawNode]");
       }
     }
@@ -386,7 +386,7 @@ namespace calravia.WSConfig.Configurator.Nodes
       } catch (Exception exception) {
         LogManager.
           LogException(exception, "[WebPagesTempControlOmzNode][DoCrossChecks]");
-        throw new BTException(1106);
+        throw new BTException((int)ErrorCodes.unableToCheckNode);
       }
     }
 

@@ -64,7 +64,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 _nodeValue = data as List<ControlUnitProgram>;
             }
             catch (Exception ex)
-            { LogManager.LogException(ex, "[WebPagesTempControlUnitProgramsGridEx][SetData]"); throw new BTException(1004); }
+            { LogManager.LogException(ex, "[WebPagesTempControlUnitProgramsGridEx][SetData]"); throw new BTException((int)StaticManagers.ErrorCodes.unableToSetValueNode); }
         }
 
         public override void Draw(string nodeLabel)
@@ -89,7 +89,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                     ClearStructure();
             }
             catch (Exception ex)
-            { LogManager.LogException(ex, "[WebPagesTempControlUnitProgramsGridEx][Draw]"); throw new BTException(1104); }
+            { LogManager.LogException(ex, "[WebPagesTempControlUnitProgramsGridEx][Draw]"); throw new BTException((int)StaticManagers.ErrorCodes.unableToDrawView); }
             finally { _lockDraw = false; Refresh(); }
         }
 

@@ -90,7 +90,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 ((WebPagesTempControlUnitNode)AppHelper.TreeManager.GetNodeFromName(_parentNodeName)).SetStatus();
             }
             catch (Exception ex)
-            { LogManager.LogException(ex, "[WebPagesTempControlUnitProgramsNode][InitNode]"); throw new BTException(1102); }
+            { LogManager.LogException(ex, "[WebPagesTempControlUnitProgramsNode][InitNode]"); throw new BTException((int)ErrorCodes.unableToInitNode); }
         }
 
         internal override void BuildNode()
@@ -120,7 +120,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 _view.Draw(_nodeAtt.Label);
             }
             catch
-            { ExceptionManager.Manage(new BTException(1103), "[WebPagesTempControlUnitProgramsNode][BuildNode]"); }
+            { ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToBuildNode), "[WebPagesTempControlUnitProgramsNode][BuildNode]"); }
         }
 
         private void AssignEventhandlers()
@@ -238,7 +238,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 AppHelper.AreaManager.DrawGrid(_view, 0, 0, 2);
                 AppHelper.AreaManager.DrawItemManager(_itemManager, 0, 1, 1);
             }
-            catch { ExceptionManager.Manage(new BTException(1105), "[WebPagesTempControlUnitProgramsNode][DrawNode]"); }
+            catch { ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToDrawNode), "[WebPagesTempControlUnitProgramsNode][DrawNode]"); }
         }
 
         /// <summary>
@@ -281,7 +281,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 return _view.CheckValidity(validityCheckMode, out nodeStatus);
             }
             catch (Exception ex)
-            { LogManager.LogException(ex, "[WebPagesTempControlUnitProgramsNode][DoCrossChecks]"); throw new BTException(1106); }
+            { LogManager.LogException(ex, "[WebPagesTempControlUnitProgramsNode][DoCrossChecks]"); throw new BTException((int)ErrorCodes.unableToCheckNode); }
         }
 
         internal override void DefineNodeDependencies()

@@ -91,7 +91,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 ((WebPagesTempControlUnitNode)AppHelper.TreeManager.GetNodeFromName(_parentNodeName)).SetStatus();
             }
             catch (Exception ex)
-            { LogManager.LogException(ex, "[WebPagesTempControlUnitScenariosNode][InitNode]"); throw new BTException(1102); }
+            { LogManager.LogException(ex, "[WebPagesTempControlUnitScenariosNode][InitNode]"); throw new BTException((int)ErrorCodes.unableToInitNode); }
         }
 
         internal override void BuildNode()
@@ -121,7 +121,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 _view.Draw(_nodeAtt.Label);
             }
             catch 
-            { ExceptionManager.Manage(new BTException(1103), "[WebPagesTempControlUnitScenariosNode][BuildNode]"); }
+            { ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToBuildNode), "[WebPagesTempControlUnitScenariosNode][BuildNode]"); }
         }
 
         private void AssignEventhandlers()
@@ -242,7 +242,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 AppHelper.AreaManager.DrawGrid(_view, 0, 0, 2);
                 AppHelper.AreaManager.DrawItemManager(_itemManager, 0, 1, 1);
             }
-            catch { ExceptionManager.Manage(new BTException(1105), "[WebPagesTempControlUnitScenariosNode][DrawNode]"); }
+            catch { ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToDrawNode), "[WebPagesTempControlUnitScenariosNode][DrawNode]"); }
         }
 
         /// <summary>
@@ -288,7 +288,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 return _view.CheckValidity(validityCheckMode, out nodeStatus);
             }
             catch (Exception ex)
-            { LogManager.LogException(ex, "[WebPagesTempControlUnitScenariosNode][DoCrossChecks]"); throw new BTException(1106); }
+            { LogManager.LogException(ex, "[WebPagesTempControlUnitScenariosNode][DoCrossChecks]"); throw new BTException((int)ErrorCodes.unableToCheckNode); }
         }
 
         internal override void DefineNodeDependencies()

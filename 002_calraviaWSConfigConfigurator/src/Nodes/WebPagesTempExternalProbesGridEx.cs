@@ -80,7 +80,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				LogManager.LogException(ex, "[WebPagesTempExternalProbesGridEx][SetData]");
 
 				// Throw BTException.
-				throw new BTException(1004);
+				throw new BTException((int)StaticManagers.ErrorCodes.unableToSetValueNode);
 			}
 		}
 
@@ -123,7 +123,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				LogManager.LogException(ex, "[WebPagesTempExternalProbesGridEx][Draw]");
 
 				// Throw BTException.
-				throw new BTException(1104);
+				throw new BTException((int)StaticManagers.ErrorCodes.unableToDrawView);
 			}
 			finally
 			{
