@@ -6,6 +6,7 @@ using calravia.WSConfig.Configurator.Utilities;
 using calravia.WSConfig.Common.StaticManagers;
 using CalraVia.Configurators.Common.Entities.WebPages;
 using CalraVia.GUI.CommonComponents.Grids;
+using CalraVia.GUI.CommonComponents;
 using CalraVia.GUI.CommonComponents.Grids.GridEXes;
 using Janus.Windows.GridEX;
 using Lang = calravia.WSConfig.Configurator.Resources.Languages.Lang;
@@ -502,10 +503,10 @@ namespace calravia.WSConfig.Configurator.Nodes
                 // accepted number. The input mask allows up to eight digits, which means values
                 // such as 16777216 or 99999999 get through the mask and are rejected here.
                 int omzNumber;
-                if (!int.TryParse(e.Value.ToString(), out omzNumber) || omzNumber > 16777215)
+                if (!int.TryParse(e.Value.ToString(), out omzNumber) || omzNumber > NumericTextBox.UpperLimit3ByteUnsigned)
                 {
                     MessageBox.Show(
-                        Lang.validator_message_errorFormalAddressFormat(0, 16777215),
+                        Lang.validator_message_errorFormalAddressFormat(NumericTextBox.LowerLimit3ByteUnsigned, NumericTextBox.UpperLimit3ByteUnsigned),
                         AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 
                     e.Value = e.InitialValue;

@@ -9,6 +9,7 @@ using CalraVia.Core.Exceptions;
 using CalraVia.Configurators.Common.Entities.WebPages;
 
 using CalraVia.GUI.CommonComponents.Grids;
+using CalraVia.GUI.CommonComponents;
 using CalraVia.GUI.CommonComponents.Grids.Misc;
 using GGridEXes = CalraVia.GUI.CommonComponents.Grids.GridEXes;
 
@@ -222,9 +223,9 @@ namespace calravia.WSConfig.Configurator.Nodes
                 // is the largest value that fits in 24 bits (2^24 - 1), e.g. 16777216 is rejected
                 // and the old value restored.
                 int omzNumber;
-                if (!int.TryParse(e.Value.ToString(), out omzNumber) || omzNumber > 16777215)
+                if (!int.TryParse(e.Value.ToString(), out omzNumber) || omzNumber > NumericTextBox.UpperLimit3ByteUnsigned)
                 {
-                    MessageBox.Show(Lang.validator_message_errorFormalAddressFormat(0, 16777215), AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(Lang.validator_message_errorFormalAddressFormat(NumericTextBox.LowerLimit3ByteUnsigned, NumericTextBox.UpperLimit3ByteUnsigned), AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     e.Value = e.InitialValue;
                     return;
                 }

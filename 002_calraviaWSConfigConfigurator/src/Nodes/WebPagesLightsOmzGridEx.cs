@@ -8,6 +8,7 @@ using CalraVia.Core;
 using CalraVia.Core.Exceptions;
 using CalraVia.Core.Validation;
 using CalraVia.GUI.Template.Forms;
+using CalraVia.GUI.CommonComponents;
 using CalraVia.Configurators.Common.Entities;
 using CalraVia.Configurators.Common.Entities.WebPages;
 using CalraVia.GUI.Plugins.Common;
@@ -200,9 +201,9 @@ namespace calravia.WSConfig.Configurator.Nodes
 				// Upper limit for the address: 16777215 is 2^24 - 1. A masked entry of up to 8
 				// digits, for example 20000000, passes the mask but fails here.
 				int omzNumber;
-				if(!int.TryParse(e.Value.ToString(), out omzNumber) || omzNumber > 16777215)
+				if(!int.TryParse(e.Value.ToString(), out omzNumber) || omzNumber > NumericTextBox.UpperLimit3ByteUnsigned)
 				{
-					MessageBox.Show(Lang.validator_message_errorFormalAddressFormat(0, 16777215), AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+					MessageBox.Show(Lang.validator_message_errorFormalAddressFormat(NumericTextBox.LowerLimit3ByteUnsigned, NumericTextBox.UpperLimit3ByteUnsigned), AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 					e.Value = e.InitialValue;
 					return;
 				}

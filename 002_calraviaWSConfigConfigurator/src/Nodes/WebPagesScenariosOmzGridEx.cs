@@ -10,6 +10,7 @@ using CalraVia.Core.Validation;
 using CalraVia.Configurators.Common.Entities;
 using CalraVia.Configurators.Common.Entities.WebPages;
 using CalraVia.GUI.Template.Forms;
+using CalraVia.GUI.CommonComponents;
 using calravia.WSConfig.Common.StaticManagers;
 using calravia.WSConfig.Configurator.Resources.Languages;
 using calravia.WSConfig.Configurator.Utilities;
@@ -143,9 +144,9 @@ namespace calravia.WSConfig.Configurator.Nodes
 				// Same 0 to 16777215 limit as for light addresses. The masked input can still hold
 				// 8 digits.
 				int address;
-				if(!int.TryParse(e.Value.ToString(), out address) || address > 16777215)
+				if(!int.TryParse(e.Value.ToString(), out address) || address > NumericTextBox.UpperLimit3ByteUnsigned)
 				{
-					MessageBox.Show(Lang.validator_message_errorFormalAddressFormat(0, 16777215), AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+					MessageBox.Show(Lang.validator_message_errorFormalAddressFormat(NumericTextBox.LowerLimit3ByteUnsigned, NumericTextBox.UpperLimit3ByteUnsigned), AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 					e.Value = e.InitialValue;
 					return;
 				}
