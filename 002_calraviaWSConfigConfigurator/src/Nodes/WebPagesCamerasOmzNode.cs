@@ -1,890 +1,427 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Windows.Forms;
-using calravia.WSConfig.Configurator.Utilities;
-using calravia.WSConfig.Common.StaticManagers;
 using CalraVia.Configurators.Common.Entities.WebPages;
-using CalraVia.GUI.CommonComponents.Grids;
-using CalraVia.GUI.CommonComponents;
-using CalraVia.GUI.CommonComponents.Grids.GridEXes;
-using Janus.Windows.GridEX;
-using Lang = calravia.WSConfig.Configurator.Resources.Languages.Lang;
 using CalraVia.Core.Exceptions;
-using CalraVia.Core.Validation;
-using CalraVia.Core.Validation.NodeListValidation;
+using CalraVia.GUI.CommonComponents.Grids;
+using CalraVia.GUI.CommonComponents.Grids.GridEXes;
+using CalraVia.GUI.CommonComponents.Grids.Misc;
+using calravia.WSConfig.Common;
+using calravia.WSConfig.Common.StaticManagers;
+using calravia.WSConfig.Configurator.Project;
+using calravia.WSConfig.Configurator.Resources.Languages;
+using calravia.WSConfig.Configurator.StaticManagers;
+using calravia.WSConfig.Configurator.Utilities;
+using DevComponents.DotNetBar;
+using Janus.Windows.GridEX;
 
 namespace calravia.WSConfig.Configurator.Nodes
 {
-    /// <summary>
-    /// Shared base for the web-page grids: applies the theme and shows table headers, and shuts off
-    /// the parameterless validity check so that subclasses use the mode-based overload.
-    /// </summary>
-    internal abstract class WSGridEx : BTGridEx
+    ///<summary> Node defining the OMZ cameras</summary>
+    internal class WebPagesCamerasOmzNode : BTTreeNode
     {
-        #region WSGridEx (CTor)
-
-        protected WSGridEx(string nodeName, ImageList imageList)
-            : base(nodeName, imageList)
-        {
-            Utilities.GenericUtilities.ThemeParser.ApplyTheme(this);
-            TableHeaders = InheritableBoolean.True;
-        }
-
-        #endregion
-
-        #region CheckValidity
-
+        #region Constants
         /// <summary>
-        /// Sealed so that no subclass can bring back the parameterless check; any call to it
-        /// throws.
+        /// A page cannot go below this many cameras: when a page holds exactly one, the remove
+        /// buttons are disabled.
         /// </summary>
-        [Obsolete]
-        public sealed override bool CheckValidity()
-        {
-            throw new NotImplementedException();
-        }
-
+        private const int _minItemNumberOnPage = 1;
+        private const int _maxItemNumberOnPage = 8;
+        private const int _minPageNumber = 0;
+        /// <summary>
+        /// Upper bound on page count; when the project reaches it, the add page button is disabled.
+        /// The minimum page constant is not consulted by the code shown.
+        /// </summary>
+        private const int _maxPageNumber = 9;
+        private const string _name = "cameras";
+        private const string _imageKey = "cameras";
         #endregion
-    }
 
-    internal class WebPagesCamerasOmzGridEx : WSGridEx
-    {
         #region Fields
-
-        private bool _lockDraw;
-        private List<OmzCamera> _nodeValue;
-        private SortOrder _descSortOrder = SortOrder.None;
-        private SortOrder _addressSortOrder = SortOrder.None;
-
-        #endregion
-
-        #region WebPagesCamerasOmzGridEx (CTor)
-
-        internal WebPagesCamerasOmzGridEx(string nodeName, ImageList imageList)
-            : base(nodeName, imageList)
-        {
-        }
-
-        #endregion
-
-        #region SetData
-
         /// <summary>
-        /// A value that is not a List&lt;OmzCamera&gt; gives null, and Draw then clears the grid
-        /// instead of binding it.
+        /// Project data behind this node; assigned in InitNode, so InitNode must run before
+        /// BuildNode or any handler.
         /// </summary>
-        public override void SetData(object data)
+        protected WSConfigProject.CamerasOmzNode _data;
+        #endregion
+
+        #region Constructors
+        internal WebPagesCamerasOmzNode()
+            : base(_name, Lang.treeView_cameras, _imageKey, AppHelper.TreeManager.GetTreeImage(_imageKey))
+        { }
+        #endregion
+
+        #region Properties
+        internal override IBTView View { get { return _view; } }
+        private BTItemManager ItemManager { get; set; }
+        private BTPageManager PageManager { get; set; }
+        #endregion
+
+        #region Public methods
+        internal override NodeAttributes GetNodeAttributes()
+        {
+            return _nodeAtt;
+        }
+
+        internal override void InitNode()
         {
             try
             {
-                _nodeValue = data as List<OmzCamera>;
+                // A failure to reach the project is logged and rethrown as a BTException, so the
+                // node is never left half initialised silently.
+                _data = AppHelper.GetProject().CamerasOmz;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
-                LogManager.LogException(ex, "[WebPagesCamerasOmzGridEx][SetData]");
-                throw new BTException((int)StaticManagers.ErrorCodes.unableToSetValueNode);
+                LogManager.LogException(ex, "[WebPagesCamerasOmzNode][InitNode]");
+                throw new BTException((int)ErrorCodes.unableToInitNode);
             }
         }
 
-        #endregion
-
-        #region Draw
-
-        public override void Draw(string nodeLabel)
+        internal override void BuildNode()
         {
             try
             {
-                // _lockDraw stays set while binding and formatting, and the finally block always
-                // clears it and repaints, even if binding throws.
-                _lockDraw = true;
+                // Create the view and set its data
+                _view = new WebPagesCamerasOmzGridEx(_name, _imageList);
+                // With no pages the grid gets no data here; the add page handler supplies it
+                // later.
+                if (_data.Pages.Count > 0) _view.SetData(_data.Pages[0].Items);
 
-                if (_nodeValue != null)
-                {
-                    SetDataBinding(_nodeValue, string.Empty);
-                    RetrieveStructure();
-                    FormatGrid();
-                    RootTable.Caption = nodeLabel;
-                    RootTable.ImageIndex = 0;
-                }
-                else
-                {
-                    ClearStructure();
-                }
+                ItemManager = new BTItemManager((BTItemManager.VisibleButtons.AddButton | BTItemManager.VisibleButtons.RemoveButton | 
+                    BTItemManager.VisibleButtons.AddTabButton | 
+                    BTItemManager.VisibleButtons.RemoveTabButton | BTItemManager.VisibleButtons.RenameTabButton | 
+                    BTItemManager.VisibleButtons.MoveUpButton | BTItemManager.VisibleButtons.MoveDownButton));
+
+                PageManager = new BTPageManager();
+                ItemManager.SetToolTipTexts(Lang.itemManager_camera_add_toolTip, string.Empty,
+                Lang.itemManager_camera_remove_toolTip, Lang.itemManager_camera_removeAll_toolTip,
+                Lang.itemManager_addPage_toolTip, Lang.itemManager_removePage_toolTip,
+                Lang.itemManager_renamePage_toolTip, string.Empty, Lang.itemManager_moveUp_toolTip, Lang.itemManager_moveDown_toolTip);
+
+                // The tree label shows the number of pages, not the number of cameras, so every
+                // page add or remove must refresh it.
+                AppHelper.TreeManager.SetTreeNodeElementNumber(this, Lang.treeView_cameras, _data.Pages.Count);
+                
+                // Pages must be loaded into the page manager before UpdateItemManager, which reads
+                // its selected index.
+                InitPageManager();
+                UpdateItemManager();
+                AssignEventhandlers();
+
+                // Move up and move down are subscribed here rather than in AssignEventhandlers;
+                // calling AssignEventhandlers elsewhere will not hook them.
+                ItemManager.MoveUpClick += new BTItemManager.EventHandler(ItemManager_MoveUpClick);
+                ItemManager.MoveDownClick += new BTItemManager.EventHandler(ItemManager_MoveDownClick);
+                PageManager.PageMoved += new BTPageManager.PageMovedEventHandler(PageManager_PageMoved);
+                PageManager.CanReorderTabs = true;
+
+                // Draw object
+                _view.Draw(_nodeAtt.Label);
             }
-            catch (Exception ex)
+            catch
             {
-                LogManager.LogException(ex, "[WebPagesCamerasOmzGridEx][Draw]");
-                throw new BTException((int)StaticManagers.ErrorCodes.unableToDrawView);
+                ExceptionManager.Manage(
+                    new BTException((int)ErrorCodes.unableToBuildNode),
+                    "[WebPagesCamerasOmzNode][BuildNode]");
+            }
+        }
+
+        protected void AssignEventhandlers()
+        {
+            ItemManager.AddClick += new BTItemManager.EventHandler(_itemManager_AddClick);
+            ItemManager.RemoveClick += new BTItemManager.EventHandler(_itemManager_RemoveClick);
+            ItemManager.RemoveAllClick += new BTItemManager.EventHandler(_itemManager_RemoveAllClick);
+            ItemManager.AddPageClick += new BTItemManager.EventHandler(_itemManager_AddPageClick);
+            ItemManager.RemovePageClick += new BTItemManager.EventHandler(_itemManager_RemovePageClick);
+            ItemManager.RenamePageClick += new BTItemManager.EventHandler(_itemManager_RenamePageClick);
+            PageManager.SelectedIndexChanged += new BTPageManager.EventHandler(_pageManager_SelectedIndexChanged);
+        }
+
+        // Called when we reorder camera tabs
+        private void PageManager_PageMoved(object sender, TabStripTabMovedEventArgs e)
+        {
+            // The data model must be reordered to match the tab strip, or page indexes in the page
+            // manager would point at the wrong camera lists.
+            _data.MovePage(e.NewIndex, e.OldIndex);
+            // The moved page's items are shown after the move, since the grid was bound to the
+            // list at its old position.
+            _view.SetData(_data.Pages[e.NewIndex].Items);
+            _view.Draw(_nodeAtt.Label);
+            AppHelper.GetProject().ReportModifications();
+        }
+        #endregion
+
+        #region Private methods
+        private void _itemManager_AddClick(object sender, System.EventArgs e)
+        {
+            // The default description numbers the camera after the current count, e.g. a page with
+            // 3 cameras names the new one with 4.
+            OmzCamera data = new OmzCamera(Lang.description_camerasFormat(_data.Pages[PageManager.SelectedPageIndex].Items.Count + 1));
+            _data.Pages[PageManager.SelectedPageIndex].AddCamera(data);
+            // Note that _view is equal to _data.Pages[PageManager.SelectedPageIndex].Items so no need to change the data source
+            ((BTGridEx)_view).Refetch();
+            AppHelper.GetProject().ReportModifications();
+            UpdateItemManager();
+        }
+
+        private void _itemManager_RemoveClick(object sender, System.EventArgs e)
+        {
+            try
+            {
+                // Deletion is allowed only for the duration of the call; the finally block turns
+                // it off again even if Delete throws.
+                ((BTGridEx)_view).AllowDelete = InheritableBoolean.True;
+                ((BTGridEx)_view).Delete();
+                AppHelper.GetProject().ReportModifications();
+                UpdateItemManager();
             }
             finally
             {
-                _lockDraw = false;
-                this.Refresh();
-            }
-        }
+                ((BTGridEx)_view).AllowDelete = InheritableBoolean.False;
+		    }
+	    }
 
-        #endregion
-
-        #region FormatGrid
-
-        private void FormatGrid()
+        private void _itemManager_RemoveAllClick(object sender, System.EventArgs e)
         {
-            RootTable.Columns["Description"].Visible = true;
-            RootTable.Columns["Address"].Visible = true;
+            if (MessageBox.Show(Lang.mainForm_message_confirmCancel, AppAttributes.SoftwareFriendlyName,
+                     MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) != DialogResult.Yes) return;
 
-            RootTable.Columns["Description"].Caption = Lang.genericText_description;
-            RootTable.Columns["Address"].Caption = Lang.genericText_address;
-
-            RootTable.Columns["Description"].Width = 50;
-            RootTable.Columns["Address"].Width = 100;
-
-            RootTable.Columns["Description"].Position = 0;
-            RootTable.Columns["Address"].Position = 1;
-
-            RootTable.Columns["Description"].EditType = EditType.NoEdit;
-            RootTable.Columns["Description"].MaxLength = 15;
-
-            RootTable.Columns["Address"].EditType = EditType.NoEdit;
-            RootTable.Columns["Address"].MaxLength = 60;
-        }
-
-        #endregion
-
-        #region OnFormattingRow 
-
-        /// <summary>
-        /// Exposes the grid's base row-formatting behavior directly to callers, bypassing any
-        /// override.
-        /// </summary>
-        protected void BaseOnFormattingRow(RowLoadEventArgs e)
-        {
-            base.OnFormattingRow(e);
-        }
-
-        #endregion
-
-        #region OnUpdatingCell
-        protected override void OnUpdatingCell(UpdatingCellEventArgs e)
-        {
-            base.OnUpdatingCell(e);
-
-            if (object.Equals(e.Value, e.InitialValue))
-            {
-                return;
-            }
-
-            if (e.Column == RootTable.Columns["Description"])
-            {
-                // A description must pass the generic validator and must not be blank after
-                // trimming. When it fails, the cell goes back to its initial value and the project
-                // is not marked as modified.
-                if (!CalraVia.Core.Validation.Validator.CheckGenericDescription
-                    (e.Value.ToString())
-                    || e.Value.ToString().Trim() == string.Empty)
-                {
-                    MessageBox.Show(
-                        Lang.genericText_message_descriptionNotValid,
-                        AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
-
-                    e.Value = e.InitialValue;
-                    return;
-                }
-            }
-            else if (e.Column == RootTable.Columns["Address"])
-            {
-                // The address must be a valid, non-blank URL. A rejected value is restored without
-                // reporting any modification.
-                if (!CalraVia.Core.Validation.Validator.CheckUrl(e.Value.ToString())
-                    || e.Value.ToString().Trim() == string.Empty)
-                {
-                    MessageBox.Show(
-                        Lang.validator_message_errorAddress,
-                        AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
-
-                    e.Value = e.InitialValue;
-                    return;
-                }
-            }
-
-            // This is reached only when no validation rejected the edit.
-            AppHelper.GetProject().ReportModifications();
-        } 
-        #endregion
-
-        #region IStructureRuleChecker Members
-
-        /// <summary>
-        /// No rules are checked here. A full check resets every status flag, any other mode resets
-        /// only the dependent ones, and the result is always true.
-        /// </summary>
-        public override bool CheckValidity(ValidityCheckModes validityCheckMode,
-                                    out NodeStatus nodeStatus)
-        {
-            nodeStatus = CurrentNodeStatus;
-
-            switch (validityCheckMode)
-            {
-                case ValidityCheckModes.All:
-                    nodeStatus.ResetAll();
-                    break;
-                default:
-                    nodeStatus.ResetDependent();
-                    break;
-            }
-
-            return true;
-        }
-
-        #endregion
-
-        protected override void OnColumnHeaderClick(ColumnActionEventArgs e)
-        {
-            base.OnColumnHeaderClick(e);
-
-            // Only the Description and Address columns are sortable. Clicks on other headers leave
-            // both the indicators and the list order as they are.
-            if (e.Column != RootTable.Columns["Description"] && e.Column != RootTable.Columns["Address"])
-                return;
-
-            // All indicators are cleared so that only the clicked column shows a sort arrow.
-            foreach (GridEXColumn gridExColumn in RootTable.Columns)
-            {
-                gridExColumn.SortIndicator = SortIndicator.None;
-            }
-
-            if (e.Column == RootTable.Columns["Description"])
-            {
-                _descSortOrder = SwitchSortOrder(_descSortOrder);
-                // The bound list itself is reordered in place and then refetched. The new order
-                // becomes part of the project data, which is why a modification is reported.
-                _nodeValue.Sort(CompareDesc);
-                RootTable.Columns["Description"].SortIndicator = _descSortOrder == SortOrder.Ascending
-                                                                     ? SortIndicator.Ascending
-                                                                     : SortIndicator.Descending;
-            }
-            if (e.Column == RootTable.Columns["Address"])
-            {
-                _addressSortOrder = SwitchSortOrder(_addressSortOrder);
-                _nodeValue.Sort(CompareAddress);
-                RootTable.Columns["Address"].SortIndicator = _addressSortOrder == SortOrder.Ascending
-                                                                 ? SortIndicator.Ascending
-                                                                 : SortIndicator.Descending;
-            }
-            Refetch();
-            AppHelper.GetProject().ReportModifications();
-        }
-
-        /// <summary>
-        /// The direction is read from the field at compare time, so SwitchSortOrder must be called
-        /// before Sort. A null Description on x throws.
-        /// </summary>
-        private int CompareDesc(OmzCamera x, OmzCamera y)
-        {
-            if (_descSortOrder == SortOrder.Ascending)
-            {
-                return x.Description.CompareTo(y.Description);
-            }
-            return y.Description.CompareTo(x.Description);
-        }
-
-        private int CompareAddress(OmzCamera x, OmzCamera y)
-        {
-            if (_addressSortOrder == SortOrder.Ascending)
-            {
-                return x.Address.CompareTo(y.Address);
-            }
-            return y.Address.CompareTo(x.Address);
-        }
-    }
-
-    internal class WebPagesTempControlOmzGridEx : WSGridEx
-    {
-        #region Fields
-
-        private bool _lockDraw;
-        private SortOrder _descSortOrder = SortOrder.None;
-        private SortOrder _addressSortOrder = SortOrder.None;
-
-        #endregion
-
-        #region NodeValue (Protected Property)
-
-        protected List<TempControl> NodeValue { get; private set; }
-
-        #endregion
-
-        #region WebPagesTempControlOmzGridEx (CTor)
-
-        internal WebPagesTempControlOmzGridEx(string nodeName, ImageList imageList)
-            : base(nodeName, imageList)
-        {
-        }
-
-        #endregion
-
-        #region SetData
-
-        public override void SetData(object data)
-        {
             try
             {
-                NodeValue = data as List<TempControl>;
-            }
-            catch (Exception ex)
-            {
-                LogManager.LogException(ex, "[WebPagesTempControlOmzGridEx][SetData]");
-                throw new BTException((int)StaticManagers.ErrorCodes.unableToSetValueNode);
-            }
-        }
-
-        #endregion
-
-        #region Draw
-
-        public override void Draw(string nodeLabel)
-        {
-            try
-            {
-                _lockDraw = true;
-
-                if (NodeValue != null)
-                {
-                    SetDataBinding(NodeValue, string.Empty);
-                    RetrieveStructure();
-                    FormatGrid();
-                    RootTable.Caption = nodeLabel;
-                    RootTable.ImageIndex = 0;
-                }
-                else
-                {
-                    ClearStructure();
-                }
-            }
-            catch (Exception ex)
-            {
-                LogManager.LogException(ex, "[WebPagesTempControlOmzGridEx][Draw]");
-                throw new BTException((int)StaticManagers.ErrorCodes.unableToDrawView);
+                ((BTGridEx)_view).AllowDelete = InheritableBoolean.True;
+                // Every row is selected first so a single Delete removes the whole page content.
+                foreach (GridEXRow row in ((BTGridEx)_view).GetRows()) ((BTGridEx)_view).SelectedItems.Add(row.Position);
+                ((BTGridEx)_view).Delete();
+                AppHelper.GetProject().ReportModifications();
+                UpdateItemManager();
             }
             finally
             {
-                _lockDraw = false;
-                this.Refresh();
+                ((BTGridEx)_view).AllowDelete = InheritableBoolean.False;
             }
         }
 
-        #endregion
-
-        #region FormatGrid
-
-        private void FormatGrid()
+        // Called when the Add page function is selected in the item manager
+        private void _itemManager_AddPageClick(object sender, System.EventArgs e)
         {
-            // Every column produced by RetrieveStructure is hidden first, so only the columns
-            // listed below appear.
-            foreach (GridEXColumn c in RootTable.Columns)
-            {
-                c.Visible = false;
-            }
+            _data.AddPage(Lang.genericText_page);
+            // The model page and the tab are added in the same order so their indexes stay
+            // aligned; the grid then binds to the selected page, which is expected to be the new
+            // one.
+            PageManager.AddPage(Lang.genericText_page);
+            _view.SetData(_data.Pages[PageManager.SelectedPageIndex].Items);
 
-            RootTable.Columns["Description"].Visible = true;
-            RootTable.Columns["OmzType"].Visible = true;
-            RootTable.Columns["ObjectType"].Visible = true;
+            // Add a record to the new page
+            _itemManager_AddClick(this, null); 
+            _view.Draw(_nodeAtt.Label);
+            ((BTGridEx)_view).Refetch();
 
-            // Params is an unbound column added after RetrieveStructure. Its text is filled in
-            // OnFormattingRow and its edits are written back by hand in OnUpdatingCell.
-            GridEXColumn param = new GridEXColumn("Params");
-            RootTable.Columns.AddRange(new GridEXColumn[]
-                                                               {
-                                                                   param
-                                                               });
-
-            RootTable.Columns["Description"].Caption = Lang.genericText_description;
-            RootTable.Columns["Params"].Caption = Lang.genericText_address;
-            RootTable.Columns["OmzType"].Caption = Lang.gridEx_tempControl_commandType_caption;
-            RootTable.Columns["ObjectType"].Caption = Lang.gridEx_tempControl_objectType_caption;
-
-            RootTable.Columns["Description"].Width = 100;
-            RootTable.Columns["OmzType"].Width = 70;
-            RootTable.Columns["ObjectType"].Width = 120;
-
-            // Positions start at 1 here because hidden columns still occupy the other indices.
-            RootTable.Columns["Description"].Position = 1;
-            RootTable.Columns["ObjectType"].Position = 2;
-            RootTable.Columns["Params"].Position = 3;
-            RootTable.Columns["OmzType"].Position = 4;
-
-            RootTable.Columns["Description"].EditType = EditType.NoEdit;
-            RootTable.Columns["Description"].MaxLength = 15;
-
-            RootTable.Columns["Params"].EditType = EditType.NoEdit;
-            // Eight digits with a blank prompt. The upper limit of 16777215 is enforced separately
-            // in OnUpdatingCell.
-            RootTable.Columns["Params"].InputMask = "99999999";
-            RootTable.Columns["Params"].MaskPrompt = ' ';
-            RootTable.Columns["Params"].MaxLength = 8;
-
-            // Command type is chosen from a fixed list of two values. Any change is checked for a
-            // number/type clash in OnUpdatingCell.
-            RootTable.Columns["OmzType"].EditType = EditType.ComboBox;
-            RootTable.Columns["OmzType"].HasValueList = true;
-            RootTable.Columns["OmzType"].ValueList.Add(new GridEXValueListItem(OmzAddressTypes.Presence, Lang.gridEx_tempControl_type_list_index1));
-            RootTable.Columns["OmzType"].ValueList.Add(new GridEXValueListItem(OmzAddressTypes.Action, Lang.gridEx_tempControl_type_list_index2));
-
-            // The object type comes from a fixed list of six control kinds.
-            RootTable.Columns["ObjectType"].EditType = EditType.ComboBox;
-            RootTable.Columns["ObjectType"].HasValueList = true;
-            RootTable.Columns["ObjectType"].ValueList.Add(new GridEXValueListItem(OmzTempControlTypes.Rgb, Lang.gridEx_tempControl_objType_list_index1));
-            RootTable.Columns["ObjectType"].ValueList.Add(new GridEXValueListItem(OmzTempControlTypes.Lock, Lang.gridEx_tempControl_objType_list_index2));
-            RootTable.Columns["ObjectType"].ValueList.Add(new GridEXValueListItem(OmzTempControlTypes.LightSwitch, Lang.gridEx_tempControl_objType_list_index3));
-            RootTable.Columns["ObjectType"].ValueList.Add(new GridEXValueListItem(OmzTempControlTypes.AutomationUp, Lang.gridEx_tempControl_objType_list_index4));
-            RootTable.Columns["ObjectType"].ValueList.Add(new GridEXValueListItem(OmzTempControlTypes.AutomationDown, Lang.gridEx_tempControl_objType_list_index5));
-            RootTable.Columns["ObjectType"].ValueList.Add(new GridEXValueListItem(OmzTempControlTypes.AutomationStop, Lang.gridEx_tempControl_objType_list_index6));
+            AppHelper.GetProject().ReportModifications();
+            UpdateItemManager();
+            AppHelper.TreeManager.SetTreeNodeElementNumber(this, Lang.treeView_cameras, _data.Pages.Count);
         }
 
-        #endregion
-
-        #region OnFormattingRow 
-
-        protected override void OnFormattingRow(RowLoadEventArgs e)
+        // Called when the Remove page function is selected in the item manager
+        private void _itemManager_RemovePageClick(object sender, System.EventArgs e)
         {
-            base.OnFormattingRow(e);
+            // The model page is removed at the selected index before the tab is removed, since
+            // removing the tab may change the selection.
+            _data.RemovePage(PageManager.SelectedPageIndex);
+            PageManager.RemovePage();
 
-            if (_lockDraw)
-                return;
-
-            // Params is not a bound property, so its text is rebuilt from the data row every time
-            // a row is formatted. This is skipped while _lockDraw is set during Draw, because the
-            // Params column only exists after FormatGrid has run.
-            e.Row.Cells["Params"].Text = ((TempControl)e.Row.DataRow).GetOmzNumber();
-        }
-
-        #endregion
-
-        #region OnUpdatingCell 
-
-        protected override void OnUpdatingCell(UpdatingCellEventArgs e)
-        {
-            base.OnUpdatingCell(e);
-
-            if (object.Equals(e.Value, e.InitialValue))
+            // When the last page is gone the grid is unbound; otherwise the page manager's
+            // selection change is relied on to rebind it.
+            if (_data.Pages.Count == 0)
             {
-                return;
-            }
-
-            if (e.Column == RootTable.Columns["Description"])
-            {
-                if (!CalraVia.Core.Validation.Validator.CheckGenericDescription
-                    (e.Value.ToString())
-                    || e.Value.ToString().Trim() == string.Empty)
-                {
-                    MessageBox.Show(
-                        Lang.genericText_message_descriptionNotValid,
-                        AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
-
-                    e.Value = e.InitialValue;
-                    return;
-                }
-            }
-            // The new type is checked against the row's existing number, so changing only the type
-            // still cannot create a number/type pair that is already used elsewhere.
-            if (e.Column == RootTable.Columns["OmzType"]
-                && AppHelper.GetProject().WebPages.CheckIfOmzAddressUsed(((TempControl)SelectedItems[0].GetRow().DataRow).GetOmzNumber(), (OmzAddressTypes)e.Value) && !object.Equals(e.Value, e.InitialValue))
-            {
-                MessageBox.Show(
-                    Lang.mainForm_message_addressAlreadyUsed,
-                    AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
-
-                e.Value = e.InitialValue;
-                return;
-            }
-            if (e.Column == RootTable.Columns["Params"])
-            {
-                // The value is parsed as an int before the range check, so 16777215 is the largest
-                // accepted number. The input mask allows up to eight digits, which means values
-                // such as 16777216 or 99999999 get through the mask and are rejected here.
-                int omzNumber;
-                if (!int.TryParse(e.Value.ToString(), out omzNumber) || omzNumber > NumericTextBox.UpperLimit3ByteUnsigned)
-                {
-                    MessageBox.Show(
-                        Lang.validator_message_errorFormalAddressFormat(NumericTextBox.LowerLimit3ByteUnsigned, NumericTextBox.UpperLimit3ByteUnsigned),
-                        AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
-
-                    e.Value = e.InitialValue;
-                    return;
-                }
-                // The duplicate check pairs the new number with the row's current command type.
-                // The OmzType branch above does the reverse, pairing the row's current number with
-                // the new type, so every number/type pair stays unique across the web pages.
-                if (AppHelper.GetProject().WebPages.CheckIfOmzAddressUsed(e.Value.ToString(), ((TempControl)SelectedItems[0].GetRow().DataRow).GetOmzType())
-                    && !object.Equals(e.Value, e.InitialValue))
-                {
-                    MessageBox.Show(
-                        Lang.mainForm_message_addressAlreadyUsed,
-                        AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
-
-                    e.Value = e.InitialValue;
-                    return;
-                }
-                ((TempControl)SelectedItems[0].GetRow().DataRow).SetOmzNumber(e.Value.ToString(), ((TempControl)SelectedItems[0].GetRow().DataRow).OmzType);
+                _view.SetData(null);
+                _view.Draw(_nodeAtt.Label);
+                ((BTGridEx)_view).Refetch();
             }
 
             AppHelper.GetProject().ReportModifications();
-        }
-        #endregion
-
-        #region OnEditingCell
-
-        protected override void OnEditingCell(EditingCellEventArgs e)
-        {
-            base.OnEditingCell(e);
-            if (e.Column == RootTable.Columns["Params"])
-            {
-                // The editor is seeded with the row's stored number rather than the cell text, so
-                // editing starts from the value held on the object.
-                e.Value = ((TempControl)CurrentRow.DataRow).GetOmzNumber();
-            }
+            UpdateItemManager();
+            AppHelper.TreeManager.SetTreeNodeElementNumber(this, Lang.treeView_cameras, _data.Pages.Count);
         }
 
-        #endregion 
-
-        #region IStructureRuleChecker Members
-
-        public override bool CheckValidity(ValidityCheckModes validityCheckMode,
-                                    out NodeStatus nodeStatus)
+        // Called when the Rename page function is selected in the item manager
+        private void _itemManager_RenamePageClick(object sender, System.EventArgs e)
         {
-            nodeStatus = CurrentNodeStatus;
+            PageNameForm renameForm = new PageNameForm(PageManager.SelectedPageName, false);
+            renameForm.ShowDialog();
 
-            switch (validityCheckMode)
-            {
-                case ValidityCheckModes.All:
-                    nodeStatus.ResetAll();
-                    break;
-                default:
-                    nodeStatus.ResetDependent();
-                    break;
-            }
+            // A cancelled dialog leaves both the model and the tab name untouched and does not
+            // mark the project changed.
+            if (renameForm.DialogResult == DialogResult.Cancel) return;
+            _data.Pages[PageManager.SelectedPageIndex].Description = renameForm.PageName;
+            PageManager.RenameSelectedPage(renameForm.PageName);
 
-            return true;
-        }
-
-        #endregion
-
-        protected override void OnColumnHeaderClick(ColumnActionEventArgs e)
-        {
-            base.OnColumnHeaderClick(e);
-
-            if (e.Column != RootTable.Columns["Description"] && e.Column != RootTable.Columns["Params"])
-                return;
-
-            foreach (GridEXColumn gridExColumn in RootTable.Columns)
-            {
-                gridExColumn.SortIndicator = SortIndicator.None;
-            }
-
-            if (e.Column == RootTable.Columns["Description"])
-            {
-                _descSortOrder = SwitchSortOrder(_descSortOrder);
-                // Reorders the bound list itself. Address sorting compares the string form of the
-                // number, so for example "10" sorts before "9".
-                NodeValue.Sort(CompareDesc);
-                RootTable.Columns["Description"].SortIndicator = _descSortOrder == SortOrder.Ascending
-                                                                     ? SortIndicator.Ascending
-                                                                     : SortIndicator.Descending;
-            }
-            if (e.Column == RootTable.Columns["Params"])
-            {
-                _addressSortOrder = SwitchSortOrder(_addressSortOrder);
-                NodeValue.Sort(CompareAddress);
-                RootTable.Columns["Params"].SortIndicator = _addressSortOrder == SortOrder.Ascending
-                                                                 ? SortIndicator.Ascending
-                                                                 : SortIndicator.Descending;
-            }
-            Refetch();
             AppHelper.GetProject().ReportModifications();
         }
 
-        private int CompareDesc(TempControl x, TempControl y)
+        private void _pageManager_SelectedIndexChanged(object sender, PageManagerEventArgs e)
         {
-            if (_descSortOrder == SortOrder.Ascending)
+            // -1: the last page was removed and no tab is left.
+            if (PageManager.SelectedPageIndex != -1) _view.SetData(_data.Pages[PageManager.SelectedPageIndex].Items);
+            _view.Draw(_nodeAtt.Label);
+            UpdateItemManager();
+        }
+        
+        private void ItemManager_MoveDownClick(object sender, System.EventArgs e)
+        {
+            if (((BTGridEx)_view).SelectedItems.Count == 0)
             {
-                return x.Description.CompareTo(y.Description);
+                return;
             }
-            return y.Description.CompareTo(x.Description);
-        }
-
-        /// <summary>
-        /// GetOmzNumber values are compared as strings, so the ordering is lexical, not numeric.
-        /// </summary>
-        private int CompareAddress(TempControl x, TempControl y)
-        {
-            if (_addressSortOrder == SortOrder.Ascending)
+            // Only the first selected row is moved, even with several selected.
+            OmzCamera data = (OmzCamera)((BTGridEx)_view).SelectedItems[0].GetRow().DataRow;
+			int position = ((BTGridEx)_view).SelectedItems[0].Position;
+            // A false result means the camera was already at that end of the page; nothing is
+            // refreshed or marked changed.
+            bool condition = _data.Pages[PageManager.SelectedPageIndex].MoveDownCamera(data);
+            if (!condition)
             {
-                return x.GetOmzNumber().CompareTo(y.GetOmzNumber());
+                return;
             }
-            return y.GetOmzNumber().CompareTo(x.GetOmzNumber());
+            ((BTGridEx)_view).Refetch();
+            ((BTGridEx)_view).SelectedItems.Clear();
+            // Selection follows the moved camera so repeated clicks keep moving the same one.
+            ((BTGridEx)_view).SelectedItems.Add(position + 1);
+            AppHelper.GetProject().ReportModifications();
+            UpdateItemManager();
         }
-    }
-
-    internal class WebPagesAutomationGridEx : WSGridEx
-    {
-        #region Fields
-
-        private bool _lockDraw;
-
-        #endregion
-
-        #region NodeValue (Protected Property)
-
-        protected List<Automation> NodeValue { get; private set; }
-
-        #endregion
-
-        #region WebPagesAutomationGridEx (CTor)
-
-        internal WebPagesAutomationGridEx(string nodeName, ImageList imageList)
-            : base(nodeName, imageList)
+        
+        private void ItemManager_MoveUpClick(object sender, System.EventArgs e)
         {
+            if (((BTGridEx)_view).SelectedItems.Count == 0)
+            {
+                return;
+            }
+            OmzCamera data = (OmzCamera)((BTGridEx)_view).SelectedItems[0].GetRow().DataRow;
+			int position = ((BTGridEx)_view).SelectedItems[0].Position;
+            bool condition = _data.Pages[PageManager.SelectedPageIndex].MoveUpCamera(data);
+            if (!condition)
+            {
+                return;
+            }
+            ((BTGridEx)_view).Refetch();
+            ((BTGridEx)_view).SelectedItems.Clear();
+            ((BTGridEx)_view).SelectedItems.Add(position - 1);
+            AppHelper.GetProject().ReportModifications();
+            UpdateItemManager();
         }
-
         #endregion
 
-        #region SetData
-
-        public override void SetData(object data)
+        #region Draw node methods
+        internal override void DrawNode()
         {
             try
             {
-                NodeValue = data as List<Automation>;
+                // Draw the grid
+                _view.Draw(_nodeAtt.Label);
+
+                // Assign grid and Item managers to Global Area
+                AppHelper.AreaManager.DrawGrid(_view, 0, 0, 1);
+                AppHelper.AreaManager.DrawPageManager(PageManager, 0, 1, 1);
+                AppHelper.AreaManager.DrawItemManager(ItemManager, 0, 2, 1);
             }
-            catch (Exception ex)
+            catch
             {
-                LogManager.LogException(ex, "[WebPagesAutomationGridEx][SetData]");
-                throw new BTException((int)StaticManagers.ErrorCodes.unableToSetValueNode);
+                ExceptionManager.Manage(
+                    new BTException((int)ErrorCodes.unableToDrawNode),
+                    "[WebPagesCamerasOmzNode][DrawNode]");
             }
         }
-
         #endregion
 
-        #region Draw
+        #region Protected methods
+        protected void InitPageManager()
+        {
+            foreach (CameraInnerWebPage item in _data.Pages)
+                PageManager.AddPage(item.Description);
+            // The first page is selected so the grid, bound to page 0 in BuildNode, agrees with
+            // the page manager.
+            if (_data.Pages.Count > 0) PageManager.SelectedPageIndex = 0;
+        }
 
-        public override void Draw(string nodeLabel)
+        protected void UpdateItemManager()
+        {
+            // Reset to default
+            ItemManager.SetAddPageButtonEnabling(true);
+            ItemManager.SetRemovePageButtonEnabling(true);
+
+            // Rename needs both a selected tab and at least one page.
+            ItemManager.SetRenamePageButtonEnabling((PageManager.SelectedPageIndex != -1) && (_data.Pages.Count != 0));
+
+            if (_data.Pages.Count == 0)
+            {
+                ItemManager.SetAddPageButtonEnabling(true);
+                ItemManager.SetRemovePageButtonEnabling(false);
+            }
+            else if (_data.Pages.Count == _maxPageNumber)
+            {
+                ItemManager.SetAddPageButtonEnabling(false);
+                ItemManager.SetRemovePageButtonEnabling(true);
+            }
+
+            // If a page is selected
+            if ((PageManager.SelectedPageIndex != -1) && (_data.Pages.Count != 0))
+            {
+                ItemManager.SetAddButtonEnabling(true);
+                ItemManager.SetAdd2ButtonEnabling(true);
+                ItemManager.SetMoveUpButtonEnabling(true);
+                ItemManager.SetMoveDownButtonEnabling(true);
+
+                ItemManager.SetRemoveButtonsEnabling(true);
+
+                // One row must be present
+                if (_data.Pages[PageManager.SelectedPageIndex].Items.Count == _minItemNumberOnPage)
+                {
+                    ItemManager.SetAddButtonEnabling(true);
+                    ItemManager.SetAdd2ButtonEnabling(true);
+                    ItemManager.SetRemoveButtonsEnabling(false);
+                }
+
+                // At eight cameras adding is blocked; removal stays available.
+                if (_data.Pages[PageManager.SelectedPageIndex].Items.Count == _maxItemNumberOnPage)
+                {
+                    ItemManager.SetAddButtonEnabling(false);
+                    ItemManager.SetAdd2ButtonEnabling(false);
+                    ItemManager.SetRemoveButtonsEnabling(true);
+                }
+            }
+            else
+            {
+                ItemManager.SetAddButtonEnabling(false);
+                ItemManager.SetAdd2ButtonEnabling(false);
+                ItemManager.SetMoveUpButtonEnabling(false);
+                ItemManager.SetMoveDownButtonEnabling(false);
+                ItemManager.SetRemoveButtonsEnabling(false);
+            }
+        }
+        #endregion
+
+        #region IBTNodeValidation methods
+        /////<summary> Executes validation of the Node</summary>
+        internal override bool CheckValidity(ValidityCheckModes validityCheckMode, out CalraVia.Core.Validation.NodeListValidation.NodeStatus nodeStatus)
         {
             try
             {
-                _lockDraw = true;
-
-                if (NodeValue != null)
-                {
-                    SetDataBinding(NodeValue, string.Empty);
-                    RetrieveStructure();
-                    FormatGrid();
-                    RootTable.Caption = nodeLabel;
-                    RootTable.ImageIndex = 0;
-                }
-                else
-                {
-                    ClearStructure();
-                }
+                // Validity is decided entirely by the grid; exceptions are logged and rethrown as
+                // a BTException.
+                return _view.CheckValidity(validityCheckMode, out nodeStatus);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
-                LogManager.LogException(ex, "[WebPagesAutomationGridEx][Draw]");
-                throw new BTException((int)StaticManagers.ErrorCodes.unableToDrawView);
+                LogManager.LogException(ex, "[WebPagesCamerasOmzNode][DoCrossChecks]");
+                throw new BTException((int)ErrorCodes.unableToCheckNode);
             }
-            finally
-            {
-                _lockDraw = false;
-                this.Refresh();
-            }
-        }
-
-        #endregion
-
-        #region FormatGrid
-
-        private void FormatGrid()
-        {
-            foreach (GridEXColumn c in RootTable.Columns)
-            {
-                c.Visible = false;
-            }
-
-            RootTable.Columns["Description"].Visible = true;
-
-            GridEXColumn param = new GridEXColumn("Params");
-            RootTable.Columns.AddRange(new GridEXColumn[]
-                                                               {
-                                                                   param
-                                                               });
-
-
-            RootTable.Columns["Description"].Caption = Lang.genericText_description;
-            RootTable.Columns["Params"].Caption = Lang.genericText_parameters;
-
-            RootTable.Columns["Description"].Width = 40;
-
-            RootTable.Columns["Description"].Position = 1;
-            RootTable.Columns["Params"].Position = 2;
-
-            RootTable.Columns["Description"].EditType = EditType.NoEdit;
-            RootTable.Columns["Description"].MaxLength = 15;
-
-            // Text editing with an ellipsis button that is shown only on the current row. The
-            // button opens the address dialog in OnColumnButtonClick.
-            RootTable.Columns["Params"].EditType = EditType.TextBox;
-            RootTable.Columns["Params"].ButtonStyle = ButtonStyle.Ellipsis;
-            RootTable.Columns["Params"].ButtonDisplayMode = CellButtonDisplayMode.CurrentRow;
-            RootTable.Columns["Params"].TextAlignment = TextAlignment.Near;
-        }
-
-        #endregion
-
-        #region OnFormattingRow 
-
-        protected void BaseOnFormattingRow(RowLoadEventArgs e)
-        {
-            base.OnFormattingRow(e);
-        }
-
-        protected override void OnFormattingRow(RowLoadEventArgs e)
-        {
-            base.OnFormattingRow(e);
-
-            if (_lockDraw)
-                return;
-
-            // The Params text is a description looked up from the row's address in the project's
-            // automation data. It is skipped during Draw, just as in the other grid.
-            e.Row.Cells["Params"].Text = AppHelper.GetProject().Automation.GetDescriptionFormAddress(e.Row.DataRow as Automation);
-        }
-
-        #endregion
-
-        #region OnUpdatingCell
-        /// <summary>
-        /// Exposes the base cell-update behavior without the description validation done in the
-        /// override.
-        /// </summary>
-        protected void BaseOnUpdatingCell(UpdatingCellEventArgs e)
-        {
-            base.OnUpdatingCell(e);
-        }
-
-        protected override void OnUpdatingCell(UpdatingCellEventArgs e)
-        {
-            base.OnUpdatingCell(e);
-
-            if (object.Equals(e.Value, e.InitialValue))
-            {
-                return;
-            }
-            if (e.Column == RootTable.Columns["Description"])
-            {
-                if (!CalraVia.Core.Validation.Validator.CheckGenericDescription
-                    (e.Value.ToString())
-                    || e.Value.ToString().Trim() == string.Empty)
-                {
-                    MessageBox.Show(
-                        Lang.genericText_message_descriptionNotValid,
-                        AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
-
-                    e.Value = e.InitialValue;
-                    return;
-                }
-            }
-
-            AppHelper.GetProject().ReportModifications();
-        }
-
-        protected override void OnCellValueChanged(ColumnActionEventArgs e)
-        {
-            base.OnCellValueChanged(e);
-            // Combo edits are committed right away so that the bound object updates without
-            // waiting for the row to lose focus.
-            if (e.Column.EditType == EditType.ComboBox)
-            {
-                UpdateData();
-            }
-        }
-
-        #endregion
-
-        #region OnColumnButtonClick
-
-        protected override void OnColumnButtonClick(ColumnActionEventArgs e)
-        {
-            base.OnColumnButtonClick(e);
-
-            // Opens the point-to-point automation address picker, pre-filled with the selected
-            // row's current value from GetWhere.
-            CalraVia.GUI.CommonComponents.Plugins.AutomationAddress.AutomationAddressUtility automationUtility = new CalraVia.GUI.CommonComponents.Plugins.AutomationAddress.AutomationAddressUtility(
-                       Utilities.GenericUtilities.AppLanguage,
-                       ((CalraVia.Core.Resources.BTResourceManager)Lang.ResXResourceManager).TextID,
-                       LogManager.GetLogLevel(),
-                       CalraVia.GUI.CommonComponents.Plugins.AutomationAddress.AddressType.PointToPoint,
-                       false,
-                       false, 
-                       true);
-
-            automationUtility.SetValues(new ArrayList { ((Automation)SelectedItems[0].GetRow().DataRow).GetWhere() });
-            automationUtility.Show();
-
-            // Cancel leaves the row unchanged and does not mark the project as modified.
-            if (automationUtility.GetResponse() == CalraVia.GUI.Plugins.Common.Response.Cancel)
-            {
-                return;
-            }
-
-            var automationAdress = automationUtility.GetValues()[0].ToString();
-
-            // The picked value is stored with the "*2*0*" prefix. Choosing the address the row
-            // already has is a no-op, so no modification is reported.
-            if (((Automation)SelectedItems[0].GetRow().DataRow).Address == string.Format("*2*0*{0}", automationAdress)) 
-            {
-                return;
-            }
-
-            // An address that is already taken by the lights section is refused, and the row keeps
-            // its old address.
-            if (AppHelper.GetProject().Lights.CheckIfLightAddressUsed(
-                string.Format("*2*0*{0}", automationAdress)))
-            {
-                MessageBox.Show(
-                    Lang.gridEx_automation_message_addressAlreadyUsedInLights,
-                    AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
-
-                return;
-            }
-
-            ((Automation)SelectedItems[0].GetRow().DataRow).Address =
-                string.Format("*2*0*{0}", automationAdress);
-            // The project is marked as modified and the grid repainted so that Params shows the
-            // description for the new address.
-            AppHelper.GetProject().ReportModifications();
-            this.Refresh();
         }
         #endregion
 
-        #region IStructureRuleChecker Members
-
-        public override bool CheckValidity(ValidityCheckModes validityCheckMode,
-                                    out NodeStatus nodeStatus)
+        #region Check cross validity methods
+        internal override void DefineNodeDependencies()
         {
-            nodeStatus = CurrentNodeStatus;
-
-            switch (validityCheckMode)
-            {
-                case ValidityCheckModes.All:
-                    nodeStatus.ResetAll();
-                    break;
-                default:
-                    nodeStatus.ResetDependent();
-                    break;
-            }
-
-            return true;
+            // do nothing
         }
-
         #endregion
     }
 }
