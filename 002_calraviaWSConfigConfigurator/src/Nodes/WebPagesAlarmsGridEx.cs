@@ -117,8 +117,8 @@ namespace calravia.WSConfig.Configurator.Nodes
 			GridEXColumn columnIcon = new GridEXColumn("Type");
 			this.RootTable.Columns["Description"].Visible = true;
 			this.RootTable.Columns["Number"].Visible = false;
-			GridEXColumn columnDescription = new GridEXColumn("Params");
-			this.RootTable.Columns.AddRange(new GridEXColumn[] { columnIcon, columnDescription });
+			GridEXColumn columnParams = new GridEXColumn("Params");
+			this.RootTable.Columns.AddRange(new GridEXColumn[] { columnIcon, columnParams });
 			this.RootTable.Columns["Type"].Caption = Lang.genericText_type;
 			this.RootTable.Columns["Description"].Caption = Lang.genericText_description;
 			// For OMZ nodes the Params column shows an address and can be sorted. For other nodes

@@ -23,11 +23,11 @@ namespace calravia.WSConfig.Configurator.Nodes
         /// Up to 3 winter programs; the same value becomes the grid's highest selectable program
         /// number.
         /// </summary>
-        private const int _maxWinterZones = 3;
+        private const int _maxWinterPrograms = 3;
         /// <summary>
         /// Up to 3 summer programs, enforced through the summer add button.
         /// </summary>
-        private const int _maxSummerZones = 3;
+        private const int _maxSummerPrograms = 3;
         private const string _name = "programs";
         private const string _imageKey = "programs";
         private BTItemManager _itemManager;
@@ -98,7 +98,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             try
             {
                 // Grid
-                _view = new WebPagesTempControlUnitProgramsGridEx(_name, _imageList, _maxWinterZones, _data, false);
+                _view = new WebPagesTempControlUnitProgramsGridEx(_name, _imageList, _maxWinterPrograms, _data, false);
                 // The grid binds this list directly, so AddProgram followed by Refetch is enough
                 // to show new rows.
                 _view.SetData(_data.Programs);
@@ -208,9 +208,9 @@ namespace calravia.WSConfig.Configurator.Nodes
                     ((Janus.Windows.GridEX.GridEX)_view).AllowDelete = Janus.Windows.GridEX.InheritableBoolean.True;
 
                     // Every row is selected so a single Delete empties the list.
-                    foreach (Janus.Windows.GridEX.GridEXRow ggr in ((Janus.Windows.GridEX.GridEX)_view).GetRows())
+                    foreach (Janus.Windows.GridEX.GridEXRow row in ((Janus.Windows.GridEX.GridEX)_view).GetRows())
                     {
-                        ((Janus.Windows.GridEX.GridEX)_view).SelectedItems.Add(ggr.Position);
+                        ((Janus.Windows.GridEX.GridEX)_view).SelectedItems.Add(row.Position);
                     }
                     ((Janus.Windows.GridEX.GridEX)_view).Delete();
                     AppHelper.GetProject().ReportModifications();
@@ -258,12 +258,12 @@ namespace calravia.WSConfig.Configurator.Nodes
                 _itemManager.SetRemoveButtonsEnabling(false);
             }
             // Exact equality with the cap; counts above it leave the button enabled.
-            if (_data.CountPrograms(ControlUnitZone.TypeOfProgram.Summer) == _maxSummerZones)
+            if (_data.CountPrograms(ControlUnitZone.TypeOfProgram.Summer) == _maxSummerPrograms)
             {
                 _itemManager.SetAdd2ButtonEnabling(false);
                 _itemManager.SetRemoveButtonsEnabling(true);
             }
-            if (_data.CountPrograms(ControlUnitZone.TypeOfProgram.Winter) == _maxWinterZones)
+            if (_data.CountPrograms(ControlUnitZone.TypeOfProgram.Winter) == _maxWinterPrograms)
             {
                 _itemManager.SetAddButtonEnabling(false);
                 _itemManager.SetRemoveButtonsEnabling(true);

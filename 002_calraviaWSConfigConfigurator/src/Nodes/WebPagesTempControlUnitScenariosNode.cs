@@ -23,11 +23,11 @@ namespace calravia.WSConfig.Configurator.Nodes
         /// Cap on winter scenario programs; UpdateItemManager disables the winter add button once
         /// the count equals it. It is also passed to the grid as the highest selectable number.
         /// </summary>
-        private const int _maxWinterZones = 16;
+        private const int _maxWinterPrograms = 16;
         /// <summary>
         /// Cap on summer scenario programs, checked the same way against the summer count.
         /// </summary>
-        private const int _maxSummerZones = 16;
+        private const int _maxSummerPrograms = 16;
         private const string _name = "tempControlScenarios";
         private const string _imageKey = "scenarioPrgs";
         private BTItemManager _itemManager;
@@ -99,7 +99,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             try
             {
 				// Grid
-                _view = new WebPagesTempControlUnitProgramsGridEx(_name, _imageList, _maxWinterZones, _data, true);
+                _view = new WebPagesTempControlUnitProgramsGridEx(_name, _imageList, _maxWinterPrograms, _data, true);
                 // The grid binds the list itself rather than a copy, which is why the add handlers
                 // only need Refetch after changing _data.
                 _view.SetData(_data.ScenarioPrograms);
@@ -154,7 +154,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 
         /// <summary>
         /// Same as the winter add, but creates a summer scenario program, enabled only while summer
-        /// count is below _maxSummerZones.
+        /// count is below _maxSummerPrograms.
         /// </summary>
         private void _itemManager_Add2Click(object sender, System.EventArgs e)
         {
@@ -210,9 +210,9 @@ namespace calravia.WSConfig.Configurator.Nodes
 
                     // Every row is added to the selection so that one Delete call removes them
                     // all.
-                    foreach (Janus.Windows.GridEX.GridEXRow ggr in ((Janus.Windows.GridEX.GridEX)_view).GetRows())
+                    foreach (Janus.Windows.GridEX.GridEXRow row in ((Janus.Windows.GridEX.GridEX)_view).GetRows())
                     {
-                        ((Janus.Windows.GridEX.GridEX)_view).SelectedItems.Add(ggr.Position);
+                        ((Janus.Windows.GridEX.GridEX)_view).SelectedItems.Add(row.Position);
                     }
                     ((Janus.Windows.GridEX.GridEX)_view).Delete();
                     AppHelper.GetProject().ReportModifications();
@@ -264,12 +264,12 @@ namespace calravia.WSConfig.Configurator.Nodes
             }
             // Equality check only: a count above the cap, for instance from loaded data, would
             // leave the add button enabled.
-            if (_data.CountScenarioPrograms(ControlUnitZone.TypeOfProgram.Summer) == _maxSummerZones)
+            if (_data.CountScenarioPrograms(ControlUnitZone.TypeOfProgram.Summer) == _maxSummerPrograms)
             {
                 _itemManager.SetAdd2ButtonEnabling(false);
                 _itemManager.SetRemoveButtonsEnabling(true);
             }
-            if (_data.CountScenarioPrograms(ControlUnitZone.TypeOfProgram.Winter) == _maxWinterZones)
+            if (_data.CountScenarioPrograms(ControlUnitZone.TypeOfProgram.Winter) == _maxWinterPrograms)
             {
                 _itemManager.SetAddButtonEnabling(false);
                 _itemManager.SetRemoveButtonsEnabling(true);

@@ -353,8 +353,8 @@ namespace calravia.WSConfig.Configurator.Nodes
             RootTable.Columns["Address"].Visible = false;
             RootTable.Columns["Description"].Visible = true;
 
-            GridEXColumn tmp = new GridEXColumn("Params");
-            RootTable.Columns.AddRange(new GridEXColumn[] { tmp });
+            GridEXColumn paramsColumn = new GridEXColumn("Params");
+            RootTable.Columns.AddRange(new GridEXColumn[] { paramsColumn });
             RootTable.Columns["Description"].Caption = Lang.genericText_description;
             RootTable.Columns["Params"].Caption = Lang.genericText_address;
             RootTable.Columns["Type"].Caption = Lang.genericText_type;

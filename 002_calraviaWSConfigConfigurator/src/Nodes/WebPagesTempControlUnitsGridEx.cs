@@ -73,8 +73,8 @@ namespace calravia.WSConfig.Configurator.Nodes
         {
             RootTable.Columns["Id"].Visible = false;
             // "Description" is unbound; its text and image are filled per row in OnFormattingRow.
-            GridEXColumn tmp = new GridEXColumn("Description");
-            RootTable.Columns.AddRange(new GridEXColumn[] { tmp });
+            GridEXColumn descriptionColumn = new GridEXColumn("Description");
+            RootTable.Columns.AddRange(new GridEXColumn[] { descriptionColumn });
             RootTable.Columns["Description"].Caption = Lang.genericText_description;
             RootTable.Columns["Description"].EditType = EditType.NoEdit;
         }

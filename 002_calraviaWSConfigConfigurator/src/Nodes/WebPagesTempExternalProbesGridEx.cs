@@ -146,8 +146,8 @@ namespace calravia.WSConfig.Configurator.Nodes
 			RootTable.Columns["Description"].Visible = true;
 			// The Params column is unbound: its text is filled per row in OnFormattingRow and its
 			// button opens the address picker.
-			GridEXColumn visibilityColumn = new GridEXColumn("Params");
-			RootTable.Columns.AddRange(new[] { visibilityColumn });
+			GridEXColumn paramsColumn = new GridEXColumn("Params");
+			RootTable.Columns.AddRange(new[] { paramsColumn });
 			RootTable.Columns["SensorAddress"].Visible = false;
 
 			// Set the caption.

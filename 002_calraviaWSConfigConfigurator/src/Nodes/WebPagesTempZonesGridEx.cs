@@ -87,8 +87,8 @@ namespace calravia.WSConfig.Configurator.Nodes
             // text and opens the picker through its button.
             RootTable.Columns["Address"].Visible = false;
             RootTable.Columns["Description"].Visible = true;
-            var columnDescription = new GridEXColumn("Params");
-            RootTable.Columns.AddRange(new[] { columnDescription });
+            var paramsColumn = new GridEXColumn("Params");
+            RootTable.Columns.AddRange(new[] { paramsColumn });
             RootTable.Columns["Description"].Caption = Lang.genericText_description;
             RootTable.Columns["Params"].Caption = Lang.genericText_address;
             RootTable.Columns["Description"].Width = 30;
