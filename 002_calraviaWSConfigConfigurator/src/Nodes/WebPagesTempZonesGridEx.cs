@@ -172,8 +172,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 
             // The address is checked across the temperature-control data before it is assigned. If
             // it is already used, the old value is kept and an error is shown.
-            var checkAddressUsed = _tempControlNode.CheckIfZoneAddressUsed(int.Parse(newValue), false);
-            if (checkAddressUsed)
+            if (_tempControlNode.CheckIfZoneAddressUsed(int.Parse(newValue), false))
             {
                 ((Zone)SelectedItems[0].GetRow().DataRow).Address = oldValue;
                 System.Windows.Forms.MessageBox.Show(Lang.mainForm_message_addressAlreadyUsed, AppAttributes.SoftwareFriendlyName, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
