@@ -126,7 +126,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 int _index = ( index == _data.EntrancePanels.Count ? index - 1 : index );
                 // None left (all removed): there is no row to select, FindProperty gives null.
                 if( _index < 0 ) return;
-                ((BTPropertyGrid)_view).SelectProperty( ((BTPropertyGrid)View).FindProperty( _index + 128 ).GetVisibleDeepEnumerator() );
+                ((BTPropertyGrid)_view).SelectProperty( ((BTPropertyGrid)View).FindProperty( _index + WebPagesAnswerMachinePropertyGrid.BitAddress ).GetVisibleDeepEnumerator() );
                 ((BTPropertyGrid)_view).EnsureVisible( ((BTPropertyGrid)View).FindProperty( _index + WebPagesAnswerMachinePropertyGrid.BitLevel ).GetVisibleDeepEnumerator() );
             }
             finally

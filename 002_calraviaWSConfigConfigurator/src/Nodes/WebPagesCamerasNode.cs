@@ -147,8 +147,8 @@ namespace calravia.WSConfig.Configurator.Nodes
 				int selIndex = (index == this._data.GetCameras.Count) ? index - 1 : index;
 				// None left (all removed): there is no row to select, FindProperty gives null.
 				if (selIndex < 0) { return; }
-				((BTPropertyGrid)this._view).SelectProperty(((BTPropertyGrid)this.View).FindProperty(selIndex + 128).GetVisibleDeepEnumerator());
-				((BTPropertyGrid)this._view).EnsureVisible(((BTPropertyGrid)this.View).FindProperty(selIndex + 32768).GetVisibleDeepEnumerator());
+				((BTPropertyGrid)this._view).SelectProperty(((BTPropertyGrid)this.View).FindProperty(selIndex + WebPagesCamerasPropertyGrid.BitDescription).GetVisibleDeepEnumerator());
+				((BTPropertyGrid)this._view).EnsureVisible(((BTPropertyGrid)this.View).FindProperty(selIndex + WebPagesCamerasPropertyGrid.BitLevel).GetVisibleDeepEnumerator());
 			}
 			finally
 			{ AppHelper.AppMainForm.Cursor = Cursors.Default; }
