@@ -123,11 +123,11 @@ namespace calravia.WSConfig.Configurator.Nodes
                 // After a removal the list is one shorter, so removing the last panel leaves index
                 // equal to Count; stepping back one keeps the selection on the new last panel. For
                 // example, removing index 4 of five panels leaves four and selects index 3.
-                int _index = ( index == _data.EntrancePanels.Count ? index - 1 : index );
+                int selIndex = ( index == _data.EntrancePanels.Count ? index - 1 : index );
                 // None left (all removed): there is no row to select, FindProperty gives null.
-                if( _index < 0 ) return;
-                ((BTPropertyGrid)_view).SelectProperty( ((BTPropertyGrid)View).FindProperty( _index + WebPagesAnswerMachinePropertyGrid.BitAddress ).GetVisibleDeepEnumerator() );
-                ((BTPropertyGrid)_view).EnsureVisible( ((BTPropertyGrid)View).FindProperty( _index + WebPagesAnswerMachinePropertyGrid.BitLevel ).GetVisibleDeepEnumerator() );
+                if( selIndex < 0 ) return;
+                ((BTPropertyGrid)_view).SelectProperty( ((BTPropertyGrid)View).FindProperty( selIndex + WebPagesAnswerMachinePropertyGrid.BitAddress ).GetVisibleDeepEnumerator() );
+                ((BTPropertyGrid)_view).EnsureVisible( ((BTPropertyGrid)View).FindProperty( selIndex + WebPagesAnswerMachinePropertyGrid.BitLevel ).GetVisibleDeepEnumerator() );
             }
             finally
             {
@@ -165,16 +165,16 @@ namespace calravia.WSConfig.Configurator.Nodes
 
         void _itemManager_RemoveClick(object sender, EventArgs e)
         {
-            int? _sel = ((WebPagesAnswerMachinePropertyGrid)_view).GetSelectedItemIndex();
+            int? selIndex = ((WebPagesAnswerMachinePropertyGrid)_view).GetSelectedItemIndex();
             // Nothing is removed when no panel is selected.
-            if( ! _sel.HasValue )
+            if( ! selIndex.HasValue )
             {
                 return;
             }
             // The panel is removed before redrawing so the grid reflects the new list and the
             // index clamp sees the reduced count.
-            _data.EntrancePanels.RemoveAt(_sel.Value);
-            ReDraw( _sel.Value );
+            _data.EntrancePanels.RemoveAt(selIndex.Value);
+            ReDraw( selIndex.Value );
             AppHelper.GetProject().ReportModifications();
             UpdateItemManager();
             AppHelper.TreeManager.SetTreeNodeElementNumber(this, Lang.treeview_answerMachine, _data.EntrancePanels.Count);
