@@ -87,7 +87,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch (Exception e)
 			{
 				LogManager.LogException(e, "[WebPagesCamerasNode][InitNode]");
-				throw new BTException(1102); 
+				throw new BTException((int)ErrorCodes.unableToInitNode); 
 			}
 		}
 
@@ -124,7 +124,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				this._view.Draw(this._nodeAtt.Label);
 			}
 			catch
-			{ ExceptionManager.Manage(new BTException(1103), "[WebPagesCamerasNode][BuildNode]"); }
+			{ ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToBuildNode), "[WebPagesCamerasNode][BuildNode]"); }
 		}
 
 		/// <summary>
@@ -147,8 +147,8 @@ namespace calravia.WSConfig.Configurator.Nodes
 				int selIndex = (index == this._data.GetCameras.Count) ? index - 1 : index;
 				// None left (all removed): there is no row to select, FindProperty gives null.
 				if (selIndex < 0) { return; }
-				((BTPropertyGrid)this._view).SelectProperty(((BTPropertyGrid)this.View).FindProperty(selIndex + 128).GetVisibleDeepEnumerator());
-				((BTPropertyGrid)this._view).EnsureVisible(((BTPropertyGrid)this.View).FindProperty(selIndex + 32768).GetVisibleDeepEnumerator());
+				((BTPropertyGrid)this._view).SelectProperty(((BTPropertyGrid)this.View).FindProperty(selIndex + WebPagesCamerasPropertyGrid.BitDescription).GetVisibleDeepEnumerator());
+				((BTPropertyGrid)this._view).EnsureVisible(((BTPropertyGrid)this.View).FindProperty(selIndex + WebPagesCamerasPropertyGrid.BitLevel).GetVisibleDeepEnumerator());
 			}
 			finally
 			{ AppHelper.AppMainForm.Cursor = Cursors.Default; }
@@ -235,7 +235,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				AppHelper.AreaManager.DrawItemManager(this._itemManager, 0, 1, 1);
 			}
 			catch
-			{ ExceptionManager.Manage(new BTException(1105), "[WebPagesCamerasNode][DrawNode]"); }
+			{ ExceptionManager.Manage(new BTException((int)ErrorCodes.unableToDrawNode), "[WebPagesCamerasNode][DrawNode]"); }
 		}
 
 		/// <summary>
@@ -280,7 +280,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 			catch (Exception e)
 			{
 				LogManager.LogException(e, "[WebPagesCamerasNode][DoCrossChecks]");
-				throw new BTException(1106);
+				throw new BTException((int)ErrorCodes.unableToCheckNode);
 			}
 
 		}

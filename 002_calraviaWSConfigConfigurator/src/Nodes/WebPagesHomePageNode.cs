@@ -9,6 +9,7 @@ using CalraVia.Core.Exceptions;
 using CalraVia.Configurators.Common.Entities.WebPages;
 
 using CalraVia.GUI.CommonComponents.Grids;
+using CalraVia.GUI.CommonComponents;
 using CalraVia.GUI.CommonComponents.Grids.Misc;
 using GGridEXes = CalraVia.GUI.CommonComponents.Grids.GridEXes;
 
@@ -58,7 +59,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesHomePageGridEx][SetData]");
-                throw new BTException(1004);
+                throw new BTException((int)ErrorCodes.unableToSetValueNode);
             }
         }
 
@@ -91,7 +92,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesHomePageGridEx][Draw]");
-                throw new BTException(1104);
+                throw new BTException((int)ErrorCodes.unableToDrawView);
             }
             finally
             {
@@ -222,9 +223,9 @@ namespace calravia.WSConfig.Configurator.Nodes
                 // is the largest value that fits in 24 bits (2^24 - 1), e.g. 16777216 is rejected
                 // and the old value restored.
                 int omzNumber;
-                if (!int.TryParse(e.Value.ToString(), out omzNumber) || omzNumber > 16777215)
+                if (!int.TryParse(e.Value.ToString(), out omzNumber) || omzNumber > NumericTextBox.UpperLimit3ByteUnsigned)
                 {
-                    MessageBox.Show(Lang.validator_message_errorFormalAddressFormat(0, 16777215), AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(Lang.validator_message_errorFormalAddressFormat(NumericTextBox.LowerLimit3ByteUnsigned, NumericTextBox.UpperLimit3ByteUnsigned), AppAttributes.SoftwareFriendlyName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     e.Value = e.InitialValue;
                     return;
                 }
@@ -327,7 +328,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesHomePageNode][InitNode]");
-                throw new BTException(1102);
+                throw new BTException((int)ErrorCodes.unableToInitNode);
             }
         }
 
@@ -362,7 +363,7 @@ namespace calravia.WSConfig.Configurator.Nodes
                 // Build errors are passed to the exception manager instead of being thrown, so a
                 // failed build does not stop the tree.
                 StaticManagers.ExceptionManager.Manage(
-                    new BTException(1103), "[WebPagesHomePageNode][BuildNode]");
+                    new BTException((int)ErrorCodes.unableToBuildNode), "[WebPagesHomePageNode][BuildNode]");
             }
         }
 
@@ -468,7 +469,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch
             {
                 StaticManagers.ExceptionManager.Manage(
-                    new BTException(1105), "[WebPagesHomePageNode][DrawNode]");
+                    new BTException((int)ErrorCodes.unableToDrawNode), "[WebPagesHomePageNode][DrawNode]");
             }
         }
 
@@ -533,7 +534,7 @@ namespace calravia.WSConfig.Configurator.Nodes
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[WebPagesHomePageNode][DoCrossChecks]");
-                throw new BTException(1106);
+                throw new BTException((int)ErrorCodes.unableToCheckNode);
             }
         }
 

@@ -80,7 +80,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				LogManager.LogException(ex, "[WebPagesTempExternalProbesGridEx][SetData]");
 
 				// Throw BTException.
-				throw new BTException(1004);
+				throw new BTException((int)StaticManagers.ErrorCodes.unableToSetValueNode);
 			}
 		}
 
@@ -123,7 +123,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 				LogManager.LogException(ex, "[WebPagesTempExternalProbesGridEx][Draw]");
 
 				// Throw BTException.
-				throw new BTException(1104);
+				throw new BTException((int)StaticManagers.ErrorCodes.unableToDrawView);
 			}
 			finally
 			{
@@ -146,8 +146,8 @@ namespace calravia.WSConfig.Configurator.Nodes
 			RootTable.Columns["Description"].Visible = true;
 			// The Params column is unbound: its text is filled per row in OnFormattingRow and its
 			// button opens the address picker.
-			GridEXColumn visibilityColumn = new GridEXColumn("Params");
-			RootTable.Columns.AddRange(new[] { visibilityColumn });
+			GridEXColumn paramsColumn = new GridEXColumn("Params");
+			RootTable.Columns.AddRange(new[] { paramsColumn });
 			RootTable.Columns["SensorAddress"].Visible = false;
 
 			// Set the caption.
