@@ -2,7 +2,7 @@ namespace calravia.WSConfig.Configurator.StaticManagers
 {
     /// <summary>
     /// Values in the 1000 range are project errors and values in the 1100 range are tree and node
-    /// errors; the codes are thrown as raw numbers such as 1002.
+    /// errors.
     /// </summary>
     internal enum ErrorCodes
     {
