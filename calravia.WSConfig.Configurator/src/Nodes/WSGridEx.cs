@@ -46,6 +46,22 @@ namespace calravia.WSConfig.Configurator.Nodes
         }
 
         #endregion
+
+        /// <summary>
+        /// Orders two addresses for an address column's sort: as numbers when both are numbers, so
+        /// "9" comes before "10", otherwise as strings.
+        /// </summary>
+        protected static int CompareAddresses(string x, string y, SortOrder order)
+        {
+            if (order != SortOrder.Ascending)
+            {
+                string swap = x;
+                x = y;
+                y = swap;
+            }
+            int xNumber, yNumber;
+            return int.TryParse(x, out xNumber) && int.TryParse(y, out yNumber) ? xNumber.CompareTo(yNumber) : x.CompareTo(y);
+        }
     }
 
     internal class WebPagesCamerasOmzGridEx : WSGridEx
@@ -612,16 +628,9 @@ namespace calravia.WSConfig.Configurator.Nodes
             return y.Description.CompareTo(x.Description);
         }
 
-        /// <summary>
-        /// GetOmzNumber values are compared as strings, so the ordering is lexical, not numeric.
-        /// </summary>
         private int CompareAddress(TempControl x, TempControl y)
         {
-            if (_addressSortOrder == SortOrder.Ascending)
-            {
-                return x.GetOmzNumber().CompareTo(y.GetOmzNumber());
-            }
-            return y.GetOmzNumber().CompareTo(x.GetOmzNumber());
+            return CompareAddresses(x.GetOmzNumber(), y.GetOmzNumber(), _addressSortOrder);
         }
     }
 

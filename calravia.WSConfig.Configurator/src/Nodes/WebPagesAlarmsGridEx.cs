@@ -300,14 +300,7 @@ namespace calravia.WSConfig.Configurator.Nodes
 		/// <returns>compare result</returns>
 		private int CompareAddress(Alarm x, Alarm y)
 		{
-			// Numeric Number values are compared as integers; other values are compared as strings.
-			int xNumber, yNumber;
-			if (int.TryParse(x.Number, out xNumber) && int.TryParse(y.Number, out yNumber))
-			{ return this._addressSortOrder == SortOrder.Ascending ? xNumber.CompareTo(yNumber) : yNumber.CompareTo(xNumber); }
-			if (this._addressSortOrder == SortOrder.Ascending)
-			{ return x.Number.CompareTo(y.Number); }
-			else
-			{ return y.Number.CompareTo(x.Number); }
+			return CompareAddresses(x.Number, y.Number, this._addressSortOrder);
 		}
 
 	}

@@ -376,16 +376,7 @@ namespace calravia.WSConfig.Configurator.Nodes
         /// <param name="y">Secondo elemento di comparazione</param>
         private int CompareAddress(Automation x, Automation y)
         {
-            if (_addressSortOrder== SortOrder.Ascending)
-            {
-                // Addresses are compared as strings, so "100" sorts before "20" unless
-                // GetOmzNumber pads them to a fixed width.
-                return ((Automation)x).GetOmzNumber().CompareTo(((Automation)y).GetOmzNumber());
-            }
-            else
-            {
-                return ((Automation)y).GetOmzNumber().CompareTo(((Automation)x).GetOmzNumber());
-            }
+            return CompareAddresses(x.GetOmzNumber(), y.GetOmzNumber(), _addressSortOrder);
         }
         #endregion
     }

@@ -283,15 +283,9 @@ namespace calravia.WSConfig.Configurator.Nodes
 			return y.Description.CompareTo(x.Description);
 		}
 
-		/// <summary>
-		/// Compares addresses as strings, so "9" sorts after "10".
-		/// </summary>
 		private int CompareAddress(Light x, Light y)
 		{
-			if(_addressSortOrder == SortOrder.Ascending)
-				return x.GetOmzNumber().CompareTo(y.GetOmzNumber());
-
-			return y.GetOmzNumber().CompareTo(x.GetOmzNumber());
+			return CompareAddresses(x.GetOmzNumber(), y.GetOmzNumber(), _addressSortOrder);
 		}
 
 		#endregion

@@ -219,15 +219,11 @@ namespace calravia.WSConfig.Configurator.Nodes
 		}
 
         /// <summary>
-        /// Compares the numbers as strings. Rows are cast to PPTScenario, so this assumes the list
-        /// holds only PPT scenarios.
+        /// Rows are cast to PPTScenario, so this assumes the list holds only PPT scenarios.
         /// </summary>
         private int CompareAddress(Scenario x, Scenario y)
 		{
-			if(_addressSortOrder == SortOrder.Ascending)
-				return ((PPTScenario) x).Number.CompareTo(((PPTScenario) y).Number);
-
-			return ((PPTScenario) y).Number.CompareTo(((PPTScenario) x).Number);
+			return CompareAddresses(((PPTScenario) x).Number, ((PPTScenario) y).Number, _addressSortOrder);
 		}
 		#endregion
 	}
