@@ -17,9 +17,10 @@ namespace CalraVia.GalviVex.Events
     {
         /// <summary>
         /// Makes repeated passes over the init events, because one event's effect can satisfy
-        /// another event's condition. Passes stop once a pass fires nothing, or after maxCycle
-        /// passes. A maxCycle of zero or less means there is no limit, so the loop ends only when
-        /// nothing fires.
+        /// another event's condition. Passes stop once a pass fires nothing or leaves the project
+        /// as it was (a rule whose condition still holds fires again, and the next pass would only
+        /// repeat this one), or after maxCycle passes. A maxCycle of zero or less means there is
+        /// no limit.
         /// </summary>
         internal static void ExecAllInit( int componentId, int maxCycle, Entities model, XmlDocument projectXml )
         {
@@ -28,6 +29,7 @@ namespace CalraVia.GalviVex.Events
             {
                 execCount++;
                 var runAgain = false;
+                string projectBefore = projectXml.OuterXml;
                 // The list is fetched again on every pass, so each pass works from the model's
                 // current list.
                 List<Event> eventsToRunOnInit = model.GetEventsToRunOnInit();
@@ -47,7 +49,7 @@ namespace CalraVia.GalviVex.Events
                                                 }
                                             };
                 eventsToRunOnInit.ForEach( allInit );
-                if ( !runAgain ) break;
+                if ( !runAgain || projectXml.OuterXml == projectBefore ) break;
             } while ( maxCycle <= 0 || execCount < maxCycle );
         }
 

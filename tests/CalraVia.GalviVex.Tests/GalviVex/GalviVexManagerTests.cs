@@ -43,7 +43,7 @@ namespace CalraVia.Tests.GalviVex
       <col key='COL2' colName='Kind' type='Int' leaf='kind' widthType='auto'><default>0</default></col>
       <col key='COL3' colName='Extra' leaf='x/y/x/z' widthType='auto'><default>d</default></col>
     </entity></parameters></node>
-</nodes>{1}<event-declarations>
+</nodes>{1}<event-declarations maxCycle='{2}'>
   <event id='hide-property' priority='1' target='p3' origin='p2' conditionOp='=' conditionValue='0'/>
   <event id='show-property' priority='1' target='p3' origin='p2' conditionOp='=' conditionValue='1'/>
   <event id='set-property-value' priority='2' target='COL1' entityId='zone' targetValue='Zone {{[COL2]*10+1}}'>
@@ -65,10 +65,10 @@ namespace CalraVia.Tests.GalviVex
             internal GalviVexManager Gv;
             private int _rid = 100;
 
-            internal Host(string parameter = "", string name = "Home", string templates = "")
+            internal Host(string parameter = "", string name = "Home", string templates = "", int maxCycle = 10)
             {
                 Directory.CreateDirectory(Folder);
-                File.WriteAllText(Path.Combine(Folder, "params.xml"), string.Format(Config, parameter, templates));
+                File.WriteAllText(Path.Combine(Folder, "params.xml"), string.Format(Config, parameter, templates, maxCycle));
                 SDCComponentConfiguration configuration = new SDCComponentConfiguration(new Dictionary<string, string> { { "id", "7" }, { "xmlfilename", "params.xml" } });
                 Gv = new GalviVexManager("App", configuration, "en", Folder, Folder, false, null, new Logger(null, 0), null);
                 Gv.RidRequired += () => (++_rid).ToString();
@@ -257,6 +257,14 @@ namespace CalraVia.Tests.GalviVex
                 Assert.Equal("Zone 21", host.Xml("prj/zones/tabPage[1]/item[@id=1]/name"));
                 Assert.Empty(host.Errors);
             }
+
+            // With no limit of passes, the init rules end once a pass leaves the project as it
+            // was, though the hiding rule still holds.
+            string[] unlimited = null;
+            System.Threading.Thread opening = new System.Threading.Thread(() => { using (Host host = new Host(maxCycle: 0)) unlimited = host.Properties(); }) { IsBackground = true };
+            opening.Start();
+            Assert.True(opening.Join(TimeSpan.FromSeconds(60)));
+            Assert.DoesNotContain("Note=n", unlimited);
         }
 
         [Fact]
@@ -407,7 +415,7 @@ namespace CalraVia.Tests.GalviVex
             // would take then: it is emptied, as a new process would have it.
             typeof(DynamicGridUtility).GetField("NextRidRequired", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 
-            File.WriteAllText(Path.Combine(folder, "params.xml"), string.Format(Config, "<parameter id='p5' idCat='c1' type='TrackBar' leaf='t'><params min='0' isPercentage='true'/></parameter>", ""));
+            File.WriteAllText(Path.Combine(folder, "params.xml"), string.Format(Config, "<parameter id='p5' idCat='c1' type='TrackBar' leaf='t'><params min='0' isPercentage='true'/></parameter>", "", 10));
             GalviVexManager gv = new GalviVexManager("App", configuration, "en", folder, folder, false, null, new Logger(null, 0), null);
             List<Exception> errors = new List<Exception>();
             gv.ErrorCollected += (sender, e) => errors.Add(e);
