@@ -144,13 +144,12 @@ namespace calravia.WSConfig.Configurator.Nodes
         }
 
         /// <summary>
-        /// Mirrors the service-off rule in UpdateItemManager, but only toggles both buttons
-        /// together, so the empty and full limits are not applied here.
+        /// The service was switched: the buttons follow its new value, the empty and the full
+        /// limits, as in UpdateItemManager.
         /// </summary>
         void WebPagesAnswerMachineNode_EnablingChanged(object sender, EnablingChangedEventArgs e)
         {
-            _itemManager.SetAddButtonEnabling( e.value != "0" );
-            _itemManager.SetRemoveButtonsEnabling(e.value != "0");
+            UpdateItemManager();
         }
 
         void _itemManager_AddClick(object sender, EventArgs e)

@@ -172,6 +172,7 @@ namespace CalraVia.Tests.WSConfig
             Assert.False(A.Run(() => Button(Add).Enabled));
             A.Run(() => Enter(grid, 1, Lang.genericText_enabled));
             Assert.Equal("1", data.Service.AnsweringService);
+            Assert.False(A.Run(() => Button(Remove).Enabled));
 
             A.Run(() => Enter(grid, 2, Lang.genericText_enabled));
             Assert.Equal("11", data.AddressLight);
