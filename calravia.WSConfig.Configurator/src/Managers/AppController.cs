@@ -384,8 +384,8 @@ namespace calravia.WSConfig.Configurator.Managers
         /// <summary>
         /// Both outputs start false. With a confirmation prompt, an unmodified project returns at
         /// once. Without one (Save and Save As), it saves even when unmodified. If the save throws,
-        /// canProceedOnError true swallows the error and leaves cancel false, so the caller goes on
-        /// silently. Otherwise the error is shown and reported as a cancel.
+        /// the error is shown; canProceedOnError true then leaves cancel false, so the caller goes
+        /// on. Otherwise the error is reported as a cancel.
         /// </summary>
         private void SavingProcess(out bool dialogResponseIsCancel, out bool dialogResponseIsNo,
                                    bool isConfirmAsked, bool isSaveAs, bool canProceedOnError)
@@ -413,9 +413,9 @@ namespace calravia.WSConfig.Configurator.Managers
             }
             catch (Exception ex)
             {
+                ExceptionManager.Manage(ex, "[AppController][SavingProcess]");
                 if (!canProceedOnError)
                 {
-                    ExceptionManager.Manage(ex, "[AppController][SavingProcess]");
                     dialogResponseIsCancel = true;
                     return;
                 }

@@ -45,6 +45,14 @@ namespace CalraVia.Tests.WSConfig
             Assert.Equal(new[] { Lang.mainForm_message_confirmSaveFormat("Home") }, texts);
             Assert.Equal("Home", _program.Run(() => AppHelper.GetProject().ProjectName));
 
+            // Yes, with the file's folder gone: the failed save is told before New goes on.
+            string gone = UiProgram.EmptyFolder(Path.Combine(Folder, "gone"));
+            _program.Click("_saveAs", UiProgram.File(Path.Combine(gone, "home.wsc")));
+            Directory.Delete(gone, true);
+            _program.Run(() => AppHelper.GetProject().ReportModifications());
+            texts = _program.Click("_new", UiProgram.Press(DialogResult.Yes), UiProgram.Press(DialogResult.OK), UiProgram.Press(DialogResult.Cancel));
+            Assert.Equal(Lang.err_unableToSaveProject, texts[1]);
+
             _program.NewProject("Flat");
             Assert.Equal("Flat", _program.Run(() => AppHelper.GetProject().ProjectName));
             Assert.False(_program.Run(() => ProjectFileManager.GetInstance(null, null).IsModified()));
