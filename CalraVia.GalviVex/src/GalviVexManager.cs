@@ -485,7 +485,10 @@ namespace CalraVia.GalviVex
 		/// <param name="defaultPath"></param>
 		public void ExportCSV(string defaultPath)
 		{
-			_editorScenarioManager.MakeCSV(defaultPath);
+			if (_editorScenarioManager != null)
+			{
+				_editorScenarioManager.MakeCSV(defaultPath);
+			}
 		}
 		#endregion
 

@@ -53,6 +53,7 @@ namespace CalraVia.Tests.GUIDirector
         {
             _program.NewPlant();
             _program.AddDevice("WebServer");
+            _program.AddDevice("TouchPanel");
             _program.Configure(0);
             string csv = Path.Combine(AppFolderManager.MyDocumentsFolder, "scenarios.csv");
             try
@@ -66,6 +67,18 @@ namespace CalraVia.Tests.GUIDirector
             finally
             {
                 File.Delete(csv);
+                _program.CloseDevice();
+            }
+
+            // A device whose parameters hold no scenarios has none to export.
+            _program.Configure(1);
+            try
+            {
+                _program.Raise("_guiMasterModule_CSVExportRequested", this, null);
+                Assert.False(File.Exists(csv));
+            }
+            finally
+            {
                 _program.CloseDevice();
             }
         }
