@@ -305,9 +305,15 @@ namespace CalraVia.GUIDirector.Managers
             //delle espressioni regolari, che serve per i LIMITS. 
             List<string> expressions = new List<string>();
             // Gathers distinct expressions in first-seen order. This must run after
-            // ConvertUnicodeRanges, so each language contributes its combined expression.
+            // ConvertUnicodeRanges, so each language contributes its combined expression; a
+            // language without ranges, which ConvertUnicodeRanges leaves as it is, gives none.
             foreach (SupportedLanguage lingua in selectedLPZ.SupportedLanguages)
             {
+                if (null == lingua.UnicodeRange)
+                {
+                    continue;
+                }
+
                 foreach (string re in lingua.UnicodeRange)
                 {
                     if (!expressions.Contains(re))
